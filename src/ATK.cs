@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using mParams;
+using static mParams;
 
 /// <summary>
 /// The attack skill handler. It splits every step between the player side and the enemy side, and
@@ -71,10 +71,10 @@ public class ATK : SKILL {
 				
 			} else {
 				// This is the only place that rolls with mResource.Random. Cure skills read the
-				// Attribution.Cure parameter instead of the skill's own attribution. The stat
+				// Attribution.Perf parameter instead of the skill's own attribution. The stat
 				// owner is chosen by skill.MyType, while the combo always comes from the main me
 				// or enemy entry, whatever k is.
-				float dmg = GameScoreModule.calcDamage(mResource.Random, skill.MyType == Target.Me ? (k < 0 ?mResource.Game.me : mResource.Game.mes[k]).getParam(skill.skill.skill.type == FixedSetting.Skill.Type.Cure ? Attribution.Cure : skill.skill.skill.attribution) : (k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).getParam(skill.skill.skill.type == FixedSetting.Skill.Type.Cure ? Attribution.Cure : skill.skill.skill.attribution),
+				float dmg = GameScoreModule.calcDamage(mResource.Random, skill.MyType == Target.Me ? (k < 0 ?mResource.Game.me : mResource.Game.mes[k]).getParam(skill.skill.skill.type == FixedSetting.Skill.Type.Cure ? Attribution.Perf : skill.skill.skill.attribution) : (k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).getParam(skill.skill.skill.type == FixedSetting.Skill.Type.Cure ? Attribution.Perf : skill.skill.skill.attribution),
 				                      GameScoreModule.calcComboDamage(skill.MyType == Target.Me ? mResource.Game.me.combo : mResource.Game.enemy.combo), 1.0f, SKILL.AdjustAttack(skill.skill.skill.power), 1.0f, skill.skill.skill.cap);
 				if(!isSpecial){
 					// The crit flag is read from the note's own score data, so it follows the same
@@ -259,7 +259,7 @@ public class ATK : SKILL {
 				}
 				
 			} else {
-				float dmg = GameScoreModule.calcDamage(mResource.Random, skill.MyType == Target.Me ? (k < 0 ?mResource.Game.me : mResource.Game.mes[k]).getParam(skill.skill.skill.type == FixedSetting.Skill.Type.Cure ? Attribution.Cure : skill.skill.skill.attribution) : (k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).getParam(skill.skill.skill.type == FixedSetting.Skill.Type.Cure ? Attribution.Cure : skill.skill.skill.attribution),
+				float dmg = GameScoreModule.calcDamage(mResource.Random, skill.MyType == Target.Me ? (k < 0 ?mResource.Game.me : mResource.Game.mes[k]).getParam(skill.skill.skill.type == FixedSetting.Skill.Type.Cure ? Attribution.Perf : skill.skill.skill.attribution) : (k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).getParam(skill.skill.skill.type == FixedSetting.Skill.Type.Cure ? Attribution.Perf : skill.skill.skill.attribution),
 				                      GameScoreModule.calcComboDamage(skill.MyType == Target.Me ? mResource.Game.me.combo : mResource.Game.enemy.combo), 1.0f, SKILL.AdjustAttack(skill.skill.skill.power), 1.0f, skill.skill.skill.cap);
 
 				// Enemy criticals read data.enemy's damageAdjust. They are never affected by the
@@ -403,7 +403,7 @@ public class ATK : SKILL {
 				// Even when another client computed the value, the master in manual mode still
 				// applies it to life. Every other non-calculating client only records stats, so
 				// life changes exactly once.
-				if(mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameController.IS_AUTOMATIC.MANUAL){
+				if(mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None){
 					// Cure, SkillCure and SkillActiveCure amounts are stored as positive values,
 					// so they are negated here to make setLife heal instead of damage.
 					controller.score.setLife(GameScoreModule.Type.Atk, skill.damageType == GameScoreEffect.DamageEffectType.Cure || skill.damageType == GameScoreEffect.DamageEffectType.SkillCure || skill.damageType == GameScoreEffect.DamageEffectType.SkillActiveCure ? -skill.damage : skill.damage, n, k, GameStatusEffectModule.GetStatusEffectReflectTargetChange(skill, skill.EnemyType, mResource.Game.me.statusEffect, mResource.Game.enemy.statusEffect, mResource.Game.me.abilityEffect, mResource.Game.enemy.abilityEffect, skill.skill.skill.attribution), skill.EnemyType, false);
@@ -419,7 +419,7 @@ public class ATK : SKILL {
 			controller.scoreEffect.damageEffectProcess(n, k, me, isSpecial);
 		} else {
 			if (!mResource.Game.network.isCalc(((k < 0) ? mResource.Game.enemy.ID : mResource.Game.enemies[k].ID), n, false)) {
-				if(mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameController.IS_AUTOMATIC.MANUAL){
+				if(mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None){
 					controller.score.setLife(GameScoreModule.Type.Atk, skill.damageType == GameScoreEffect.DamageEffectType.Cure || skill.damageType == GameScoreEffect.DamageEffectType.SkillCure || skill.damageType == GameScoreEffect.DamageEffectType.SkillActiveCure ? -skill.damage : skill.damage, n, k, GameStatusEffectModule.GetStatusEffectReflectTargetChange(skill, skill.EnemyType, mResource.Game.enemy.statusEffect, mResource.Game.me.statusEffect, mResource.Game.enemy.abilityEffect, mResource.Game.me.abilityEffect, skill.skill.skill.attribution), skill.EnemyType, false);
 				}else{
 					controller.score.setDamageStats(GameScoreModule.Type.Atk, skill.damageType == GameScoreEffect.DamageEffectType.Cure || skill.damageType == GameScoreEffect.DamageEffectType.SkillCure || skill.damageType == GameScoreEffect.DamageEffectType.SkillActiveCure ? -skill.damage : skill.damage, n, k, GameStatusEffectModule.GetStatusEffectReflectTargetChange(skill, skill.EnemyType, mResource.Game.enemy.statusEffect, mResource.Game.me.statusEffect, mResource.Game.enemy.abilityEffect, mResource.Game.me.abilityEffect, skill.skill.skill.attribution), skill.EnemyType);

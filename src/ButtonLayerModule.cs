@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using ZDatabase;
 
 /// <summary>
 /// Fixed overlay of one button: a screenshot-share button in portrait, or a touch/controller toggle

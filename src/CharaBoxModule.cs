@@ -147,7 +147,7 @@ public class CharaBoxModule : ItemModule
                     }
                     // The level-up popup is made up front with the points for the current level,
                     // and setLevel replays it with the new values.
-                    popup = LevelUpPopupBoxModule.Initialize(LevelUpPopupBoxModule.Mode.Charactor, mParams.getPoint(mParams.Exp2Level(data.exp), data.maxLevel, Setting.Equipment.Data[data.ID].equipment.perf, Setting.Equipment.Data[data.ID].equipment.perfMax), mParams.getPoint(mParams.Exp2Level(data.exp), data.maxLevel, Setting.Equipment.Data[data.ID].equipment.atk, Setting.Equipment.Data[data.ID].equipment.atkMax), transform, new Vector3(85, -32, 0), 650);
+                    popup = LevelUpPopupBoxModule.Initialize(LevelUpPopupBoxModule.Mode.Chara, mParams.getPoint(mParams.Exp2Level(data.exp), data.maxLevel, Setting.Equipment.Data[data.ID].equipment.perf, Setting.Equipment.Data[data.ID].equipment.perfMax), mParams.getPoint(mParams.Exp2Level(data.exp), data.maxLevel, Setting.Equipment.Data[data.ID].equipment.atk, Setting.Equipment.Data[data.ID].equipment.atkMax), transform, new Vector3(85, -32, 0), 650);
                 }
             }
             else
@@ -242,7 +242,7 @@ public class CharaBoxModule : ItemModule
                         MoveExpBar = EffectController<Scale>.Prewarm(gameObject, "MoveExpBar" + data.URI, new Scale(), EffectController.EffectOption.Manual);
                         countExp = EffectController<Count>.Prewarm(gameObject, "CountExpWindow" + data.URI, new Count(), EffectController.EffectOption.Manual);
                     }
-                    popup = LevelUpPopupBoxModule.Initialize(LevelUpPopupBoxModule.Mode.Charactor, mParams.getPoint(mParams.Exp2Level(data.exp), data.maxLevel, Setting.Equipment.Data[data.ID].equipment.perf, Setting.Equipment.Data[data.ID].equipment.perfMax), mParams.getPoint(mParams.Exp2Level(data.exp), data.maxLevel, Setting.Equipment.Data[data.ID].equipment.atk, Setting.Equipment.Data[data.ID].equipment.atkMax), transform, new Vector3(85, -32, 0), 650);
+                    popup = LevelUpPopupBoxModule.Initialize(LevelUpPopupBoxModule.Mode.Chara, mParams.getPoint(mParams.Exp2Level(data.exp), data.maxLevel, Setting.Equipment.Data[data.ID].equipment.perf, Setting.Equipment.Data[data.ID].equipment.perfMax), mParams.getPoint(mParams.Exp2Level(data.exp), data.maxLevel, Setting.Equipment.Data[data.ID].equipment.atk, Setting.Equipment.Data[data.ID].equipment.atkMax), transform, new Vector3(85, -32, 0), 650);
                 }
             }
             else

@@ -1,10 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FixedSetting;
+using static FixedSetting;
 using System;
 using System.IO;
 using ExitGames.Client.Photon;
-using ZDatabase;
 
 public class CharaData
 {
@@ -996,7 +995,7 @@ public class CharaData
         {
         	foreach (EquipmentData.AbilityData data in this.equipment[i].ability)
         	{
-        		if (data.ability.ability.type == FixedSetting.Ability.Type.Status)
+        		if (data.ability.ability.type == FixedSetting.Ability.Type.Params)
 				{
 					if (data.ability.ability.param == mParams.Paramater.Perf)
 					{
@@ -1730,7 +1729,7 @@ public class CharaData
 		
 		for (int i = 0; i < this.equipmentAttList[(int)att].Count; i++)
     	{
-			if (mResource.Game.isAutomatic == GameData.GameAuto.Off)
+			if (mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 			{
 	    		if (this.equipmentAttList[(int)att][i].charge.isGet()
 	    		&&	this.equipmentAttList[(int)att][i].charge.get().isRun)

@@ -389,7 +389,7 @@ public class CharactorDetailModule : ItemModule
 				// EquipmentData overload, with data set.
 				if ((Setting.Fusion.relationalSearch(this.data.ID).Count > 0) || (Setting.Fusion.relationalPrevSearch(this.data.ID).Count > 0))
 				{
-					GenericButton.Initialize(0, target, fusionFunction, "TreeIcon", Localization.Get("FusionEvolutionLabel"), this.data.ID, isWindow ? GenericButton.Mode.Window : GenericButton.Mode.Normal, Setting.ColorSet.Yellow.b, false, base.transform, isWindow ? Setting.CharactorDetail.Main.FusionButtonWindow : Setting.CharactorDetail.Main.FusionButton);
+					GenericButton.Initialize(0, target, fusionFunction, "TreeIcon", Localization.Get("FusionEvolutionLabel"), this.data.ID, isWindow ? GenericButton.Mode.MenuWindow : GenericButton.Mode.Menu, Setting.ColorSet.Yellow.b, false, base.transform, isWindow ? Setting.CharactorDetail.Main.FusionButtonWindow : Setting.CharactorDetail.Main.FusionButton);
 				}
 			}
 			GameObject charaDesign = mLayout.setObject(Setting.CharactorDetail.Main.Design.clone.@set(base.transform));
@@ -755,7 +755,7 @@ public class CharactorDetailModule : ItemModule
 				// 3 on, the row shifts by GridY and the column restarts, so i = 4 lands at GridY +
 				// GridX * 1. PositionBig is used as the origin once there are more than three
 				// slots, which makes room for the second row.
-				SkillIcon icon = SkillIcon.Initialize(j, target, functionName, isWindow ? SkillIcon.Type.Window : SkillIcon.Type.Normal, tuner.tuner.skillIDs[j], null, null, Setting.CharactorDetail.SkillList.TunerOffset + (tuner.tuner.skillIDs.Count > 3 ? Setting.CharactorDetail.SkillList.PositionBig : Setting.CharactorDetail.SkillList.Position) + ((i > 2) ? Setting.CharactorDetail.SkillList.GridY + Setting.CharactorDetail.SkillList.GridX * (i - 3) : Setting.CharactorDetail.SkillList.GridX * i), skillList.transform, !isWindow);
+				SkillIcon icon = SkillIcon.Initialize(j, target, functionName, isWindow ? SkillIcon.Type.NormalWindow : SkillIcon.Type.Normal, tuner.tuner.skillIDs[j], null, null, Setting.CharactorDetail.SkillList.TunerOffset + (tuner.tuner.skillIDs.Count > 3 ? Setting.CharactorDetail.SkillList.PositionBig : Setting.CharactorDetail.SkillList.Position) + ((i > 2) ? Setting.CharactorDetail.SkillList.GridY + Setting.CharactorDetail.SkillList.GridX * (i - 3) : Setting.CharactorDetail.SkillList.GridX * i), skillList.transform, !isWindow);
 				i++;
 			}
 		}
@@ -764,7 +764,7 @@ public class CharactorDetailModule : ItemModule
 			i = 0;
 			// In Exchange modes the icons receive a null function name, so the skill icons carry
 			// no callback of their own. Taps are handled by this card's send instead.
-			SkillIcon leaderIcon = SkillIcon.Initialize(-1, target, ((mode == Mode.CharactorExchange) || (mode == Mode.SkillExchange)) ? null : functionName, isWindow ? SkillIcon.Type.Window : SkillIcon.Type.Normal, data.leaderAbility.ID, null, null, Setting.CharactorDetail.Exchange.Charactor.Skill.LeaderSkillPosition, base.transform, !isWindow);
+			SkillIcon leaderIcon = SkillIcon.Initialize(-1, target, ((mode == Mode.CharactorExchange) || (mode == Mode.SkillExchange)) ? null : functionName, isWindow ? SkillIcon.Type.NormalWindow : SkillIcon.Type.Normal, data.leaderAbility.ID, null, null, Setting.CharactorDetail.Exchange.Charactor.Skill.LeaderSkillPosition, base.transform, !isWindow);
 			leaderIcon.transform.localScale = Setting.CharactorDetail.Exchange.Charactor.Skill.SkillScale;
 			for (int j = 0; j < data.abilitySlot; j++)
 			{
@@ -774,12 +774,12 @@ public class CharactorDetailModule : ItemModule
 				{
 					// Exchange icons are parented to this object directly, not to skillList, and
 					// scaled down to fit the card.
-					SkillIcon icon = SkillIcon.Initialize(j, target, ((mode == Mode.CharactorExchange) || (mode == Mode.SkillExchange)) ? null : functionName, isWindow ? SkillIcon.Type.Window : SkillIcon.Type.Normal, data.abilityOrigin[j].ID, null, null, Setting.CharactorDetail.Exchange.Charactor.Skill.SkillPosition + Setting.CharactorDetail.Exchange.Charactor.Skill.SkillGrid * i, base.transform, !isWindow);
+					SkillIcon icon = SkillIcon.Initialize(j, target, ((mode == Mode.CharactorExchange) || (mode == Mode.SkillExchange)) ? null : functionName, isWindow ? SkillIcon.Type.NormalWindow : SkillIcon.Type.Normal, data.abilityOrigin[j].ID, null, null, Setting.CharactorDetail.Exchange.Charactor.Skill.SkillPosition + Setting.CharactorDetail.Exchange.Charactor.Skill.SkillGrid * i, base.transform, !isWindow);
 					icon.transform.localScale = Setting.CharactorDetail.Exchange.Charactor.Skill.SkillScale;
 				}
 				else
 				{
-					SkillIcon icon = SkillIcon.Initialize(j, target, ((mode == Mode.CharactorExchange) || (mode == Mode.SkillExchange)) ? null : functionName, isWindow ? SkillIcon.Type.AddWindow : SkillIcon.Type.Add, string.Empty, null, null, Setting.CharactorDetail.Exchange.Charactor.Skill.SkillPosition + Setting.CharactorDetail.Exchange.Charactor.Skill.SkillGrid * i, base.transform, !isWindow);
+					SkillIcon icon = SkillIcon.Initialize(j, target, ((mode == Mode.CharactorExchange) || (mode == Mode.SkillExchange)) ? null : functionName, isWindow ? SkillIcon.Type.EmptyWindow : SkillIcon.Type.Empty, string.Empty, null, null, Setting.CharactorDetail.Exchange.Charactor.Skill.SkillPosition + Setting.CharactorDetail.Exchange.Charactor.Skill.SkillGrid * i, base.transform, !isWindow);
 					icon.transform.localScale = Setting.CharactorDetail.Exchange.Charactor.Skill.SkillScale;
 				}
 				i++;
@@ -793,7 +793,7 @@ public class CharactorDetailModule : ItemModule
 			// uses the LeaderDisable look.
 			if (mode == Mode.CharactorWindowDisableLeader)
 			{
-				SkillIcon leaderIcon = SkillIcon.Initialize(-1, null, null, isWindow ? SkillIcon.Type.LeaderDisableWindow : SkillIcon.Type.LeaderDisable, data.leaderAbility.ID, null, null, Setting.CharactorDetail.SkillList.LeaderPos, skillList.transform, !isWindow);
+				SkillIcon leaderIcon = SkillIcon.Initialize(-1, null, null, isWindow ? SkillIcon.Type.LeaderWindowDisable : SkillIcon.Type.LeaderDisable, data.leaderAbility.ID, null, null, Setting.CharactorDetail.SkillList.LeaderPos, skillList.transform, !isWindow);
 			}
 			else
 			{
@@ -808,7 +808,7 @@ public class CharactorDetailModule : ItemModule
 					// This uses the same three-per-row layout as the tuner list, but the origin is
 					// chosen from abilitySlot and not from the number of filled abilities. The
 					// layout therefore stays fixed whether or not slots are empty.
-					SkillIcon icon = SkillIcon.Initialize(j, target, ((mode == Mode.CharactorExchange) || (mode == Mode.SkillExchange)) ? null : functionName, isWindow ? SkillIcon.Type.Window : SkillIcon.Type.Normal, data.abilityOrigin[j].ID, null, null
+					SkillIcon icon = SkillIcon.Initialize(j, target, ((mode == Mode.CharactorExchange) || (mode == Mode.SkillExchange)) ? null : functionName, isWindow ? SkillIcon.Type.NormalWindow : SkillIcon.Type.Normal, data.abilityOrigin[j].ID, null, null
 					, (data.abilitySlot > 3 ? Setting.CharactorDetail.SkillList.PositionBig : Setting.CharactorDetail.SkillList.Position) + ((i > 2) ? Setting.CharactorDetail.SkillList.GridY + Setting.CharactorDetail.SkillList.GridX * (i - 3) : Setting.CharactorDetail.SkillList.GridX * i), skillList.transform, !isWindow);
 					// During the skill tutorial, the filled ability icons are created but hidden.
 					if (mResource.User.tutorialMode == TutorialController.Mode.Skill)
@@ -818,7 +818,7 @@ public class CharactorDetailModule : ItemModule
 				}
 				else if (mode != Mode.CharactorWindowCantNew)
 				{
-					SkillIcon icon = SkillIcon.Initialize(j, target, ((mode == Mode.CharactorExchange) || (mode == Mode.SkillExchange)) ? null : functionName, isWindow ? SkillIcon.Type.AddWindow : SkillIcon.Type.Add, string.Empty, null, null, (data.abilitySlot > 3 ? Setting.CharactorDetail.SkillList.PositionBig : Setting.CharactorDetail.SkillList.Position) + ((i > 2) ? Setting.CharactorDetail.SkillList.GridY + Setting.CharactorDetail.SkillList.GridX * (i - 3) : Setting.CharactorDetail.SkillList.GridX * i), skillList.transform, !isWindow);
+					SkillIcon icon = SkillIcon.Initialize(j, target, ((mode == Mode.CharactorExchange) || (mode == Mode.SkillExchange)) ? null : functionName, isWindow ? SkillIcon.Type.EmptyWindow : SkillIcon.Type.Empty, string.Empty, null, null, (data.abilitySlot > 3 ? Setting.CharactorDetail.SkillList.PositionBig : Setting.CharactorDetail.SkillList.Position) + ((i > 2) ? Setting.CharactorDetail.SkillList.GridY + Setting.CharactorDetail.SkillList.GridX * (i - 3) : Setting.CharactorDetail.SkillList.GridX * i), skillList.transform, !isWindow);
 				}
 				i++;
 			}

@@ -375,11 +375,11 @@ public class CharactorIcon : ItemModule {
 				if( loader != null ){
 					isLoaded = false;
 					LoadImage load = loader.AddComponent< LoadImage >( );
-					load.init( data.image, LoadImage.getURL( type == Type.Player ? LoadImage.Type.PlayerIcon : LoadImage.Type.CharactorIcon ), data.image, data.image, Setting.CharactorIcon.Chara.scale, null, mResource.Asset.getAlternativeImage( mLayout.AlternativeImageType.Chara ) );
+					load.init( data.image, LoadImage.getURL( type == Type.Player ? LoadImage.Type.CharactorIcon : LoadImage.Type.CharactorIcon ), data.image, data.image, Setting.CharactorIcon.Chara.scale, null, mResource.Asset.getAlternativeImage( mLayout.AlternativeImageType.Chara ) );
 				} else {
 					isLoaded = false;
 					LoadImage load = gameObject.AddComponent< LoadImage >( );
-					load.init( data.image, LoadImage.getURL( type == Type.Player ? LoadImage.Type.PlayerIcon : LoadImage.Type.CharactorIcon ), data.image, data.image, Setting.CharactorIcon.Chara.scale, null, mResource.Asset.getAlternativeImage( mLayout.AlternativeImageType.Chara ) );
+					load.init( data.image, LoadImage.getURL( type == Type.Player ? LoadImage.Type.CharactorIcon : LoadImage.Type.CharactorIcon ), data.image, data.image, Setting.CharactorIcon.Chara.scale, null, mResource.Asset.getAlternativeImage( mLayout.AlternativeImageType.Chara ) );
 				}
 				frame        = mLayout.setSpriteAttribute( mLayout.SpriteType.TileTileTile, mLayout.setSprite( pool.frame, Setting.CharactorIcon.Frame.clone.@set( pool.root.transform ).@set( mLayout.color( mParams.attributionColor[ ( int )data.attribution ], Setting.CharactorIcon.Frame.color.a ) ) ) );
 				if( type == Type.Icon ){
@@ -557,11 +557,11 @@ public class CharactorIcon : ItemModule {
 				if( loader != null ){
 					isLoaded = false;
 					LoadImage load = loader.AddComponent< LoadImage >( );
-					load.init( data.image, LoadImage.getURL( type == Type.Player ? LoadImage.Type.PlayerIcon : LoadImage.Type.CharactorIcon ), data.image, data.image, Setting.CharactorIcon.Chara.scale, null, mResource.Asset.getAlternativeImage( mLayout.AlternativeImageType.Chara ) );
+					load.init( data.image, LoadImage.getURL( type == Type.Player ? LoadImage.Type.CharactorIcon : LoadImage.Type.CharactorIcon ), data.image, data.image, Setting.CharactorIcon.Chara.scale, null, mResource.Asset.getAlternativeImage( mLayout.AlternativeImageType.Chara ) );
 				} else {
 					isLoaded = false;
 					LoadImage load = gameObject.AddComponent< LoadImage >( );
-					load.init( data.image, LoadImage.getURL( type == Type.Player ? LoadImage.Type.PlayerIcon : LoadImage.Type.CharactorIcon ), data.image, data.image, Setting.CharactorIcon.Chara.scale, null, mResource.Asset.getAlternativeImage( mLayout.AlternativeImageType.Chara ) );
+					load.init( data.image, LoadImage.getURL( type == Type.Player ? LoadImage.Type.CharactorIcon : LoadImage.Type.CharactorIcon ), data.image, data.image, Setting.CharactorIcon.Chara.scale, null, mResource.Asset.getAlternativeImage( mLayout.AlternativeImageType.Chara ) );
 				}
 				frame        = mLayout.setSpriteAttribute( mLayout.SpriteType.TileTileTile, mLayout.setSprite( Setting.CharactorIcon.Frame.clone.@set( transform ).@set( mLayout.color( mParams.attributionColor[ ( int )data.attribution ], Setting.CharactorIcon.Frame.color.a ) ) ) );
 				if( type == Type.Icon ){

@@ -256,13 +256,13 @@ public class CharactorInfomationWindow : Window
         // selecting a skill or fusion does nothing.
         if (string.IsNullOrEmpty(skillFunction))
         {
-			charaDetail = CharactorDetailModule.Initialize(null, null, null, data.isSupport ? CharactorDetailModule.Mode.Support : (disableLeader ? CharactorDetailModule.Mode.Simple : CharactorDetailModule.Mode.Normal), data, contents.transform, new Vector3(400f, 540f, 0f));
+			charaDetail = CharactorDetailModule.Initialize(null, null, null, data.isSupport ? CharactorDetailModule.Mode.CharactorWindowCantNew : (disableLeader ? CharactorDetailModule.Mode.CharactorWindowDisableLeader : CharactorDetailModule.Mode.CharactorWindow), data, contents.transform, new Vector3(400f, 540f, 0f));
         }
         else
         {
             // The fusion handler is wired only when fusionFunction is non-null; an empty string
             // still wires it.
-            charaDetail = CharactorDetailModule.Initialize(receiver.gameObject, "setSelect", fusionFunction != null ? "setFusion" : null, data.isSupport ? CharactorDetailModule.Mode.Support : (disableLeader ? CharactorDetailModule.Mode.Simple : CharactorDetailModule.Mode.Normal), data, contents.transform, new Vector3(400f, 540f, 0f));
+            charaDetail = CharactorDetailModule.Initialize(receiver.gameObject, "setSelect", fusionFunction != null ? "setFusion" : null, data.isSupport ? CharactorDetailModule.Mode.CharactorWindowCantNew : (disableLeader ? CharactorDetailModule.Mode.CharactorWindowDisableLeader : CharactorDetailModule.Mode.CharactorWindow), data, contents.transform, new Vector3(400f, 540f, 0f));
         }
         charaDetail.transform.localScale = Setting.CharactorInfomationWindow.Scale;
         contentsFade.Play(controller.cachedGameObject, controller.cachedTransform, (long)Setting.Window.AnimationTimeFade, contentsFade.clone, EffectController.TimeResource.Time);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using ZDatabase;
 
 /// <summary>
 /// Side control buttons, laid out in left and right columns from two caller-supplied lists.
@@ -53,7 +52,7 @@ public class ControlModule : mObject {
 					menuItem.Value.itemModule = GenericButton.Initialize(
 						leftIndex, target, "setControl",
 						menuItem.Value.image, menuItem.Value.label,
-						menuItem.Value.mode, GenericButton.Mode.Normal,
+						menuItem.Value.mode, GenericButton.Mode.Menu,
 						menuItem.Value.color, false, transform,
 						leftIndex * (menuItem.Value.isDouble ? Setting.Control.Portrate.GridLeftDouble : Setting.Control.Portrate.GridLeft) + Setting.Control.Portrate.LeftPosition);
 
@@ -68,7 +67,7 @@ public class ControlModule : mObject {
 					menuItem.Value.itemModule = GenericButton.Initialize(
 						rightIndex, target, "setControl", 
 						menuItem.Value.image, menuItem.Value.label,
-						menuItem.Value.mode, GenericButton.Mode.Normal,
+						menuItem.Value.mode, GenericButton.Mode.Menu,
 						menuItem.Value.color, false, transform,
 						rightIndex * (menuItem.Value.isDouble ? Setting.Control.Portrate.GridRightDouble : Setting.Control.Portrate.GridRight) + Setting.Control.Portrate.RightPosition);
 
@@ -83,7 +82,7 @@ public class ControlModule : mObject {
 					menuItem.Value.itemModule = GenericButton.Initialize(
 						leftIndex, target, "setControl",
 						menuItem.Value.image, menuItem.Value.label,
-						menuItem.Value.mode, GenericButton.Mode.VerticalReverse,
+						menuItem.Value.mode, GenericButton.Mode.LandMenu,
 						menuItem.Value.color, false, transform,
 						leftIndex * (menuItem.Value.isDouble ? Setting.Control.Landscape.GridLeftDouble : Setting.Control.Landscape.GridLeft) + Setting.Control.Landscape.LeftPosition);
 
@@ -97,7 +96,7 @@ public class ControlModule : mObject {
 					menuItem.Value.itemModule = GenericButton.Initialize(
 						rightIndex, target, "setControl", 
 						menuItem.Value.image, menuItem.Value.label,
-						menuItem.Value.mode, GenericButton.Mode.VerticalReverse,
+						menuItem.Value.mode, GenericButton.Mode.LandMenu,
 						menuItem.Value.color, false, transform,
 						rightIndex * (menuItem.Value.isDouble ? Setting.Control.Landscape.GridRightDouble : Setting.Control.Landscape.GridRight) + Setting.Control.Landscape.RightPosition);
 

@@ -493,9 +493,9 @@ public class EquipmentData {
 	//所持アビリティを展開
 	public void setAbilityParams(){
 		foreach(AbilityData ab in ability){
-			// Only Param-type abilities change stats here. Skill-type abilities are handled in
+			// Only Params-type abilities change stats here. Skill-type abilities are handled in
 			// setSkillData.
-			if(ab.ability.ability.type != FixedSetting.Ability.Type.Param){
+			if(ab.ability.ability.type != FixedSetting.Ability.Type.Params){
 				continue;
 			}
 			if(ab.ability.ability.param == mParams.Paramater.Atk){

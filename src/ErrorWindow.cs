@@ -256,9 +256,9 @@ public class ErrorWindow : Window {
 			// BigMenuWindow style and green; close is red and back is blue.
 			this.functionValue = this.close.functionID;
 			//戻る
-			this.closeButton = GenericButton.Initialize(0,this.receiver.gameObject,"setClose",(string.IsNullOrEmpty(this.close.image)?"CloseIcon":this.close.image),this.close.label,null,GenericButton.Mode.MenuWindow,Window.Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Window.Setting.Window.Three.Button01);
-			this.backButton = GenericButton.Initialize(1,this.receiver.gameObject,"setReturn",(string.IsNullOrEmpty(this.back.image)?"BackIcon":this.back.image),this.back.label,null,GenericButton.Mode.MenuWindow,Window.Setting.ColorSet.Blue.c,false,this.panel.transform,this.buttonPos + Window.Setting.Window.Three.Button02);
-			this.retryButton = GenericButton.Initialize(2,this.receiver.gameObject,"setRetry",(string.IsNullOrEmpty(this.retry.image)?"RefleshIcon":this.retry.image),this.retry.label,null,GenericButton.Mode.BigMenuWindow,Window.Setting.ColorSet.Green.c,false,this.panel.transform,this.buttonPos + Window.Setting.Window.Three.Button03);
+			this.closeButton = GenericButton.Initialize(0,this.receiver.gameObject,"setClose",(string.IsNullOrEmpty(this.close.image)?"CloseIcon":this.close.image),this.close.label,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Setting.Window.Three.Button01);
+			this.backButton = GenericButton.Initialize(1,this.receiver.gameObject,"setReturn",(string.IsNullOrEmpty(this.back.image)?"BackIcon":this.back.image),this.back.label,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Blue.c,false,this.panel.transform,this.buttonPos + Setting.Window.Three.Button02);
+			this.retryButton = GenericButton.Initialize(2,this.receiver.gameObject,"setRetry",(string.IsNullOrEmpty(this.retry.image)?"RefleshIcon":this.retry.image),this.retry.label,null,GenericButton.Mode.BigMenuWindow,Setting.ColorSet.Green.c,false,this.panel.transform,this.buttonPos + Setting.Window.Three.Button03);
 
 
 		}
@@ -267,15 +267,15 @@ public class ErrorWindow : Window {
 			// Without a close button, back's ID is the default value.
 			this.functionValue = this.back.functionID;
 			//戻る
-			this.backButton = GenericButton.Initialize(1,this.receiver.gameObject,"setReturn",(string.IsNullOrEmpty(this.back.image)?"BackIcon":this.back.image),this.back.label,null,GenericButton.Mode.MenuWindow,Window.Setting.ColorSet.Blue.c,false,this.panel.transform,this.buttonPos + Window.Setting.Window.Two.Button01);
-			this.retryButton = GenericButton.Initialize(2,this.receiver.gameObject,"setRetry",(string.IsNullOrEmpty(this.retry.image)?"RefleshIcon":this.retry.image),this.retry.label,null,GenericButton.Mode.BigMenuWindow,Window.Setting.ColorSet.Green.c,false,this.panel.transform,this.buttonPos + Window.Setting.Window.Two.Button02);
+			this.backButton = GenericButton.Initialize(1,this.receiver.gameObject,"setReturn",(string.IsNullOrEmpty(this.back.image)?"BackIcon":this.back.image),this.back.label,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Blue.c,false,this.panel.transform,this.buttonPos + Setting.Window.Two.Button01);
+			this.retryButton = GenericButton.Initialize(2,this.receiver.gameObject,"setRetry",(string.IsNullOrEmpty(this.retry.image)?"RefleshIcon":this.retry.image),this.retry.label,null,GenericButton.Mode.BigMenuWindow,Setting.ColorSet.Green.c,false,this.panel.transform,this.buttonPos + Setting.Window.Two.Button02);
 		}
 		else
 		{
 			// Type.One: one large close button. An empty image falls back to CloseIcon.
 			this.functionValue = this.close.functionID;
 			//戻る
-			this.closeButton = GenericButton.Initialize(0,this.receiver.gameObject,"setClose",(string.IsNullOrEmpty(this.close.image)?"CloseIcon":this.close.image),this.close.label,null,GenericButton.Mode.BigMenuWindow,Window.Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Window.Setting.Window.One.Button01);
+			this.closeButton = GenericButton.Initialize(0,this.receiver.gameObject,"setClose",(string.IsNullOrEmpty(this.close.image)?"CloseIcon":this.close.image),this.close.label,null,GenericButton.Mode.BigMenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Setting.Window.One.Button01);
 		}
 	}
 

@@ -323,6 +323,7 @@ public struct FixedSetting {
 			Combo = 4,
 			Skill = 5,
 			Fever = 6,
+			Move = 7,
 		}
 		
 		public enum Target {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using ZDatabase;
 
 /// <summary>
 /// Footer menu of mode buttons with badges, selection and enable state.

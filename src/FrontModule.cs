@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using ZDatabase;
 
 /// <summary>
 /// Topmost frame layer of four edge blockers that cover the screen borders.

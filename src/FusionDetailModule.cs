@@ -174,7 +174,7 @@ public class FusionDetailModule : ItemModule
                 if(! string.IsNullOrEmpty(Setting.Fusion.Data[fusionID].fusion.charaID)
                 && Setting.Equipment.Data.ContainsKey(Setting.Fusion.Data[fusionID].fusion.charaID))
                 {
-                    generatedCharactorIcon = CharactorIcon.Initialize(target, charaFunction, CharactorIcon.Type.FusionIcon, new EquipmentData(Setting.Fusion.Data[fusionID].fusion.charaID, 0L, 0), Setting.FusionDetail.Detail.FusionPosition, transform);
+                    generatedCharactorIcon = CharactorIcon.Initialize(target, charaFunction, CharactorIcon.Type.Normal, new EquipmentData(Setting.Fusion.Data[fusionID].fusion.charaID, 0L, 0), Setting.FusionDetail.Detail.FusionPosition, transform);
                     generatedCharactorIcon.setOption(Setting.Equipment.Data[Setting.Fusion.Data[fusionID].fusion.charaID].text.name);
                     generatedCharactorIcon.transform.localScale = Setting.FusionDetail.Detail.FusionScale;
                 }
@@ -185,11 +185,11 @@ public class FusionDetailModule : ItemModule
                 if(! string.IsNullOrEmpty(Setting.Fusion.Data[fusionID].fusion.baseID)
                 && Setting.Equipment.Data.ContainsKey(Setting.Fusion.Data[fusionID].fusion.baseID))
                 {
-                    generatedCharactorIcon = CharactorIcon.Initialize(target, charaFunction, CharactorIcon.Type.FusionIcon, new EquipmentData(Setting.Fusion.Data[fusionID].fusion.baseID, 0L, 0), Setting.FusionDetail.Detail.BasePosition, transform);
+                    generatedCharactorIcon = CharactorIcon.Initialize(target, charaFunction, CharactorIcon.Type.Normal, new EquipmentData(Setting.Fusion.Data[fusionID].fusion.baseID, 0L, 0), Setting.FusionDetail.Detail.BasePosition, transform);
                     generatedCharactorIcon.setOption(Setting.Equipment.Data[Setting.Fusion.Data[fusionID].fusion.baseID].text.name);
                     generatedCharactorIcon.transform.localScale = Setting.FusionDetail.Detail.BaseScale;
                 }
-                else if(Setting.Fusion.Data[fusionID].fusion.baseAttribution != AttributionType.Empty)
+                else if(Setting.Fusion.Data[fusionID].fusion.baseAttribution != mParams.Attribution.NONE)
                 {
                     generatedCharactorIcon = CharactorIcon.Initialize(CharactorIcon.Type.NameEmpty, new EquipmentData(0), Setting.FusionDetail.Detail.BasePosition, transform);
                     generatedCharactorIcon.setOption(Localization.Get("FusionAtt_" + Setting.Fusion.Data[fusionID].fusion.baseAttribution.ToString()));
@@ -208,7 +208,7 @@ public class FusionDetailModule : ItemModule
 
                     foreach(string materialID in Setting.Fusion.Data[fusionID].fusion.materialIDs)
                     {
-                        generatedCharactorIcon = CharactorIcon.Initialize(target, charaFunction, CharactorIcon.Type.FusionIcon, new EquipmentData(materialID, 0L, 0), adjustPosition(count, Setting.Fusion.Data[fusionID].fusion.materialIDs.Count), transform);
+                        generatedCharactorIcon = CharactorIcon.Initialize(target, charaFunction, CharactorIcon.Type.Normal, new EquipmentData(materialID, 0L, 0), adjustPosition(count, Setting.Fusion.Data[fusionID].fusion.materialIDs.Count), transform);
 
                         // materialIDs are indexed into Setting.Equipment.Data without a
                         // ContainsKey check, unlike charaID and baseID above.
@@ -229,7 +229,7 @@ public class FusionDetailModule : ItemModule
                         count ++;
                     }
                 }
-                else if(Setting.Fusion.Data[fusionID].fusion.materialAttribution != AttributionType.Empty)
+                else if(Setting.Fusion.Data[fusionID].fusion.materialAttribution != mParams.Attribution.NONE)
                 {
                     // A single placeholder uses the same centred slot (base + 2 grid steps) that
                     // adjustPosition returns when count is 1.

@@ -121,7 +121,7 @@ public class FusionListModule : mObject {
 		int count = 0;
 		GenericButton button;
 		foreach(string fusion in fusionList) {
-			icon = CharactorIcon.Initialize(target,charaFunction,CharactorIcon.Type.HexReturn15,	new EquipmentData(Setting.Fusion.Data[fusion].fusion.charaID,0L,0),getPosition(1,count,fusionList.Count),scrollPanel.transform);
+			icon = CharactorIcon.Initialize(target,charaFunction,CharactorIcon.Type.Normal,	new EquipmentData(Setting.Fusion.Data[fusion].fusion.charaID,0L,0),getPosition(1,count,fusionList.Count),scrollPanel.transform);
 			button = GenericButton.Initialize(0,target,fusionFunction,"ListIcon",null,(object)fusion,GenericButton.Mode.CircleWindow,Setting.ColorSet.Blue.c,false,scrollPanel.transform,getPosition(1,count,fusionList.Count) - xButton);
 			if(basePos.y < getPosition(1,count,fusionList.Count).y) {
 				mLayout.setSprite(Setting.FusionList.Line.clone.set(basePos+xButton).set(UIWidget.Pivot.Bottom).set(new mScale(Setting.FusionList.Line.scale.x,Mathf.Abs(basePos.y-getPosition(1,count,fusionList.Count).y),1f)).set(scrollPanel.transform));
@@ -139,7 +139,7 @@ public class FusionListModule : mObject {
 		count = 0;
 		foreach(string prev in prevList) {
 			if(string.IsNullOrEmpty(Setting.Fusion.Data[prev].fusion.baseID)) {continue;}
-			icon = CharactorIcon.Initialize(target,charaFunction,CharactorIcon.Type.HexReturn15,	new EquipmentData(Setting.Fusion.Data[prev].fusion.baseID,0L,0),getPrevPosition(1,count,prevList.Count),scrollPanel.transform);
+			icon = CharactorIcon.Initialize(target,charaFunction,CharactorIcon.Type.Normal,	new EquipmentData(Setting.Fusion.Data[prev].fusion.baseID,0L,0),getPrevPosition(1,count,prevList.Count),scrollPanel.transform);
 			button = GenericButton.Initialize(0,target,fusionFunction,"ListIcon",null,(object)prev,GenericButton.Mode.CircleWindow,Setting.ColorSet.Blue.c,false,scrollPanel.transform,getPrevPosition(1,count,prevList.Count) + xButton);
 			if(basePos.y < getPrevPosition(1,count,prevList.Count).y) {
 				mLayout.setSprite(Setting.FusionList.Line.clone.set(basePos-xButton).set(UIWidget.Pivot.Bottom).set(new mScale(Setting.FusionList.Line.scale.x,Mathf.Abs(basePos.y-getPrevPosition(1,count,prevList.Count).y),1f)).set(scrollPanel.transform));

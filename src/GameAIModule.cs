@@ -87,7 +87,7 @@ public class GameAIModule : mObject
         {
             if (k < 0)
             {
-                if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                 {
                     mResource.LocalNetworkController.setStartLog(
                         mResource.Game.me.ID,
@@ -140,7 +140,7 @@ public class GameAIModule : mObject
                         );
 
                     //オールファンタスティックのためのチェック
-                    if (mResource.Game.isAutomatic == Game.AutoMode.OFF &&
+                    if (mResource.Game.isAutomatic == GameData.AutomaticMode.None &&
                         GameScoreModule.AllFantasticCheck(n, k, score, mParams.Target.Me) > 0)
                     {
                         // movedHarmony keeps the same harmony from being sent twice for one note.
@@ -164,7 +164,7 @@ public class GameAIModule : mObject
                     // In automatic mode the side's running special combo is taken from the
                     // received note rather than counted, so local counting cannot drift from the
                     // log.
-                    if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Game.me.fcombo =
                             mResource.Game.me.score.mdata[n].data.me.fcombo;
@@ -312,7 +312,7 @@ public class GameAIModule : mObject
                 // handling further down.
                 if (mResource.Game.me.score.mdata[n].data.me.scoreData.score > 0f)
                 {
-                    if (mResource.Game.me.score.mdata[n].getType() == MusicScoreData.Type.Tap ||
+                    if (mResource.Game.me.score.mdata[n].getType() == MusicScoreData.Type.Normal ||
                         mResource.Game.me.score.mdata[n].getType() == MusicScoreData.Type.Flick
                         )
                     {
@@ -349,7 +349,7 @@ public class GameAIModule : mObject
 
                     // In automatic mode the combo comes from the saved note data; in live play it
                     // is counted here.
-                    if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Game.me.combo =
                             mResource.Game.me.score.mdata[n].data.me.combo;
@@ -454,7 +454,7 @@ public class GameAIModule : mObject
 
                         // Only automatic mode queues the hit tasks here; in live network play they
                         // are driven from elsewhere.
-                        if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                         {
                             // A sealed note still plays its hit, but a ready skill is turned into
                             // the seal animation instead of being fired.
@@ -634,7 +634,7 @@ public class GameAIModule : mObject
                 {
                     // On a miss, the side waits until the note's window has ended before breaking
                     // the combo, so the miss shows at the right moment.
-                    if (mResource.Game.me.score.mdata[n].getType() == MusicScoreData.Type.Tap ||
+                    if (mResource.Game.me.score.mdata[n].getType() == MusicScoreData.Type.Normal ||
                         mResource.Game.me.score.mdata[n].getType() == MusicScoreData.Type.Flick
                         )
                     {
@@ -645,7 +645,7 @@ public class GameAIModule : mObject
                         while (mResource.Game.me.score.mdata[n].tickHoldTimingEnd > mResource.Time.tick) yield return null;
                     }
 
-                    if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Game.me.combo =
                             mResource.Game.me.score.mdata[n].data.me.combo;
@@ -697,7 +697,7 @@ public class GameAIModule : mObject
 
                         mResource.Thread.calc = mResource.Game.me.score.mdata[n].func.me.scoreProcess;
                     }
-                    else if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    else if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Thread.calc = mResource.Game.me.score.mdata[n].func.me.scoreProcess;
                     }
@@ -707,7 +707,7 @@ public class GameAIModule : mObject
             {
                 // Team-member notes for this side follow the same steps as the leader, but with
                 // member index k and the leader's combo counters.
-                if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                 {
                     mResource.LocalNetworkController.setStartLog(
                         mResource.Game.mes[k].ID,
@@ -756,7 +756,7 @@ public class GameAIModule : mObject
                         );
 
                     //オールファンタスティックのためのチェック
-                    if (mResource.Game.isAutomatic == Game.AutoMode.OFF &&
+                    if (mResource.Game.isAutomatic == GameData.AutomaticMode.None &&
                         GameScoreModule.AllFantasticCheck(n, k, score, mParams.Target.Me) > 0)
                     {
                         if (mResource.Game.network.isNetwork &&
@@ -776,7 +776,7 @@ public class GameAIModule : mObject
                             mResource.Game.fullScore.mdata[mResource.Game.mes[k].score.mdata[n].itemFullNum].func.me.harmonySkill;
                     }
 
-                    if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Game.me.fcombo =
                             mResource.Game.mes[k].score.mdata[n].data.me.fcombo;
@@ -907,7 +907,7 @@ public class GameAIModule : mObject
                 // note-timing wait and object handling.
                 if (mResource.Game.mes[k].score.mdata[n].data.me.scoreData.score > 0f)
                 {
-                    if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Game.me.combo =
                             mResource.Game.mes[k].score.mdata[n].data.me.combo;
@@ -1016,7 +1016,7 @@ public class GameAIModule : mObject
                             }
                         }
 
-                        if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                         {
                             if (mResource.Game.mes[k].score.mdata[n].data.me.seal)
                             {
@@ -1169,7 +1169,7 @@ public class GameAIModule : mObject
                 }
                 else
                 {
-                    if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Game.me.combo =
                             mResource.Game.mes[k].score.mdata[n].data.me.combo;
@@ -1217,7 +1217,7 @@ public class GameAIModule : mObject
 
                         mResource.Thread.calc = mResource.Game.mes[k].score.mdata[n].func.me.scoreProcess;
                     }
-                    else if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    else if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Thread.calc = mResource.Game.mes[k].score.mdata[n].func.me.scoreProcess;
                     }
@@ -1230,7 +1230,7 @@ public class GameAIModule : mObject
             // and the enemy's combo counters.
             if (k < 0)
             {
-                if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                 {
                     mResource.LocalNetworkController.setStartLog(
                         mResource.Game.enemy.ID,
@@ -1277,7 +1277,7 @@ public class GameAIModule : mObject
                         );
 
                     //オールファンタスティックのためのチェック
-                    if (mResource.Game.isAutomatic == Game.AutoMode.OFF &&
+                    if (mResource.Game.isAutomatic == GameData.AutomaticMode.None &&
                         GameScoreModule.AllFantasticCheck(n, k, score, mParams.Target.Enemy) > 0)
                     {
                         if (mResource.Game.network.isNetwork &&
@@ -1297,7 +1297,7 @@ public class GameAIModule : mObject
                             mResource.Game.fullScore.mdata[mResource.Game.enemy.score.mdata[n].itemFullNum].func.enemy.harmonySkill;
                     }
 
-                    if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Game.enemy.fcombo =
                             mResource.Game.enemy.score.mdata[n].data.enemy.fcombo;
@@ -1421,7 +1421,7 @@ public class GameAIModule : mObject
 
                 if (mResource.Game.enemy.score.mdata[n].data.enemy.scoreData.score > 0f)
                 {
-                    if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Game.enemy.combo =
                             mResource.Game.enemy.score.mdata[n].data.enemy.combo;
@@ -1530,7 +1530,7 @@ public class GameAIModule : mObject
                             }
                         }
 
-                        if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                         {
                             if (mResource.Game.enemy.score.mdata[n].data.enemy.seal)
                             {
@@ -1688,7 +1688,7 @@ public class GameAIModule : mObject
                 }
                 else
                 {
-                    if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Game.enemy.combo =
                             mResource.Game.enemy.score.mdata[n].data.enemy.combo;
@@ -1739,7 +1739,7 @@ public class GameAIModule : mObject
 
                         mResource.Thread.calc = mResource.Game.enemy.score.mdata[n].func.enemy.scoreProcess;
                     }
-                    else if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    else if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Thread.calc = mResource.Game.enemy.score.mdata[n].func.enemy.scoreProcess;
                     }
@@ -1749,7 +1749,7 @@ public class GameAIModule : mObject
             {
                 // Opponent team members share the leader opponent's combo, status effects and
                 // timers, read from mResource.Game.enemy.
-                if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                 {
                     mResource.LocalNetworkController.setStartLog(
                         mResource.Game.enemies[k].ID,
@@ -1796,7 +1796,7 @@ public class GameAIModule : mObject
                         );
 
                     //オールファンタスティックのためのチェック
-                    if (mResource.Game.isAutomatic == Game.AutoMode.OFF &&
+                    if (mResource.Game.isAutomatic == GameData.AutomaticMode.None &&
                         GameScoreModule.AllFantasticCheck(n, k, score, mParams.Target.Enemy) > 0)
                     {
                         if (mResource.Game.network.isNetwork &&
@@ -1816,7 +1816,7 @@ public class GameAIModule : mObject
                             mResource.Game.fullScore.mdata[mResource.Game.enemies[k].score.mdata[n].itemFullNum].func.enemy.harmonySkill;
                     }
 
-                    if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Game.enemy.fcombo =
                             mResource.Game.enemies[k].score.mdata[n].data.enemy.fcombo;
@@ -1938,7 +1938,7 @@ public class GameAIModule : mObject
 
                 if (mResource.Game.enemies[k].score.mdata[n].data.enemy.scoreData.score > 0f)
                 {
-                    if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Game.enemy.combo =
                             mResource.Game.enemies[k].score.mdata[n].data.enemy.combo;
@@ -2047,7 +2047,7 @@ public class GameAIModule : mObject
                             }
                         }
 
-                        if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                         {
                             if (mResource.Game.enemies[k].score.mdata[n].data.enemy.seal)
                             {
@@ -2205,7 +2205,7 @@ public class GameAIModule : mObject
                 }
                 else
                 {
-                    if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Game.enemy.combo =
                             mResource.Game.enemies[k].score.mdata[n].data.enemy.combo;
@@ -2253,7 +2253,7 @@ public class GameAIModule : mObject
 
                         mResource.Thread.calc = mResource.Game.enemies[k].score.mdata[n].func.enemy.scoreProcess;
                     }
-                    else if (mResource.Game.isAutomatic != Game.AutoMode.OFF)
+                    else if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         mResource.Thread.calc = mResource.Game.enemies[k].score.mdata[n].func.enemy.scoreProcess;
                     }
@@ -2324,7 +2324,7 @@ public class GameAIModule : mObject
                         mResource.Game.fullScore.mdata[mResource.Game.mes[k].score.mdata[n].itemFullNum].net[mResource.Game.mes[k].networkNum].point;
                     mResource.Game.mes[k].score.mdata[n].data.me.scoreData.damageType = GameScoreEffect.DamageEffectType.Miss;
 
-                    if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == Game.AutoMode.OFF)
+                    if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None)
                     {
                         controller.score.setLife(
                             mResource.Game.mes[k].score.mdata[n].data.me.scoreData.type,
@@ -2426,7 +2426,7 @@ public class GameAIModule : mObject
                         mResource.Game.fullScore.mdata[mResource.Game.mes[k].score.mdata[n].itemFullNum].net[mResource.Game.mes[k].networkNum].point;
                     mResource.Game.mes[k].score.mdata[n].data.me.scoreData.damageType = GameScoreEffect.DamageEffectType.Cure;
 
-                    if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == Game.AutoMode.OFF)
+                    if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None)
                     {
                         controller.score.setLife(
                         mResource.Game.mes[k].score.mdata[n].data.me.scoreData.type,
@@ -2532,7 +2532,7 @@ public class GameAIModule : mObject
                     mResource.Game.mes[k].score.mdata[n].data.me.scoreData.perfPoint =
                         mResource.Game.fullScore.mdata[mResource.Game.mes[k].score.mdata[n].itemFullNum].net[mResource.Game.mes[k].networkNum].perfPoint;
 
-                    if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == Game.AutoMode.OFF)
+                    if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None)
                     {
                         controller.score.setLife(
                         mResource.Game.mes[k].score.mdata[n].data.me.scoreData.type,
@@ -2669,7 +2669,7 @@ public class GameAIModule : mObject
                             mResource.Game.fullScore.mdata[mResource.Game.enemy.score.mdata[n].itemFullNum].net[mResource.Game.enemy.networkNum].point;
                         mResource.Game.enemy.score.mdata[n].data.enemy.scoreData.damageType = GameScoreEffect.DamageEffectType.Miss;
 
-                        if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == Game.AutoMode.OFF)
+                        if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None)
                         {
                             controller.score.setLife(
                                 mResource.Game.enemy.score.mdata[n].data.enemy.scoreData.type,
@@ -2771,7 +2771,7 @@ public class GameAIModule : mObject
                             mResource.Game.fullScore.mdata[mResource.Game.enemy.score.mdata[n].itemFullNum].net[mResource.Game.enemy.networkNum].point;
                         mResource.Game.enemy.score.mdata[n].data.enemy.scoreData.damageType = GameScoreEffect.DamageEffectType.Cure;
 
-                        if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == Game.AutoMode.OFF)
+                        if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None)
                         {
                             controller.score.setLife(
                             mResource.Game.enemy.score.mdata[n].data.enemy.scoreData.type,
@@ -2878,7 +2878,7 @@ public class GameAIModule : mObject
                         mResource.Game.enemy.score.mdata[n].data.enemy.scoreData.perfPoint =
                             mResource.Game.fullScore.mdata[mResource.Game.enemy.score.mdata[n].itemFullNum].net[mResource.Game.enemy.networkNum].perfPoint;
 
-                        if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == Game.AutoMode.OFF)
+                        if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None)
                         {
                             controller.score.setLife(
                                 mResource.Game.enemy.score.mdata[n].data.enemy.scoreData.type,
@@ -3010,7 +3010,7 @@ public class GameAIModule : mObject
                             mResource.Game.fullScore.mdata[mResource.Game.enemies[k].score.mdata[n].itemFullNum].net[mResource.Game.enemies[k].networkNum].point;
                         mResource.Game.enemies[k].score.mdata[n].data.enemy.scoreData.damageType = GameScoreEffect.DamageEffectType.Miss;
 
-                        if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == Game.AutoMode.OFF)
+                        if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None)
                         {
                             controller.score.setLife(
                             mResource.Game.enemies[k].score.mdata[n].data.enemy.scoreData.type,
@@ -3112,7 +3112,7 @@ public class GameAIModule : mObject
                             mResource.Game.fullScore.mdata[mResource.Game.enemies[k].score.mdata[n].itemFullNum].net[mResource.Game.enemies[k].networkNum].point;
                         mResource.Game.enemies[k].score.mdata[n].data.enemy.scoreData.damageType = GameScoreEffect.DamageEffectType.Cure;
 
-                        if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == Game.AutoMode.OFF)
+                        if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None)
                         {
                             controller.score.setLife(
                                 mResource.Game.enemies[k].score.mdata[n].data.enemy.scoreData.type,
@@ -3219,7 +3219,7 @@ public class GameAIModule : mObject
                         mResource.Game.enemies[k].score.mdata[n].data.enemy.scoreData.perfPoint =
                             mResource.Game.fullScore.mdata[mResource.Game.enemies[k].score.mdata[n].itemFullNum].net[mResource.Game.enemies[k].networkNum].perfPoint;
 
-                        if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == Game.AutoMode.OFF)
+                        if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None)
                         {
                             controller.score.setLife(
                                 mResource.Game.enemies[k].score.mdata[n].data.enemy.scoreData.type,
@@ -3507,7 +3507,7 @@ public class GameAIModule : mObject
         {
             // Charging only happens in live play; in automatic mode just the effects and the
             // returned ID are used.
-            if (mResource.Game.isAutomatic == Game.AutoMode.OFF)
+            if (mResource.Game.isAutomatic == GameData.AutomaticMode.None)
             {
                 mResource.Game.mes[0].chargeSkill(att, 0f, true);
             }
@@ -3522,7 +3522,7 @@ public class GameAIModule : mObject
         }
         else if (direction > 0)
         {
-            if (mResource.Game.isAutomatic == Game.AutoMode.OFF)
+            if (mResource.Game.isAutomatic == GameData.AutomaticMode.None)
             {
                 mResource.Game.mes[1].chargeSkill(att, 0f, true);
             }

@@ -87,12 +87,12 @@ public class GameCharaWindow : Window {
         // No title text; the unit view fills the window.
         this.setFrame("",Setting.GameCharaWindow.Height,this.close.functionID,panel);
 
-		// BattleTower wrapper mode selects the BattleTower layout; every other mode uses Frame.
+		// BattleTower wrapper mode selects the TowerView layout; every other mode uses View.
 		// The view is parented to the panel itself, not to a contents panel.
-		this.unitView = UnitViewModule.Initialize(null,null,this.me,mResource.Game.wapperMode==GameData.WrapperMode.BattleTower?UnitViewModule.Mode.BattleTower:UnitViewModule.Mode.Frame,this.panel.transform,new Vector3(400f,585f,0f),this.controller);
+		this.unitView = UnitViewModule.Initialize(null,null,this.me,mResource.Game.wapperMode==GameData.WrapperMode.BattleTower?UnitViewModule.Mode.TowerView:UnitViewModule.Mode.View,this.panel.transform,new Vector3(400f,585f,0f),this.controller);
 		this.unitView.transform.localScale = Setting.GameCharaWindow.Scale;
 		//決定
-		this.closeButton = GenericButton.Initialize(0,this.receiver.gameObject,"setClose",(string.IsNullOrEmpty(this.close.image)?"MinusIcon":this.close.image),this.close.label,null,GenericButton.Mode.BigMenuWindow,Window.Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Window.Setting.Window.One.Button01);
+		this.closeButton = GenericButton.Initialize(0,this.receiver.gameObject,"setClose",(string.IsNullOrEmpty(this.close.image)?"MinusIcon":this.close.image),this.close.label,null,GenericButton.Mode.BigMenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Setting.Window.One.Button01);
 
 	}
 	

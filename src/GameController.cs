@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using Kayac.Lobi.SDK;
-using Persistence;
 
 #if UNITY_5_3
 using UnityEngine.SceneManagement;
@@ -472,7 +471,7 @@ public class GameController : MainController {
 
         yield return StartCoroutine(mFreeMemory.execGC());
 
-        if (!isRestart && mResource.Game.mode == GameData.GameMode.VS && mResource.Game.mes != null && mResource.Game.mes.Length > 0 && mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+        if (!isRestart && mResource.Game.mode == GameData.GameMode.VS && mResource.Game.mes != null && mResource.Game.mes.Length > 0 && mResource.Game.isAutomatic == GameData.AutomaticMode.None)
         {
             if (mResource.Instance.scene.DemoMode || !mResource.User.isTutorial(Setting.Game.SessionTutorialID))
             {
@@ -536,7 +535,7 @@ public class GameController : MainController {
                 }
                 yield break;
             }
-            if (mResource.Game.initState >= GameData.InitState.START)
+            if (mResource.Game.initState >= GameData.GameState.START)
             {
                 if (mResource.Game.mode == GameData.GameMode.Tutorial || mResource.Game.mode == GameData.GameMode.PracticeTutorial || mResource.Game.mode == GameData.GameMode.Adjust)
                     mResource.Thread.coroutine = result.TutorialProcess();
@@ -1650,8 +1649,8 @@ public class GameController : MainController {
         if (!mResource.Status.chk(Setting.Flag.State.GamePause))
             return;
         if (mode == "Exit"){
-            if (mResource.Game.isAutomatic != GameData.AutomaticMode.Off || mResource.Game.mode == GameData.GameMode.Tutorial || mResource.Game.mode == GameData.GameMode.PracticeTutorial || mResource.Game.mode == GameData.GameMode.Adjust) {
-                if (mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+            if (mResource.Game.isAutomatic != GameData.AutomaticMode.None || mResource.Game.mode == GameData.GameMode.Tutorial || mResource.Game.mode == GameData.GameMode.PracticeTutorial || mResource.Game.mode == GameData.GameMode.Adjust) {
+                if (mResource.Game.isAutomatic == GameData.AutomaticMode.None)
                     saveState(true);
                 stop();
                 mResource.Game.state = GameData.GameState.FINISH;
@@ -2321,7 +2320,7 @@ public class GameController : MainController {
             header.recLabel.cachedGameObject.SetActive(false);
         if (pause)
         {
-            if (mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+            if (mResource.Game.isAutomatic == GameData.AutomaticMode.None)
                 saveState(false);
         }
         else
@@ -2340,7 +2339,7 @@ public class GameController : MainController {
     {
         if (mResource.Game.network.isNetwork)
             mResource.NetworkController.Disconnect(networkRemove: true);
-        if (mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+        if (mResource.Game.isAutomatic == GameData.AutomaticMode.None)
             saveState(true);
     }
 

@@ -31,7 +31,9 @@ public partial struct GameData
 		Normal,
 		Hard,
 		Extream,
-		Hell
+		Hell,
+		VeryEasy,
+		PowerBeginner
 	}
 
 	public enum GameState
@@ -1084,6 +1086,32 @@ public partial struct GameData
 		}
 		
 		mResource.Thread.nonClearLoad = saveToServer();
+	}
+
+	/// <summary>
+	/// The server half of the save that preSaveToServer starts: waits, at most NetworkTimeout
+	/// seconds, for the ranking exchange to make the game ready, counts this game's colosseum quests
+	/// (setQuest) and writes the user record back. Success goes on to afterSaveToServer; a failure
+	/// rolls the user back and ends the upload with isUpdate unset, which the result page reports.
+	/// </summary>
+	public static IEnumerator saveToServer()
+	{
+		float time = mResource.Time.time + Setting.www.NetworkTimeout;
+		while (!mResource.Game.isReady && time > mResource.Time.time) {
+			yield return null;
+		}
+		try {
+			if (mResource.Game.isSet()) {
+				setQuest();
+			}
+			mResource.User.Update(KiiWrapper.SaveLevel.Save);
+		} catch (Exception e) {
+			Debug.Log(e.Message);
+			mResource.User.Reburt();
+			mResource.Game.isStartUpdate = false;
+			yield break;
+		}
+		mResource.Thread.nonClearLoad = afterSaveToServer();
 	}
 
 	public static IEnumerator afterSaveToServer()

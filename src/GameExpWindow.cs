@@ -95,7 +95,7 @@ public class GameExpWindow : Window {
 		//絆ポイント数字
 		this.pointLabel = mLayout.setLabelGradiate(Setting.ColorSet.Yellow.e.Start,Setting.ColorSet.Yellow.e.End,mLayout.setLabel(Setting.GameExpWindow.Money.Label.clone.set(""+mResource.Game.battle.maxMoney).set(this.panel.transform)));
 		//決定
-		this.closeButton = GenericButton.Initialize(0,this.receiver.gameObject,"setClose",(string.IsNullOrEmpty(this.close.image)?"MinusIcon":this.close.image),this.close.label,null,GenericButton.Mode.BigMenuWindow,Window.Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Window.Setting.Window.One.Button01);
+		this.closeButton = GenericButton.Initialize(0,this.receiver.gameObject,"setClose",(string.IsNullOrEmpty(this.close.image)?"MinusIcon":this.close.image),this.close.label,null,GenericButton.Mode.BigMenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Setting.Window.One.Button01);
 
 		// Two counters are prewarmed under separate names so they can run at the same time.
 		this.countExp = EffectController<Count>.Prewarm(this.controller.gameObject,"CountExpWindow",new Count(),EffectController.EffectOption.Manual);

@@ -156,7 +156,7 @@ public class GameFooterModule : mObject
                     }
                     // Under autoplay every gauge and background made so far is hidden. Unfilled
                     // slots are null, so the null checks are needed while the loop still runs.
-                    if(mResource.Game.isAutomatic != GameData.AutoPlay.OFF)
+                    if(mResource.Game.isAutomatic != GameData.AutomaticMode.None)
                     {
                         for(int j=0; j < 5; j++)
                         {
@@ -288,7 +288,7 @@ public class GameFooterModule : mObject
                     continue;
                 }
                 // Under autoplay the gauges are hidden, so only the prompt handling below runs.
-                if (mResource.Game.isAutomatic == GameData.AutoPlay.OFF)
+                if (mResource.Game.isAutomatic == GameData.AutomaticMode.None)
                 {
                     //
                     // ゲージをアニメーションさせて増加
@@ -356,7 +356,7 @@ public class GameFooterModule : mObject
                 continue;
             }
             // Manual play uses isStanby(true); autoplay uses isReady.
-            if (mResource.Game.isAutomatic == GameData.AutoPlay.OFF)
+            if (mResource.Game.isAutomatic == GameData.AutomaticMode.None)
             {
                 if (!mResource.Game.me.equipmentAttList[(int)att][i].charge.isGet() ||
                     !mResource.Game.me.equipmentAttList[(int)att][i].charge.get().isStanby(true))

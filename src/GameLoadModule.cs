@@ -1125,6 +1125,73 @@ public partial class GameLoadModule : Controller
 	}
 
 	/// <summary>
+	/// Builds the characters the game still lacks: the player from the user (the tower party in a
+	/// tower), the opponent, when the mode has one, and the session members from their UserInfo (a
+	/// dummy from the dummy table at the player's level, anyone else from UserMeta). The opponent of
+	/// a continued early Skill-tutorial game is built again. A restart then puts the saved character
+	/// state back (restartQuery). Clearing GameCharaLoad releases the waits in initProcess; on error
+	/// the flag stays set and isError ends them.
+	/// </summary>
+	protected IEnumerator setInit(bool overwrite)
+	{
+		try
+		{
+			if(overwrite || mResource.Game.me == null)
+			{
+				mResource.Game.me = mResource.Game.wapperMode == GameData.WrapperMode.BattleTower ? mResource.Tower.chara : mResource.User.chara;
+			}
+			if(mResource.Game.mode != GameData.GameMode.Practice && mResource.Game.mode != GameData.GameMode.PracticeTutorial && mResource.Game.mode != GameData.GameMode.Adjust && mResource.Game.user.isSet()
+				&& (overwrite || mResource.Game.enemy == null || (mResource.User.tutorialMode == TutorialController.Mode.Skill && mResource.User.tutorialModeSeq <= 2 && mResource.Game.continued)))
+			{
+				mResource.Game.enemy = loadChara(mResource.Game.user);
+			}
+			if(mResource.Game.userMes != null && (overwrite || mResource.Game.mes == null))
+			{
+				mResource.Game.mes = System.Array.ConvertAll(mResource.Game.userMes, loadChara);
+			}
+			if(mResource.Game.userEnemies != null && (overwrite || mResource.Game.enemies == null))
+			{
+				mResource.Game.enemies = System.Array.ConvertAll(mResource.Game.userEnemies, loadChara);
+			}
+			if(controller.isRestart)
+			{
+				mResource.Game.setCharaQuery(mResource.Game.restartQuery);
+			}
+		}
+		catch(System.Exception e)
+		{
+			Debug.Log(e.Message);
+			mResource.Thread.main = Error(Localization.Get(e.Message));
+			yield break;
+		}
+		yield return null;
+		if(!isError){mResource.Status.unset(Setting.Flag.Process.GameCharaLoad);}
+	}
+
+	/// <summary>
+	/// The character of one participant, with the type and use-chara number its UserInfo holds.
+	/// </summary>
+	private CharaData loadChara(GameData.UserInfo info)
+	{
+		CharaData chara;
+		if(info.isDummy)
+		{
+			chara = new CharaData(Setting.DummyUser.Data[info.ID].get(mResource.User.chara.charaLevel));
+			chara.isDummy = true;
+		}
+		else
+		{
+			KiiCorp.Cloud.Storage.KiiQuery query = new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", info.ID));
+			query.Limit = 1;
+			// No record for the ID makes result[0] throw; setInit turns that into the error window.
+			KiiWrapperResult result = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.UnSaveAndKeep).Query(query, "EnemyData", ModeData.SortMode.None);
+			chara = new CharaData(result[0], info.useChara);
+		}
+		chara.type = info.type;
+		return chara;
+	}
+
+	/// <summary>
 	/// Charges stamina only for a fresh VS start, and charges the bet only for a fresh,
 	/// non-continued game; a restart or continue does not charge again.
 	/// </summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using mTransform;
+using static mTransform;
 
 /// <summary>
 /// ゲーム中動きを管理するクラスです。

@@ -100,7 +100,7 @@ public class GameMusicModule : mObject {
 				);
 				// The process is tagged with the player's own ID in manual play and with the
 				// account ID in automatic play.
-				mResource.NetworkController.data.setProcess((mResource.Game.isAutomatic == GameData.AutomaticMode.Off ? mResource.Game.me.ID : mResource.User.ID), NetworkData.Process.ScoreSet);
+				mResource.NetworkController.data.setProcess((mResource.Game.isAutomatic == GameData.AutomaticMode.None ? mResource.Game.me.ID : mResource.User.ID), NetworkData.Process.ScoreSet);
 			}
 			// Non-masters mark ScoreSet only after they see the master's, so a set ScoreSet tells
 			// everyone the shared lists are ready to read.
@@ -111,7 +111,7 @@ public class GameMusicModule : mObject {
 				yield return null;
 			}
 			if(!mResource.Game.network.isMaster) {
-				mResource.NetworkController.data.setProcess((mResource.Game.isAutomatic == GameData.AutomaticMode.Off ? mResource.Game.me.ID : mResource.User.ID), NetworkData.Process.ScoreSet);
+				mResource.NetworkController.data.setProcess((mResource.Game.isAutomatic == GameData.AutomaticMode.None ? mResource.Game.me.ID : mResource.User.ID), NetworkData.Process.ScoreSet);
 			}
 			mResource.NetworkController.data.getScoreMap();
 
@@ -1019,7 +1019,7 @@ public class GameMusicModule : mObject {
 			
 			// In automatic modes a note is scored once the clock passes its timing, and ScoreSent
 			// keeps it from being scored twice.
-			if(mResource.Game.isAutomatic != GameData.AutomaticMode.Off && mResource.Game.me != null) {
+			if(mResource.Game.isAutomatic != GameData.AutomaticMode.None && mResource.Game.me != null) {
 
 				for(int i=mResource.Game.me.score.restartNum; i<mResource.Game.me.score.mdata.Count; i++) {
 					if(mResource.Game.me.score.mdata[i] != null && mResource.Game.me.score.mdata[i].isSet()) {
@@ -1127,7 +1127,7 @@ public class GameMusicModule : mObject {
 					if(!mResource.Game.me.score.mdata[i].obj.enQueued || mResource.Game.me.score.mdata[i].obj.deQueued) {
 						continue;
 					}
-					if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off) {
+					if(mResource.Game.isAutomatic == GameData.AutomaticMode.None) {
 						if((mResource.Game.me.score.mdata[i].getType() != MusicScoreData.Type.Hold
 							&& mResource.Time.tick > mResource.Game.me.score.mdata[i].tickTimingEnd)
 							|| (mResource.Game.me.score.mdata[i].getType() == MusicScoreData.Type.Hold

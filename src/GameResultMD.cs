@@ -102,7 +102,7 @@ public class GameResultMD : PageModule
 		thumb=ThumbButton.Initialize(
 			0,
 			this.gameObject,"setMusic",
-			ThumbButton.Mode.Channel,mResource.Game.music.ID,Setting.Music.Data[mResource.Game.music.ID].music.thumb,null,
+			ThumbButton.Mode.Result,mResource.Game.music.ID,Setting.Music.Data[mResource.Game.music.ID].music.thumb,null,
 			Setting.ColorSet.Yellow.c,
 			false,contents.transform,new Vector3(225f,680f,0f)
 		);
@@ -184,10 +184,10 @@ public class GameResultMD : PageModule
 		if(mResource.Game.mode==GameData.GameMode.Practice || mResource.Game.mode==GameData.GameMode.PracticeTutorial || mResource.Game.mode==GameData.GameMode.Adjust){
 			infomation=PlayInfomationModule.Initialize(
 				this.gameObject,"setLinkInfomation",
-				mResource.Game.mode==GameData.GameMode.PracticeTutorial ? PlayInfomationModule.Mode.FreeGameViewResult : PlayInfomationModule.Mode.FreeGameResult,mResource.User.chara,enemyData,userRanking.RankingPoint,userRanking.RankingNum,
+				mResource.Game.mode==GameData.GameMode.PracticeTutorial ? PlayInfomationModule.Mode.PracticeResultTutorial : PlayInfomationModule.Mode.PracticeResult,mResource.User.chara,enemyData,userRanking.RankingPoint,userRanking.RankingNum,
 				contents.transform,new Vector3(610f,680f,0f)
 			);
-		}else if(!mResource.Game.isAutomatic.Equals(GameData.GameAutomatic.None)){
+		}else if(!mResource.Game.isAutomatic.Equals(GameData.AutomaticMode.None)){
 			infomation=PlayInfomationModule.Initialize(
 				this.gameObject,"setLinkInfomation",baughtList,
 				PlayInfomationModule.Mode.PlayViewResult,mResource.User.chara,enemyData,mResource.Game.gameLevel,mResource.Game.music.ID,
@@ -236,7 +236,7 @@ public class GameResultMD : PageModule
 		);
 
 		// 総合点・ランク表示
-		if(!mResource.Game.isAutomatic.Equals(GameData.GameAutomatic.None)){
+		if(!mResource.Game.isAutomatic.Equals(GameData.AutomaticMode.None)){
 			// 見学
 		}else if(mResource.Game.mode==GameData.GameMode.Practice || mResource.Game.mode==GameData.GameMode.PracticeTutorial || mResource.Game.mode==GameData.GameMode.Adjust){
 			mLayout.setLabelWidth(
@@ -515,7 +515,7 @@ public class GameResultMD : PageModule
 
 		mResource.Thread.main=setCountUpResult();
 
-		if(!mResource.Game.isAutomatic.Equals(GameData.GameAutomatic.None)){
+		if(!mResource.Game.isAutomatic.Equals(GameData.AutomaticMode.None)){
 			controller.infomationModule.set("GameResultView");
 		}else{
 			controller.infomationModule.set(mResource.Game.mode==GameData.GameMode.Tutorial || mResource.Game.mode==GameData.GameMode.PracticeTutorial ? "GameResultTutorial" : (mResource.Game.mode==GameData.GameMode.Practice ? "GameResultPractice" : "GameResultVS"));
@@ -635,7 +635,7 @@ public class GameResultMD : PageModule
 	public void setMusic()
 	{
 		// Spectating and demo plays don't link to the music page.
-		if(!mResource.Game.isAutomatic.Equals(GameData.GameAutomatic.None))return;
+		if(!mResource.Game.isAutomatic.Equals(GameData.AutomaticMode.None))return;
 		if(mResource.Instance.scene.DemoMode)return;
 
 		mResource.Mode.set("MusicID",mResource.Game.music.ID);
@@ -664,7 +664,7 @@ public class GameResultMD : PageModule
 			// ranking opens with the cursor on the user's rank, but only for the user's own play.
 			if(string.IsNullOrEmpty(mResource.Game.battle.ratingID)){
 				mResource.Mode.set("MusicID",mResource.Game.music.ID);
-				if(mResource.Game.isAutomatic.Equals(GameData.GameAutomatic.None))mResource.Mode.set("CursorOrigin",userRanking.RankingNum);
+				if(mResource.Game.isAutomatic.Equals(GameData.AutomaticMode.None))mResource.Mode.set("CursorOrigin",userRanking.RankingNum);
 				if(mResource.Game.wapperMode==GameData.WrapperMode.BattleTower){
 					if(mResource.Tower.isClear || mResource.Tower.isFinish)mResource.Mode.set("IsFooterDisable",1);
 				}
@@ -677,7 +677,7 @@ public class GameResultMD : PageModule
 			mResource.Mode.set("MusicID",mResource.Game.music.ID);
 			mResource.Mode.set("RankingRange",(int)mResource.Mode.setting.SortModeLobi);
 			// 無料ゲームジャンプの場合はカーソル持ってこない
-			if(mResource.Game.isAutomatic.Equals(GameData.GameAutomatic.None))mResource.Mode.set("CursorOrigin",1);
+			if(mResource.Game.isAutomatic.Equals(GameData.AutomaticMode.None))mResource.Mode.set("CursorOrigin",1);
 			else mResource.Mode.set("CursorOrigin",0);
 
 			if(mResource.Game.wapperMode==GameData.WrapperMode.BattleTower){
@@ -821,7 +821,7 @@ public class GameResultMD : PageModule
 	{
 		if(mResource.Instance.scene.DemoMode)return;
 
-		// Checked from the highest step down. Reaching Unit opens every menu, and Con100 opens
+		// Checked from the highest step down. Reaching Unit opens every menu, and Play opens
 		// only Home.
 		if(mResource.User.tutorialMode>=TutorialController.Mode.Unit){
 			mResource.Instance.turoailWindow.setModeOpen("Item",true);
@@ -830,7 +830,7 @@ public class GameResultMD : PageModule
 			mResource.Instance.turoailWindow.setModeOpen("Shop",true);
 			mResource.Instance.turoailWindow.setModeOpen("Other",true);
 			controller.footerModule.setAllEnable();
-		}else if(mResource.User.tutorialMode>=TutorialController.Mode.Con100){
+		}else if(mResource.User.tutorialMode>=TutorialController.Mode.Play){
 			mResource.Instance.turoailWindow.setModeOpen("Home",true);
 		}
 	}

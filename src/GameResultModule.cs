@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using KiiWrapper;
+using static KiiWrapper;
 using Kayac.Lobi.SDK;
 
 public class GameResultModule : Controller
@@ -169,7 +169,7 @@ public class GameResultModule : Controller
 
             // Auto-play games that recorded a replay stop the capture and offer the replay before
             // anything else. Restarted games never offer a replay.
-            if (mResource.Game.isAutomatic != GameData.AutomaticMode.Default
+            if (mResource.Game.isAutomatic != GameData.AutomaticMode.None
             && mResource.Game.isRec
             && !controller.isRestart
             && LobiRecBridge.IsCapturing()
@@ -196,7 +196,7 @@ public class GameResultModule : Controller
                 Localization.Get("WatchRecMovie"),
                 mResource.Game.mode == GameData.GameMode.Practice ||
                 mResource.Game.mode == GameData.GameMode.PracticeTutorial ||
-                mResource.Game.isAutomatic != GameData.AutomaticMode.Default
+                mResource.Game.isAutomatic != GameData.AutomaticMode.None
                 ? Localization.Get("WatchRecMovieFreeExplain")
                 : string.Format(Localization.Get("WatchRecMovieExplain"),
                     (int)(mResource.Game.battle.maxMoney * (Setting.Game.ShareMovieBonus - 1.0f))),
@@ -208,7 +208,7 @@ public class GameResultModule : Controller
                 WindowController.WindowOption.Show);
 
         }
-        else if (mResource.Game.isAutomatic != GameData.AutomaticMode.Default)
+        else if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
         {
             // Auto-play games without a replay skip the chest and the reward windows. They save
             // and leave straight away.
@@ -538,7 +538,7 @@ public class GameResultModule : Controller
                 Localization.Get("WatchRecMovie"),
                 mResource.Game.mode == GameData.GameMode.Practice ||
                 mResource.Game.mode == GameData.GameMode.PracticeTutorial ||
-                mResource.Game.isAutomatic != GameData.AutomaticMode.Default
+                mResource.Game.isAutomatic != GameData.AutomaticMode.None
                 ? Localization.Get("WatchRecMovieFreeExplain")
                 : string.Format(Localization.Get("WatchRecMovieExplain"),
                     (int)(mResource.Game.battle.maxMoney * (Setting.Game.ShareMovieBonus - 1.0f))),
@@ -568,7 +568,7 @@ public class GameResultModule : Controller
                     Localization.Get("ShareResult"),
                     mResource.Game.mode == GameData.GameMode.Practice ||
                     mResource.Game.mode == GameData.GameMode.PracticeTutorial ||
-                    mResource.Game.isAutomatic != GameData.AutomaticMode.Default
+                    mResource.Game.isAutomatic != GameData.AutomaticMode.None
                     ? Localization.Get("ShareResultFreeExplain")
                     : string.Format(Localization.Get("ShareResultExplain"),
                         (int)(mResource.Game.battle.maxMoney * (Setting.Game.ShareBonus - 1.0f))),
@@ -704,7 +704,7 @@ public class GameResultModule : Controller
 
         // Draw and lose replay prompts always use the free text. Both branches of the condition
         // give the same key.
-        if (mResource.Game.isAutomatic != GameData.AutomaticMode.Default && mResource.Game.isRec &&
+        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None && mResource.Game.isRec &&
             !controller.isRestart && LobiRecBridge.IsCapturing()) {
             LobiRecBridge.StopCapturing();
             
@@ -715,7 +715,7 @@ public class GameResultModule : Controller
 				Localization.Get("WatchRecMovie"),
 				mResource.Game.mode == GameData.GameMode.Practice ||
 				mResource.Game.mode == GameData.GameMode.PracticeTutorial ||
-				mResource.Game.isAutomatic != GameData.AutomaticMode.Default
+				mResource.Game.isAutomatic != GameData.AutomaticMode.None
 				? Localization.Get("WatchRecMovieFreeExplain")
 				: Localization.Get("WatchRecMovieFreeExplain"),
                     controller.recFilePath,
@@ -725,7 +725,7 @@ public class GameResultModule : Controller
                 ),
                 WindowController.WindowOption.Show);
 
-        } else if (mResource.Game.isAutomatic != GameData.AutomaticMode.Default) {
+        } else if (mResource.Game.isAutomatic != GameData.AutomaticMode.None) {
             
             if (mResource.Game.wapperMode == GameData.WrapperMode.BattleTower)
                 mResource.Mode.mode = ModeData.Mode.Play_Tower_EndMovie;
@@ -862,7 +862,7 @@ public class GameResultModule : Controller
 				Localization.Get("WatchRecMovie"),
 				mResource.Game.mode == GameData.GameMode.Practice ||
 				mResource.Game.mode == GameData.GameMode.PracticeTutorial ||
-				mResource.Game.isAutomatic != GameData.AutomaticMode.Default
+				mResource.Game.isAutomatic != GameData.AutomaticMode.None
 				? Localization.Get("WatchRecMovieFreeExplain")
 				: Localization.Get("WatchRecMovieFreeExplain"),
                     controller.recFilePath,
@@ -899,7 +899,7 @@ public class GameResultModule : Controller
             if (mResource.Game.wapperMode == GameData.WrapperMode.BattleTower || mResource.Game.wapperMode == GameData.WrapperMode.Collosseum) {
                 showedDrawResult("no");
             } else if ((int)mResource.User.tutorialMode >= (int)TutorialController.Mode.Skill ||
-                       (mResource.User.tutorialMode == TutorialController.Mode.Skill && mResource.User.tutorialModeSeq <= (int)TutorialController.SkillMode.Skill5)) {
+                       (mResource.User.tutorialMode == TutorialController.Mode.Skill && mResource.User.tutorialModeSeq <= 5)) {
                 WindowController.Init("DrawResult", new PayPrizmWindow(gameObject, "showedDrawResult",
                                                                      Localization.Get("DoYouContinue?"),
                                                                      Localization.Get("ContinueExplain"),
@@ -1247,7 +1247,7 @@ public class GameResultModule : Controller
 		userChara = CharaData.CloneCharaData(mResource.Game.me);
         setTutorialWindow();
 
-        if (mResource.Game.isAutomatic != GameData.AutomaticMode.Default && mResource.Game.isRec &&
+        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None && mResource.Game.isRec &&
             !controller.isRestart && LobiRecBridge.IsCapturing()) {
             LobiRecBridge.StopCapturing();
             
@@ -1258,7 +1258,7 @@ public class GameResultModule : Controller
 				Localization.Get("WatchRecMovie"),
 				mResource.Game.mode == GameData.GameMode.Practice ||
 				mResource.Game.mode == GameData.GameMode.PracticeTutorial ||
-				mResource.Game.isAutomatic != GameData.AutomaticMode.Default
+				mResource.Game.isAutomatic != GameData.AutomaticMode.None
 				? Localization.Get("WatchRecMovieFreeExplain")
 				: Localization.Get("WatchRecMovieFreeExplain"),
                     controller.recFilePath,
@@ -1268,7 +1268,7 @@ public class GameResultModule : Controller
                 ),
                 WindowController.WindowOption.Show);
 
-        } else if (mResource.Game.isAutomatic != GameData.AutomaticMode.Default) {
+        } else if (mResource.Game.isAutomatic != GameData.AutomaticMode.None) {
             
             if (mResource.Game.wapperMode == GameData.WrapperMode.BattleTower)
                 mResource.Mode.mode = ModeData.Mode.Play_Tower_EndMovie;
@@ -1400,7 +1400,7 @@ public class GameResultModule : Controller
                                                     Localization.Get("WatchRecMovie"),
                                                     mResource.Game.mode == GameData.GameMode.Practice ||
                                                     mResource.Game.mode == GameData.GameMode.PracticeTutorial ||
-                                                    mResource.Game.isAutomatic != GameData.AutomaticMode.Default
+                                                    mResource.Game.isAutomatic != GameData.AutomaticMode.None
                                                     ? Localization.Get("WatchRecMovieFreeExplain")
                                                     : Localization.Get("WatchRecMovieFreeExplain"),
                                                     controller.recFilePath,
@@ -1431,7 +1431,7 @@ public class GameResultModule : Controller
             if (mResource.Game.wapperMode == GameData.WrapperMode.BattleTower || mResource.Game.wapperMode == GameData.WrapperMode.Collosseum) {
                 showedLoseResult("no");
             } else if ((int)mResource.User.tutorialMode >= (int)TutorialController.Mode.Skill ||
-                       (mResource.User.tutorialMode == TutorialController.Mode.Skill && mResource.User.tutorialModeSeq <= (int)TutorialController.SkillMode.Skill5)) {
+                       (mResource.User.tutorialMode == TutorialController.Mode.Skill && mResource.User.tutorialModeSeq <= 5)) {
                 WindowController.Init("DrawResult", new PayPrizmWindow(gameObject, "showedLoseResult",
                                                                            Localization.Get("DoYouContinue?"),
                                                                            Localization.Get("ContinueExplain"),

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MusicParameters;
 using static GameData;
 
 public class GameScoreEffect : mObject
@@ -43,7 +42,8 @@ public class GameScoreEffect : mObject
 		DeBuff,
 		SkillMiss,
 		SkillCure,
-		SkillActiveCure
+		SkillActiveCure,
+		None
 	}
 
 	public Color transparent;
@@ -804,7 +804,7 @@ public class GameScoreEffect : mObject
 
 				// fantasticString has entries only at 1..4. NONE is excluded here, so slot 0 is
 				// never read.
-				if (mResource.Game.me.score.mdata [n].data.me.scoreData.fantastic != FantasticEffect.NONE) {
+				if (mResource.Game.me.score.mdata [n].data.me.scoreData.fantastic != FantasticEffect.None) {
 					// fantastic recoruse seq
 					if (controller.skillEffect.criticalAnimationSeq [atr] >= Setting.Game.SkillEffect.CriticalAnimation.Count - 1) {
 						controller.skillEffect.criticalAnimationSeq [atr] = 0;

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using wwwClass;
-using mParts;
 
 /// <summary>
 /// ゲームスコア.

@@ -67,7 +67,7 @@ public partial class GameSkillEffect : mObject
         }
         // In automatic play the AI is told about the support flick so it can resolve the swipe
         // itself.
-        if (mResource.Game.isAutomatic != mResource.AutomaticType.None) {
+        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None) {
           controller.ai.CalcSupportFlick(n, mResource.Game.me.score.mdata[n].obj.swipeInt, mResource.Game.me.score.mdata[n].attribution);
         }
       }
@@ -473,12 +473,12 @@ public partial class GameSkillEffect : mObject
       if (k >= 0) {
         // The skill runs locally in automatic play, or when this client calculates for that player
         // and note. Otherwise another client is expected to run it.
-        if (mResource.Game.isAutomatic != mResource.AutomaticType.None || mResource.Game.network.isCalc(mResource.Game.mes[k].ID, n)) {
+        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None || mResource.Game.network.isCalc(mResource.Game.mes[k].ID, n)) {
           // gameTask holds a single task, so this assignment replaces any task still pending.
           mResource.Thread.gameTask = mResource.Game.mes[k].score.mdata[n].func.me.runSkill;
         }
       } else {
-        if (mResource.Game.isAutomatic != mResource.AutomaticType.None || mResource.Game.network.isCalc(mResource.Game.me.ID, n)) {
+        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None || mResource.Game.network.isCalc(mResource.Game.me.ID, n)) {
           mResource.Thread.gameTask = mResource.Game.me.score.mdata[n].func.me.runSkill;
         }
       }
@@ -556,11 +556,11 @@ public partial class GameSkillEffect : mObject
 
       if (k >= 0) {
         // Uses the same local-run rule as the own side, queuing the enemy-side runSkill.
-        if (mResource.Game.isAutomatic != mResource.AutomaticType.None || mResource.Game.network.isCalc(mResource.Game.enemies[k].ID, n)) {
+        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None || mResource.Game.network.isCalc(mResource.Game.enemies[k].ID, n)) {
           mResource.Thread.gameTask = mResource.Game.enemies[k].score.mdata[n].func.enemy.runSkill;
         }
       } else {
-        if (mResource.Game.isAutomatic != mResource.AutomaticType.None || mResource.Game.network.isCalc(mResource.Game.enemy.ID, n)) {
+        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None || mResource.Game.network.isCalc(mResource.Game.enemy.ID, n)) {
           mResource.Thread.gameTask = mResource.Game.enemy.score.mdata[n].func.enemy.runSkill;
         }
       }

@@ -1,5 +1,5 @@
 using Setting;
-using Setting.Game;
+using static Setting.Game;
 using System.Collections;
 using UnityEngine;
 

@@ -489,7 +489,7 @@ public partial class GameSkillEffect : mObject
 		controller.skillEffect.skillAnimation[skill.SID].isTest     = false ;
 
 		//==== タイプに合わせてアニメーションを再生 =====
-		if( controller.skillEffect.skillAnimation[skill.SID].skill.skill.effect.type == FixedSetting.Skill.AnimationType.Effect )
+		if( controller.skillEffect.skillAnimation[skill.SID].skill.skill.effect.type == FixedSetting.Skill.AnimationType.Stay )
 		{
 			controller.skillEffect.skillAnimation[skill.SID].attribution    = controller.skillEffect.skillAnimation[skill.SID].skill.skill.skill.attribution;
 			controller.skillEffect.skillAnimation[skill.SID].position       = ( skill.EnemyType == mParams.Target.Me ) ? controller.skillEffect.PotisionMe[controller.skillEffect.skillAnimation[skill.SID].skill.skill.effect.position] : controller.skillEffect.PotisionEnemy[controller.skillEffect.skillAnimation[skill.SID].skill.skill.effect.position];
@@ -504,7 +504,7 @@ public partial class GameSkillEffect : mObject
 			yield return null ;
 			controller.skillEffect.skillAnimation[skill.SID].Play();
 			controller.skillEffect.skillAnimation[skill.SID].Started    = true ;
-			// Timed by mResource.Time rather than by the effect, so Effect-type previews last
+			// Timed by mResource.Time rather than by the effect, so Stay-type previews last
 			// exactly TestTime.
 			while( mResource.Time.time < controller.skillEffect.skillAnimation[skill.SID].endTime )
 			{
@@ -561,7 +561,7 @@ public partial class GameSkillEffect : mObject
 		}
 
 		//==== タイプに合わせてアニメーションを再生 =====
-		if( controller.skillEffect.skillAnimationEnemy[skill.SID].skill.skill.effect.type == FixedSetting.Skill.AnimationType.Effect )
+		if( controller.skillEffect.skillAnimationEnemy[skill.SID].skill.skill.effect.type == FixedSetting.Skill.AnimationType.Stay )
 		{
 			controller.skillEffect.skillAnimationEnemy[skill.SID].attribution    = controller.skillEffect.skillAnimationEnemy[skill.SID].skill.skill.skill.attribution;
 			controller.skillEffect.skillAnimationEnemy[skill.SID].position       = ( skill.EnemyType == mParams.Target.Me ) ? controller.skillEffect.PotisionMe[controller.skillEffect.skillAnimationEnemy[skill.SID].skill.skill.effect.position] : controller.skillEffect.PotisionEnemy[controller.skillEffect.skillAnimationEnemy[skill.SID].skill.skill.effect.position];
@@ -654,17 +654,6 @@ public partial class GameSkillEffect : mObject
 			this.label  = label                     ;
 			this.effect = effect                    ;
 		}
-	}
-	//===== クリックエフェクト =====
-	public partial struct ClickAnimation
-	{
-		public	ParticleSystem 				main		;			//メインパーティクル
-		public	ParticleSystem 				sub			;			//サブパーティクル
-		public	GameObject		            obj			;			//オブジェクト
-		public EffectController<SkillAnimationEffect>	noneffect	;			//NoEffect
-		public SpriteRenderer					sprite		;			//スプライト
-		public Transform						transform	;			//Transform
-		public Transform						spriteTransform	;			//spriteTransform
 	}
 
 	private	void	OnDestroy()

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// ゲーム上スキル用線関係
 /// </summary>
-public class GameSkillEffect : mObject {
+public partial class GameSkillEffect : mObject {
 
     /// <summary>
     /// Holds one click effect in one of two forms: a particle pair, or a sprite driven by an effect

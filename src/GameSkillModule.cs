@@ -1572,7 +1572,7 @@ public class GameSkillModule : mObject
                         yield return null;
                         // When updateOnly is set, the None text is shown instead of the condition
                         // name. The reflected side's updateOnly is checked here, not the caster's.
-                        controller.skillEffect.textAnimationEnemy[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? mParams.StatusEffect.None : (k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).addSkillData.skill.skill.condition];
+                        controller.skillEffect.textAnimationEnemy[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? mParams.StatusEffect.NONE : (k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).addSkillData.skill.skill.condition];
                         // The enemy-side label uses two text layers that must match.
                         controller.skillEffect.textAnimationEnemy[atr].eLabel.text = controller.skillEffect.textAnimationEnemy[atr].sLabel.text;
                         mUtil.enableHeavy(controller.skillEffect.textAnimationEnemy[atr].sLabel);
@@ -1593,7 +1593,7 @@ public class GameSkillModule : mObject
                         atr = 0;
                         controller.skillEffect.textAnimation[atr].anime.OnPlayPause();
                         yield return null;
-                        controller.skillEffect.textAnimation[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? mParams.StatusEffect.None : (k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).addSkillData.skill.skill.condition];
+                        controller.skillEffect.textAnimation[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? mParams.StatusEffect.NONE : (k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).addSkillData.skill.skill.condition];
                         mUtil.enableHeavy(controller.skillEffect.textAnimation[atr].sLabel);
                         yield return null;
                         // In landscape the player side reuses the enemy-side animation settings
@@ -1615,7 +1615,7 @@ public class GameSkillModule : mObject
                         atr = 0;
                         controller.skillEffect.textAnimation[atr].anime.OnPlayPause();
                         yield return null;
-                        controller.skillEffect.textAnimation[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? mParams.StatusEffect.None : (k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).addSkillData.skill.skill.condition];
+                        controller.skillEffect.textAnimation[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? mParams.StatusEffect.NONE : (k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).addSkillData.skill.skill.condition];
                         mUtil.enableHeavy(controller.skillEffect.textAnimation[atr].sLabel);
                         yield return null;
                         controller.skillEffect.textAnimation[atr].anime.Play(controller.skillEffect.textAnimation[atr].sLabel.cachedGameObject, controller.skillEffect.textAnimation[atr].sLabel.cachedTransform, Setting.Game.SkillEffect.TextAnimation.AnimationTime, controller.skillEffect.textAnimation[atr].anime.clone.set(mLayout.setLabelWidth(controller.skillEffect.textAnimation[atr].sLabel.text, (mResource.Instance.scene.isLandscape ? Setting.Game.SkillEffect.TextAnimation.AnimeEnemy : Setting.Game.SkillEffect.TextAnimation.Anime).scale, (mResource.Instance.scene.isLandscape ? Setting.Game.SkillEffect.TextAnimation.AnimeEnemy : Setting.Game.SkillEffect.TextAnimation.Anime).fontStyle.size)));
@@ -1632,7 +1632,7 @@ public class GameSkillModule : mObject
                         atr = 0;
                         controller.skillEffect.textAnimationEnemy[atr].anime.OnPlayPause();
                         yield return null;
-                        controller.skillEffect.textAnimationEnemy[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? mParams.StatusEffect.None : (k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).addSkillData.skill.skill.condition];
+                        controller.skillEffect.textAnimationEnemy[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? mParams.StatusEffect.NONE : (k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).addSkillData.skill.skill.condition];
                         controller.skillEffect.textAnimationEnemy[atr].eLabel.text = controller.skillEffect.textAnimationEnemy[atr].sLabel.text;
                         mUtil.enableHeavy(controller.skillEffect.textAnimationEnemy[atr].sLabel);
                         yield return null;
@@ -2242,7 +2242,7 @@ public class GameSkillModule : mObject
                         yield return null;
                         // For an enemy buff reflected to the player, the player side's updateOnly
                         // decides whether the condition name is replaced with None.
-                        controller.skillEffect.textAnimation[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? mParams.StatusEffect.None : (k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).addSkillData.skill.skill.condition];
+                        controller.skillEffect.textAnimation[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? mParams.StatusEffect.NONE : (k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).addSkillData.skill.skill.condition];
                         mUtil.enableHeavy(controller.skillEffect.textAnimation[atr].sLabel);
                         yield return null;
                         controller.skillEffect.textAnimation[atr].anime.Play(controller.skillEffect.textAnimation[atr].sLabel.cachedGameObject, controller.skillEffect.textAnimation[atr].sLabel.cachedTransform, Setting.Game.SkillEffect.TextAnimation.AnimationTime, controller.skillEffect.textAnimation[atr].anime.clone.set(mLayout.setLabelWidth(controller.skillEffect.textAnimation[atr].sLabel.text, (mResource.Instance.scene.isLandscape ? Setting.Game.SkillEffect.TextAnimation.AnimeEnemy : Setting.Game.SkillEffect.TextAnimation.Anime).scale, (mResource.Instance.scene.isLandscape ? Setting.Game.SkillEffect.TextAnimation.AnimeEnemy : Setting.Game.SkillEffect.TextAnimation.Anime).fontStyle.size)));
@@ -2259,7 +2259,7 @@ public class GameSkillModule : mObject
                         atr = 0;
                         controller.skillEffect.textAnimationEnemy[atr].anime.OnPlayPause();
                         yield return null;
-                        controller.skillEffect.textAnimationEnemy[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? mParams.StatusEffect.None : (k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).addSkillData.skill.skill.condition];
+                        controller.skillEffect.textAnimationEnemy[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? mParams.StatusEffect.NONE : (k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).addSkillData.skill.skill.condition];
                         controller.skillEffect.textAnimationEnemy[atr].eLabel.text = controller.skillEffect.textAnimationEnemy[atr].sLabel.text;
                         mUtil.enableHeavy(controller.skillEffect.textAnimationEnemy[atr].sLabel);
                         yield return null;
@@ -2280,7 +2280,7 @@ public class GameSkillModule : mObject
                         atr = 0;
                         controller.skillEffect.textAnimationEnemy[atr].anime.OnPlayPause();
                         yield return null;
-                        controller.skillEffect.textAnimationEnemy[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? mParams.StatusEffect.None : (k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).addSkillData.skill.skill.condition];
+                        controller.skillEffect.textAnimationEnemy[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? mParams.StatusEffect.NONE : (k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).addSkillData.skill.skill.condition];
                         controller.skillEffect.textAnimationEnemy[atr].eLabel.text = controller.skillEffect.textAnimationEnemy[atr].sLabel.text;
                         mUtil.enableHeavy(controller.skillEffect.textAnimationEnemy[atr].sLabel);
                         yield return null;
@@ -2297,7 +2297,7 @@ public class GameSkillModule : mObject
                         atr = 0;
                         controller.skillEffect.textAnimation[atr].anime.OnPlayPause();
                         yield return null;
-                        controller.skillEffect.textAnimation[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? mParams.StatusEffect.None : (k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).addSkillData.skill.skill.condition];
+                        controller.skillEffect.textAnimation[atr].sLabel.text = controller.skillEffect.textAnimationData[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? mParams.StatusEffect.NONE : (k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).addSkillData.skill.skill.condition];
                         mUtil.enableHeavy(controller.skillEffect.textAnimation[atr].sLabel);
                         yield return null;
                         controller.skillEffect.textAnimation[atr].anime.Play(controller.skillEffect.textAnimation[atr].sLabel.cachedGameObject, controller.skillEffect.textAnimation[atr].sLabel.cachedTransform, Setting.Game.SkillEffect.TextAnimation.AnimationTime, controller.skillEffect.textAnimation[atr].anime.clone.set(mLayout.setLabelWidth(controller.skillEffect.textAnimation[atr].sLabel.text, (mResource.Instance.scene.isLandscape ? Setting.Game.SkillEffect.TextAnimation.AnimeEnemy : Setting.Game.SkillEffect.TextAnimation.Anime).scale, (mResource.Instance.scene.isLandscape ? Setting.Game.SkillEffect.TextAnimation.AnimeEnemy : Setting.Game.SkillEffect.TextAnimation.Anime).fontStyle.size)));

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using mLib;
-using mCommand;
-using mConvert;
-using Session;
 
 /// <summary>
 /// Banner that slides in when an equipped skill triggers an extra effect, showing the skill name

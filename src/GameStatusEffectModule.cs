@@ -612,7 +612,7 @@ public class GameStatusEffectModule : mObject
 			// The life change is applied only when this side computes it: offline, or when isCalc
 			// accepts this ID and n in a network game. Otherwise only damage stats are recorded.
 			if( ( !mResource.Game.network.isNetwork || mResource.Game.network.isCalc( mResource.Game.me.ID,n ) )
-			&&  mResource.Game.isAutomatic == GameData.RETRY.RETRY )
+			&&  mResource.Game.isAutomatic == GameData.AutomaticMode.None )
 			{
 				// With the subtracting convention above, a negative total is sent as Type.Cure
 				// with its absolute value.
@@ -1030,7 +1030,7 @@ public class GameStatusEffectModule : mObject
 		if( scorePoint != 0.0f )
 		{
 			if( ( !mResource.Game.network.isNetwork || mResource.Game.network.isCalc( mResource.Game.enemy.ID,n ) )
-			&&  mResource.Game.isAutomatic == GameData.RETRY.RETRY )
+			&&  mResource.Game.isAutomatic == GameData.AutomaticMode.None )
 			{
 				if( scorePoint < 0.0f )
 				{
@@ -1309,26 +1309,26 @@ public class GameStatusEffectModule : mObject
 	/// </summary>
 	public static bool GetStatusEffectReflect( CharaData.StatusEffectValue[] me, CharaData.StatusEffectValue[] enemy, CharaData.StatusEffectValue[] meAb, CharaData.StatusEffectValue[] enemyAb, mParams.Attribution att )
 	{
-		// Each element maps to its own Reflect key: Light to _L, Dark to _D, Fire to _F, Water to
-		// _W and Leaf to _N. Other elements never reflect.
+		// Each element maps to its own REF key: Light to LightREF, Dark to DarkREF, Fire to FireREF, Water to
+		// WaterREF and Leaf to LeafREF. Other elements never reflect.
 		if( att == mParams.Attribution.Light )
 		{
-			if( enemy[(int)mParams.StatusEffect.Reflect_L] != null && enemy[(int)mParams.StatusEffect.Reflect_L].isActive )
+			if( enemy[(int)mParams.StatusEffect.LightREF] != null && enemy[(int)mParams.StatusEffect.LightREF].isActive )
 			{
 				// Example: count 1 reflects once, drops to 0, and the effect is unset.
-				if( enemy[(int)mParams.StatusEffect.Reflect_L].count > 0 )
+				if( enemy[(int)mParams.StatusEffect.LightREF].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Reflect_L].count--;
-					if( enemy[(int)mParams.StatusEffect.Reflect_L].count <= 0 )
+					enemy[(int)mParams.StatusEffect.LightREF].count--;
+					if( enemy[(int)mParams.StatusEffect.LightREF].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Reflect_L].unset();
+						enemy[(int)mParams.StatusEffect.LightREF].unset();
 					}
 				}
 				return true;
 			}
 			else
 			{
-				if( enemyAb[(int)mParams.StatusEffect.Reflect_L] != null && enemyAb[(int)mParams.StatusEffect.Reflect_L].isActive )
+				if( enemyAb[(int)mParams.StatusEffect.LightREF] != null && enemyAb[(int)mParams.StatusEffect.LightREF].isActive )
 				{
 					return true;
 				}
@@ -1336,21 +1336,21 @@ public class GameStatusEffectModule : mObject
 		}
 		if( att == mParams.Attribution.Dark )
 		{
-			if( enemy[(int)mParams.StatusEffect.Reflect_D] != null && enemy[(int)mParams.StatusEffect.Reflect_D].isActive )
+			if( enemy[(int)mParams.StatusEffect.DarkREF] != null && enemy[(int)mParams.StatusEffect.DarkREF].isActive )
 			{
-				if( enemy[(int)mParams.StatusEffect.Reflect_D].count > 0 )
+				if( enemy[(int)mParams.StatusEffect.DarkREF].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Reflect_D].count--;
-					if( enemy[(int)mParams.StatusEffect.Reflect_D].count <= 0 )
+					enemy[(int)mParams.StatusEffect.DarkREF].count--;
+					if( enemy[(int)mParams.StatusEffect.DarkREF].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Reflect_D].unset();
+						enemy[(int)mParams.StatusEffect.DarkREF].unset();
 					}
 				}
 				return true;
 			}
 			else
 			{
-				if( enemyAb[(int)mParams.StatusEffect.Reflect_D] != null && enemyAb[(int)mParams.StatusEffect.Reflect_D].isActive )
+				if( enemyAb[(int)mParams.StatusEffect.DarkREF] != null && enemyAb[(int)mParams.StatusEffect.DarkREF].isActive )
 				{
 					return true;
 				}
@@ -1358,21 +1358,21 @@ public class GameStatusEffectModule : mObject
 		}
 		if( att == mParams.Attribution.Fire )
 		{
-			if( enemy[(int)mParams.StatusEffect.Reflect_F] != null && enemy[(int)mParams.StatusEffect.Reflect_F].isActive )
+			if( enemy[(int)mParams.StatusEffect.FireREF] != null && enemy[(int)mParams.StatusEffect.FireREF].isActive )
 			{
-				if( enemy[(int)mParams.StatusEffect.Reflect_F].count > 0 )
+				if( enemy[(int)mParams.StatusEffect.FireREF].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Reflect_F].count--;
-					if( enemy[(int)mParams.StatusEffect.Reflect_F].count <= 0 )
+					enemy[(int)mParams.StatusEffect.FireREF].count--;
+					if( enemy[(int)mParams.StatusEffect.FireREF].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Reflect_F].unset();
+						enemy[(int)mParams.StatusEffect.FireREF].unset();
 					}
 				}
 				return true;
 			}
 			else
 			{
-				if( enemyAb[(int)mParams.StatusEffect.Reflect_F] != null && enemyAb[(int)mParams.StatusEffect.Reflect_F].isActive )
+				if( enemyAb[(int)mParams.StatusEffect.FireREF] != null && enemyAb[(int)mParams.StatusEffect.FireREF].isActive )
 				{
 					return true;
 				}
@@ -1380,21 +1380,21 @@ public class GameStatusEffectModule : mObject
 		}
 		if( att == mParams.Attribution.Water )
 		{
-			if( enemy[(int)mParams.StatusEffect.Reflect_W] != null && enemy[(int)mParams.StatusEffect.Reflect_W].isActive )
+			if( enemy[(int)mParams.StatusEffect.WaterREF] != null && enemy[(int)mParams.StatusEffect.WaterREF].isActive )
 			{
-				if( enemy[(int)mParams.StatusEffect.Reflect_W].count > 0 )
+				if( enemy[(int)mParams.StatusEffect.WaterREF].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Reflect_W].count--;
-					if( enemy[(int)mParams.StatusEffect.Reflect_W].count <= 0 )
+					enemy[(int)mParams.StatusEffect.WaterREF].count--;
+					if( enemy[(int)mParams.StatusEffect.WaterREF].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Reflect_W].unset();
+						enemy[(int)mParams.StatusEffect.WaterREF].unset();
 					}
 				}
 				return true;
 			}
 			else
 			{
-				if( enemyAb[(int)mParams.StatusEffect.Reflect_W] != null && enemyAb[(int)mParams.StatusEffect.Reflect_W].isActive )
+				if( enemyAb[(int)mParams.StatusEffect.WaterREF] != null && enemyAb[(int)mParams.StatusEffect.WaterREF].isActive )
 				{
 					return true;
 				}
@@ -1402,21 +1402,21 @@ public class GameStatusEffectModule : mObject
 		}
 		if( att == mParams.Attribution.Leaf )
 		{
-			if( enemy[(int)mParams.StatusEffect.Reflect_N] != null && enemy[(int)mParams.StatusEffect.Reflect_N].isActive )
+			if( enemy[(int)mParams.StatusEffect.LeafREF] != null && enemy[(int)mParams.StatusEffect.LeafREF].isActive )
 			{
-				if( enemy[(int)mParams.StatusEffect.Reflect_N].count > 0 )
+				if( enemy[(int)mParams.StatusEffect.LeafREF].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Reflect_N].count--;
-					if( enemy[(int)mParams.StatusEffect.Reflect_N].count <= 0 )
+					enemy[(int)mParams.StatusEffect.LeafREF].count--;
+					if( enemy[(int)mParams.StatusEffect.LeafREF].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Reflect_N].unset();
+						enemy[(int)mParams.StatusEffect.LeafREF].unset();
 					}
 				}
 				return true;
 			}
 			else
 			{
-				if( enemyAb[(int)mParams.StatusEffect.Reflect_N] != null && enemyAb[(int)mParams.StatusEffect.Reflect_N].isActive )
+				if( enemyAb[(int)mParams.StatusEffect.LeafREF] != null && enemyAb[(int)mParams.StatusEffect.LeafREF].isActive )
 				{
 					return true;
 				}
@@ -1465,8 +1465,8 @@ public class GameStatusEffectModule : mObject
 	}
 
 	/// <summary>
-	/// This applies element modifiers in a fixed order: enemy Down_Atk, enemy ability Down_Atk, own
-	/// Up_Atk (status then ability), Threaten, then Reflect. Each step receives both the running
+	/// This applies element modifiers in a fixed order: enemy DEF, enemy ability DEF, own
+	/// ATK (status then ability), ABS, then Reflect. Each step receives both the running
 	/// value dTemp and the untouched base damage, so reordering the steps changes the result.
 	/// </summary>
 	public static float GetStatusEffectDamage( CharaData.StatusEffectValue[] me, CharaData.StatusEffectValue[] enemy, CharaData.StatusEffectValue[] meAb, CharaData.StatusEffectValue[] enemyAb, float damage, mParams.Attribution att )
@@ -1474,423 +1474,423 @@ public class GameStatusEffectModule : mObject
 		float dTemp = damage;
 		if( att == mParams.Attribution.Light )
 		{
-			if( enemy[(int)mParams.StatusEffect.Down_Atk_L] != null && enemy[(int)mParams.StatusEffect.Down_Atk_L].isActive )
+			if( enemy[(int)mParams.StatusEffect.LightDEF] != null && enemy[(int)mParams.StatusEffect.LightDEF].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Down_Atk_L].value );
+				dTemp = mParams.upAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.LightDEF].value );
 				// A count above 0 means limited uses, and each damage calculation spends one. A
 				// count of 0 leaves the effect active until it is unset elsewhere.
-				if( enemy[(int)mParams.StatusEffect.Down_Atk_L].count > 0 )
+				if( enemy[(int)mParams.StatusEffect.LightDEF].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Down_Atk_L].count--;
-					if( enemy[(int)mParams.StatusEffect.Down_Atk_L].count <= 0 )
+					enemy[(int)mParams.StatusEffect.LightDEF].count--;
+					if( enemy[(int)mParams.StatusEffect.LightDEF].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Down_Atk_L].unset();
+						enemy[(int)mParams.StatusEffect.LightDEF].unset();
 					}
 				}
 			}
-			// The ability Down_Atk is skipped whenever a Threaten or Reflect of the same element
+			// The ability DEF is skipped whenever an ABS or Reflect of the same element
 			// is active on the enemy, from either the status or the ability source.
-			if (enemyAb[(int)mParams.StatusEffect.Down_Atk_L] != null && enemyAb[(int)mParams.StatusEffect.Down_Atk_L].isActive)
+			if (enemyAb[(int)mParams.StatusEffect.LightDEF] != null && enemyAb[(int)mParams.StatusEffect.LightDEF].isActive)
 			{
 
-				if ((enemy[(int)mParams.StatusEffect.Threaten_L]          != null && enemy[(int)mParams.StatusEffect.Threaten_L].isActive) ||
-					(enemy[(int)mParams.StatusEffect.Reflect_L]    != null && enemy[(int)mParams.StatusEffect.Reflect_L].isActive) ||
-					(enemyAb[(int)mParams.StatusEffect.Threaten_L]	  != null && enemyAb[(int)mParams.StatusEffect.Threaten_L].isActive) ||
-					(enemyAb[(int)mParams.StatusEffect.Reflect_L]	  != null && enemyAb[(int)mParams.StatusEffect.Reflect_L].isActive)
+				if ((enemy[(int)mParams.StatusEffect.LightABS]          != null && enemy[(int)mParams.StatusEffect.LightABS].isActive) ||
+					(enemy[(int)mParams.StatusEffect.LightREF]    != null && enemy[(int)mParams.StatusEffect.LightREF].isActive) ||
+					(enemyAb[(int)mParams.StatusEffect.LightABS]	  != null && enemyAb[(int)mParams.StatusEffect.LightABS].isActive) ||
+					(enemyAb[(int)mParams.StatusEffect.LightREF]	  != null && enemyAb[(int)mParams.StatusEffect.LightREF].isActive)
 				)
 				{}
 				else
 				{
-					dTemp = mParams.upAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Down_Atk_L].value );
+					dTemp = mParams.upAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.LightDEF].value );
 				}
 			}
-			if( me[(int)mParams.StatusEffect.Up_Atk_L] != null && me[(int)mParams.StatusEffect.Up_Atk_L].isActive )
+			if( me[(int)mParams.StatusEffect.LightATK] != null && me[(int)mParams.StatusEffect.LightATK].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, me[(int)mParams.StatusEffect.Up_Atk_L].value );
-				if( me[(int)mParams.StatusEffect.Up_Atk_L].count > 0 )
+				dTemp = mParams.upAbilityPoint( dTemp,damage, me[(int)mParams.StatusEffect.LightATK].value );
+				if( me[(int)mParams.StatusEffect.LightATK].count > 0 )
 				{
-					me[(int)mParams.StatusEffect.Up_Atk_L].count--;
-					if( me[(int)mParams.StatusEffect.Up_Atk_L].count <= 0 )
+					me[(int)mParams.StatusEffect.LightATK].count--;
+					if( me[(int)mParams.StatusEffect.LightATK].count <= 0 )
 					{
-						me[(int)mParams.StatusEffect.Up_Atk_L].unset();
+						me[(int)mParams.StatusEffect.LightATK].unset();
 					}
 				}
 			}
-			if( meAb[(int)mParams.StatusEffect.Up_Atk_L] != null && meAb[(int)mParams.StatusEffect.Up_Atk_L].isActive )
+			if( meAb[(int)mParams.StatusEffect.LightATK] != null && meAb[(int)mParams.StatusEffect.LightATK].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, meAb[(int)mParams.StatusEffect.Up_Atk_L].value );
+				dTemp = mParams.upAbilityPoint( dTemp,damage, meAb[(int)mParams.StatusEffect.LightATK].value );
 			}
-			if( enemy[(int)mParams.StatusEffect.Threaten_L] != null && enemy[(int)mParams.StatusEffect.Threaten_L].isActive )
+			if( enemy[(int)mParams.StatusEffect.LightABS] != null && enemy[(int)mParams.StatusEffect.LightABS].isActive )
 			{
-				// An active status Threaten negates the result of percentAbilityPoint. Its charge
+				// An active status ABS negates the result of percentAbilityPoint. Its charge
 				// is consumed like Reflect.
-				dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Threaten_L].value );
-				if( enemy[(int)mParams.StatusEffect.Threaten_L].count > 0 )
+				dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.LightABS].value );
+				if( enemy[(int)mParams.StatusEffect.LightABS].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Threaten_L].count--;
-					if( enemy[(int)mParams.StatusEffect.Threaten_L].count <= 0 )
+					enemy[(int)mParams.StatusEffect.LightABS].count--;
+					if( enemy[(int)mParams.StatusEffect.LightABS].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Threaten_L].unset();
+						enemy[(int)mParams.StatusEffect.LightABS].unset();
 					}
 				}
 			}
-			// The ability Threaten is ignored while a Reflect of this element is active. If a
-			// status Threaten already negated the value, this step applies without the minus, so
+			// The ability ABS is ignored while a Reflect of this element is active. If a
+			// status ABS already negated the value, this step applies without the minus, so
 			// only one negation is added.
-			if( enemyAb[(int)mParams.StatusEffect.Threaten_L] != null && enemyAb[(int)mParams.StatusEffect.Threaten_L].isActive )
+			if( enemyAb[(int)mParams.StatusEffect.LightABS] != null && enemyAb[(int)mParams.StatusEffect.LightABS].isActive )
 			{
-				if( enemy[(int)mParams.StatusEffect.Reflect_L] != null && enemy[(int)mParams.StatusEffect.Reflect_L].isActive 
-				||	enemyAb[(int)mParams.StatusEffect.Reflect_L] != null && enemyAb[(int)mParams.StatusEffect.Reflect_L].isActive )
+				if( enemy[(int)mParams.StatusEffect.LightREF] != null && enemy[(int)mParams.StatusEffect.LightREF].isActive 
+				||	enemyAb[(int)mParams.StatusEffect.LightREF] != null && enemyAb[(int)mParams.StatusEffect.LightREF].isActive )
 				{}
 				else
 				{
-					if( enemy[(int)mParams.StatusEffect.Threaten_L] != null && enemy[(int)mParams.StatusEffect.Threaten_L].isActive )
+					if( enemy[(int)mParams.StatusEffect.LightABS] != null && enemy[(int)mParams.StatusEffect.LightABS].isActive )
 					{
-						dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Threaten_L].value );
+						dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.LightABS].value );
 					}
 					else
 					{
-						dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Threaten_L].value );
+						dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.LightABS].value );
 					}
 				}
 			}
 			// Reflect scales the value last. Its charge is not consumed here but in
 			// GetStatusEffectReflect.
-			if( enemy[(int)mParams.StatusEffect.Reflect_L] != null && enemy[(int)mParams.StatusEffect.Reflect_L].isActive )
+			if( enemy[(int)mParams.StatusEffect.LightREF] != null && enemy[(int)mParams.StatusEffect.LightREF].isActive )
 			{
-				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Reflect_L].value );
+				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.LightREF].value );
 			}
-			if( enemyAb[(int)mParams.StatusEffect.Reflect_L] != null && enemyAb[(int)mParams.StatusEffect.Reflect_L].isActive )
+			if( enemyAb[(int)mParams.StatusEffect.LightREF] != null && enemyAb[(int)mParams.StatusEffect.LightREF].isActive )
 			{
-				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Reflect_L].value );
+				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.LightREF].value );
 			}
 		}
 		if( att == mParams.Attribution.Dark )
 		{
-			if( enemy[(int)mParams.StatusEffect.Down_Atk_D] != null && enemy[(int)mParams.StatusEffect.Down_Atk_D].isActive )
+			if( enemy[(int)mParams.StatusEffect.DarkDEF] != null && enemy[(int)mParams.StatusEffect.DarkDEF].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Down_Atk_D].value );
-				if( enemy[(int)mParams.StatusEffect.Down_Atk_D].count > 0 )
+				dTemp = mParams.upAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.DarkDEF].value );
+				if( enemy[(int)mParams.StatusEffect.DarkDEF].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Down_Atk_D].count--;
-					if( enemy[(int)mParams.StatusEffect.Down_Atk_D].count <= 0 )
+					enemy[(int)mParams.StatusEffect.DarkDEF].count--;
+					if( enemy[(int)mParams.StatusEffect.DarkDEF].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Down_Atk_D].unset();
+						enemy[(int)mParams.StatusEffect.DarkDEF].unset();
 					}
 				}
 			}
-			if (enemyAb[(int)mParams.StatusEffect.Down_Atk_D] != null && enemyAb[(int)mParams.StatusEffect.Down_Atk_D].isActive)
+			if (enemyAb[(int)mParams.StatusEffect.DarkDEF] != null && enemyAb[(int)mParams.StatusEffect.DarkDEF].isActive)
 			{
 
-				if ((enemy[(int)mParams.StatusEffect.Threaten_D] != null && enemy[(int)mParams.StatusEffect.Threaten_D].isActive) ||
-					(enemy[(int)mParams.StatusEffect.Reflect_D] != null && enemy[(int)mParams.StatusEffect.Reflect_D].isActive) ||
-					(enemyAb[(int)mParams.StatusEffect.Threaten_D]     != null && enemyAb[(int)mParams.StatusEffect.Threaten_D].isActive)      ||
-					(enemyAb[(int)mParams.StatusEffect.Reflect_D] != null && enemyAb[(int)mParams.StatusEffect.Reflect_D].isActive)
+				if ((enemy[(int)mParams.StatusEffect.DarkABS] != null && enemy[(int)mParams.StatusEffect.DarkABS].isActive) ||
+					(enemy[(int)mParams.StatusEffect.DarkREF] != null && enemy[(int)mParams.StatusEffect.DarkREF].isActive) ||
+					(enemyAb[(int)mParams.StatusEffect.DarkABS]     != null && enemyAb[(int)mParams.StatusEffect.DarkABS].isActive)      ||
+					(enemyAb[(int)mParams.StatusEffect.DarkREF] != null && enemyAb[(int)mParams.StatusEffect.DarkREF].isActive)
 				)
 				{}
 				else
 				{
-					dTemp = mParams.upAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Down_Atk_D].value );
+					dTemp = mParams.upAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.DarkDEF].value );
 				}
 			}
-			if( me[(int)mParams.StatusEffect.Up_Atk_D] != null && me[(int)mParams.StatusEffect.Up_Atk_D].isActive )
+			if( me[(int)mParams.StatusEffect.DarkATK] != null && me[(int)mParams.StatusEffect.DarkATK].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, me[(int)mParams.StatusEffect.Up_Atk_D].value );
-				if( me[(int)mParams.StatusEffect.Up_Atk_D].count > 0 )
+				dTemp = mParams.upAbilityPoint( dTemp,damage, me[(int)mParams.StatusEffect.DarkATK].value );
+				if( me[(int)mParams.StatusEffect.DarkATK].count > 0 )
 				{
-					me[(int)mParams.StatusEffect.Up_Atk_D].count--;
-					if( me[(int)mParams.StatusEffect.Up_Atk_D].count <= 0 )
+					me[(int)mParams.StatusEffect.DarkATK].count--;
+					if( me[(int)mParams.StatusEffect.DarkATK].count <= 0 )
 					{
-						me[(int)mParams.StatusEffect.Up_Atk_D].unset();
+						me[(int)mParams.StatusEffect.DarkATK].unset();
 					}
 				}
 			}
-			if( meAb[(int)mParams.StatusEffect.Up_Atk_D] != null && meAb[(int)mParams.StatusEffect.Up_Atk_D].isActive )
+			if( meAb[(int)mParams.StatusEffect.DarkATK] != null && meAb[(int)mParams.StatusEffect.DarkATK].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, meAb[(int)mParams.StatusEffect.Up_Atk_D].value );
+				dTemp = mParams.upAbilityPoint( dTemp,damage, meAb[(int)mParams.StatusEffect.DarkATK].value );
 			}
-			if( enemy[(int)mParams.StatusEffect.Threaten_D] != null && enemy[(int)mParams.StatusEffect.Threaten_D].isActive )
+			if( enemy[(int)mParams.StatusEffect.DarkABS] != null && enemy[(int)mParams.StatusEffect.DarkABS].isActive )
 			{
-				dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Threaten_D].value );
-				if( enemy[(int)mParams.StatusEffect.Threaten_D].count > 0 )
+				dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.DarkABS].value );
+				if( enemy[(int)mParams.StatusEffect.DarkABS].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Threaten_D].count--;
-					if( enemy[(int)mParams.StatusEffect.Threaten_D].count <= 0 )
+					enemy[(int)mParams.StatusEffect.DarkABS].count--;
+					if( enemy[(int)mParams.StatusEffect.DarkABS].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Threaten_D].unset();
+						enemy[(int)mParams.StatusEffect.DarkABS].unset();
 					}
 				}
 			}
-			if( enemyAb[(int)mParams.StatusEffect.Threaten_D] != null && enemyAb[(int)mParams.StatusEffect.Threaten_D].isActive )
+			if( enemyAb[(int)mParams.StatusEffect.DarkABS] != null && enemyAb[(int)mParams.StatusEffect.DarkABS].isActive )
 			{
-				if( enemy[(int)mParams.StatusEffect.Reflect_D] != null && enemy[(int)mParams.StatusEffect.Reflect_D].isActive 
-				||	enemyAb[(int)mParams.StatusEffect.Reflect_D] != null && enemyAb[(int)mParams.StatusEffect.Reflect_D].isActive )
+				if( enemy[(int)mParams.StatusEffect.DarkREF] != null && enemy[(int)mParams.StatusEffect.DarkREF].isActive 
+				||	enemyAb[(int)mParams.StatusEffect.DarkREF] != null && enemyAb[(int)mParams.StatusEffect.DarkREF].isActive )
 				{}
 				else
 				{
-					if( enemy[(int)mParams.StatusEffect.Threaten_D] != null && enemy[(int)mParams.StatusEffect.Threaten_D].isActive )
+					if( enemy[(int)mParams.StatusEffect.DarkABS] != null && enemy[(int)mParams.StatusEffect.DarkABS].isActive )
 					{
-						dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Threaten_D].value );
+						dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.DarkABS].value );
 					}
 					else
 					{
-						dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Threaten_D].value );
+						dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.DarkABS].value );
 					}
 				}
 			}
-			if( enemy[(int)mParams.StatusEffect.Reflect_D] != null && enemy[(int)mParams.StatusEffect.Reflect_D].isActive )
+			if( enemy[(int)mParams.StatusEffect.DarkREF] != null && enemy[(int)mParams.StatusEffect.DarkREF].isActive )
 			{
-				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Reflect_D].value );
+				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.DarkREF].value );
 			}
-			if( enemyAb[(int)mParams.StatusEffect.Reflect_D] != null && enemyAb[(int)mParams.StatusEffect.Reflect_D].isActive )
+			if( enemyAb[(int)mParams.StatusEffect.DarkREF] != null && enemyAb[(int)mParams.StatusEffect.DarkREF].isActive )
 			{
-				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Reflect_D].value );
+				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.DarkREF].value );
 			}
 		}
 		if( att == mParams.Attribution.Fire )
 		{
-			if( enemy[(int)mParams.StatusEffect.Down_Atk_F] != null && enemy[(int)mParams.StatusEffect.Down_Atk_F].isActive )
+			if( enemy[(int)mParams.StatusEffect.FireDEF] != null && enemy[(int)mParams.StatusEffect.FireDEF].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Down_Atk_F].value );
-				if( enemy[(int)mParams.StatusEffect.Down_Atk_F].count > 0 )
+				dTemp = mParams.upAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.FireDEF].value );
+				if( enemy[(int)mParams.StatusEffect.FireDEF].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Down_Atk_F].count--;
-					if( enemy[(int)mParams.StatusEffect.Down_Atk_F].count <= 0 )
+					enemy[(int)mParams.StatusEffect.FireDEF].count--;
+					if( enemy[(int)mParams.StatusEffect.FireDEF].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Down_Atk_F].unset();
+						enemy[(int)mParams.StatusEffect.FireDEF].unset();
 					}
 				}
 			}
-			if (enemyAb[(int)mParams.StatusEffect.Down_Atk_F] != null && enemyAb[(int)mParams.StatusEffect.Down_Atk_F].isActive)
+			if (enemyAb[(int)mParams.StatusEffect.FireDEF] != null && enemyAb[(int)mParams.StatusEffect.FireDEF].isActive)
 			{
 
-				if ((enemy[(int)mParams.StatusEffect.Threaten_F] != null && enemy[(int)mParams.StatusEffect.Threaten_F].isActive) ||
-					(enemy[(int)mParams.StatusEffect.Reflect_F] != null && enemy[(int)mParams.StatusEffect.Reflect_F].isActive) ||
-					(enemyAb[(int)mParams.StatusEffect.Threaten_F] != null && enemyAb[(int)mParams.StatusEffect.Threaten_F].isActive) ||
-					(enemyAb[(int)mParams.StatusEffect.Reflect_F] != null && enemyAb[(int)mParams.StatusEffect.Reflect_F].isActive)
+				if ((enemy[(int)mParams.StatusEffect.FireABS] != null && enemy[(int)mParams.StatusEffect.FireABS].isActive) ||
+					(enemy[(int)mParams.StatusEffect.FireREF] != null && enemy[(int)mParams.StatusEffect.FireREF].isActive) ||
+					(enemyAb[(int)mParams.StatusEffect.FireABS] != null && enemyAb[(int)mParams.StatusEffect.FireABS].isActive) ||
+					(enemyAb[(int)mParams.StatusEffect.FireREF] != null && enemyAb[(int)mParams.StatusEffect.FireREF].isActive)
 				)
 				{}
 				else
 				{
-					dTemp = mParams.upAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Down_Atk_F].value );
+					dTemp = mParams.upAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.FireDEF].value );
 				}
 			}
-			if( me[(int)mParams.StatusEffect.Up_Atk_F] != null && me[(int)mParams.StatusEffect.Up_Atk_F].isActive )
+			if( me[(int)mParams.StatusEffect.FireATK] != null && me[(int)mParams.StatusEffect.FireATK].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, me[(int)mParams.StatusEffect.Up_Atk_F].value );
-				if( me[(int)mParams.StatusEffect.Up_Atk_F].count > 0 )
+				dTemp = mParams.upAbilityPoint( dTemp,damage, me[(int)mParams.StatusEffect.FireATK].value );
+				if( me[(int)mParams.StatusEffect.FireATK].count > 0 )
 				{
-					me[(int)mParams.StatusEffect.Up_Atk_F].count--;
-					if( me[(int)mParams.StatusEffect.Up_Atk_F].count <= 0 )
+					me[(int)mParams.StatusEffect.FireATK].count--;
+					if( me[(int)mParams.StatusEffect.FireATK].count <= 0 )
 					{
-						me[(int)mParams.StatusEffect.Up_Atk_F].unset();
+						me[(int)mParams.StatusEffect.FireATK].unset();
 					}
 				}
 			}
-			if( meAb[(int)mParams.StatusEffect.Up_Atk_F] != null && meAb[(int)mParams.StatusEffect.Up_Atk_F].isActive )
+			if( meAb[(int)mParams.StatusEffect.FireATK] != null && meAb[(int)mParams.StatusEffect.FireATK].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, meAb[(int)mParams.StatusEffect.Up_Atk_F].value );
+				dTemp = mParams.upAbilityPoint( dTemp,damage, meAb[(int)mParams.StatusEffect.FireATK].value );
 			}
-			if( enemy[(int)mParams.StatusEffect.Threaten_F] != null && enemy[(int)mParams.StatusEffect.Threaten_F].isActive )
+			if( enemy[(int)mParams.StatusEffect.FireABS] != null && enemy[(int)mParams.StatusEffect.FireABS].isActive )
 			{
-				dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Threaten_F].value );
-				if( enemy[(int)mParams.StatusEffect.Threaten_F].count > 0 )
+				dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.FireABS].value );
+				if( enemy[(int)mParams.StatusEffect.FireABS].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Threaten_F].count--;
-					if( enemy[(int)mParams.StatusEffect.Threaten_F].count <= 0 )
+					enemy[(int)mParams.StatusEffect.FireABS].count--;
+					if( enemy[(int)mParams.StatusEffect.FireABS].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Threaten_F].unset();
+						enemy[(int)mParams.StatusEffect.FireABS].unset();
 					}
 				}
 			}
-			if( enemyAb[(int)mParams.StatusEffect.Threaten_F] != null && enemyAb[(int)mParams.StatusEffect.Threaten_F].isActive )
+			if( enemyAb[(int)mParams.StatusEffect.FireABS] != null && enemyAb[(int)mParams.StatusEffect.FireABS].isActive )
 			{
-				if( enemy[(int)mParams.StatusEffect.Reflect_F] != null && enemy[(int)mParams.StatusEffect.Reflect_F].isActive 
-				||	enemyAb[(int)mParams.StatusEffect.Reflect_F] != null && enemyAb[(int)mParams.StatusEffect.Reflect_F].isActive )
+				if( enemy[(int)mParams.StatusEffect.FireREF] != null && enemy[(int)mParams.StatusEffect.FireREF].isActive 
+				||	enemyAb[(int)mParams.StatusEffect.FireREF] != null && enemyAb[(int)mParams.StatusEffect.FireREF].isActive )
 				{}
 				else
 				{
-					if( enemy[(int)mParams.StatusEffect.Threaten_F] != null && enemy[(int)mParams.StatusEffect.Threaten_F].isActive )
+					if( enemy[(int)mParams.StatusEffect.FireABS] != null && enemy[(int)mParams.StatusEffect.FireABS].isActive )
 					{
-						dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Threaten_F].value );
+						dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.FireABS].value );
 					}
 					else
 					{
-						dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Threaten_F].value );
+						dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.FireABS].value );
 					}
 				}
 			}
-			if( enemy[(int)mParams.StatusEffect.Reflect_F] != null && enemy[(int)mParams.StatusEffect.Reflect_F].isActive )
+			if( enemy[(int)mParams.StatusEffect.FireREF] != null && enemy[(int)mParams.StatusEffect.FireREF].isActive )
 			{
-				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Reflect_F].value );
+				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.FireREF].value );
 			}
-			if( enemyAb[(int)mParams.StatusEffect.Reflect_F] != null && enemyAb[(int)mParams.StatusEffect.Reflect_F].isActive )
+			if( enemyAb[(int)mParams.StatusEffect.FireREF] != null && enemyAb[(int)mParams.StatusEffect.FireREF].isActive )
 			{
-				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Reflect_F].value );
+				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.FireREF].value );
 			}
 		}
 		if( att == mParams.Attribution.Water )
 		{
-			if( enemy[(int)mParams.StatusEffect.Down_Atk_W] != null && enemy[(int)mParams.StatusEffect.Down_Atk_W].isActive )
+			if( enemy[(int)mParams.StatusEffect.WaterDEF] != null && enemy[(int)mParams.StatusEffect.WaterDEF].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Down_Atk_W].value );
-				if( enemy[(int)mParams.StatusEffect.Down_Atk_W].count > 0 )
+				dTemp = mParams.upAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.WaterDEF].value );
+				if( enemy[(int)mParams.StatusEffect.WaterDEF].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Down_Atk_W].count--;
-					if( enemy[(int)mParams.StatusEffect.Down_Atk_W].count <= 0 )
+					enemy[(int)mParams.StatusEffect.WaterDEF].count--;
+					if( enemy[(int)mParams.StatusEffect.WaterDEF].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Down_Atk_W].unset();
+						enemy[(int)mParams.StatusEffect.WaterDEF].unset();
 					}
 				}
 			}
-			if (enemyAb[(int)mParams.StatusEffect.Down_Atk_W] != null && enemyAb[(int)mParams.StatusEffect.Down_Atk_W].isActive)
+			if (enemyAb[(int)mParams.StatusEffect.WaterDEF] != null && enemyAb[(int)mParams.StatusEffect.WaterDEF].isActive)
 			{
 
-				if ((enemy[(int)mParams.StatusEffect.Threaten_W] != null && enemy[(int)mParams.StatusEffect.Threaten_W].isActive) ||
-					(enemy[(int)mParams.StatusEffect.Reflect_W] != null && enemy[(int)mParams.StatusEffect.Reflect_W].isActive) ||
-					(enemyAb[(int)mParams.StatusEffect.Threaten_W] != null && enemyAb[(int)mParams.StatusEffect.Threaten_W].isActive) ||
-					(enemyAb[(int)mParams.StatusEffect.Reflect_W] != null && enemyAb[(int)mParams.StatusEffect.Reflect_W].isActive)
+				if ((enemy[(int)mParams.StatusEffect.WaterABS] != null && enemy[(int)mParams.StatusEffect.WaterABS].isActive) ||
+					(enemy[(int)mParams.StatusEffect.WaterREF] != null && enemy[(int)mParams.StatusEffect.WaterREF].isActive) ||
+					(enemyAb[(int)mParams.StatusEffect.WaterABS] != null && enemyAb[(int)mParams.StatusEffect.WaterABS].isActive) ||
+					(enemyAb[(int)mParams.StatusEffect.WaterREF] != null && enemyAb[(int)mParams.StatusEffect.WaterREF].isActive)
 				)
 				{}
 				else
 				{
-					dTemp = mParams.upAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Down_Atk_W].value );
+					dTemp = mParams.upAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.WaterDEF].value );
 				}
 			}
-			if( me[(int)mParams.StatusEffect.Up_Atk_W] != null && me[(int)mParams.StatusEffect.Up_Atk_W].isActive )
+			if( me[(int)mParams.StatusEffect.WaterATK] != null && me[(int)mParams.StatusEffect.WaterATK].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, me[(int)mParams.StatusEffect.Up_Atk_W].value );
-				if( me[(int)mParams.StatusEffect.Up_Atk_W].count > 0 )
+				dTemp = mParams.upAbilityPoint( dTemp,damage, me[(int)mParams.StatusEffect.WaterATK].value );
+				if( me[(int)mParams.StatusEffect.WaterATK].count > 0 )
 				{
-					me[(int)mParams.StatusEffect.Up_Atk_W].count--;
-					if( me[(int)mParams.StatusEffect.Up_Atk_W].count <= 0 )
+					me[(int)mParams.StatusEffect.WaterATK].count--;
+					if( me[(int)mParams.StatusEffect.WaterATK].count <= 0 )
 					{
-						me[(int)mParams.StatusEffect.Up_Atk_W].unset();
+						me[(int)mParams.StatusEffect.WaterATK].unset();
 					}
 				}
 			}
-			if( meAb[(int)mParams.StatusEffect.Up_Atk_W] != null && meAb[(int)mParams.StatusEffect.Up_Atk_W].isActive )
+			if( meAb[(int)mParams.StatusEffect.WaterATK] != null && meAb[(int)mParams.StatusEffect.WaterATK].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, meAb[(int)mParams.StatusEffect.Up_Atk_W].value );
+				dTemp = mParams.upAbilityPoint( dTemp,damage, meAb[(int)mParams.StatusEffect.WaterATK].value );
 			}
-			if( enemy[(int)mParams.StatusEffect.Threaten_W] != null && enemy[(int)mParams.StatusEffect.Threaten_W].isActive )
+			if( enemy[(int)mParams.StatusEffect.WaterABS] != null && enemy[(int)mParams.StatusEffect.WaterABS].isActive )
 			{
-				dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Threaten_W].value );
-				if( enemy[(int)mParams.StatusEffect.Threaten_W].count > 0 )
+				dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.WaterABS].value );
+				if( enemy[(int)mParams.StatusEffect.WaterABS].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Threaten_W].count--;
-					if( enemy[(int)mParams.StatusEffect.Threaten_W].count <= 0 )
+					enemy[(int)mParams.StatusEffect.WaterABS].count--;
+					if( enemy[(int)mParams.StatusEffect.WaterABS].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Threaten_W].unset();
+						enemy[(int)mParams.StatusEffect.WaterABS].unset();
 					}
 				}
 			}
-			if( enemyAb[(int)mParams.StatusEffect.Threaten_W] != null && enemyAb[(int)mParams.StatusEffect.Threaten_W].isActive )
+			if( enemyAb[(int)mParams.StatusEffect.WaterABS] != null && enemyAb[(int)mParams.StatusEffect.WaterABS].isActive )
 			{
-				if( enemy[(int)mParams.StatusEffect.Reflect_W] != null && enemy[(int)mParams.StatusEffect.Reflect_W].isActive 
-				||	enemyAb[(int)mParams.StatusEffect.Reflect_W] != null && enemyAb[(int)mParams.StatusEffect.Reflect_W].isActive )
+				if( enemy[(int)mParams.StatusEffect.WaterREF] != null && enemy[(int)mParams.StatusEffect.WaterREF].isActive 
+				||	enemyAb[(int)mParams.StatusEffect.WaterREF] != null && enemyAb[(int)mParams.StatusEffect.WaterREF].isActive )
 				{}
 				else
 				{
-					if( enemy[(int)mParams.StatusEffect.Threaten_W] != null && enemy[(int)mParams.StatusEffect.Threaten_W].isActive )
+					if( enemy[(int)mParams.StatusEffect.WaterABS] != null && enemy[(int)mParams.StatusEffect.WaterABS].isActive )
 					{
-						dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Threaten_W].value );
+						dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.WaterABS].value );
 					}
 					else
 					{
-						dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Threaten_W].value );
+						dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.WaterABS].value );
 					}
 				}
 			}
-			if( enemy[(int)mParams.StatusEffect.Reflect_W] != null && enemy[(int)mParams.StatusEffect.Reflect_W].isActive )
+			if( enemy[(int)mParams.StatusEffect.WaterREF] != null && enemy[(int)mParams.StatusEffect.WaterREF].isActive )
 			{
-				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Reflect_W].value );
+				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.WaterREF].value );
 			}
-			if( enemyAb[(int)mParams.StatusEffect.Reflect_W] != null && enemyAb[(int)mParams.StatusEffect.Reflect_W].isActive )
+			if( enemyAb[(int)mParams.StatusEffect.WaterREF] != null && enemyAb[(int)mParams.StatusEffect.WaterREF].isActive )
 			{
-				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Reflect_W].value );
+				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.WaterREF].value );
 			}
 		}
 		if( att == mParams.Attribution.Leaf )
 		{
-			if( enemy[(int)mParams.StatusEffect.Down_Atk_N] != null && enemy[(int)mParams.StatusEffect.Down_Atk_N].isActive )
+			if( enemy[(int)mParams.StatusEffect.LeafDEF] != null && enemy[(int)mParams.StatusEffect.LeafDEF].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Down_Atk_N].value );
-				if( enemy[(int)mParams.StatusEffect.Down_Atk_N].count > 0 )
+				dTemp = mParams.upAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.LeafDEF].value );
+				if( enemy[(int)mParams.StatusEffect.LeafDEF].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Down_Atk_N].count--;
-					if( enemy[(int)mParams.StatusEffect.Down_Atk_N].count <= 0 )
+					enemy[(int)mParams.StatusEffect.LeafDEF].count--;
+					if( enemy[(int)mParams.StatusEffect.LeafDEF].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Down_Atk_N].unset();
+						enemy[(int)mParams.StatusEffect.LeafDEF].unset();
 					}
 				}
 			}
-			if (enemyAb[(int)mParams.StatusEffect.Down_Atk_N] != null && enemyAb[(int)mParams.StatusEffect.Down_Atk_N].isActive)
+			if (enemyAb[(int)mParams.StatusEffect.LeafDEF] != null && enemyAb[(int)mParams.StatusEffect.LeafDEF].isActive)
 			{
 
-				if ((enemy[(int)mParams.StatusEffect.Threaten_N] != null && enemy[(int)mParams.StatusEffect.Threaten_N].isActive) ||
-					(enemy[(int)mParams.StatusEffect.Reflect_N] != null && enemy[(int)mParams.StatusEffect.Reflect_N].isActive) ||
-					(enemyAb[(int)mParams.StatusEffect.Threaten_N] != null && enemyAb[(int)mParams.StatusEffect.Threaten_N].isActive) ||
-					(enemyAb[(int)mParams.StatusEffect.Reflect_N] != null && enemyAb[(int)mParams.StatusEffect.Reflect_N].isActive)
+				if ((enemy[(int)mParams.StatusEffect.LeafABS] != null && enemy[(int)mParams.StatusEffect.LeafABS].isActive) ||
+					(enemy[(int)mParams.StatusEffect.LeafREF] != null && enemy[(int)mParams.StatusEffect.LeafREF].isActive) ||
+					(enemyAb[(int)mParams.StatusEffect.LeafABS] != null && enemyAb[(int)mParams.StatusEffect.LeafABS].isActive) ||
+					(enemyAb[(int)mParams.StatusEffect.LeafREF] != null && enemyAb[(int)mParams.StatusEffect.LeafREF].isActive)
 				)
 				{}
 				else
 				{
-					dTemp = mParams.upAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Down_Atk_N].value );
+					dTemp = mParams.upAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.LeafDEF].value );
 				}
 			}
-			if( me[(int)mParams.StatusEffect.Up_Atk_N] != null && me[(int)mParams.StatusEffect.Up_Atk_N].isActive )
+			if( me[(int)mParams.StatusEffect.LeafATK] != null && me[(int)mParams.StatusEffect.LeafATK].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, me[(int)mParams.StatusEffect.Up_Atk_N].value );
-				if( me[(int)mParams.StatusEffect.Up_Atk_N].count > 0 )
+				dTemp = mParams.upAbilityPoint( dTemp,damage, me[(int)mParams.StatusEffect.LeafATK].value );
+				if( me[(int)mParams.StatusEffect.LeafATK].count > 0 )
 				{
-					me[(int)mParams.StatusEffect.Up_Atk_N].count--;
-					if( me[(int)mParams.StatusEffect.Up_Atk_N].count <= 0 )
+					me[(int)mParams.StatusEffect.LeafATK].count--;
+					if( me[(int)mParams.StatusEffect.LeafATK].count <= 0 )
 					{
-						me[(int)mParams.StatusEffect.Up_Atk_N].unset();
+						me[(int)mParams.StatusEffect.LeafATK].unset();
 					}
 				}
 			}
-			if( meAb[(int)mParams.StatusEffect.Up_Atk_N] != null && meAb[(int)mParams.StatusEffect.Up_Atk_N].isActive )
+			if( meAb[(int)mParams.StatusEffect.LeafATK] != null && meAb[(int)mParams.StatusEffect.LeafATK].isActive )
 			{
-				dTemp = mParams.upAbilityPoint( dTemp,damage, meAb[(int)mParams.StatusEffect.Up_Atk_N].value );
+				dTemp = mParams.upAbilityPoint( dTemp,damage, meAb[(int)mParams.StatusEffect.LeafATK].value );
 			}
-			if( enemy[(int)mParams.StatusEffect.Threaten_N] != null && enemy[(int)mParams.StatusEffect.Threaten_N].isActive )
+			if( enemy[(int)mParams.StatusEffect.LeafABS] != null && enemy[(int)mParams.StatusEffect.LeafABS].isActive )
 			{
-				dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Threaten_N].value );
-				if( enemy[(int)mParams.StatusEffect.Threaten_N].count > 0 )
+				dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.LeafABS].value );
+				if( enemy[(int)mParams.StatusEffect.LeafABS].count > 0 )
 				{
-					enemy[(int)mParams.StatusEffect.Threaten_N].count--;
-					if( enemy[(int)mParams.StatusEffect.Threaten_N].count <= 0 )
+					enemy[(int)mParams.StatusEffect.LeafABS].count--;
+					if( enemy[(int)mParams.StatusEffect.LeafABS].count <= 0 )
 					{
-						enemy[(int)mParams.StatusEffect.Threaten_N].unset();
+						enemy[(int)mParams.StatusEffect.LeafABS].unset();
 					}
 				}
 			}
-			if( enemyAb[(int)mParams.StatusEffect.Threaten_N] != null && enemyAb[(int)mParams.StatusEffect.Threaten_N].isActive )
+			if( enemyAb[(int)mParams.StatusEffect.LeafABS] != null && enemyAb[(int)mParams.StatusEffect.LeafABS].isActive )
 			{
-				if( enemy[(int)mParams.StatusEffect.Reflect_N] != null && enemy[(int)mParams.StatusEffect.Reflect_N].isActive 
-				||	enemyAb[(int)mParams.StatusEffect.Reflect_N] != null && enemyAb[(int)mParams.StatusEffect.Reflect_N].isActive )
+				if( enemy[(int)mParams.StatusEffect.LeafREF] != null && enemy[(int)mParams.StatusEffect.LeafREF].isActive 
+				||	enemyAb[(int)mParams.StatusEffect.LeafREF] != null && enemyAb[(int)mParams.StatusEffect.LeafREF].isActive )
 				{}
 				else
 				{
-					if( enemy[(int)mParams.StatusEffect.Threaten_N] != null && enemy[(int)mParams.StatusEffect.Threaten_N].isActive )
+					if( enemy[(int)mParams.StatusEffect.LeafABS] != null && enemy[(int)mParams.StatusEffect.LeafABS].isActive )
 					{
-						dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Threaten_N].value );
+						dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.LeafABS].value );
 					}
 					else
 					{
-						dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Threaten_N].value );
+						dTemp = -mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.LeafABS].value );
 					}
 				}
 			}
-			if( enemy[(int)mParams.StatusEffect.Reflect_N] != null && enemy[(int)mParams.StatusEffect.Reflect_N].isActive )
+			if( enemy[(int)mParams.StatusEffect.LeafREF] != null && enemy[(int)mParams.StatusEffect.LeafREF].isActive )
 			{
-				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.Reflect_N].value );
+				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemy[(int)mParams.StatusEffect.LeafREF].value );
 			}
-			if( enemyAb[(int)mParams.StatusEffect.Reflect_N] != null && enemyAb[(int)mParams.StatusEffect.Reflect_N].isActive )
+			if( enemyAb[(int)mParams.StatusEffect.LeafREF] != null && enemyAb[(int)mParams.StatusEffect.LeafREF].isActive )
 			{
-				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.Reflect_N].value );
+				dTemp = mParams.percentAbilityPoint( dTemp,damage, enemyAb[(int)mParams.StatusEffect.LeafREF].value );
 			}
 		}
 		return dTemp;

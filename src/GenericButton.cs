@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using FixedSetting;
+using static FixedSetting;
 
 public class GenericButton : ItemModule
 {

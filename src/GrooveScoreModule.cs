@@ -631,7 +631,7 @@ public class GrooveScoreModule: mObject
 					touchSuccessFook(mResource.Game.me.score.mdata[n],true);
 					mResource.Thread.main = mResource.Game.me.score.mdata[n].func.me.destroyObject;
 				}else{
-					if(mResource.Game.me.score.mdata[n].getType() == MusicScoreData.Type.Tap){
+					if(mResource.Game.me.score.mdata[n].getType() == MusicScoreData.Type.Normal){
 						mResource.Game.me.score.mdata[n].obj.touchControl.Disable();
 						// A tap is final on press. These three flags keep click from choosing it
 						// again and keep the score from being sent twice.
@@ -761,7 +761,7 @@ public class GrooveScoreModule: mObject
 			}else{
 				// A missed tap on press gives board feedback only. The note stays pending, so it
 				// can still be pressed again.
-				if(mResource.Game.me.score.mdata[n].getType() == MusicScoreData.Type.Tap){
+				if(mResource.Game.me.score.mdata[n].getType() == MusicScoreData.Type.Normal){
 					touchSuccessFook(null, false);
 					mResource.Thread.gameTask = controller.threeD.scoreBoard.touch(number);
 				}
@@ -843,7 +843,7 @@ public class GrooveScoreModule: mObject
 				
 				// Taps were finished on press. Only flicks, support flicks and holds are scored
 				// here.
-				if(mResource.Game.me.score.mdata[n].getType() != MusicScoreData.Type.Tap || mResource.Game.me.score.mdata[n].wapperType == MusicScoreData.WrapperType.SupportFlick){
+				if(mResource.Game.me.score.mdata[n].getType() != MusicScoreData.Type.Normal || mResource.Game.me.score.mdata[n].wapperType == MusicScoreData.WrapperType.SupportFlick){
 					
 					if(0 < mResource.Game.me.score.mdata[n].obj.timing) {
 						mResource.Game.me.score.mdata[n].obj.touchControl.Disable();

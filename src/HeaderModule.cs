@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ZDatabase;
 
 public class HeaderModule : mObject {
 	protected PageController controller;

@@ -293,7 +293,7 @@ public class ItemBoxModule : ItemModule
                 {
                     // Skill items use SkillIcon with the Item type, not ItemIcon, so the local
                     // type is not used for them.
-                    SkillIcon.Initialize(SkillIcon.Type.Item, Setting.Item.Data[data].item.dataID, null, new Vector3(-282, 0, 0), transform);
+                    SkillIcon.Initialize(SkillIcon.Type.Normal, Setting.Item.Data[data].item.dataID, null, new Vector3(-282, 0, 0), transform);
                 }
                 
                 mLayout.setLabelWidth(1.000f, Setting.InfomationBox.Title, mLayout.setLabel(pool.label, Setting.InfomationBox.Title.clone.set(Setting.Item.Data[data].text.name    ).set(pool.root.transform)));
@@ -458,7 +458,7 @@ public class ItemBoxModule : ItemModule
                 }
                 else if (Setting.Item.Data[data].item.type == mParams.ItemType.Skill)
                 {
-                    SkillIcon.Initialize(SkillIcon.Type.Item, Setting.Item.Data[data].item.dataID, null, new Vector3(-282, 0, 0), transform);
+                    SkillIcon.Initialize(SkillIcon.Type.Normal, Setting.Item.Data[data].item.dataID, null, new Vector3(-282, 0, 0), transform);
                 }
                 
                 mLayout.setLabelWidth(1.000f, Setting.InfomationBox.Title, mLayout.setLabel(Setting.InfomationBox.Title.clone.set(Setting.Item.Data[data].text.name    ).set(transform)));

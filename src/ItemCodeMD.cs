@@ -59,7 +59,7 @@ public class ItemCodeMD : PageModule {
 		submitEffect = EffectController<Scale>.Prewarm(submitButton.gameObject, "Submit",
 			new Scale(Vector3.one, Vector3.zero, mTransform.EASETYPE.BACK_IN));
 		
-		blackOut = mLayout.setPanel (Setting.Common.BlackOut.Design.clone.set(transform).set(AssetBundleList.COMMON_BOD).set(false));
+		blackOut = mLayout.setPanel (Setting.Common.BlackOut.Design.clone.set(transform).set(0).set(false));
 		mLayout.setSprite(Setting.Common.BlackOut.Background.clone.set(blackOut.transform).set(UIBasicSprite.Type.Tiled));
 		mLayout.setLabel(Setting.Common.BlackOut.Label.clone.set(Localization.Get("Presenting")).set(blackOut.transform));
 

@@ -45,12 +45,12 @@ public class ItemScoutMapListMD : PageModule{
 
             // Opening this page unlocks the scout mode for the user if it is not unlocked yet.
             if(!mResource.User.isAllowMode(ModeData.Mode.Scout)){ mResource.User.setAllowMode(ModeData.Mode.Scout); }
-            // The footer is unlocked only once the tutorial has reached the Scout stage or passed
+            // The footer is unlocked only once the tutorial has reached the Ver100 stage or passed
             // it.
-            if(((TutorialController.Mode)mResource.User.tutorialMode) >= TutorialController.Mode.Scout){ controller.footerModule.setAllEnable(); }
+            if(((TutorialController.Mode)mResource.User.tutorialMode) >= TutorialController.Mode.Ver100){ controller.footerModule.setAllEnable(); }
             // Only map IDs that survived the filters in setInit or setReload are shown. An empty
             // list adds nothing.
-            if(map != null && map.Count > 0){ scoutList.add("", mParams.ItemTypeColor[(int)FixedSetting.Item.ItemType.ScoutMap], map);}
+            if(map != null && map.Count > 0){ scoutList.add("", mParams.ItemTypeColor[(int)mParams.ItemType.ScoutMap], map);}
             if(scoutList != null){ scoutList.setShow(true); }
 
             // SortLabel
@@ -78,7 +78,7 @@ public class ItemScoutMapListMD : PageModule{
                         // the map list that setReload has just refreshed.
                         scoutList = ScrollListModule.Initialize(ID, ScrollListModule.Type.MapList, gameObject, "setSelect", Setting.Common.ScrollView, contents.transform, new Vector3(400f, 640f, 0f), controller, true).setGesture(gameObject, "setGesture");
 
-        if(map != null && map.Count > 0){scoutList.add("", mParams.ItemTypeColor[(int)FixedSetting.Item.ItemType.ScoutMap], map);}
+        if(map != null && map.Count > 0){scoutList.add("", mParams.ItemTypeColor[(int)mParams.ItemType.ScoutMap], map);}
         if(scoutList != null){scoutList.setShow(true);}
 
         // SortLabel
@@ -195,7 +195,7 @@ public class ItemScoutMapListMD : PageModule{
                 // Only ScoutMap records are listed, each ID at most once, even when several
                 // records share it.
                 if(!map.Contains(list.GetString("ID"))
-                    && list.GetInt("Type") == (int)FixedSetting.Item.ItemType.ScoutMap){
+                    && list.GetInt("Type") == (int)mParams.ItemType.ScoutMap){
                                 map.Add(list.GetString("ID"));
                     // A record counts as new while the current Unix time is less than CreateTime
                     // plus NewTime. Records without CreateTime are never marked new.
@@ -235,7 +235,7 @@ public class ItemScoutMapListMD : PageModule{
                 if(!Setting.Map.Data[list.GetString("ID")].map.enable){ continue; }
                 if(!uri.ContainsKey(list.GetString("ID"))){ uri.Add(list.GetString("ID"), list.Uri.ToString()); }
                 if(!map.Contains(list.GetString("ID"))
-                    && list.GetInt("Type") == (int)FixedSetting.Item.ItemType.ScoutMap){
+                    && list.GetInt("Type") == (int)mParams.ItemType.ScoutMap){
                                 map.Add(list.GetString("ID"));
                     if(list.Has("CreateTime") && mUtil.DateTime2UnixTime(DateTime.UtcNow) < (list.GetLong("CreateTime") + Setting.Main.NewTime)){ newList.Add(list.GetString("ID")); }
                 }

@@ -174,7 +174,7 @@ public class ItemScoutTicketListMD : PageModule{
                 // Each ticket ID is added once. Later records with the same ID do not add to its
                 // count.
                 if(!map.ContainsKey(list.GetString("ID"))
-                    && list.GetInt("Type") == (int)FixedSetting.Item.ItemType.ScoutTicket){
+                    && list.GetInt("Type") == (int)mParams.ItemType.ScoutTicket){
                           // A record without a Num field counts as one ticket.
                           map.Add(list.GetString("ID"), (list.Has("Num") ? list.GetInt("Num") : 1));
                     // A ticket counts as new while the current Unix time is less than CreateTime
@@ -215,7 +215,7 @@ public class ItemScoutTicketListMD : PageModule{
                 if(!Setting.Map.Data[list.GetString("ID")].map.enable){ continue; }
                 if(!uri.ContainsKey(list.GetString("ID"))){ uri.Add(list.GetString("ID"), list.Uri.ToString()); }
                 if(!map.ContainsKey(list.GetString("ID"))
-                    && list.GetInt("Type") == (int)FixedSetting.Item.ItemType.ScoutTicket){
+                    && list.GetInt("Type") == (int)mParams.ItemType.ScoutTicket){
                           map.Add(list.GetString("ID"), (list.Has("Num") ? list.GetInt("Num") : 1));
                     if(list.Has("CreateTime") && mUtil.DateTime2UnixTime(DateTime.UtcNow) < (list.GetLong("CreateTime") + Setting.Main.NewTime)){ newList.Add(list.GetString("ID")); }
                 }

@@ -8,7 +8,7 @@ public class KiiWrapper
 	/// Save, SaveAndKeep and SaveAndLocalKeep always call the server; the other levels serve from
 	/// the cache when an entry exists.
 	/// </summary>
-	public enum SaveLevel { Save, UnSave, SaveAndKeep, UnSaveAndKeep, UnSaveAndFileSave,SaveAndLocalKeep,UnSaveAndLocalKeep };
+	public enum SaveLevel { Save, UnSave, SaveAndKeep, UnSaveAndKeep, UnSaveAndFileSave,SaveAndLocalKeep,UnSaveAndLocalKeep, None };
 
 	public static KiiWrapperBucket Bucket(string name, SaveLevel level = SaveLevel.Save)
 	{

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using GameDataEditor;
 using KiiCorp.Cloud.Storage;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using Setting;
-using Color = Setting.Color;
+using Color = UnityEngine.Color;
 
 /// <summary>
 /// Paging carousel over an mList. Nearly every entry point returns early when Count is below 1, so

@@ -145,7 +145,7 @@ public class LoadMovie : mObject
 					}
 					try
 					{
-						this.www = new WWW(string.Format("{0}/{1}", (!mResource.Instance.scene.TestMode) ? ((mResource.Instance.lang != Language.Type.JP) ? Setting.www.EN.Movie : Setting.www.JP.Movie) : Setting.www.Test.Movie, this.filepath));
+						this.www = new WWW(string.Format("{0}/{1}", (!mResource.Instance.scene.TestMode) ? ((mResource.Instance.lang != mResource.Language.Japanese) ? Setting.www.EN.Movie : Setting.www.JP.Movie) : Setting.www.Test.Movie, this.filepath));
 					}
 					catch (Exception ex2)
 					{

@@ -158,7 +158,7 @@ public class LoadSound : mObject
 						}
 						try
 						{
-							this.www = new WWW(string.Format("{0}/{1}/{2}", (!mResource.Instance.scene.TestMode) ? ((mResource.Instance.lang != Language.Type.JP) ? Setting.www.EN.Sound : Setting.www.JP.Sound) : Setting.www.Test.Sound, Setting.www.AssetBundleFolder, this.filepath));
+							this.www = new WWW(string.Format("{0}/{1}/{2}", (!mResource.Instance.scene.TestMode) ? ((mResource.Instance.lang != mResource.Language.Japanese) ? Setting.www.EN.Sound : Setting.www.JP.Sound) : Setting.www.Test.Sound, Setting.www.AssetBundleFolder, this.filepath));
 						}
 						catch (Exception ex)
 						{

@@ -55,13 +55,13 @@ public class LoadText : mObject
 	{
 		if (type == LoadText.Type.Music)
 		{
-			return (!mResource.Instance.scene.TestMode) ? ((mResource.Instance.lang != Language.Type.JP) ? Setting.www.EN.Json : Setting.www.JP.Json) : Setting.www.Test.Json;
+			return (!mResource.Instance.scene.TestMode) ? ((mResource.Instance.lang != mResource.Language.Japanese) ? Setting.www.EN.Json : Setting.www.JP.Json) : Setting.www.Test.Json;
 		}
 		if (type != LoadText.Type.Asset)
 		{
-			return (!mResource.Instance.scene.TestMode) ? ((mResource.Instance.lang != Language.Type.JP) ? Setting.www.EN.Base : Setting.www.JP.Base) : Setting.www.Test.Base;
+			return (!mResource.Instance.scene.TestMode) ? ((mResource.Instance.lang != mResource.Language.Japanese) ? Setting.www.EN.Base : Setting.www.JP.Base) : Setting.www.Test.Base;
 		}
-		return (!mResource.Instance.scene.TestMode) ? ((mResource.Instance.lang != Language.Type.JP) ? Setting.www.EN.Base : Setting.www.JP.Base) : Setting.www.Test.TestBase;
+		return (!mResource.Instance.scene.TestMode) ? ((mResource.Instance.lang != mResource.Language.Japanese) ? Setting.www.EN.Base : Setting.www.JP.Base) : Setting.www.Test.TestBase;
 	}
 
 	public IEnumerator setQuery()

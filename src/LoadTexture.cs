@@ -144,7 +144,7 @@ public class LoadTexture : mObject {
 	public static string getURL( Type type ) {
 		
 		switch( type ) {
-		case Type.LobiImage	: return ( mResource.Instance.scene.TestMode ? Setting.www.Test.Lobi : ( mResource.Instance.lang == Setting.Language.JP ? Setting.www.JP.Lobi : Setting.www.EN.Lobi ) );
+		case Type.LobiImage	: return ( mResource.Instance.scene.TestMode ? Setting.www.Test.Lobi : ( mResource.Instance.lang == mResource.Language.Japanese ? Setting.www.JP.Lobi : Setting.www.EN.Lobi ) );
 		default	: break;
 		}	return null;
 	}

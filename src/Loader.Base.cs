@@ -43,7 +43,7 @@ public class LoadBase : mObject
 	/// Any alternative image type forces the type to "Texture", and textures are cached by image
 	/// type, not by id.
 	/// </summary>
-	public LoadBase init(string id, string type, string filepath, string cacheFile, string cachePath = null, mLayout.AlternativeImageType imageType = mLayout.AlternativeImageType.NONE)
+	public LoadBase init(string id, string type, string filepath, string cacheFile, string cachePath = null, mLayout.AlternativeImageType imageType = mLayout.AlternativeImageType.None)
 	{
 		this.id = id;
 		this.filepath = filepath;
@@ -53,7 +53,7 @@ public class LoadBase : mObject
 		this.cacheFile = cacheFile;
 		this.isError = false;
 
-        if (this.imageType != mLayout.AlternativeImageType.NONE)
+        if (this.imageType != mLayout.AlternativeImageType.None)
 			this.type = "Texture";
 
         // If this id is already in progress, the loader disables itself and does not start a
@@ -83,7 +83,7 @@ public class LoadBase : mObject
 	/// Same as init but sets onlySave, so the bundle is only stored on disk and nothing is kept in
 	/// memory.
 	/// </summary>
-	public LoadBase load(string id, string type, string filepath, string cacheFile, string cachePath = null, mLayout.AlternativeImageType imageType = mLayout.AlternativeImageType.NONE)
+	public LoadBase load(string id, string type, string filepath, string cacheFile, string cachePath = null, mLayout.AlternativeImageType imageType = mLayout.AlternativeImageType.None)
 	{
 		this.id = id;
 		this.filepath = filepath;
@@ -94,7 +94,7 @@ public class LoadBase : mObject
 		this.isError = false;
 		this.onlySave = true;
 
-		if (this.imageType != mLayout.AlternativeImageType.NONE)
+		if (this.imageType != mLayout.AlternativeImageType.None)
 			this.type = "Texture";
 		
 		if (mResource.Progress.chk(this.id)) {

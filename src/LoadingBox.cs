@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Setting;
-using Color = Setting.Color;
+using Color = UnityEngine.Color;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -89,7 +89,7 @@ public class MaintenanceWindow : Window {
 		mLayout.setLabelBold(Setting.MaintenanceWindow.Label.clone.set(this.msg).set(new UIAnchor.Side[]{UIAnchor.Side.Top,UIAnchor.Side.Bottom}).set(panel.transform));
 
 		// An empty image falls back to MinusIcon.
-		this.closeButton = GenericButton.Initialize(1,this.receiver.gameObject,"setClose",(string.IsNullOrEmpty(this.close.image)?"MinusIcon":this.close.image),this.close.label,null,GenericButton.Mode.BigMenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Window.Setting.Window.One.Button01);
+		this.closeButton = GenericButton.Initialize(1,this.receiver.gameObject,"setClose",(string.IsNullOrEmpty(this.close.image)?"MinusIcon":this.close.image),this.close.label,null,GenericButton.Mode.BigMenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.One.Button01);
 
 	}
 	

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using dataCtrl;
 
 public class MediaList : mList {
 	public class MediaViewData {
@@ -186,7 +185,7 @@ public class MediaList : mList {
 		UITexture Image = mLayout.setTexture(Setting.MediaList.Thumb.clone.set(mResource.Asset.getAlternativeImage(mLayout.AlternativeImageType.MenuImage)).set(obj.transform));
 		// Japanese users get the imageJP thumbnail, everyone else imageEN; the alternative menu
 		// image shows until the load completes.
-		if(mResource.Instance.lang == Apps.Language.Japanese) {
+		if(mResource.Instance.lang == mResource.Language.Japanese) {
 			controller.gameObject.AddComponent<LoadImage>().init(Setting.Media.Data[id].media.imageJP, LoadImage.getURL(LoadImage.Type.ModeImage), Setting.Media.Data[id].media.imageJP, Setting.Media.Data[id].media.imageJP, Setting.MediaList.Thumb.scale, null, mResource.Asset.getAlternativeImage(mLayout.AlternativeImageType.MenuImage));
 			controller.gameObject.AddComponent<SetLoadedImage>().init(Setting.Media.Data[id].media.imageJP, Image);
 		} else {

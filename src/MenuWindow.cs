@@ -234,10 +234,10 @@ public class MenuWindow : Window {
 
 			// Four buttons use the One layout positions Button01 to Button04 with indices 0 to 3
 			// and default scaling.
-			this.button01Button = GenericButton.Initialize(0,this.receiver.gameObject,"setSelect01",this.button01.image,this.button01.title,null,GenericButton.Mode.Icon,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Window.Setting.Window.One.Button01);
-			this.button02Button = GenericButton.Initialize(1,this.receiver.gameObject,"setSelect02",this.button02.image,this.button02.title,null,GenericButton.Mode.Icon,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Window.Setting.Window.One.Button02);
-			this.button03Button = GenericButton.Initialize(2,this.receiver.gameObject,"setSelect03",this.button03.image,this.button03.title,null,GenericButton.Mode.Icon,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Window.Setting.Window.One.Button03);
-			this.button04Button = GenericButton.Initialize(3,this.receiver.gameObject,"setSelect04",this.button04.image,this.button04.title,null,GenericButton.Mode.Icon,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Window.Setting.Window.One.Button04);
+			this.button01Button = GenericButton.Initialize(0,this.receiver.gameObject,"setSelect01",this.button01.image,this.button01.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Setting.Window.One.Button01);
+			this.button02Button = GenericButton.Initialize(1,this.receiver.gameObject,"setSelect02",this.button02.image,this.button02.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.One.Button02);
+			this.button03Button = GenericButton.Initialize(2,this.receiver.gameObject,"setSelect03",this.button03.image,this.button03.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.One.Button03);
+			this.button04Button = GenericButton.Initialize(3,this.receiver.gameObject,"setSelect04",this.button04.image,this.button04.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.One.Button04);
 		}
 		else if(this.button03!=null)
 		{
@@ -245,9 +245,9 @@ public class MenuWindow : Window {
 			
 			// Three buttons take per-button scales. The third scale argument is 0.85 times the
 			// base, for example a base of 1.0 gives 0.85.
-			this.button01Button = GenericButton.Initialize(0,this.receiver.gameObject,"setSelect01",this.button01.image,this.button01.title,null,GenericButton.Mode.Icon,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Window.Setting.Window.Three.Button01,Window.Setting.Three.Button01Scale,Window.Setting.Three.Button01Scale,Window.Setting.Three.Button01Scale*(0.85f));
-			this.button02Button = GenericButton.Initialize(1,this.receiver.gameObject,"setSelect02",this.button02.image,this.button02.title,null,GenericButton.Mode.Icon,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Window.Setting.Window.Three.Button02,Window.Setting.Three.Button02Scale,Window.Setting.Three.Button02Scale,Window.Setting.Three.Button02Scale*(0.85f));
-			this.button03Button = GenericButton.Initialize(2,this.receiver.gameObject,"setSelect03",this.button03.image,this.button03.title,null,GenericButton.Mode.Icon,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Window.Setting.Window.Three.Button03,Window.Setting.Three.Button03Scale,Window.Setting.Three.Button03Scale,Window.Setting.Three.Button03Scale*(0.85f));
+			this.button01Button = GenericButton.Initialize(0,this.receiver.gameObject,"setSelect01",this.button01.image,this.button01.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Setting.Window.Three.Button01,Setting.Three.Button01Scale,Setting.Three.Button01Scale,Setting.Three.Button01Scale*(0.85f));
+			this.button02Button = GenericButton.Initialize(1,this.receiver.gameObject,"setSelect02",this.button02.image,this.button02.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.Three.Button02,Setting.Three.Button02Scale,Setting.Three.Button02Scale,Setting.Three.Button02Scale*(0.85f));
+			this.button03Button = GenericButton.Initialize(2,this.receiver.gameObject,"setSelect03",this.button03.image,this.button03.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.Three.Button03,Setting.Three.Button03Scale,Setting.Three.Button03Scale,Setting.Three.Button03Scale*(0.85f));
 
 		}
 		else if(this.button02!=null)
@@ -256,15 +256,15 @@ public class MenuWindow : Window {
 			
 			// Two buttons use indices 4 and 5 and the single button uses 6, so each layout uses
 			// its own index range.
-			this.button01Button = GenericButton.Initialize(4,this.receiver.gameObject,"setSelect01",this.button01.image,this.button01.title,null,GenericButton.Mode.Icon,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Window.Setting.Window.Two.Button01,Window.Setting.Two.Button01Scale,Window.Setting.Two.Button01Scale,Window.Setting.Two.Button01Scale*(0.85f));
-			this.button02Button = GenericButton.Initialize(5,this.receiver.gameObject,"setSelect02",this.button02.image,this.button02.title,null,GenericButton.Mode.Icon,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Window.Setting.Window.Two.Button02,Window.Setting.Two.Button02Scale,Window.Setting.Two.Button02Scale,Window.Setting.Two.Button02Scale*(0.85f));
+			this.button01Button = GenericButton.Initialize(4,this.receiver.gameObject,"setSelect01",this.button01.image,this.button01.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Setting.Window.Two.Button01,Setting.Two.Button01Scale,Setting.Two.Button01Scale,Setting.Two.Button01Scale*(0.85f));
+			this.button02Button = GenericButton.Initialize(5,this.receiver.gameObject,"setSelect02",this.button02.image,this.button02.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.Two.Button02,Setting.Two.Button02Scale,Setting.Two.Button02Scale,Setting.Two.Button02Scale*(0.85f));
 		}
 		else
 		{
 			this.functionValue = this.close.functionID;
 
 			// With only button01, it must be non-null; no check guards it.
-			this.button01Button = GenericButton.Initialize(6,this.receiver.gameObject,"setSelect01",this.button01.image,this.button01.title,null,GenericButton.Mode.Icon,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Window.Setting.Window.One.Button01);
+			this.button01Button = GenericButton.Initialize(6,this.receiver.gameObject,"setSelect01",this.button01.image,this.button01.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Setting.Window.One.Button01);
 		}
 	}
 	

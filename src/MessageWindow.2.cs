@@ -155,12 +155,12 @@ public class MessageWindow : Window
 	{
 		if (submitButton != null)
 		{
-			Destroy(submitButton.gameObject);
+			UnityEngine.Object.Destroy(submitButton.gameObject);
 		}
 
 		if (closeButton != null)
 		{
-			Destroy(closeButton.gameObject);
+			UnityEngine.Object.Destroy(closeButton.gameObject);
 		}
 	}
 }

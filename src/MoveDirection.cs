@@ -14,7 +14,7 @@ public class MoveDirection : Effect {
 	double distDepth;
 	bool depth;
 	
-	mTransform.EASETYPE easeType = mTransform.EASETYPE.linear;
+	mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE;
 	#endregion
 	#region constructor
 	public MoveDirection () {

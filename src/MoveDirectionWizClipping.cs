@@ -20,7 +20,7 @@ public class MoveDirectionWizClipping : Effect {
 	/// </summary>
 	Vector4 defaultClip;
 	
-	mTransform.EASETYPE easeType = mTransform.EASETYPE.linear;
+	mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE;
 	#endregion
 	#region constructor
 	public MoveDirectionWizClipping () {

@@ -21,7 +21,7 @@ public class MoveDirectionWizDraggablePanel : Effect {
 	double distDepth;
 	bool depth;
 	
-	mTransform.EASETYPE easeType = mTransform.EASETYPE.linear;
+	mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE;
 	#endregion
 	#region constructor
 	public MoveDirectionWizDraggablePanel () {

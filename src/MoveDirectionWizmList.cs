@@ -17,7 +17,7 @@ public class MoveDirectionWizmList : Effect {
 	double distDepth;
 	bool depth;
 	
-	mTransform.EASETYPE easeType = mTransform.EASETYPE.linear;
+	mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE;
 	#endregion
 	#region constructor
 	public MoveDirectionWizmList () {

@@ -735,7 +735,7 @@ public class MusicList : mList
         return panelPostion(pointView);
     }
 
-    public static Dictionary<int, MusicMetaData> GetRandomMusicList(KiiWrapperUser user, int length, int myItem, mParams.Genre genre = mParams.Genre.None, bool viewShop = true, List<string> artistList=null, List<string> fixList=null,string seedTxt=null)
+    public static Dictionary<int, MusicMetaData> GetRandomMusicList(KiiWrapperUser user, int length, int myItem, mParams.Genre genre = mParams.Genre.AllGenre, bool viewShop = true, List<string> artistList=null, List<string> fixList=null,string seedTxt=null)
     {
         // Demo mode ignores the caller: up to 100 songs, limited to the VR list.
         if (mResource.Instance.scene.DemoMode)
@@ -777,7 +777,7 @@ public class MusicList : mList
         mUtil.sShuffle<string>(keys);
 
         //チュートリアル中は特別処理
-        if (mResource.User.tutorialMode <= mParams.TutorialMode.Complete)
+        if (mResource.User.tutorialMode <= TutorialController.Mode.Present)
         {
             foreach (string d in keys)
             {
@@ -836,7 +836,7 @@ public class MusicList : mList
                 }
 
                 //Genreフィルタ
-                if (genre != mParams.Genre.None && genre != Setting.Music.Data[d].music.genre)
+                if (genre != mParams.Genre.AllGenre && genre != Setting.Music.Data[d].music.genre)
                     continue;
 
                 //アーティストフィルタ
@@ -872,11 +872,11 @@ public class MusicList : mList
             }
 
             //チュートリアル未完了 or 購入済みでなければスキップ
-            if (mResource.User.tutorialMode >= mParams.TutorialMode.BaughtCharaList
+            if (mResource.User.tutorialMode >= TutorialController.Mode.Ver100
             && viewShop && !mResource.Instance.scene.DemoMode)
             {
                 //ジャンルが全部対象な場合のみshopを表示。
-                if (genre == mParams.Genre.None && (artistList == null || artistList.Count <= 0))
+                if (genre == mParams.Genre.AllGenre && (artistList == null || artistList.Count <= 0))
                 {
                     ret.Add(cnt++,
                         new MusicMetaData(
@@ -890,7 +890,7 @@ public class MusicList : mList
                 }
 
                 //ジャンルが全部対象で、アーティストの指定がある場合
-                if (genre == mParams.Genre.None && artistList != null && artistList.Count > 0)
+                if (genre == mParams.Genre.AllGenre && artistList != null && artistList.Count > 0)
                 {
                     foreach (string s in artistList)
                     {
@@ -937,7 +937,7 @@ public class MusicList : mList
     /// A null folder is treated as empty, which means no folder is chosen. Genre, artist and
     /// fixed-list filters apply only where each branch checks them.
     /// </summary>
-    public static Dictionary<int, MusicMetaData> GetMusicList(KiiWrapperUser user, string folder, GameData.GameMode mode, int myItem, mParams.Genre genre = mParams.Genre.None, bool showRandom=true, bool showCampain=true, bool showShop=true, List<string> artList=null, List<string> fixList = null, string seedTxt = null , bool isTower = false )
+    public static Dictionary<int, MusicMetaData> GetMusicList(KiiWrapperUser user, string folder, GameData.GameMode mode, int myItem, mParams.Genre genre = mParams.Genre.AllGenre, bool showRandom=true, bool showCampain=true, bool showShop=true, List<string> artList=null, List<string> fixList = null, string seedTxt = null , bool isTower = false )
     {
         if(folder==null)
         {
@@ -1017,7 +1017,7 @@ public class MusicList : mList
                     // With no genre, an artist folder is shown if any owned catalogue song passes
                     // fixList. The song's artist is not compared in this path. With a genre set,
                     // the song must also belong to this artist and match the genre.
-                    if (genre == mParams.Genre.None)
+                    if (genre == mParams.Genre.AllGenre)
                     {
                         foreach (string key in useridList)
                         {
@@ -1048,7 +1048,7 @@ public class MusicList : mList
 
                             if (Setting.Music.Data[key].music.artistID == ar)
                             {
-                                if (genre != mParams.Genre.None)     //ジャンルの指定がある場合
+                                if (genre != mParams.Genre.AllGenre)     //ジャンルの指定がある場合
                                 {
                                     if (genre == Setting.Music.Data[key].music.genre)
                                     {
@@ -1098,7 +1098,7 @@ public class MusicList : mList
                 }
 
                 //アプリ内はモードによって出すフォルダを変更する
-                if (mode == GameData.GameMode.VS && mResource.User.tutorialMode >= mParams.TutorialMode.BaughtCharaList && showRandom)
+                if (mode == GameData.GameMode.VS && mResource.User.tutorialMode >= TutorialController.Mode.Ver100 && showRandom)
                 {
                     //対戦ルールの場合はランダム
                     ret.Add(
@@ -1109,10 +1109,10 @@ public class MusicList : mList
                 else if (mode == GameData.GameMode.Practice || isTower )  //練習モード
                 {
                     //チュートリアル未完了 or 購入済みでなければスキップ
-                    if (mResource.User.tutorialMode >= mParams.TutorialMode.BaughtCharaList && showShop)
+                    if (mResource.User.tutorialMode >= TutorialController.Mode.Ver100 && showShop)
                     {
                         //ジャンルが全部対象な場合のみshopを表示。
-                        if (genre == mParams.Genre.None && (artList == null || artList.Count <= 0))
+                        if (genre == mParams.Genre.AllGenre && (artList == null || artList.Count <= 0))
                         {
                             ret.Add(cnt++,
                                 new MusicMetaData(
@@ -1126,7 +1126,7 @@ public class MusicList : mList
                         }
 
                         //ジャンルが全部対象で、アーティストの指定がある場合
-                        if (genre == mParams.Genre.None && artList != null && artList.Count > 0)
+                        if (genre == mParams.Genre.AllGenre && artList != null && artList.Count > 0)
                         {
                             foreach (string s in artList)
                             {
@@ -1196,7 +1196,7 @@ public class MusicList : mList
                 }
 
                 //ジャンルが設定されている場合
-                if (genre != mParams.Genre.None && genre != Setting.Music.Data[r.GetString("ID")].music.genre)
+                if (genre != mParams.Genre.AllGenre && genre != Setting.Music.Data[r.GetString("ID")].music.genre)
                     continue;
 
                 ret.Add(
@@ -1213,9 +1213,9 @@ public class MusicList : mList
             }
 
             // In a folder view, the artist's shop link appears only outside the tutorial, past
-            // BaughtCharaList, with no genre filter, and while the artist's count exceeds the
+            // Ver100, with no genre filter, and while the artist's count exceeds the
             // songs listed.
-            if (Setting.Artist.Count.ContainsKey(folder) && Setting.Artist.Count[folder] > ret.Count && mode != GameData.GameMode.Tutorial && mResource.User.tutorialMode >= mParams.TutorialMode.BaughtCharaList && genre == mParams.Genre.None)
+            if (Setting.Artist.Count.ContainsKey(folder) && Setting.Artist.Count[folder] > ret.Count && mode != GameData.GameMode.Tutorial && mResource.User.tutorialMode >= TutorialController.Mode.Ver100 && genre == mParams.Genre.AllGenre)
             {
                 ret.Add(cnt++,
                     new MusicMetaData(

@@ -65,7 +65,7 @@ public class MusicListModule : ListModule {
 		if(mode != GameData.GameMode.Practice) {
 			// Practice mode has no info frame, so musicInfo stays null there and every use of it
 			// is guarded.
-			musicInfo = MusicInfoModule.Initialize(target, "setArtist", mode == GameData.GameMode.VS ? MusicInfoModule.Mode.Versus : MusicInfoModule.Mode.MusicSelect, transform, new Vector3(0.0F, -305.0F, -9.0F), controller, isTower, isAuto);
+			musicInfo = MusicInfoModule.Initialize(target, "setArtist", mode == GameData.GameMode.VS ? MusicInfoModule.Mode.VS : MusicInfoModule.Mode.Item, transform, new Vector3(0.0F, -305.0F, -9.0F), controller, isTower, isAuto);
 			mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile, UIBasicSprite.Flip.Vertically, mLayout.setSprite(Setting.MusicInfo.Background.clone.set(transform)));
 		}
 
@@ -367,7 +367,7 @@ public class MusicListModule : ListModule {
 		}
 
 		// チュートリアル対応
-		if(mResource.User.tutorialMode == TutorialController.Mode.Shop && mResource.User.tutorialModeSeq >= TutorialController.Shop.Item.SwitchMusicGenre) {
+		if(mResource.User.tutorialMode == TutorialController.Mode.Shop && mResource.User.tutorialModeSeq >= 0) {
 			while(count > (-Setting.List.ListMinMove) || list.get(count).type != mParams.MusicFileType.Folder || string.IsNullOrEmpty(list.get(count).ID)) {
 				if(count < (-Setting.List.LoopCount)) break;
 				count--;

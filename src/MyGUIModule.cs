@@ -1,12 +1,4 @@
 using UnityEngine;
-using mpprim;
-using mpprim.mObject;
-using mpprim.mFormat;
-using mpprim.mString;
-using GameFormat;
-using GameProgressFormat;
-using DebugFormat;
-using mpprim.mTransform;
 
 /// <summary>
 /// Battle gauge for the player's own side: life in normal battles, score in the Practice,

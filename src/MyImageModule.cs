@@ -1,13 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using mpprim;
-using mpprim.mObject;
-using mpprim.mFormat;
-using mpprim.mString;
-using GameFormat;
-using GameProgressFormat;
-using DebugFormat;
 
 /// <summary>
 /// Player character art on the battle screen. Its only visible effect here is the seal tint.

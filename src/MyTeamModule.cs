@@ -1,15 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using mpprim;
-using mpprim.mObject;
-using mpprim.mFormat;
-using mpprim.mString;
-using mpprim.mTransform;
-using GameFormat;
-using GameProgressFormat;
-using DebugFormat;
-using Asterism.UI;
 
 /// <summary>
 /// One team member's panel, selected by number. It slides in with a speech bubble for battle events

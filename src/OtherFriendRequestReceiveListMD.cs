@@ -146,7 +146,7 @@ public class OtherFriendRequestReceiveListMD : PageModule {
 		}
 
 		this.sortButton.label.text = Localization.Get (ModeData.SortModeName[(int)this.sortMode]);
-		this.mLayout.setLabelWidth (1f , Setting.GenericButton.SortButton.Button.labelDesign , this.sortButton.label);
+		mLayout.setLabelWidth (1f , Setting.GenericButton.SortButton.Button.labelDesign , this.sortButton.label);
 
 		// Prev is enabled only past the first page. Next is enabled only when hasNext is true.
 		if (this.seek > 0) {
@@ -205,7 +205,7 @@ public class OtherFriendRequestReceiveListMD : PageModule {
 		}
 		
 		this.sortButton.label.text = Localization.Get (ModeData.SortModeName[(int)this.sortMode]);
-		this.mLayout.setLabelWidth (1f , Setting.GenericButton.SortButton.Button.labelDesign , this.sortButton.label);
+		mLayout.setLabelWidth (1f , Setting.GenericButton.SortButton.Button.labelDesign , this.sortButton.label);
 		
 		if (this.seek > 0) {
 			this.prevButton.setDisable (false);

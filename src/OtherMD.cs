@@ -36,8 +36,8 @@ public class OtherMD : PageModule {
 		bgmFade = EffectController<Fade>.Prewarm(this.gameObject, "BGMFadeOut", new Fade(mUtil.TransVolumeInt(mResource.Mode.setting.BGMVolume, mResource.Mode.setting.SoundMute)));
 		// 特別メニュー解放
 		if(!mResource.User.isAllowMode(ModeData.Mode.Other)) mResource.User.setAllowMode(ModeData.Mode.Other);
-		// The footer is fully enabled only once the tutorial has reached Options or later.
-		if(mResource.User.tutorialMode >= ModeData.Mode.Options) controller.footerModule.setAllEnable();
+		// The footer is fully enabled only once the tutorial has reached Ver100 or later.
+		if(mResource.User.tutorialMode >= TutorialController.Mode.Ver100) controller.footerModule.setAllEnable();
 	}
 	// コンテンツの描画イベント
 	protected override void setContents() {

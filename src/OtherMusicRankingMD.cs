@@ -67,9 +67,9 @@ public class OtherMusicRankingMD : PageModule {
 			seek = Mathf.FloorToInt ((float)mResource.Mode.get("CursorOrigin", 0) / (float)Setting.Common.ListMaxCount);
 		}
 
-		// Before tutorial Mode6 the list gets no select target, so a row cannot open a profile.
+		// Before tutorial Support the list gets no select target, so a row cannot open a profile.
 		// Only swipes and page buttons work then.
-		if (controller.mResource.User.tutorialMode < ModeData.Tutorial.Mode6) {
+		if (mResource.User.tutorialMode < TutorialController.Mode.Support) {
 				listModule	= ScrollListModule.Initialize(
 					ID + seek + sortMode,
 					ScrollListModule.Type.RateRank,
@@ -187,7 +187,7 @@ public class OtherMusicRankingMD : PageModule {
 
 		base.setUpdate (mode);
 
-		if (controller.mResource.User.tutorialMode < ModeData.Tutorial.Mode6) {
+		if (mResource.User.tutorialMode < TutorialController.Mode.Support) {
 			// The list module is rebuilt on each update rather than cleared. The ID includes seek,
 			// so each page gets its own ID.
 			listModule = ScrollListModule.Initialize(

@@ -121,7 +121,7 @@ public class OtherMusicScoreRankingMD : PageModule
 
         this.sortButton.label.text = Localization.Get(LobiTex[this.sortMode]);
 
-        base.mLayout.setLabelWidth(1f, Setting.GenericButton.SortButton.Button.labelDesign, this.sortButton.label);
+        mLayout.setLabelWidth(1f, Setting.GenericButton.SortButton.Button.labelDesign, this.sortButton.label);
 
         // Paging buttons stay disabled in Self origin, because that view is always fetched from
         // its start.
@@ -177,7 +177,7 @@ public class OtherMusicScoreRankingMD : PageModule
 
         this.sortButton.label.text = Localization.Get(LobiTex[this.sortMode]);
 
-        base.mLayout.setLabelWidth(1f, Setting.GenericButton.SortButton.Button.labelDesign, this.sortButton.label);
+        mLayout.setLabelWidth(1f, Setting.GenericButton.SortButton.Button.labelDesign, this.sortButton.label);
 
         if (this.seek > 0 && this.cursorOrigin != LobiRankingAPIBridge.RankingCursorOrigin.Self)
         {

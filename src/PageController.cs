@@ -1535,7 +1535,7 @@ public class PageController : MainController {
 		else if(command.type == mCommandManager.Command.Type.Control && nowPage != null) {
 			mResource.Mode.data = command.data;
 			nowPage.setCommand(command);
-		} else if(command.type == mCommandManager.Command.Type.Move) {
+		} else if(command.type == mCommandManager.Command.Type.Mode) {
 			mResource.Mode.data = command.data;
 			loadModule(command.modeCommand);
 		}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 
-using ZDatabase;
 
 /// <summary>
 /// Page for choosing the famous-player category for collaboration play; the choice is passed on

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 
-using ZDatabase;
 
 /// <summary>
 /// Song and folder selection for collaboration play against a famous player; it switches between
@@ -333,9 +332,9 @@ public class PlayColFamousMusicSelectMD : PageModule {
 			}
     		else {
     			// Outside folder mode the full VS list appears only after the tutorial reaches
-    			// VSReady; before that a fixed tutorial selection is used.
+    			// Ver100; before that a fixed tutorial selection is used.
     			if (!mResource.Mode.isGetNow("MyFolderMode") || mResource.Mode.now<int>("MyFolderMode", 0) == 0) {
-    				if (mResource.User.tutorialMode >= TutorialController.Mode.VSReady) {
+    				if (mResource.User.tutorialMode >= TutorialController.Mode.Ver100) {
     					mData = MusicList.GetMusicList(mResource.User.data, string.Empty, GameData.GameMode.VS,
 							listNum, mParams.Genre.AllGenre, true, true, true);
 					}
@@ -381,7 +380,7 @@ public class PlayColFamousMusicSelectMD : PageModule {
 			}
     		else {
     			if (!mResource.Mode.isGetNow("MyFolderMode") || mResource.Mode.now<int>("MyFolderMode", 0) == 0) {
-    				if (mResource.User.tutorialMode >= TutorialController.Mode.VSReady) {
+    				if (mResource.User.tutorialMode >= TutorialController.Mode.Ver100) {
     					mData = MusicList.GetMusicList(mResource.User.data, string.Empty, GameData.GameMode.VS,
 							listNum, mParams.Genre.AllGenre, true, true, true);
 					}

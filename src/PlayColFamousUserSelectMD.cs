@@ -170,7 +170,7 @@ public class PlayColFamousUserSelectMD : PageModule
 			List<KiiClause> cList		= new List<KiiClause>();
 			// Rankers are chosen by point standing; every other category is filtered by the preset
 			// player's own type.
-			if(mResource.Mode.get<int>("FamousCategory", -1) == (int)mParams.FamousPlayerType.Ranker)
+			if(mResource.Mode.get<int>("FamousCategory", -1) == (int)mParams.FamousPlayerType.FamousRanking)
 			{
 				query		= new KiiQuery();
 				// Ascending MPoint with a limit of 100, so only the 100 lowest MPoint entries are

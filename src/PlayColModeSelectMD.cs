@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using KiiCorp.Cloud.Storage;
-using Parameters;
 
 
 public class PlayColModeSelectMD : PageModule

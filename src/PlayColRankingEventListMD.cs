@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using mFunction;
-using mParams;
-using mModel;
-using mManager;
-using mData;
+using static mParams;
 using KiiCorp.Cloud.Storage;
 
 /// <summary>
@@ -77,7 +73,7 @@ public class PlayColRankingEventListMD : PageModule
         this.seek = Mathf.FloorToInt((float)mResource.Mode.get<int>("CursorOrigin",0) / (float)Setting.Common.ListMaxCount);
         
         // List Module
-        if(mResource.User.tutorialMode >= UserData.TutorialMode.ColosseumColC)
+        if(mResource.User.tutorialMode >= TutorialController.Mode.Ver100)
         this.listModule = ScrollListModule.Initialize(this.ID + this.seek.ToString() + this.sortMode.ToString(), ScrollListModule.Type.RateRank, this.gameObject, "setSelect", Setting.Common.ScrollView, this.contents.transform, new Vector3(400, 640, 0), this.controller, true).setGesture(this.gameObject, "setGesture");
         else
         this.listModule = ScrollListModule.Initialize(this.ID + this.seek.ToString() + this.sortMode.ToString(), ScrollListModule.Type.RateRank, null,null, Setting.Common.ScrollView, this.contents.transform, new Vector3(400, 640, 0), this.controller, true).setGesture(this.gameObject, "setGesture");
@@ -141,7 +137,7 @@ public class PlayColRankingEventListMD : PageModule
         
         // List Module
         
-        if(mResource.User.tutorialMode >= UserData.TutorialMode.ColosseumColC)
+        if(mResource.User.tutorialMode >= TutorialController.Mode.Ver100)
         this.listModule = ScrollListModule.Initialize(this.ID + this.seek.ToString() + this.sortMode.ToString(), ScrollListModule.Type.RateRank, this.gameObject, "setSelect", Setting.Common.ScrollView, this.contents.transform, new Vector3(400, 640, 0), this.controller, true).setGesture(this.gameObject, "setGesture");
         else
         this.listModule = ScrollListModule.Initialize(this.ID + this.seek.ToString() + this.sortMode.ToString(), ScrollListModule.Type.RateRank, null,null, Setting.Common.ScrollView, this.contents.transform, new Vector3(400, 640, 0), this.controller, true).setGesture(this.gameObject, "setGesture");
@@ -227,7 +223,7 @@ public class PlayColRankingEventListMD : PageModule
     {
         // Input is ignored while an animation runs or while control is disabled, so repeated taps
         // cannot move past a page boundary in the middle of a transition.
-        if(!this.mResource.Status.anime() && this.mResource.Status.chk(Setting.Flag.Control.Enable))
+        if(!mResource.Status.anime() && mResource.Status.chk(Setting.Flag.Control.Enable))
         {
             if(mode == ModeData.ControlMode.None)
                 return;

@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using mFunction;
-using mParams;
-using mModel;
-using mManager;
-using mData;
+using static mParams;
 using KiiCorp.Cloud.Storage;
 
 /// <summary>
@@ -51,11 +47,11 @@ public class PlayColRankingEventMD : PageModule
         this.controlModule = ControlModule.Initialize(this.gameObject, this.transform, this.controller, Setting.PlayCol.LeftMenu, Setting.PlayCol.RightMenu);
         
         // Background
-        this.mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile,this.mLayout.setSprite(Setting.PlayColRankingEvent.Image.Background.clone.set(this.contents.transform)));
+        mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile,mLayout.setSprite(Setting.PlayColRankingEvent.Image.Background.clone.set(this.contents.transform)));
         // The background sprites are added before the labels in setContents, so the labels are
         // drawn on top of them.
-        this.mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile,this.mLayout.setSprite(Setting.PlayColRankingEvent.Term.Background.clone.set(this.contents.transform)));
-        this.mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile,this.mLayout.setSprite(Setting.PlayColRankingEvent.Msg.Background.clone.set(this.contents.transform)));
+        mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile,mLayout.setSprite(Setting.PlayColRankingEvent.Term.Background.clone.set(this.contents.transform)));
+        mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile,mLayout.setSprite(Setting.PlayColRankingEvent.Msg.Background.clone.set(this.contents.transform)));
     }
     
     protected override void setContents ()
@@ -66,13 +62,13 @@ public class PlayColRankingEventMD : PageModule
         this.controller.infomationModule.sub(Setting.ColQuest.Data[this.id].text.name);
 
         // QuestImage Clip Area
-        this.clipPanel = this.mLayout.setClip(this.mLayout.setPanel(
+        this.clipPanel = mLayout.setClip(mLayout.setPanel(
             Setting.PlayColRankingEvent.Image.Clip.clone.set(new mScale(1,1,1)).set(this.contents.transform)),
             Setting.PlayColRankingEvent.Image.Clip, UIDrawCall.Clipping.SoftClip, new Vector3(0,30,0)
             );
         
         // Texture
-        this.mLayout.setTexture(Setting.PlayColRankingEvent.Image.Texture.clone.set(this.clipPanel.transform).set(this.mLayout.AlternativeImage(mLayout.AlternativeImageType.ColosseumLand)));
+        mLayout.setTexture(Setting.PlayColRankingEvent.Image.Texture.clone.set(this.clipPanel.transform).set(mLayout.AlternativeImage(mLayout.AlternativeImageType.ColosseumLand)));
         GenericButton.Initialize(0, this.gameObject, "setRanking", "RankingIcon", Localization.Get("ShowRanking") , null, GenericButton.Mode.FullSizeBig, Setting.ColorSet.Green.c, false, this.contents.transform, new Vector3(-188,-65,0));
         GenericButton.Initialize(0, this.gameObject, "setItem", "TreasureIcon", string.Format(Localization.Get("ShowRankingItem")) , null, GenericButton.Mode.FullSizeBig, Setting.ColorSet.Green.c, false, this.contents.transform, new Vector3(188,-65,0));
         
@@ -80,7 +76,7 @@ public class PlayColRankingEventMD : PageModule
         // RankingPoint and RankingNum are set in setInit only when the player appears in the
         // fetched ranking; otherwise they keep their defaults.
         mLayout.setLabelGradiate(Setting.ColorSet.Yellow.e.Start,Setting.ColorSet.Yellow.e.End,mLayout.setLabel(Setting.PlayColRankingEvent.Image.Label.clone.set(this.userRanking.RankingPoint + string.Empty).set(this.clipPanel.transform)));
-        if(mResource.Instance.lang == mEngine.Instance.Language.Japanese)
+        if(mResource.Instance.lang == mResource.Language.Japanese)
         {
             mLayout.setLabelGradiate(
                 Setting.ColorSet.Red.e.Start,
@@ -212,7 +208,7 @@ public class PlayColRankingEventMD : PageModule
     
     public override void setControl (ModeData.ControlMode mode)
     {
-        if(!this.mResource.Status.anime() && this.mResource.Status.chk(Setting.Flag.Control.Enable))
+        if(!mResource.Status.anime() && mResource.Status.chk(Setting.Flag.Control.Enable))
         {
             if(mode == ModeData.ControlMode.None)
                 return;
@@ -239,7 +235,7 @@ public class PlayColRankingEventMD : PageModule
         /* Hidden Effect */
         mResource.Loading.hidden(false,true);
         /* Cancel Process */
-        this.mResource.Status.unset(Setting.Flag.Process.LoadProcess);
+        mResource.Status.unset(Setting.Flag.Process.LoadProcess);
         
         WindowController.Init("InputError",new ErrorWindow(
             this.controller.cachedGameObject,

@@ -1,10 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using KiiCorp.Cloud.Storage;
-using GameData;
+using static GameData;
 using System;
 using System.Collections.Generic;
-using FixedSetting;
+using static FixedSetting;
 /// <summary>
 /// Confirmation page for a colosseum session battle: shows song, opponent and bet, handles
 /// recording and speed options, checks stamina and builds the GameData before switching to the game
@@ -55,11 +55,11 @@ public class PlayColSessionConfimationMD : PageModule
     {
         // Every later step indexes Setting.Music.Data and image caches by MusicID, so an empty ID
         // stops initialisation here and shows an error instead of throwing later.
-        if (string.IsNullOrEmpty(this.mResource.Mode.get<string>("MusicID", string.Empty)))
+        if (string.IsNullOrEmpty(mResource.Mode.get<string>("MusicID", string.Empty)))
         {
             // ShowError sets isError, which makes any repeat call return at once, so only one
             // error window is raised.
-            this.mResource.Thread.frameTask = this.ShowError("InvalidData");
+            mResource.Thread.frameTask = this.ShowError("InvalidData");
             return false;
         }
         return base.chkInit();
@@ -71,13 +71,13 @@ public class PlayColSessionConfimationMD : PageModule
         this.controller.infomationModule.sub(this.pageName);
         // Portrait gets separate record and face-cam buttons; landscape has neither, and uses the
         // control module's Edit and Send slots for the same actions (see setControl).
-        if (!this.mResource.Instance.scene.isLandscape)
+        if (!mResource.Instance.scene.isLandscape)
         {
             this.controlModule = ControlModule.Initialize(base.gameObject, base.transform, this.controller, Setting.PlayConfimation.LeftMenu, Setting.PlayConfimation.RightMenu);
             // The record button is disabled when EveryPlay is not supported or the scene runs in
             // demo mode.
-            this.recButton = GenericButton.Initialize(0, base.gameObject, "setRec", "RecIcon", Localization.Get("Rec"), null, GenericButton.Mode.BigMenu, Setting.PlayConfimation.RecButtonColor, !this.mUtil.isSupportEveryPlay() || this.mResource.Instance.scene.DemoMode, base.transform, Setting.GenericButton.SubmitButtonPosition);
-            this.camButton = GenericButton.Initialize(0, base.gameObject, "setFaceCam", "MicIcon", Localization.Get("InCam"), null, GenericButton.Mode.BigMenu, Setting.PlayConfimation.MicButtonColor, !this.mUtil.isSupportEveryPlay() || this.mResource.Instance.scene.DemoMode, base.transform, Setting.GenericButton.SubmitButtonPosition + Setting.GenericButton.SubmitButtonOffset);
+            this.recButton = GenericButton.Initialize(0, base.gameObject, "setRec", "RecIcon", Localization.Get("Rec"), null, GenericButton.Mode.BigMenu, Setting.PlayConfimation.RecButtonColor, !mUtil.isSupportEveryPlay() || mResource.Instance.scene.DemoMode, base.transform, Setting.GenericButton.SubmitButtonPosition);
+            this.camButton = GenericButton.Initialize(0, base.gameObject, "setFaceCam", "MicIcon", Localization.Get("InCam"), null, GenericButton.Mode.BigMenu, Setting.PlayConfimation.MicButtonColor, !mUtil.isSupportEveryPlay() || mResource.Instance.scene.DemoMode, base.transform, Setting.GenericButton.SubmitButtonPosition + Setting.GenericButton.SubmitButtonOffset);
         }
         else
         {
@@ -85,65 +85,65 @@ public class PlayColSessionConfimationMD : PageModule
         }
         // The fade is prewarmed from the current BGM volume (0 when muted) down to 0, so starting
         // the game only has to play it.
-        this.bgmFade = EffectController<Fade>.Prewarm(base.gameObject, "BGMFadeOut", new Fade(this.mUtil.TransVolumeInt(this.mResource.Mode.setting.BGMVolume, this.mResource.Mode.setting.SoundMute), 0, mTransform.EASETYPE.NONE), new EffectController.EffectOption[0]);
-        if (this.mResource.Instance.scene.isLandscape)
+        this.bgmFade = EffectController<Fade>.Prewarm(base.gameObject, "BGMFadeOut", new Fade(mUtil.TransVolumeInt(mResource.Mode.setting.BGMVolume, mResource.Mode.setting.SoundMute), 0, mTransform.EASETYPE.NONE), new EffectController.EffectOption[0]);
+        if (mResource.Instance.scene.isLandscape)
         {
             LoadImage mode = base.gameObject.AddComponent<LoadImage>();
             // Landscape thumbnails are stored under the music ID plus "L"; thumbCheck and
             // setGameStartProcess look them up by the same key.
-            string path = this.mResource.Mode.get<string>("MusicID", string.Empty) + "L";
+            string path = mResource.Mode.get<string>("MusicID", string.Empty) + "L";
             string baseURL = LoadImage.getURL(LoadImage.Type.MusicThumb);
-            mode.init(path, baseURL, Setting.Music.Data[this.mResource.Mode.get<string>("MusicID", string.Empty)].music.thumbLand, Setting.Music.Data[this.mResource.Mode.get<string>("MusicID", string.Empty)].music.thumbLand, Setting.ThumbButton.ImageLand.scale, null, this.mResource.Asset.getAlternativeImage(mLayout.AlternativeImageType.MusicLand));
+            mode.init(path, baseURL, Setting.Music.Data[mResource.Mode.get<string>("MusicID", string.Empty)].music.thumbLand, Setting.Music.Data[mResource.Mode.get<string>("MusicID", string.Empty)].music.thumbLand, Setting.ThumbButton.ImageLand.scale, null, mResource.Asset.getAlternativeImage(mLayout.AlternativeImageType.MusicLand));
         }
         this.isDemoUnUseCancel = true;
     }
 
     protected override IEnumerator thumbCheck()
     {
-        this.mResource.Loading.progress(Setting.Flag.State.ImageLoad);
+        mResource.Loading.progress(Setting.Flag.State.ImageLoad);
         // Loading never waits past ThumbCheckWaitTime; after that the footer is enabled even if
         // images are still missing, and the game start falls back to an alternative image.
-        float waitTime = this.mResource.Time.time + Setting.Common.ThumbCheckWaitTime;
+        float waitTime = mResource.Time.time + Setting.Common.ThumbCheckWaitTime;
         while (true)
         {
             yield return null;
             // i is reset to 0 on every pass, so the progress values set below are always 0.
             int i = 0;
             bool isComplete = true;
-            if (!this.mResource.Instance.scene.isLandscape)
+            if (!mResource.Instance.scene.isLandscape)
             {
-                if (!this.mResource.Asset.images.ContainsKey(this.mResource.Mode.get<string>("MusicID", string.Empty)))
+                if (!mResource.Asset.images.ContainsKey(mResource.Mode.get<string>("MusicID", string.Empty)))
                 {
                     isComplete = false;
                 }
                 else
                 {
-                    this.mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)i / 1f);
+                    mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)i / 1f);
                 }
             }
             else
             {
-                if (!this.mResource.Asset.images.ContainsKey(this.mResource.Mode.get<string>("MusicID", string.Empty)))
+                if (!mResource.Asset.images.ContainsKey(mResource.Mode.get<string>("MusicID", string.Empty)))
                 {
                     isComplete = false;
                 }
                 else
                 {
-                    this.mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)i / 2f);
+                    mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)i / 2f);
                 }
-                if (!this.mResource.Asset.images.ContainsKey(this.mResource.Mode.get<string>("MusicID", string.Empty) + "L"))
+                if (!mResource.Asset.images.ContainsKey(mResource.Mode.get<string>("MusicID", string.Empty) + "L"))
                 {
                     isComplete = false;
                 }
                 else
                 {
-                    this.mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)i / 2f);
+                    mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)i / 2f);
                 }
             }
             i++;
             // The timeout is tested before completion, but both end the loop, so the order only
             // matters for readability.
-            if (waitTime < this.mResource.Time.time)
+            if (waitTime < mResource.Time.time)
             {
                 break;
             }
@@ -152,7 +152,7 @@ public class PlayColSessionConfimationMD : PageModule
                 break;
             }
         }
-        this.mResource.Progress.unset(Setting.Flag.State.ImageLoad);
+        mResource.Progress.unset(Setting.Flag.State.ImageLoad);
         this.controller.footerModule.setAllEnable();
         yield break;
     }
@@ -162,24 +162,24 @@ public class PlayColSessionConfimationMD : PageModule
         base.setContents();
         // The speed button is parented to the controller's button layer, not to this page, so
         // setExit destroys it explicitly; otherwise it would outlive the page.
-        this.sortButton = GenericButton.Initialize(0, base.gameObject, "setSpeed", null, Localization.Get("SettingPlaySpeed"), null, GenericButton.Mode.SortButton, Setting.List.Pagenation.SortColor, false, this.controller.buttonLayer.transform, Setting.List.Pagenation.RightSortPosition + ((!this.mResource.Instance.scene.isLandscape) ? Vector3.zero : Setting.Common.LandscapeOffset));
-        this.thumb = ThumbButton.Initialize(0, base.gameObject, "setStart", ThumbButton.Mode.Mini, this.mResource.Mode.get<string>("MusicID", string.Empty), Setting.Music.Data[this.mResource.Mode.get<string>("MusicID", string.Empty)].music.thumb, null, Setting.ColorSet.Yellow.c, false, this.contents.transform, new Vector3(225f, 680f, 0f));
-        this.infomation = PlayInfomationModule.Initialize(base.gameObject, "setBet", PlayInfomationModule.Mode.ColSession, this.mResource.User.chara, this.userData, (GameLevel)this.mResource.Mode.get<int>("VSLevel", 0), this.mResource.Mode.get<string>("MusicID", string.Empty), this.contents.transform, new Vector3(610f, 680f, 0f));
+        this.sortButton = GenericButton.Initialize(0, base.gameObject, "setSpeed", null, Localization.Get("SettingPlaySpeed"), null, GenericButton.Mode.SortButton, Setting.List.Pagenation.SortColor, false, this.controller.buttonLayer.transform, Setting.List.Pagenation.RightSortPosition + ((!mResource.Instance.scene.isLandscape) ? Vector3.zero : Setting.Common.LandscapeOffset));
+        this.thumb = ThumbButton.Initialize(0, base.gameObject, "setStart", ThumbButton.Mode.Play, mResource.Mode.get<string>("MusicID", string.Empty), Setting.Music.Data[mResource.Mode.get<string>("MusicID", string.Empty)].music.thumb, null, Setting.ColorSet.Yellow.c, false, this.contents.transform, new Vector3(225f, 680f, 0f));
+        this.infomation = PlayInfomationModule.Initialize(base.gameObject, "setBet", PlayInfomationModule.Mode.ColSession, mResource.User.chara, this.userData, (GameLevel)mResource.Mode.get<int>("VSLevel", 0), mResource.Mode.get<string>("MusicID", string.Empty), this.contents.transform, new Vector3(610f, 680f, 0f));
         // staminaResume and staminaCure share the window name "StaminaResume" and the callback
         // setStamina; they differ only in title and message.
         this.staminaResume = WindowController.Init("StaminaResume", new PayPrizmWindow(base.gameObject, "setStamina", Localization.Get("ERROR"), Localization.Get("StaminaNotEnough"), new mButton("resume", Localization.Get("CURE"), "CureIcon"), new mButton("close", Localization.Get("CLOSE"), "CloseIcon")), new WindowController.WindowOption[0]);
         this.staminaCure = WindowController.Init("StaminaResume", new PayPrizmWindow(base.gameObject, "setStamina", Localization.Get("Infomation"), Localization.Get("StaminaResume"), new mButton("resume", Localization.Get("CURE"), "CureIcon"), new mButton("close", Localization.Get("CLOSE"), "CloseIcon")), new WindowController.WindowOption[0]);
         // In landscape without EveryPlay support, the Send and Edit controls (face cam and
         // recording) are turned off.
-        if (this.mResource.Instance.scene.isLandscape && !this.mUtil.isSupportEveryPlay())
+        if (mResource.Instance.scene.isLandscape && !mUtil.isSupportEveryPlay())
         {
             this.controlModule.setState(ModeData.ControlMode.Send, false);
             this.controlModule.setState(ModeData.ControlMode.Edit, false);
         }
-        // Recording stays unavailable until the tutorial has reached the Battle step.
-        if (this.mResource.User.tutorialMode < TutorialController.Mode.Battle)
+        // Recording stays unavailable until the tutorial has reached the Ver100 step.
+        if (mResource.User.tutorialMode < TutorialController.Mode.Ver100)
         {
-            if (!this.mResource.Instance.scene.isLandscape)
+            if (!mResource.Instance.scene.isLandscape)
             {
                 this.recButton.setDisable(true);
                 this.camButton.setDisable(true);
@@ -196,14 +196,14 @@ public class PlayColSessionConfimationMD : PageModule
     {
         base.setShow();
         this.thumb.setLight();
-        if (this.mResource.MainKeyManager != null)
+        if (mResource.MainKeyManager != null)
         {
-            this.mResource.MainKeyManager.on(KeyCode.LeftArrow);
+            mResource.MainKeyManager.on(KeyCode.LeftArrow);
         }
         this.controller.infomationModule.set("ConfimationVS", new string[0]);
-        if (this.mResource.User.tutorialMode == TutorialController.Mode.Play)
+        if (mResource.User.tutorialMode == TutorialController.Mode.Play)
         {
-            this.mResource.Instance.turoailWindow.Play("PlayConfimationInPlay");
+            mResource.Instance.turoailWindow.Play("PlayConfimationInPlay");
         }
     }
 
@@ -223,7 +223,7 @@ public class PlayColSessionConfimationMD : PageModule
     public void setBet(string mode)
     {
         // Bets are not allowed against a famous user; only an explanation window is shown.
-        if (this.mResource.Mode.get<int>("ColFamousUser", 0) > 0)
+        if (mResource.Mode.get<int>("ColFamousUser", 0) > 0)
         {
             WindowController.Init("SetBet", new ErrorWindow(base.gameObject, "close", Localization.Get("Confimation"), Localization.Get("BetGoldFamousNotExplain"), new mButton("exit", Localization.Get("CLOSE"), "CloseIcon")), new WindowController.WindowOption[]
             {
@@ -278,7 +278,7 @@ public class PlayColSessionConfimationMD : PageModule
         // The trailing 3 is passed to the slider structure along with the setting key
         // SettingPlayersSpeed2 that the window reads and writes.
         InputSlider.SliderStructure slideStructure = new InputSlider.SliderStructure("SettingPlayersSpeed2", "SettingPlaySpeed", "SettingPlaySpeedExplain", 3);
-        WindowController.Init("SettingPlaySpeed", new SlideWindow(base.gameObject, "close", SlideWindow.Type.One, slideStructure, slideStructure.title, slideStructure.infomation, this.mResource.Mode.getSetting("SettingPlayersSpeed2"), new mButton("ok", Localization.Get("OK"), "SubmitIcon")), new WindowController.WindowOption[]
+        WindowController.Init("SettingPlaySpeed", new SlideWindow(base.gameObject, "close", SlideWindow.Type.One, slideStructure, slideStructure.title, slideStructure.infomation, mResource.Mode.getSetting("SettingPlayersSpeed2"), new mButton("ok", Localization.Get("OK"), "SubmitIcon")), new WindowController.WindowOption[]
         {
             WindowController.WindowOption.Show
         });
@@ -294,7 +294,7 @@ public class PlayColSessionConfimationMD : PageModule
     /// </summary>
     public void setStart_long()
     {
-        WindowController.Init("RecDialog", new MusicInfomationWindow(base.gameObject, "close", this.mResource.Mode.get<string>("MusicID", string.Empty), null, new mButton("close", Localization.Get("CLOSE"), "CloseIcon")), new WindowController.WindowOption[]
+        WindowController.Init("RecDialog", new MusicInfomationWindow(base.gameObject, "close", mResource.Mode.get<string>("MusicID", string.Empty), null, new mButton("close", Localization.Get("CLOSE"), "CloseIcon")), new WindowController.WindowOption[]
         {
             WindowController.WindowOption.Show
         });
@@ -316,12 +316,12 @@ public class PlayColSessionConfimationMD : PageModule
     {
         if (mode == "yes")
         {
-            this.mResource.Mode.set("Rec", 1);
+            mResource.Mode.set("Rec", 1);
             this.setControl(ModeData.ControlMode.Submit);
         }
         else
         {
-            this.mResource.Mode.delNow("Rec");
+            mResource.Mode.delNow("Rec");
         }
     }
 
@@ -338,26 +338,26 @@ public class PlayColSessionConfimationMD : PageModule
         // Face cam also sets "Rec", so a face-cam match is always recorded.
         if (mode == "yes")
         {
-            this.mResource.Mode.set("Rec", 1);
-            this.mResource.Mode.set("FaceCam", 1);
+            mResource.Mode.set("Rec", 1);
+            mResource.Mode.set("FaceCam", 1);
             this.setControl(ModeData.ControlMode.Submit);
         }
         else
         {
-            this.mResource.Mode.delNow("Rec");
-            this.mResource.Mode.delNow("FaceCam");
+            mResource.Mode.delNow("Rec");
+            mResource.Mode.delNow("FaceCam");
         }
     }
 
     public void setFaceCamRequest(string mode)
     {
-        this.mResource.Instance.Disable(true);
+        mResource.Instance.Disable(true);
         base.StartCoroutine(this.setFaceCamRequestProcess());
     }
 
     public IEnumerator setFaceCamRequestProcess()
     {
-        this.mResource.Instance.Enable(false);
+        mResource.Instance.Enable(false);
         WindowController.Init("RecDialog", new ErrorWindow(base.gameObject, "setFaceCamConfimation", Localization.Get("Confimation"), Localization.Get("FaceCamComplete"), new mButton("yes", Localization.Get("PLAY"), "PlayIcon")), new WindowController.WindowOption[]
         {
             WindowController.WindowOption.Show
@@ -377,8 +377,8 @@ public class PlayColSessionConfimationMD : PageModule
         }
         else
         {
-            this.mResource.Mode.delNow("Rec");
-            this.mResource.Mode.delNow("FaceCam");
+            mResource.Mode.delNow("Rec");
+            mResource.Mode.delNow("FaceCam");
         }
     }
 
@@ -386,7 +386,7 @@ public class PlayColSessionConfimationMD : PageModule
     {
         // Input is ignored while an animation runs or controls are disabled; this also stops a
         // second start while the game-start sequence is playing.
-        if (this.mResource.Status.anime() || !this.mResource.Status.chk(Setting.Flag.Control.Enable))
+        if (mResource.Status.anime() || !mResource.Status.chk(Setting.Flag.Control.Enable))
         {
             return;
         }
@@ -415,29 +415,29 @@ public class PlayColSessionConfimationMD : PageModule
     public IEnumerator setStaminaCheck()
     {
         // Nothing happens if the opponent has no ID or no music is chosen.
-        if (this.userData.ID == null || this.mResource.Mode.isGet("MusicID") == false)
+        if (this.userData.ID == null || mResource.Mode.isGet("MusicID") == false)
         {
             yield break;
         }
-        this.mResource.Instance.turoailWindow.Close();
+        mResource.Instance.turoailWindow.Close();
         // Waits for the closing tutorial window to finish its exit before any stamina window
         // opens.
-        while (this.mResource.Status.chk(Setting.Flag.Process.WindowExit))
+        while (mResource.Status.chk(Setting.Flag.Process.WindowExit))
         {
             yield return null;
         }
         // Stamina may go negative. A cost that would leave -100 or less is refused, and the refill
         // offer appears. For example, stamina 20 and cost 150 gives -130, which is refused.
-        if (this.mResource.User.stamina - ((!this.isStaminaUse) ? 0 : ((int)(this.mParams.getUseStamina(this.mResource.User.useStamina, (GameLevel)this.mResource.Mode.get<int>("VSLevel", 0), this.mResource.Mode.get<string>("MusicID", string.Empty), this.mResource.Mode.get<int>("MusicBaught", 0) > 0, false, null, 0, true, true, false) * Setting.Game.ColStaminaAdjust))) <= -100)
+        if (mResource.User.stamina - ((!this.isStaminaUse) ? 0 : ((int)(mParams.getUseStamina(mResource.User.useStamina, (GameLevel)mResource.Mode.get<int>("VSLevel", 0), mResource.Mode.get<string>("MusicID", string.Empty), mResource.Mode.get<int>("MusicBaught", 0) > 0, false, null, 0, true, true, false) * Setting.Game.ColStaminaAdjust))) <= -100)
         {
             WindowController.Show(this.staminaResume, this.staminaResume.e<PayPrizmWindow>(), new WindowController.WindowOption[0]);
             yield break;
         }
         // Any result from -99 to -1 asks for confirmation, offering to play anyway, refill, or
         // cancel. The message shows the deficit clamped to 0..100, e.g. 20 - 60 gives 40.
-        if (this.mResource.User.stamina - ((!this.isStaminaUse) ? 0 : ((int)(this.mParams.getUseStamina(this.mResource.User.useStamina, (GameLevel)this.mResource.Mode.get<int>("VSLevel", 0), this.mResource.Mode.get<string>("MusicID", string.Empty), this.mResource.Mode.get<int>("MusicBaught", 0) > 0, false, null, 0, true, true, false) * Setting.Game.ColStaminaAdjust))) < 0)
+        if (mResource.User.stamina - ((!this.isStaminaUse) ? 0 : ((int)(mParams.getUseStamina(mResource.User.useStamina, (GameLevel)mResource.Mode.get<int>("VSLevel", 0), mResource.Mode.get<string>("MusicID", string.Empty), mResource.Mode.get<int>("MusicBaught", 0) > 0, false, null, 0, true, true, false) * Setting.Game.ColStaminaAdjust))) < 0)
         {
-            WindowController.Init("StaminaCheck", new ErrorWindow(base.gameObject, "setStaminaCheckConfimation", Localization.Get("Confimation"), string.Format(Localization.Get("StaminaMinusConfimation"), this.mUtil.range(Mathf.Abs(this.mResource.User.stamina - ((!this.isStaminaUse) ? 0 : ((int)(this.mParams.getUseStamina(this.mResource.User.useStamina, (GameLevel)this.mResource.Mode.get<int>("VSLevel", 0), this.mResource.Mode.get<string>("MusicID", string.Empty), this.mResource.Mode.get<int>("MusicBaught", 0) > 0, false, null, 0, true, true, false) * Setting.Game.ColStaminaAdjust)))), 0, 100)), new mButton("yes", Localization.Get("YES"), "SubmitIcon"), new mButton("cure", Localization.Get("CURE"), "CureIcon"), new mButton("no", Localization.Get("NO"), "CloseIcon")), new WindowController.WindowOption[]
+            WindowController.Init("StaminaCheck", new ErrorWindow(base.gameObject, "setStaminaCheckConfimation", Localization.Get("Confimation"), string.Format(Localization.Get("StaminaMinusConfimation"), mUtil.range(Mathf.Abs(mResource.User.stamina - ((!this.isStaminaUse) ? 0 : ((int)(mParams.getUseStamina(mResource.User.useStamina, (GameLevel)mResource.Mode.get<int>("VSLevel", 0), mResource.Mode.get<string>("MusicID", string.Empty), mResource.Mode.get<int>("MusicBaught", 0) > 0, false, null, 0, true, true, false) * Setting.Game.ColStaminaAdjust)))), 0, 100)), new mButton("yes", Localization.Get("YES"), "SubmitIcon"), new mButton("cure", Localization.Get("CURE"), "CureIcon"), new mButton("no", Localization.Get("NO"), "CloseIcon")), new WindowController.WindowOption[]
             {
                 WindowController.WindowOption.Show
             });
@@ -463,33 +463,33 @@ public class PlayColSessionConfimationMD : PageModule
     {
         // The cost is shown as already taken at once; it is 0 for invited or media matches
         // (isStaminaUse is false).
-        this.controller.statusModule.setStamina(this.mResource.User.stamina - ((!this.isStaminaUse) ? 0 : ((int)(this.mParams.getUseStamina(this.mResource.User.useStamina, (GameLevel)this.mResource.Mode.get<int>("VSLevel", 0), this.mResource.Mode.get<string>("MusicID", string.Empty), this.mResource.Mode.get<int>("MusicBaught", 0) > 0, false, null, 0, true, true, false) * Setting.Game.ColStaminaAdjust))));
-        this.mResource.Instance.Disable(false);
-        this.mResource.Instance.turoailWindow.Close();
+        this.controller.statusModule.setStamina(mResource.User.stamina - ((!this.isStaminaUse) ? 0 : ((int)(mParams.getUseStamina(mResource.User.useStamina, (GameLevel)mResource.Mode.get<int>("VSLevel", 0), mResource.Mode.get<string>("MusicID", string.Empty), mResource.Mode.get<int>("MusicBaught", 0) > 0, false, null, 0, true, true, false) * Setting.Game.ColStaminaAdjust))));
+        mResource.Instance.Disable(false);
+        mResource.Instance.turoailWindow.Close();
         // The challenge is sent only by the side that started the match. When the start arrived as
         // a network command, sending it back is skipped.
-        if (this.mResource.CommandManager != null && !this.mResource.Instance.scene.isCommandRecv)
+        if (mResource.CommandManager != null && !mResource.Instance.scene.isCommandRecv)
         {
             this.sendCommand(ModeData.ControlMode.Submit, null, false);
         }
-        if (this.mResource.MainKeyManager != null)
+        if (mResource.MainKeyManager != null)
         {
-            this.mResource.MainKeyManager.off();
+            mResource.MainKeyManager.off();
         }
-        this.bgmFade.Play((long)Setting.Game.Start.FadeOutTime, this.bgmFade.clone.set(this.mResource.Audio.audioBGM), new EffectController.EffectOption[0]);
-        this.mResource.Audio.audioPlay(this.controller.sGameStart());
+        this.bgmFade.Play((long)Setting.Game.Start.FadeOutTime, this.bgmFade.clone.set(mResource.Audio.audioBGM), new EffectController.EffectOption[0]);
+        mResource.Audio.audioPlay(this.controller.sGameStart());
         // The thumbnail panel is placed one DefaultWidth to the right so GameStartMoveIn can slide
         // it in; the next scene reaches it through Mode.thumbTexture.
-        this.mResource.Mode.thumbTexture = this.mLayout.setPanel(Setting.GameCommon.TitleThumbPanel.clone.add(new Vector3((float)this.mLayout.DefaultWidth, 0f, 0f)).set(this.mResource.Instance.root));
-        if (!this.mResource.Instance.scene.isLandscape)
+        mResource.Mode.thumbTexture = mLayout.setPanel(Setting.GameCommon.TitleThumbPanel.clone.add(new Vector3((float)mLayout.DefaultWidth, 0f, 0f)).set(mResource.Instance.root));
+        if (!mResource.Instance.scene.isLandscape)
         {
-            this.mLayout.setTexture(Setting.GameCommon.TitleThumb.clone.set(this.mResource.Mode.thumbTexture.transform).set((!this.mResource.Asset.images.ContainsKey(this.mResource.Mode.get<string>("MusicID", null))) ? this.mResource.Asset.getAlternativeImage(mLayout.AlternativeImageType.Music) : this.mResource.Asset.images[this.mResource.Mode.get<string>("MusicID", null)]));
+            mLayout.setTexture(Setting.GameCommon.TitleThumb.clone.set(mResource.Mode.thumbTexture.transform).set((!mResource.Asset.images.ContainsKey(mResource.Mode.get<string>("MusicID", null))) ? mResource.Asset.getAlternativeImage(mLayout.AlternativeImageType.Music) : mResource.Asset.images[mResource.Mode.get<string>("MusicID", null)]));
         }
         else
         {
-            this.mLayout.setTexture(Setting.GameCommon.TitleThumbLand.clone.set(this.mResource.Mode.thumbTexture.transform).set((!this.mResource.Asset.images.ContainsKey(this.mResource.Mode.get<string>("MusicID", null) + "L")) ? this.mResource.Asset.getAlternativeImage(mLayout.AlternativeImageType.MusicLand) : this.mResource.Asset.images[this.mResource.Mode.get<string>("MusicID", null) + "L"]));
+            mLayout.setTexture(Setting.GameCommon.TitleThumbLand.clone.set(mResource.Mode.thumbTexture.transform).set((!mResource.Asset.images.ContainsKey(mResource.Mode.get<string>("MusicID", null) + "L")) ? mResource.Asset.getAlternativeImage(mLayout.AlternativeImageType.MusicLand) : mResource.Asset.images[mResource.Mode.get<string>("MusicID", null) + "L"]));
         }
-        this.controller.effect.GameStartMoveIn.Play(this.mResource.Mode.thumbTexture.cachedGameObject, this.mResource.Mode.thumbTexture.cachedTransform, (long)Setting.Game.Start.AnimationTime, this.controller.effect.GameStartMoveIn.clone, EffectController.TimeResource.Time, new EffectController.EffectOption[0]);
+        this.controller.effect.GameStartMoveIn.Play(mResource.Mode.thumbTexture.cachedGameObject, mResource.Mode.thumbTexture.cachedTransform, (long)Setting.Game.Start.AnimationTime, this.controller.effect.GameStartMoveIn.clone, EffectController.TimeResource.Time, new EffectController.EffectOption[0]);
         // The session data is built only after the slide-in finishes.
         while (this.controller.effect.GameStartMoveIn.next)
         {
@@ -508,14 +508,14 @@ public class PlayColSessionConfimationMD : PageModule
             }
             if (tmp.Value.quest.date > 0L)
             {
-                if (tmp.Value.quest.date > this.mUtil.DateTime2UnixTime(System.DateTime.UtcNow))
+                if (tmp.Value.quest.date > mUtil.DateTime2UnixTime(System.DateTime.UtcNow))
                 {
                     continue;
                 }
             }
             if (tmp.Value.quest.term > 0L)
             {
-                if (tmp.Value.quest.term < this.mUtil.DateTime2UnixTime(System.DateTime.UtcNow))
+                if (tmp.Value.quest.term < mUtil.DateTime2UnixTime(System.DateTime.UtcNow))
                 {
                     continue;
                 }
@@ -523,35 +523,35 @@ public class PlayColSessionConfimationMD : PageModule
             eventID = tmp.Key;
             break;
         }
-        string mediaID = Setting.MediaEvent.IDsearch(this.mResource.Mode.get<string>("MediaID", string.Empty));
+        string mediaID = Setting.MediaEvent.IDsearch(mResource.Mode.get<string>("MediaID", string.Empty));
         if (string.IsNullOrEmpty(mediaID))
         {
             mediaID = string.Empty;
         }
         // The old game data is cleared before being replaced, so nothing from an earlier match
         // carries over.
-        this.mResource.Game.clearData();
+        mResource.Game.clearData();
         // Bonus gold and exp fall back to 1 for missing experience or party point values, and each
         // is scaled by its Col adjust factor before truncation to int. The match is rated as Event
         // when an event quest is active.
-        this.mResource.Game = new GameData.GameData(GameMode.VS, WrapperMode.Collosseum, this.mResource.Instance.getPlayID(), GameState.INIT, (GameLevel)this.mResource.Mode.get<int>("VSLevel", 0), this.mResource.Mode.now<int>("Rec", 0) > 0, this.mResource.Mode.now<int>("FaceCam", 0) > 0, new MusicInfo(this.mResource.Mode.get<string>("MusicID", null)), new UserInfo(this.userData.ID, this.userData.type, this.userData.isDummy, this.mResource.Mode.get<string>("MultiUserPhoneEnemy01", string.Empty)), new UserInfo[]
+        mResource.Game = new GameData(GameMode.VS, WrapperMode.Collosseum, mResource.Instance.getPlayID(), GameState.INIT, (GameLevel)mResource.Mode.get<int>("VSLevel", 0), mResource.Mode.now<int>("Rec", 0) > 0, mResource.Mode.now<int>("FaceCam", 0) > 0, new MusicInfo(mResource.Mode.get<string>("MusicID", null)), new UserInfo(this.userData.ID, this.userData.type, this.userData.isDummy, mResource.Mode.get<string>("MultiUserPhoneEnemy01", string.Empty)), new UserInfo[]
         {
-            new UserInfo("M1" + this.mResource.Mode.get<string>("MultiUserIDMe01", string.Empty), this.mResource.Mode.get<string>("MultiUserIDMe01", string.Empty), mParams.UserType.Random, this.mResource.Mode.get<int>("MultiUserDummyMe01", 0) > 0, this.mResource.Mode.get<string>("MultiUserPhoneMe01", string.Empty)),
-            new UserInfo("M2" + this.mResource.Mode.get<string>("MultiUserIDMe02", string.Empty), this.mResource.Mode.get<string>("MultiUserIDMe02", string.Empty), mParams.UserType.Random, this.mResource.Mode.get<int>("MultiUserDummyMe02", 0) > 0, this.mResource.Mode.get<string>("MultiUserPhoneMe01", string.Empty))
+            new UserInfo("M1" + mResource.Mode.get<string>("MultiUserIDMe01", string.Empty), mResource.Mode.get<string>("MultiUserIDMe01", string.Empty), mParams.UserType.Random, mResource.Mode.get<int>("MultiUserDummyMe01", 0) > 0, mResource.Mode.get<string>("MultiUserPhoneMe01", string.Empty)),
+            new UserInfo("M2" + mResource.Mode.get<string>("MultiUserIDMe02", string.Empty), mResource.Mode.get<string>("MultiUserIDMe02", string.Empty), mParams.UserType.Random, mResource.Mode.get<int>("MultiUserDummyMe02", 0) > 0, mResource.Mode.get<string>("MultiUserPhoneMe01", string.Empty))
         }, new UserInfo[]
         {
-            new UserInfo("E1" + this.mResource.Mode.get<string>("MultiUserIDEnemy02", string.Empty), this.mResource.Mode.get<string>("MultiUserIDEnemy02", string.Empty), mParams.UserType.Random, this.mResource.Mode.get<int>("MultiUserDummyEnemy02", 0) > 0, this.mResource.Mode.get<string>("MultiUserPhoneEnemy02", string.Empty)),
-            new UserInfo("E2" + this.mResource.Mode.get<string>("MultiUserIDEnemy03", string.Empty), this.mResource.Mode.get<string>("MultiUserIDEnemy03", string.Empty), mParams.UserType.Random, this.mResource.Mode.get<int>("MultiUserDummyEnemy03", 0) > 0, this.mResource.Mode.get<string>("MultiUserPhoneEnemy03", string.Empty))
-        }, new BattleInfo(GameResult.DRAW, (!this.isStaminaUse) ? 0 : ((int)(this.mParams.getUseStamina(this.mResource.User.useStamina, (GameLevel)this.mResource.Mode.get<int>("VSLevel", 0), this.mResource.Mode.get<string>("MusicID", string.Empty), this.mResource.Mode.get<int>("MusicBaught", 0) > 0, false, null, 0, true, true, false) * Setting.Game.ColStaminaAdjust)), this.mResource.User.stamina, 0, this.myRating, this.userData.rating, 0f, 0f, (int)(this.mParams.getBonusGold(this.mResource.Mode.get<long>("MultiUserExpMe", 1L), this.mResource.Mode.get<int>("MultiUserPartyPointMe", 1), this.mResource.Mode.get<int>("MultiUserPartyPointEnemy", 1), this.mResource.Mode.get<long>("MultiUserExpEnemy", 1L), mParams.UserType.Random, 0, (GameLevel)this.mResource.Mode.get<int>("VSLevel", 0), this.mResource.Mode.get<string>("MusicID", string.Empty), false, BattleTower.StageType.Normal, true) * Setting.Game.ColGoldAdjust), (int)(this.mParams.getBonusExp(this.mResource.Mode.get<long>("MultiUserExpMe", 1L), this.mResource.Mode.get<int>("MultiUserPartyPointMe", 1), this.mResource.Mode.get<int>("MultiUserPartyPointEnemy", 1), this.mResource.Mode.get<long>("MultiUserExpEnemy", 1L), mParams.UserType.Random, 0, (GameLevel)this.mResource.Mode.get<int>("VSLevel", 0), this.mResource.Mode.get<string>("MusicID", string.Empty), false, BattleTower.StageType.Normal, true) * Setting.Game.ColExpAdjust), this.betGold, (!string.IsNullOrEmpty(eventID)) ? RatingMode.Event : RatingMode.Default, eventID), new NetworkInfo(this.mResource.Mode.get<int>("ColUnUseNetwork", 0) <= 0, this.mResource.NetworkController.room), mediaID, AutomaticMode.None, null, null);
-        this.mResource.Game.me = this.mResource.User.chara;
+            new UserInfo("E1" + mResource.Mode.get<string>("MultiUserIDEnemy02", string.Empty), mResource.Mode.get<string>("MultiUserIDEnemy02", string.Empty), mParams.UserType.Random, mResource.Mode.get<int>("MultiUserDummyEnemy02", 0) > 0, mResource.Mode.get<string>("MultiUserPhoneEnemy02", string.Empty)),
+            new UserInfo("E2" + mResource.Mode.get<string>("MultiUserIDEnemy03", string.Empty), mResource.Mode.get<string>("MultiUserIDEnemy03", string.Empty), mParams.UserType.Random, mResource.Mode.get<int>("MultiUserDummyEnemy03", 0) > 0, mResource.Mode.get<string>("MultiUserPhoneEnemy03", string.Empty))
+        }, new BattleInfo(GameResult.DRAW, (!this.isStaminaUse) ? 0 : ((int)(mParams.getUseStamina(mResource.User.useStamina, (GameLevel)mResource.Mode.get<int>("VSLevel", 0), mResource.Mode.get<string>("MusicID", string.Empty), mResource.Mode.get<int>("MusicBaught", 0) > 0, false, null, 0, true, true, false) * Setting.Game.ColStaminaAdjust)), mResource.User.stamina, 0, this.myRating, this.userData.rating, 0f, 0f, (int)(mParams.getBonusGold(mResource.Mode.get<long>("MultiUserExpMe", 1L), mResource.Mode.get<int>("MultiUserPartyPointMe", 1), mResource.Mode.get<int>("MultiUserPartyPointEnemy", 1), mResource.Mode.get<long>("MultiUserExpEnemy", 1L), mParams.UserType.Random, 0, (GameLevel)mResource.Mode.get<int>("VSLevel", 0), mResource.Mode.get<string>("MusicID", string.Empty), false, BattleTower.StageType.Normal, true) * Setting.Game.ColGoldAdjust), (int)(mParams.getBonusExp(mResource.Mode.get<long>("MultiUserExpMe", 1L), mResource.Mode.get<int>("MultiUserPartyPointMe", 1), mResource.Mode.get<int>("MultiUserPartyPointEnemy", 1), mResource.Mode.get<long>("MultiUserExpEnemy", 1L), mParams.UserType.Random, 0, (GameLevel)mResource.Mode.get<int>("VSLevel", 0), mResource.Mode.get<string>("MusicID", string.Empty), false, BattleTower.StageType.Normal, true) * Setting.Game.ColExpAdjust), this.betGold, (!string.IsNullOrEmpty(eventID)) ? RatingMode.Event : RatingMode.Normal, eventID), new NetworkInfo(mResource.Mode.get<int>("ColUnUseNetwork", 0) <= 0, mResource.NetworkController.room), mediaID, AutomaticMode.None, null, null);
+        mResource.Game.me = mResource.User.chara;
         // Meta is saved before leaving the page, so the stamina shown above and the user state are
         // stored before the scene changes.
-        this.mResource.User.UpdateMeta(KiiWrapper.SaveLevel.Save);
+        mResource.User.UpdateMeta(KiiWrapper.SaveLevel.Save);
         this.controller.toOtherController();
         // Images on this list are kept when the controller releases assets: equipment art,
         // advertisement thumbnails, both forms of this song's thumbnail, and the play-mode images.
         List<string> denyList = new List<string>();
-        foreach (CharaData cdata in this.mResource.User.charaData)
+        foreach (CharaData cdata in mResource.User.charaData)
         {
             foreach (EquipmentData data in cdata.equipment)
             {
@@ -575,16 +575,16 @@ public class PlayColSessionConfimationMD : PageModule
                 }
             }
         }
-        denyList.Add(this.mResource.Game.music.ID);
-        denyList.Add(this.mResource.Game.music.ID + "L");
+        denyList.Add(mResource.Game.music.ID);
+        denyList.Add(mResource.Game.music.ID + "L");
         foreach (string tmp3 in Setting.Play.ModeImage)
         {
             denyList.Add(tmp3);
         }
         // The controller must finish before it is destroyed and the scene switches to Game.
         yield return base.StartCoroutine(this.controller.finish(denyList));
-        this.mResource.Component.destroy(this.controller.gameObject);
-        this.mResource.Instance.scene.mode(ModeData.Mode.Game);
+        mResource.Component.destroy(this.controller.gameObject);
+        mResource.Instance.scene.mode(ModeData.Mode.Game);
         yield break;
     }
 
@@ -594,7 +594,7 @@ public class PlayColSessionConfimationMD : PageModule
         {
             // A refill costs one prizm, drawn from paid plus free prizm. With none left, the
             // purchase window opens instead.
-            if (this.mResource.User.prizm_charge + this.mResource.User.prizm_free - 1 < 0)
+            if (mResource.User.prizm_charge + mResource.User.prizm_free - 1 < 0)
             {
                 WindowController.Init("ItemWindow", new PrizmWindow(base.gameObject, "boughtPrizm", Localization.Get("PrizmList"), Localization.Get("PrizmEmpty"), new mButton("close", Localization.Get("CANCEL"), null), new mButton("bought", Localization.Get("BOUGHT"), null)), new WindowController.WindowOption[]
                 {
@@ -605,8 +605,8 @@ public class PlayColSessionConfimationMD : PageModule
             {
                 // Input and interruption stay blocked until setPrizmUpdate or the error path runs.
                 this.isCantInterrupt = true;
-                this.mResource.Instance.Disable(true);
-                this.mResource.Thread.load = this.setPrizm();
+                mResource.Instance.Disable(true);
+                mResource.Thread.load = this.setPrizm();
             }
         }
     }
@@ -646,7 +646,7 @@ public class PlayColSessionConfimationMD : PageModule
         base.sendCommand(mode, val, enableDup);
         // After the base command, the song, level, user and character are sent to the opponent as
         // a challenge.
-        this.mResource.NetworkController.SendChallenge(this.mResource.Mode.get<string>("MusicID", string.Empty), this.mResource.Mode.get<int>("VSLevel", 0), this.mResource.User.ID, this.mResource.User.useChara);
+        mResource.NetworkController.SendChallenge(mResource.Mode.get<string>("MusicID", string.Empty), mResource.Mode.get<int>("VSLevel", 0), mResource.User.ID, mResource.User.useChara);
     }
 
     protected override IEnumerator setInit(bool overwrite)
@@ -656,12 +656,12 @@ public class PlayColSessionConfimationMD : PageModule
             // The player's own rating for this song comes from the cached object URI in
             // musicGameList when present. Otherwise the song's user-list bucket is queried, and
             // the result (or an empty string) is cached so later visits skip the query.
-            if (this.mResource.User.musicGameList.ContainsKey(this.mResource.Mode.get<string>("MusicID", string.Empty)))
+            if (mResource.User.musicGameList.ContainsKey(mResource.Mode.get<string>("MusicID", string.Empty)))
             {
                 KiiWrapperObject bestobj = null;
-                if (!string.IsNullOrEmpty(this.mResource.User.musicGameList[this.mResource.Mode.get<string>("MusicID", string.Empty)]))
+                if (!string.IsNullOrEmpty(mResource.User.musicGameList[mResource.Mode.get<string>("MusicID", string.Empty)]))
                 {
-                    bestobj = KiiWrapperObject.CreateByUri(new Uri(this.mResource.User.musicGameList[this.mResource.Mode.get<string>("MusicID", string.Empty)]), KiiWrapper.SaveLevel.UnSaveAndKeep);
+                    bestobj = KiiWrapperObject.CreateByUri(new Uri(mResource.User.musicGameList[mResource.Mode.get<string>("MusicID", string.Empty)]), KiiWrapper.SaveLevel.UnSaveAndKeep);
                 }
                 if (bestobj != null)
                 {
@@ -674,9 +674,9 @@ public class PlayColSessionConfimationMD : PageModule
             }
             else
             {
-                this.query = new KiiQuery(KiiClause.Equals("ID", this.mResource.User.ID));
+                this.query = new KiiQuery(KiiClause.Equals("ID", mResource.User.ID));
                 this.query.Limit = new int?(1);
-                this.result = KiiWrapper.Bucket(this.mResource.Mode.get<string>("MusicID", string.Empty) + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.UnSaveAndKeep).Query(this.query, string.Empty, ModeData.SortMode.None);
+                this.result = KiiWrapper.Bucket(mResource.Mode.get<string>("MusicID", string.Empty) + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.UnSaveAndKeep).Query(this.query, string.Empty, ModeData.SortMode.None);
                 if (this.result.Count > 0)
                 {
                     this.myRating = this.result[0].GetInt("Rating");
@@ -687,29 +687,29 @@ public class PlayColSessionConfimationMD : PageModule
                 }
                 if (this.result.Count > 0)
                 {
-                    this.mResource.User.musicGameList.Add(this.mResource.Mode.get<string>("MusicID", string.Empty), this.result[0].Uri.ToString());
+                    mResource.User.musicGameList.Add(mResource.Mode.get<string>("MusicID", string.Empty), this.result[0].Uri.ToString());
                 }
                 else
                 {
-                    this.mResource.User.musicGameList.Add(this.mResource.Mode.get<string>("MusicID", string.Empty), string.Empty);
+                    mResource.User.musicGameList.Add(mResource.Mode.get<string>("MusicID", string.Empty), string.Empty);
                 }
             }
             // The opponent comes from one of three sources: a dummy built at the player's
             // character level, an object URI, or a UserMeta query. That query uses the same URI
             // value as its ID and assumes at least one hit; a miss throws into the catch below.
-            if (this.mResource.Mode.get<int>("MultiUserDummyEnemy01", 0) > 0)
+            if (mResource.Mode.get<int>("MultiUserDummyEnemy01", 0) > 0)
             {
-                this.userData = new CharaData(Setting.DummyUser.Data[this.mResource.Mode.get<string>("MultiUserIDEnemy01", string.Empty)].get(this.mResource.User.chara.charaLevel));
+                this.userData = new CharaData(Setting.DummyUser.Data[mResource.Mode.get<string>("MultiUserIDEnemy01", string.Empty)].get(mResource.User.chara.charaLevel));
                 this.userData.isDummy = true;
             }
-            else if (!string.IsNullOrEmpty(this.mResource.Mode.get<string>("MultiUserURIEnemy01", string.Empty)))
+            else if (!string.IsNullOrEmpty(mResource.Mode.get<string>("MultiUserURIEnemy01", string.Empty)))
             {
-                KiiWrapperObject obj = KiiWrapperObject.CreateByUri(new Uri(this.mResource.Mode.get<string>("MultiUserURIEnemy01", string.Empty)), KiiWrapper.SaveLevel.UnSaveAndKeep);
+                KiiWrapperObject obj = KiiWrapperObject.CreateByUri(new Uri(mResource.Mode.get<string>("MultiUserURIEnemy01", string.Empty)), KiiWrapper.SaveLevel.UnSaveAndKeep);
                 this.userData = new CharaData(obj, (!obj.Has("UseChara")) ? 0 : obj.GetInt("UseChara"));
             }
             else
             {
-                this.query = new KiiQuery(KiiClause.Equals("ID", this.mResource.Mode.get<string>("MultiUserURIEnemy01", string.Empty)));
+                this.query = new KiiQuery(KiiClause.Equals("ID", mResource.Mode.get<string>("MultiUserURIEnemy01", string.Empty)));
                 this.query.Limit = new int?(1);
                 KiiWrapperResult kiiResult = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.UnSaveAndKeep).Query(this.query, "EnemyData", ModeData.SortMode.None);
                 this.userData = new CharaData(kiiResult[0], (!kiiResult[0].Has("UseChara")) ? 0 : kiiResult[0].GetInt("UseChara"));
@@ -717,7 +717,7 @@ public class PlayColSessionConfimationMD : PageModule
             this.userData.type = mParams.UserType.Random;
             // Stamina is charged only in normal matches; invited matches and media matches are
             // free.
-            if (this.mResource.Mode.get<int>("ColInvited", 0) <= 0 && string.IsNullOrEmpty(this.mResource.Mode.get<string>("MediaID", null)))
+            if (mResource.Mode.get<int>("ColInvited", 0) <= 0 && string.IsNullOrEmpty(mResource.Mode.get<string>("MediaID", null)))
             {
                 this.isStaminaUse = true;
             }
@@ -731,12 +731,12 @@ public class PlayColSessionConfimationMD : PageModule
         {
             UnityEngine.Debug.Log(e.StackTrace);
             // The exception message is used as a localisation key for the error window.
-            this.mResource.Thread.main = this.Error(Localization.Get(e.Message));
+            mResource.Thread.main = this.Error(Localization.Get(e.Message));
             yield break;
         }
         if (!this.isError)
         {
-            this.mResource.Thread.main = this.setInitEnd(overwrite);
+            mResource.Thread.main = this.setInitEnd(overwrite);
         }
         yield break;
     }
@@ -747,18 +747,18 @@ public class PlayColSessionConfimationMD : PageModule
         {
             // Reloads the user before spending a prizm, so the charge and refill apply to current
             // values. On failure, Reburt restores the user's state.
-            this.mResource.User.Refresh(KiiWrapper.SaveLevel.UnSaveAndKeep);
-            int charge = this.mResource.User.redPrizm(1);
+            mResource.User.Refresh(KiiWrapper.SaveLevel.UnSaveAndKeep);
+            int charge = mResource.User.redPrizm(1);
             // A paid refill fills stamina to the maximum whatever the current value, even if
             // negative.
-            this.mResource.User.stamina = this.mResource.User.maxStamina;
-            this.mResource.User.lastPaid = this.mUtil.DateTime2UnixTime(System.DateTime.UtcNow);
-            this.mResource.User.Update(KiiWrapper.SaveLevel.UnSaveAndKeep);
+            mResource.User.stamina = mResource.User.maxStamina;
+            mResource.User.lastPaid = mUtil.DateTime2UnixTime(System.DateTime.UtcNow);
+            mResource.User.Update(KiiWrapper.SaveLevel.UnSaveAndKeep);
         }
         catch (Exception e)
         {
-            this.mResource.User.Reburt();
-            this.mResource.Thread.main = this.Error(Localization.Get(e.Message));
+            mResource.User.Reburt();
+            mResource.Thread.main = this.Error(Localization.Get(e.Message));
             yield break;
         }
         if (!this.isExist())
@@ -767,7 +767,7 @@ public class PlayColSessionConfimationMD : PageModule
         }
         if (!this.isError)
         {
-            this.mResource.Thread.main = this.setPrizmUpdate();
+            mResource.Thread.main = this.setPrizmUpdate();
         }
         yield break;
     }
@@ -775,7 +775,7 @@ public class PlayColSessionConfimationMD : PageModule
     protected IEnumerator setPrizmUpdate()
     {
         this.isCantInterrupt = false;
-        this.mResource.Ad.set(new Dictionary<string, object>
+        mResource.Ad.set(new Dictionary<string, object>
         {
 
             {
@@ -783,10 +783,10 @@ public class PlayColSessionConfimationMD : PageModule
                 1
             }
         });
-        this.mResource.Instance.Enable(false);
-        this.mResource.Audio.audioPlay(this.controller.sCure());
-        this.controller.statusModule.setPrizm(this.mResource.User.prizm_free + this.mResource.User.prizm_charge);
-        this.controller.statusModule.setStamina(this.mResource.User.stamina);
+        mResource.Instance.Enable(false);
+        mResource.Audio.audioPlay(this.controller.sCure());
+        this.controller.statusModule.setPrizm(mResource.User.prizm_free + mResource.User.prizm_charge);
+        this.controller.statusModule.setStamina(mResource.User.stamina);
         WindowController.Init("InfomationWindow", new InfomationWindow(base.gameObject, "close", Localization.Get("Infomation"), Localization.Get("StaminaCured"), new mButton("close", Localization.Get("CLOSE"), null)), new WindowController.WindowOption[]
         {
             WindowController.WindowOption.Show
@@ -803,8 +803,8 @@ public class PlayColSessionConfimationMD : PageModule
         }
         Debug.Log(key);
         this.isError = true;
-        this.mResource.Loading.hidden(false, true);
-        this.mResource.Status.unset(Setting.Flag.Process.LoadProcess);
+        mResource.Loading.hidden(false, true);
+        mResource.Status.unset(Setting.Flag.Process.LoadProcess);
         WindowController.Init("InputError", new ErrorWindow(this.controller.cachedGameObject, "exit", Localization.Get("ERROR"), key, new mButton("retry", Localization.Get("RETRY"), null), new mButton("home", Localization.Get("HomePage"), null)), new WindowController.WindowOption[]
         {
             WindowController.WindowOption.Show
@@ -821,10 +821,10 @@ public class PlayColSessionConfimationMD : PageModule
         catch (Exception e)
         {
             Debug.Log(e.StackTrace);
-            this.mResource.Thread.main = this.Error(Localization.Get(e.Message));
+            mResource.Thread.main = this.Error(Localization.Get(e.Message));
             yield break;
         }
-        this.mResource.Status.unset(Setting.Flag.Process.LoadProcess);
+        mResource.Status.unset(Setting.Flag.Process.LoadProcess);
         yield break;
     }
 
@@ -838,19 +838,19 @@ public class PlayColSessionConfimationMD : PageModule
 
     private void Update()
     {
-        if (this.mResource.NetworkController == null)
+        if (mResource.NetworkController == null)
         {
             return;
         }
         if (this.isConnected)
         {
-            if (!this.mResource.NetworkController.InRoom)
+            if (!mResource.NetworkController.InRoom)
             {
                 this.isConnected = false;
                 this.DisableMoveCheck();
             }
         }
-        else if (!this.isConnected && this.mResource.NetworkController.InRoom)
+        else if (!this.isConnected && mResource.NetworkController.InRoom)
         {
             this.isConnected = true;
             List<ModeData.Mode> ModeList = new List<ModeData.Mode>
@@ -881,6 +881,6 @@ public class PlayColSessionConfimationMD : PageModule
     {
         base.setMoveCheckInterupt();
         // Confirming a move away from the page leaves the network room.
-        this.mResource.NetworkController.Disconnect(true, true);
+        mResource.NetworkController.Disconnect(true, true);
     }
 }

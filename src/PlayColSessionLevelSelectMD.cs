@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameData;
+using static GameData;
 
 public class PlayColSessionLevelSelectMD : PageModule {
     protected LevelListModule listModule;
@@ -85,9 +85,9 @@ public class PlayColSessionLevelSelectMD : PageModule {
     
     //イベント受取:レベル選択
     public void setSelect (GameLevel level) {
-        // Levels outside Simple..Inferno, None included, are ignored, so selectID keeps its
+        // Levels outside Simple..Hell, None included, are ignored, so selectID keeps its
         // previous value and the page does not advance.
-        if (level < GameLevel.Simple || GameLevel.Inferno < level) {
+        if (level < GameLevel.Simple || GameLevel.Hell < level) {
             return;
         }
         selectID = level;

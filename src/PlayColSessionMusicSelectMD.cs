@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
-using FixedSetting;
-using mParams;
+using static FixedSetting;
+using static mParams;
 
 public class PlayColSessionMusicSelectMD : PageModule
 {

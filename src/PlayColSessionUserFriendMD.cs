@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using KiiCorp.Cloud.Storage;
-using ZDatabase;
 using ExitGames.Client.Photon;
 
 public class PlayColSessionUserFriendMD : PageModule

@@ -79,13 +79,13 @@ public class PlayColSessionUserMediaMemberMD : PageModule {
 		// instance.
 		this.listModule = ScrollListModule.Initialize(this.ID + this.seek + this.sortMode, ScrollListModule.Type.FriendUser, gameObject, "setSelect", Setting.Common.ScrollView, this.contents.transform, new Vector3(400f, 640f, 0f), this.controller, true).setGesture(this.gameObject, "setGesture");
 
-		this.prevButton = GenericButton.Initialize(0, gameObject, "setPrev", Setting.List.Pagenation.PrevButton, Setting.List.Pagenation.PrevButton, null, GenericButton.Mode.Circle, Setting.List.Pagenation.PrevColor, false, controller.buttonLayer.transform, Setting.List.Pagenation.PrevPosition + (this.mResource.Instance.scene.isLandscape ? Setting.List.Pagenation.LandscapePosition : Vector3.zero));
+		this.prevButton = GenericButton.Initialize(0, gameObject, "setPrev", Setting.List.Pagenation.PrevButton, Setting.List.Pagenation.PrevButton, null, GenericButton.Mode.Circle, Setting.List.Pagenation.PrevColor, false, controller.buttonLayer.transform, Setting.List.Pagenation.PrevPosition + (mResource.Instance.scene.isLandscape ? Setting.List.Pagenation.LandscapePosition : Vector3.zero));
 
-		this.nextButton = GenericButton.Initialize(0, gameObject, "setNext", Setting.List.Pagenation.NextButton, Setting.List.Pagenation.NextButton, null, GenericButton.Mode.Circle, Setting.List.Pagenation.NextColor, false, controller.buttonLayer.transform, Setting.List.Pagenation.NextPosition + (this.mResource.Instance.scene.isLandscape ? Setting.List.Pagenation.LandscapePosition : Vector3.zero));
+		this.nextButton = GenericButton.Initialize(0, gameObject, "setNext", Setting.List.Pagenation.NextButton, Setting.List.Pagenation.NextButton, null, GenericButton.Mode.Circle, Setting.List.Pagenation.NextColor, false, controller.buttonLayer.transform, Setting.List.Pagenation.NextPosition + (mResource.Instance.scene.isLandscape ? Setting.List.Pagenation.LandscapePosition : Vector3.zero));
 
 		this.nextButton.transform.localScale = this.prevButton.transform.localScale = Setting.List.Pagenation.CircleButtonScale;
 
-		this.sortButton = GenericButton.Initialize(0, gameObject, "setSort", null, Localization.Get(ModeData.SortModeName[(int)this.sortMode]), null, GenericButton.Mode.SortButton, Setting.List.Pagenation.SortColor, false, controller.buttonLayer.transform, Setting.List.Pagenation.SortPosition + (this.mResource.Instance.scene.isLandscape ? Setting.Common.LandscapeOffset : Vector3.zero));
+		this.sortButton = GenericButton.Initialize(0, gameObject, "setSort", null, Localization.Get(ModeData.SortModeName[(int)this.sortMode]), null, GenericButton.Mode.SortButton, Setting.List.Pagenation.SortColor, false, controller.buttonLayer.transform, Setting.List.Pagenation.SortPosition + (mResource.Instance.scene.isLandscape ? Setting.Common.LandscapeOffset : Vector3.zero));
 		controller.footerModule.setAllDisable();
 		// An unset or empty data set leaves the list blank instead of adding rows.
 		if (this.data.isSet() && this.data.Count > 0) {
@@ -228,7 +228,7 @@ public class PlayColSessionUserMediaMemberMD : PageModule {
 			}
 		}
 		// Input stays disabled until setSelectEnd or an error window enables it again.
-		this.mResource.Instance.Disable(true);
+		mResource.Instance.Disable(true);
 		controller.nowPage.isPushCancel = true;
 		mResource.Thread.main = this.setSelectPreCalc(this.selectUri);
 	}
@@ -441,7 +441,7 @@ public class PlayColSessionUserMediaMemberMD : PageModule {
 					var clauses = clauseList.ToArray();
 					// Excludes the guest account, the current user and players on a newer app
 					// version.
-					query = new KiiQuery(KiiClause.And(KiiClause.NotEquals("ID", mUtil.sha256(Setting.InitUserData.GuestID)), KiiClause.NotEquals("ID", mResource.User.ID), KiiClause.LessThanOrEqual("Version", this.mResource.Instance.scene.AppVersion), KiiClause.Or(clauses)));
+					query = new KiiQuery(KiiClause.And(KiiClause.NotEquals("ID", mUtil.sha256(Setting.InitUserData.GuestID)), KiiClause.NotEquals("ID", mResource.User.ID), KiiClause.LessThanOrEqual("Version", mResource.Instance.scene.AppVersion), KiiClause.Or(clauses)));
 					query.Limit = Setting.Common.LoadMaxCount;
 					result = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.SaveAndKeep).Query(query);
 				}
@@ -465,7 +465,7 @@ public class PlayColSessionUserMediaMemberMD : PageModule {
 
 	protected IEnumerator showError(string text){
 		this.isCantInterrupt = false;
-		this.mResource.Instance.Enable(false);
+		mResource.Instance.Enable(false);
 		WindowController.Init("InputError", new ErrorWindow(this.gameObject, "close", Localization.Get("ERROR"), Localization.Get(text), new mButton("Close", Localization.Get("CLOSE"))));
 		yield return null;
 	}

@@ -742,6 +742,111 @@ public partial class PlayColSessionUserSelectMD : PageModule {
 		mResource.Thread.load = setRandomProcess();
 	}
 
+	/// <summary>
+	/// Random matching: joins an open ColSession room of the player's rank (or opens one), takes the
+	/// smaller side, and waits MatchingTimeout seconds for the room to fill. Then the room's master
+	/// fills each side up to Count with members played on this device: the registered users
+	/// (UserMeta) and the dummy users are gathered in tmpChara, ordered in tmpSort by their party
+	/// point difference to the player, and each seat takes one of the Count closest left. Update and
+	/// dataUpdate take the room from there; when too few are found the matching is suspended.
+	/// </summary>
+	public IEnumerator setRandomProcess()
+	{
+		if(!mResource.NetworkController.InRoom)
+		{
+			if(!mResource.NetworkController.JoinRoom(NetworkData.RoomType.ColSession, true, Setting.MediaEvent.IDsearch(mResource.Mode.get<string>("MediaID", null))))
+			{
+				mResource.Thread.main = setRandomStop(true);
+				yield break;
+			}
+			float wait = mResource.Time.time + Setting.www.NetworkTimeout;
+			while(!mResource.NetworkController.InRoom)
+			{
+				yield return null;
+				if(!isLoading) yield break;
+				if(wait < mResource.Time.time)
+				{
+					mResource.Thread.main = setRandomStop(true);
+					yield break;
+				}
+			}
+		}
+		System.Func<int, int> teamCount = team => {
+			int n = 0;
+			foreach(NetworkData.UserData user in mResource.NetworkController.data.userList)
+			{
+				if(user != null && mResource.NetworkController.data.getTeam(user.ID) == team) n++;
+			}
+			return n;
+		};
+		yield return StartCoroutine(addTeam(mResource.User.ID, mResource.NetworkController.isMaster || teamCount(1) <= teamCount(2) ? 1 : 2));
+
+		int member = NetworkData.RoomMember[NetworkData.RoomType.ColSession];
+		float time = mResource.Time.time + Setting.www.MatchingTimeout;
+		while(mResource.NetworkController.data.userActiveCount() < member && time > mResource.Time.time)
+		{
+			yield return null;
+			if(!isLoading) yield break;
+		}
+
+		if(mResource.NetworkController.data.userActiveCount() < member && mResource.NetworkController.isMaster)
+		{
+			tmpChara = new List<CharaData>();
+			try
+			{
+				KiiCorp.Cloud.Storage.KiiQuery query = new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.And(
+					KiiCorp.Cloud.Storage.KiiClause.NotEquals("ID", mUtil.sha256(Setting.InitUserData.GuestID)),
+					KiiCorp.Cloud.Storage.KiiClause.NotEquals("ID", mResource.User.ID),
+					KiiCorp.Cloud.Storage.KiiClause.LessThanOrEqual("Version", mResource.Instance.scene.AppVersion)));
+				query.Limit = Setting.Common.ListMaxCount;
+				foreach(KiiWrapperObject obj in KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.UnSaveAndKeep).Query(query, "RandomList", ModeData.SortMode.None))
+				{
+					if(!obj.Has("ID") || isExistChara(obj.GetString("ID")) || mResource.NetworkController.data.getTeam(obj.GetString("ID")) > 0) continue;
+					tmpChara.Add(new CharaData(obj, obj.Has("UseChara") ? obj.GetInt("UseChara") : 0));
+				}
+			}
+			catch(System.Exception e)
+			{
+				Debug.Log(e.Message);
+			}
+			foreach(KeyValuePair<string, FixedSetting.DummyUser> dummy in Setting.DummyUser.Data)
+			{
+				if(!dummy.Value.enable || dummy.Value.isEvent || isExistChara(dummy.Key)) continue;
+				CharaData data = new CharaData(dummy.Value.get(mResource.User.chara.charaLevel));
+				data.isDummy = true;
+				tmpChara.Add(data);
+			}
+
+			mResource.User.chara.getUnitsPartyPoint();
+			tmpSort = new List<SortStructure>();
+			foreach(CharaData data in tmpChara)
+			{
+				data.getUnitsPartyPoint();
+				tmpSort.Add(new SortStructure(new List<CharaData>() { mResource.User.chara }, new List<CharaData>() { data }));
+			}
+			tmpSort.Sort((a, b) => a.avgPoint - b.avgPoint);
+
+			for(int team = 1; team <= 2; team++)
+			{
+				while(teamCount(team) < Count && tmpSort.Count > 0)
+				{
+					int pick = Random.Range(0, Mathf.Min(Count, tmpSort.Count));
+					CharaData data = tmpSort[pick].enemy[0];
+					tmpSort.RemoveAt(pick);
+					mResource.NetworkController.data.addUser(data.ID, true, data.isDummy);
+					yield return StartCoroutine(setData(data.ID, data, true, data.isDummy));
+					yield return StartCoroutine(addTeam(data.ID, team));
+				}
+			}
+			if(teamCount(1) < Count || teamCount(2) < Count)
+			{
+				mResource.Thread.main = setRandomStop(true);
+				yield break;
+			}
+		}
+		mResource.Thread.main = setRandomEnd();
+	}
+
 	public IEnumerator setProc(string ID, NetworkData.Process process)
 	{
 		mResource.NetworkController.data.setProcess(ID, process);

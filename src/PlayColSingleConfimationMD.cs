@@ -179,7 +179,7 @@ public class PlayColSingleConfimationMD : PageModule {
 			0,
 			gameObject,
 			"setStart",
-			ThumbButton.Mode.LONG_CLICK,
+			ThumbButton.Mode.Play,
 			mResource.Mode.get<string>("MusicID",string.Empty),
 			Setting.Music.Data[mResource.Mode.get<string>("MusicID",string.Empty)].music.thumb,
 			null,
@@ -229,8 +229,8 @@ public class PlayColSingleConfimationMD : PageModule {
 			controlModule.setState(ModeData.ControlMode.Edit, false);
 		}
 		
-		// Recording options stay locked until the tutorial reaches Info.
-		if(mResource.User.tutorialMode < TutorialController.Mode.Info){
+		// Recording options stay locked until the tutorial reaches Ver100.
+		if(mResource.User.tutorialMode < TutorialController.Mode.Ver100){
 			if(!mResource.Instance.scene.isLandscape){
 				recButton.setDisable();
 			    camButton.setDisable();
@@ -694,7 +694,7 @@ public class PlayColSingleConfimationMD : PageModule {
 					mResource.Mode.get<string>("MusicID",string.Empty)
 				) * Setting.Game.ColExpAdjust),
 				betGold,
-				string.IsNullOrEmpty(eventID) ? GameData.RatingMode.Normal : GameData.RatingMode.Boom,
+				string.IsNullOrEmpty(eventID) ? GameData.RatingMode.Normal : GameData.RatingMode.Event,
 				eventID
 			),
 			new GameData.NetworkInfo(

@@ -98,7 +98,7 @@ public class PlayColSingleLevelSelectMD : PageModule
 			mResource.Mode.transfer("ColFamousUser");
 			// If no level was picked yet (for example, Select pressed straight away), the list's
 			// current item is used, so VSLevel is never sent as none.
-			if(selectID == GameData.GameLevel.none) selectID = ((LevelList)listModule.list).get().level;
+			if(selectID == GameData.GameLevel.None) selectID = ((LevelList)listModule.list).get().level;
 			mResource.Mode.set("VSLevel", (int)selectID);
 			controller.loadModule(ModeData.Mode.Play_Col_Single_Confimation); }
 		if(mode == ModeData.ControlMode.Back) controller.backModule();

@@ -210,7 +210,7 @@ public class PlayColSingleMusicConfimationMD : PageModule
 				if(me[i].isLocal) {
 					me[i].isConnect = true;
 					meButton[i].setNetworkStatus(Localization.Get(Setting.Music.Data[mData[me[i].ID]].text.name), Setting.GenericButton.MatchingSingle.StatusConnected); }
-				else if(mResource.NetworkController.data.getProcess(me[i].ID) >= NetworkData.Process.ColMusicWait) {
+				else if(mResource.NetworkController.data.getProcess(me[i].ID) >= NetworkData.Process.MusicDecision) {
 					me[i].isConnect = true;
 					meButton[i].setNetworkStatus(Localization.Get(Setting.Music.Data[mData[me[i].ID]].text.name), Setting.GenericButton.MatchingSingle.StatusConnected); } } }
 		for(int i = 0; i < enemy.Length; i++) {
@@ -218,7 +218,7 @@ public class PlayColSingleMusicConfimationMD : PageModule
 				if(enemy[i].isLocal) {
 					enemy[i].isConnect = true;
 					enemyButton[i].setNetworkStatus(Localization.Get(Setting.Music.Data[mData[enemy[i].ID]].text.name), Setting.GenericButton.MatchingSingle.StatusConnected); }
-				else if(mResource.NetworkController.data.getProcess(enemy[i].ID) >= NetworkData.Process.ColMusicWait) {
+				else if(mResource.NetworkController.data.getProcess(enemy[i].ID) >= NetworkData.Process.MusicDecision) {
 					enemy[i].isConnect = true;
 					enemyButton[i].setNetworkStatus(Localization.Get(Setting.Music.Data[mData[enemy[i].ID]].text.name), Setting.GenericButton.MatchingSingle.StatusConnected); } } }
 	}

@@ -637,7 +637,7 @@ public class PlayColSingleMusicSelectMD : PageModule {
                 );
 
             } else if (!mResource.Mode.isGetNow("MyFolderMode") || mResource.Mode.now<int>("MyFolderMode", 0) == 0) {
-                if ((int)mResource.User.tutorialMode >= (int)ModeData.TutorialMode.Col) {
+                if ((int)mResource.User.tutorialMode >= (int)TutorialController.Mode.Ver100) {
                     mData = MusicList.GetMusicList(
                       mResource.User.data,
                       string.Empty,
@@ -725,7 +725,7 @@ public class PlayColSingleMusicSelectMD : PageModule {
                 );
 
             } else if (!mResource.Mode.isGetNow("MyFolderMode") || mResource.Mode.now<int>("MyFolderMode", 0) == 0) {
-                if ((int)mResource.User.tutorialMode >= (int)ModeData.TutorialMode.Col) {
+                if ((int)mResource.User.tutorialMode >= (int)TutorialController.Mode.Ver100) {
                     mData = MusicList.GetMusicList(
                       mResource.User.data,
                       string.Empty,

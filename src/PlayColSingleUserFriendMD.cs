@@ -1,5 +1,3 @@
-using PlayModules;
-using MultiModules;
 using UnityEngine;
 using System.Collections;
 using System.Linq;

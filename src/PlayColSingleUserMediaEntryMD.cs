@@ -45,7 +45,7 @@ public class PlayColSingleUserMediaEntryMD : PageModule {
             Setting.PlayCol.LeftMenu, Setting.PlayCol.RightMenu
         );
         
-        sortMode = this.mResource.Mode.setting.SortModeMulti;
+        sortMode = mResource.Mode.setting.SortModeMulti;
         
         seek = mResource.Mode.now<int>("ListSeekCount");
         
@@ -529,7 +529,7 @@ public class PlayColSingleUserMediaEntryMD : PageModule {
             this.query.Limit = Setting.Common.LoadMaxCount;
 
             KiiWrapperBucket bucket = KiiWrapper.Bucket(
-                this.mResource.Mode.get<string>("MediaID", string.Empty) + Setting.Bucket.App.UserList,
+                mResource.Mode.get<string>("MediaID", string.Empty) + Setting.Bucket.App.UserList,
                 KiiWrapper.SaveLevel.SaveAndKeep
             );
 
@@ -629,7 +629,7 @@ public class PlayColSingleUserMediaEntryMD : PageModule {
             this.query.Limit = Setting.Common.LoadMaxCount;
             
             KiiWrapperBucket bucket = KiiWrapper.Bucket(
-                this.mResource.Mode.get<string>("MediaID", string.Empty) + Setting.Bucket.App.UserList,
+                mResource.Mode.get<string>("MediaID", string.Empty) + Setting.Bucket.App.UserList,
                 KiiWrapper.SaveLevel.SaveAndKeep
             );
 

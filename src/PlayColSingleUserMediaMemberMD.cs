@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using KiiCorp.Cloud.Storage;
-using GameDataEditor;
 
 /// <summary>
 /// Lists the members tied to the chosen media item, one page at a time, and sends the picked one a

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEditor;
 
 /// <summary>
 /// Menu that lets the player choose how to find an opponent; the media-member option shows only

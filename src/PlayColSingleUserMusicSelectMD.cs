@@ -400,7 +400,7 @@ public class PlayColSingleUserMusicSelectMD : PageModule {
 				mData = MusicList.GetRandomMusicList( mResource.User.data, Setting.InitUserData.TutorialMusicSelect,
 																							count, mParams.Genre.AllGenre, true, null, null, null );
 			} else if( !mResource.Mode.isGetNow( "MyFolderMode" ) || mResource.Mode.now<int>( "MyFolderMode", 0 ) == 0 ) {
-				if( mResource.User.tutorialMode >= mParams.TutorialMode.MusicSelectVS ) {
+				if( mResource.User.tutorialMode >= TutorialController.Mode.Ver100 ) {
 					mData = MusicList.GetMusicList( mResource.User.data, "",
 																					GameData.GameMode.VS, count, mParams.Genre.AllGenre, true, true, true, null, null, null );
 				} else {
@@ -446,7 +446,7 @@ public class PlayColSingleUserMusicSelectMD : PageModule {
 				mData = MusicList.GetRandomMusicList( mResource.User.data, Setting.InitUserData.TutorialMusicSelect,
 																							count, mParams.Genre.AllGenre, true, null, null, null );
 			} else if( !mResource.Mode.isGetNow( "MyFolderMode" ) || mResource.Mode.now<int>( "MyFolderMode", 0 ) == 0 ) {
-				if( mResource.User.tutorialMode >= mParams.TutorialMode.MusicSelectVS ) {
+				if( mResource.User.tutorialMode >= TutorialController.Mode.Ver100 ) {
 					mData = MusicList.GetMusicList( mResource.User.data, "",
 																					GameData.GameMode.VS, count, mParams.Genre.AllGenre, true, true, true, null, null, null );
 				} else {

@@ -597,6 +597,76 @@ public partial class PlayColSingleUserSelectMD : PageModule
 	{ if(!PhotonNetwork.connected && mResource.NetworkController.Connect(false)) { while (!PhotonNetwork.insideLobby) { yield return null; if (!isLoading) yield break; } }
 	mResource.Thread.load				  = setRandomProcess(); }
 
+	/// <summary>
+	/// Random matching: joins an open ColSingle room of the player's rank (or opens one) and waits
+	/// MatchingTimeout seconds for an opponent. When nobody comes, the room's master takes one
+	/// played on this device: the registered users (UserMeta) and the dummy users are gathered in
+	/// tmpChara, paired with the player in tmpSort by party point difference, and one of the Count
+	/// closest becomes team 2. Update and dataUpdate take the room from there.
+	/// </summary>
+	public IEnumerator setRandomProcess()
+	{
+		if (!mResource.NetworkController.InRoom)
+		{
+			if (!mResource.NetworkController.JoinRoom(NetworkData.RoomType.ColSingle, true, Setting.MediaEvent.IDsearch(mResource.Mode.get<string>("MediaID", null))))
+			{ mResource.Thread.main = setRandomStop(true); yield break; }
+			float wait					  = mResource.Time.time + Setting.www.NetworkTimeout;
+			while (!mResource.NetworkController.InRoom)
+			{
+				yield return null;
+				if (!isLoading) yield break;
+				if (wait < mResource.Time.time) { mResource.Thread.main = setRandomStop(true); yield break; }
+			}
+		}
+		yield return StartCoroutine(addTeam(mResource.User.ID, mResource.NetworkController.isMaster ? 1 : 2));
+
+		float time						  = mResource.Time.time + Setting.www.MatchingTimeout;
+		while (mResource.NetworkController.data.userActiveCount() < 2 && time > mResource.Time.time)
+		{ yield return null; if (!isLoading) yield break; }
+
+		if (mResource.NetworkController.data.userActiveCount() < 2 && mResource.NetworkController.isMaster)
+		{
+			tmpChara						  = new List<CharaData>();
+			try
+			{
+				KiiQuery query				  = new KiiQuery(KiiClause.And(
+					KiiClause.NotEquals("ID", mUtil.sha256(Setting.InitUserData.GuestID)),
+					KiiClause.NotEquals("ID", mResource.User.ID),
+					KiiClause.LessThanOrEqual("Version", mResource.Instance.scene.AppVersion)));
+				query.Limit					  = Setting.Common.ListMaxCount;
+				foreach (KiiWrapperObject obj in KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.UnSaveAndKeep).Query(query, "RandomList", ModeData.SortMode.None))
+				{
+					if (!obj.Has("ID") || isExistChara(obj.GetString("ID"))) continue;
+					tmpChara.Add(new CharaData(obj, obj.Has("UseChara") ? obj.GetInt("UseChara") : 0));
+				}
+			}
+			catch (Exception e) { Debug.Log(e.Message); }
+			foreach (KeyValuePair<string, FixedSetting.DummyUser> dummy in Setting.DummyUser.Data)
+			{
+				if (!dummy.Value.enable || dummy.Value.isEvent || isExistChara(dummy.Key)) continue;
+				CharaData data				  = new CharaData(dummy.Value.get(mResource.User.chara.charaLevel));
+				data.isDummy				  = true;
+				tmpChara.Add(data);
+			}
+			if (tmpChara.Count <= 0) { mResource.Thread.main = setRandomStop(true); yield break; }
+
+			mResource.User.chara.getUnitsPartyPoint();
+			tmpSort							  = new List<SortStructure>();
+			foreach (CharaData data in tmpChara)
+			{
+				data.getUnitsPartyPoint();
+				tmpSort.Add(new SortStructure(new List<CharaData>() { mResource.User.chara }, new List<CharaData>() { data }));
+			}
+			tmpSort.Sort((a, b) => a.avgPoint - b.avgPoint);
+			CharaData enemyData				  = tmpSort[Random.Range(0, Mathf.Min(Count, tmpSort.Count))].enemy[0];
+
+			mResource.NetworkController.data.addUser(enemyData.ID, true, enemyData.isDummy);
+			yield return StartCoroutine(setData(enemyData.ID, enemyData, true, enemyData.isDummy));
+			yield return StartCoroutine(addTeam(enemyData.ID, 2));
+		}
+		mResource.Thread.main				  = setRandomEnd();
+	}
+
 	public IEnumerator setProc(string ID, NetworkData.Process process)
 	{
 		mResource.NetworkController.data.setProcess(ID, process);

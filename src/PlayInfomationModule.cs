@@ -217,9 +217,9 @@ public class PlayInfomationModule : mObject
 
             obj = mLayout.setObject(Setting.PlayInfomation.Box.clone.set(new Vector3(0, offset, 0)).set(transform));
             mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile, mLayout.setSprite(Setting.PlayInfomation.Level.BackgroundVS.clone.set(obj.transform)));
-            // GameLevel NONE shows no level label. Any other value is used directly as an index
+            // GameLevel None shows no level label. Any other value is used directly as an index
             // into GameLevelColor and GameLevelLabel, so both arrays must cover every level.
-            if (level != GameData.GameLevel.NONE)
+            if (level != GameData.GameLevel.None)
             {
                 mLayout.setLabel(Setting.PlayInfomation.Level.Label.clone.set(GameData.GameLevelColor[(int)level]).set(GameData.GameLevelLabel[(int)level]).set(obj.transform));
             }
@@ -362,8 +362,8 @@ public class PlayInfomationModule : mObject
             }
             else
             {
-                // The opponent button is disabled while the tutorial mode is at or below Enemy.
-                GenericButton button = GenericButton.Initialize(0, gameObject, "setEnemy", null, enemy.name, enemy.leader, GenericButton.Mode.UserButton, Setting.ColorSet.Red.c, (mResource.User.tutorialMode <= mResource.Tutorial.UserMode.Enemy), transform, new Vector3(0, offset));
+                // The opponent button is disabled while the tutorial mode is at or below Present.
+                GenericButton button = GenericButton.Initialize(0, gameObject, "setEnemy", null, enemy.name, enemy.leader, GenericButton.Mode.UserButton, Setting.ColorSet.Red.c, (mResource.User.tutorialMode <= TutorialController.Mode.Present), transform, new Vector3(0, offset));
                 // The opponent's label is the inverse of the player's result: a player LOSE marks
                 // the opponent WINNER. Any result other than WIN or LOSE shows DRAW.
                 if (mResource.Game.battle.result == GameData.GameResult.LOSE)
@@ -383,7 +383,7 @@ public class PlayInfomationModule : mObject
                 }
 
                 offset -= Setting.GenericButton.UserButton.Button.buttonDesign.scale.y + Setting.PlayInfomation.SpaceY;
-                button = GenericButton.Initialize(0, gameObject, "setMe", null, me.name, me.leader, GenericButton.Mode.UserButtonRev, Setting.ColorSet.Blue.c, (mResource.User.tutorialMode <= mResource.Tutorial.UserMode.Enemy), transform, new Vector3(0, offset));
+                button = GenericButton.Initialize(0, gameObject, "setMe", null, me.name, me.leader, GenericButton.Mode.UserButtonRev, Setting.ColorSet.Blue.c, (mResource.User.tutorialMode <= TutorialController.Mode.Present), transform, new Vector3(0, offset));
                 if (mResource.Game.battle.result == GameData.GameResult.WIN)
                 {
                     meLabel = mLayout.setLabelWidth(Setting.PlayInfomation.User.Winner,
@@ -442,10 +442,10 @@ public class PlayInfomationModule : mObject
             else
             {
                 // The ranking button and its labels are greyed out while the tutorial mode is at
-                // or below MainMenu.
-                GenericButton button = GenericButton.Initialize(0, gameObject, "setRanking", "RankingIcon", Localization.Get("Ranking"), me.leader, GenericButton.Mode.RankingButton, Setting.ColorSet.Yellow.b, (mResource.User.tutorialMode <= mResource.Tutorial.UserMode.MainMenu), transform, new Vector3(0, offset));
-                mLayout.setLabel(Setting.GenericButton.Ranking.Point.Subject.clone.set("PT").set(button.transform).set((mResource.User.tutorialMode <= mResource.Tutorial.UserMode.MainMenu) ? Setting.GenericButton.DisabledFGColor : Setting.GenericButton.NormalFGColorWhite));
-                if (mResource.User.tutorialMode <= mResource.Tutorial.UserMode.MainMenu)
+                // or below Present.
+                GenericButton button = GenericButton.Initialize(0, gameObject, "setRanking", "RankingIcon", Localization.Get("Ranking"), me.leader, GenericButton.Mode.RankingButton, Setting.ColorSet.Yellow.b, (mResource.User.tutorialMode <= TutorialController.Mode.Present), transform, new Vector3(0, offset));
+                mLayout.setLabel(Setting.GenericButton.Ranking.Point.Subject.clone.set("PT").set(button.transform).set((mResource.User.tutorialMode <= TutorialController.Mode.Present) ? Setting.GenericButton.DisabledFGColor : Setting.GenericButton.NormalFGColorWhite));
+                if (mResource.User.tutorialMode <= TutorialController.Mode.Present)
                 {
                     mLayout.setLabelWidth(1.0f, Setting.GenericButton.Ranking.Point.Label, mLayout.setLabel(Setting.GenericButton.Ranking.Point.Label.clone.set("" + point).set(button.transform).set(Setting.GenericButton.DisabledFGColor)));
                 }
@@ -464,11 +464,11 @@ public class PlayInfomationModule : mObject
                             .set(Localization.Get("Rank"))
                             .set(Setting.GenericButton.Ranking.Rank.EnglishSubject)
                             .set(button.transform)
-                            .set((mResource.User.tutorialMode <= mResource.Tutorial.UserMode.MainMenu) ? Setting.GenericButton.DisabledFGColor : Setting.GenericButton.NormalFGColorWhite))
+                            .set((mResource.User.tutorialMode <= TutorialController.Mode.Present) ? Setting.GenericButton.DisabledFGColor : Setting.GenericButton.NormalFGColorWhite))
 					);
 					
 
-                    if (mResource.User.tutorialMode <= mResource.Tutorial.UserMode.MainMenu)
+                    if (mResource.User.tutorialMode <= TutorialController.Mode.Present)
                     {
 						
 
@@ -491,10 +491,10 @@ public class PlayInfomationModule : mObject
                 {
 					
                     mLayout.setLabelWidth(1.0f, Setting.GenericButton.Ranking.Rank.Subject,
-                        mLayout.setLabel(Setting.GenericButton.Ranking.Rank.Subject.clone.set(Localization.Get("Rank")).set(button.transform).set((mResource.User.tutorialMode <= mResource.Tutorial.UserMode.MainMenu) ? Setting.GenericButton.DisabledFGColor : Setting.GenericButton.NormalFGColorWhite)));
+                        mLayout.setLabel(Setting.GenericButton.Ranking.Rank.Subject.clone.set(Localization.Get("Rank")).set(button.transform).set((mResource.User.tutorialMode <= TutorialController.Mode.Present) ? Setting.GenericButton.DisabledFGColor : Setting.GenericButton.NormalFGColorWhite)));
 					
 
-                    if (mResource.User.tutorialMode <= mResource.Tutorial.UserMode.MainMenu)
+                    if (mResource.User.tutorialMode <= TutorialController.Mode.Present)
                     {
                         pointLabel = mLayout.setLabelWidth(1.0f, Setting.GenericButton.Ranking.Rank.Point,
                             mLayout.setLabel(Setting.GenericButton.Ranking.Rank.Point.clone.set(button.transform).set((ranking > 0) ? ("" + ranking) : "-").set(Setting.GenericButton.DisabledFGColor)));
@@ -541,7 +541,7 @@ public class PlayInfomationModule : mObject
 
             obj = mLayout.setObject(Setting.PlayInfomation.Box.clone.set(new Vector3(0, offset, 0)).set(transform));
             mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile, mLayout.setSprite(Setting.PlayInfomation.Level.BackgroundVS.clone.set(obj.transform)));
-            if (level != GameData.GameLevel.NONE)
+            if (level != GameData.GameLevel.None)
             {
                 mLayout.setLabel(Setting.PlayInfomation.Level.Label.clone.set(GameData.GameLevelColor[(int)level]).set(GameData.GameLevelLabel[(int)level]).set(obj.transform));
             }
@@ -643,7 +643,7 @@ public class PlayInfomationModule : mObject
 
             offset -= Setting.GenericButton.Movie.Button.buttonDesign.scale.y + Setting.PlayInfomation.SpaceY;
             // The ringtone shop button follows the same rule, using shopMobileLink.
-            button = GenericButton.Initialize(0, gameObject, "setMobileShop", "MusicIcon", Localization.Get("Chakuuta"), null, GenericButton.Mode.PlayInfoInfo, Setting.ColorSet.Blue.c, string.IsNullOrEmpty(Setting.Music.Data[musicID].music.shopMobileLink), transform, new Vector3(0, offset));
+            button = GenericButton.Initialize(0, gameObject, "setMobileShop", "MusicIcon", Localization.Get("Chakuuta"), null, GenericButton.Mode.PlayInfoMisc, Setting.ColorSet.Blue.c, string.IsNullOrEmpty(Setting.Music.Data[musicID].music.shopMobileLink), transform, new Vector3(0, offset));
             if (mResource.Instance.scene.isSmartPath)
                 button.setDisable(true);
 

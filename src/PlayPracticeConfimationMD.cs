@@ -180,7 +180,7 @@ public class PlayPracticeConfimationMD : PageModule
             0,
             gameObject,
             "setStart",
-            ThumbButton.Mode.Game,
+            ThumbButton.Mode.Play,
             mResource.Mode.get<string>("MusicID", string.Empty),
             Setting.Music.Data[mResource.Mode.get<string>("MusicID", string.Empty)].music.thumb,
             null,

@@ -118,9 +118,9 @@ public class PlayPracticeMusicSelectMD : PageModule
 			controlModule.setState(ModeData.ControlMode.Up, false);
 		}
 		
-		// Before the tutorial reaches the my-folder explanation, details are blocked through
+		// Before the tutorial reaches Ver100, details are blocked through
 		// whichever control the orientation uses.
-		if (mResource.User.tutorialMode < TutorialController.Mode.Delayed.ExplanationMyFolder)
+		if (mResource.User.tutorialMode < TutorialController.Mode.Ver100)
 		{
 			if (!mResource.Instance.scene.isLandscape)
 			{

@@ -3,11 +3,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Parameter;
 using Setting;
-using Mode;
-using Resource;
-using Timer;
 
 public class PlayTowerClearMovieMD : PageModule
 {

@@ -79,7 +79,7 @@ public class PlayTowerEndMovieMD : PageModule
 		// English one.
 		if(mResource.Instance.scene.isLandscape)
 		{
-			if(mResource.Instance.lang == mResource.Language.JP)
+			if(mResource.Instance.lang == mResource.Language.Japanese)
 				this.movieTreasure = MovieTexModule.Initialize("DangeonMoveMovieEndTreasureJP", 
 				                                               1.5f, new Vector3(80f, 0f, 80f), false, MovieTexModule.FadeType.BlackWhite, 
 				                                               mResource.Instance.rootPanel.transform, new Vector3(0f, -45f, 0f) + Setting.Common.LandscapeOffset, this.controller);
@@ -90,7 +90,7 @@ public class PlayTowerEndMovieMD : PageModule
 		}
 		else
 		{
-			if(mResource.Instance.lang == mResource.Language.JP)
+			if(mResource.Instance.lang == mResource.Language.Japanese)
 				this.movieTreasure = MovieTexModule.Initialize("DangeonMoveMovieEndTreasureJP", 
 				                                               1.5f, new Vector3(80f, 0f, 80f), false, MovieTexModule.FadeType.BlackWhite, 
 				                                               mResource.Instance.rootPanel.transform, new Vector3(0f, -45f, 0f), this.controller);
@@ -198,7 +198,7 @@ public class PlayTowerEndMovieMD : PageModule
 	{
 		mResource.Instance.Disable();
 
-		yield return StartCoroutine(this.mAsset.loadAssetAudio(new mDefine[]{new mDefine("AudioClip", "dangeonmovemovieend.unity3d", "DangeonMoveMovieEnd"),
+		yield return StartCoroutine(mAsset.loadAssetAudio(new mDefine[]{new mDefine("AudioClip", "dangeonmovemovieend.unity3d", "DangeonMoveMovieEnd"),
 			new mDefine("AudioClip", "dangeonmovemovieendtreasure.unity3d", "DangeonMoveMovieEndTreasure")},
 		                                                       this.controller.showError(Localization.Get("network related exception"))));
 

@@ -71,7 +71,7 @@ public class PlayTowerStartMovieMD : PageModule
 		}
 
 		//背景
-		blackOut = mLayout.setPanel(Setting.Common.BlackOut.DesignBig.clone.set( transform ).add(mResource.Instance.scene.isLandscape ? -Setting.Common.LandscapeOffset : Vector3.zero).set(BridaFen.Depth.Content).set(false));
+		blackOut = mLayout.setPanel(Setting.Common.BlackOut.DesignBig.clone.set( transform ).add(mResource.Instance.scene.isLandscape ? -Setting.Common.LandscapeOffset : Vector3.zero).set(0).set(false));
 		mLayout.setSprite(Setting.Common.BlackOut.BackgroundBig.clone.set( blackOut.transform).set(UIBasicSprite.Type.Tiled).set(Color.white));
 		//フェイド
 		this.bgmFade		= EffectController<Fade>.Prewarm( this.gameObject , "BGMFadeOut"	, new Fade( mUtil.TransVolumeInt( this.mResource.Mode.setting.BGMVolume , mResource.Mode.setting.SoundMute ) , 0 , mTransform.EASETYPE.NONE ));
@@ -108,7 +108,7 @@ public class PlayTowerStartMovieMD : PageModule
 		}
 
 		//アニメテクス
-		UVAnime				= mLayout.setTexture(Setting.PlayMovie.UVAnime.clone.set( transform ).set(BridaFen.Depth.Content).set(false).set(mLayout.AlternativeImage(mLayout.AlternativeImageType.Kiri)));
+		UVAnime				= mLayout.setTexture(Setting.PlayMovie.UVAnime.clone.set( transform ).set(0).set(false).set(mLayout.AlternativeImage(mLayout.AlternativeImageType.Kiri)));
 		UVAnime.uvRect		= Setting.PlayMovie.UVScaleX;
 
 		// Prewarmed under the name "KiriFade", which kiriFade in setContents also uses for a

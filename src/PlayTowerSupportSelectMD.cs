@@ -54,11 +54,11 @@ public class PlayTowerSupportSelectMD : PageModule {
             // The background image is cached under one key for either orientation, so the first
             // orientation added is the one kept for the rest of the session.
             if ( ! mResource.Asset.images.ContainsKey("TowerBG")) {
-                mResource.Asset.images.Add("TowerBG", this.mLayout.AlternativeImage(mLayout.AlternativeImageType.TowerLand));
+                mResource.Asset.images.Add("TowerBG", mLayout.AlternativeImage(mLayout.AlternativeImageType.TowerLand));
             }
         } else {
             if ( ! mResource.Asset.images.ContainsKey("TowerBG")) {
-                mResource.Asset.images.Add("TowerBG", this.mLayout.AlternativeImage(mLayout.AlternativeImageType.Tower));
+                mResource.Asset.images.Add("TowerBG", mLayout.AlternativeImage(mLayout.AlternativeImageType.Tower));
             }
         }
 	}
@@ -88,18 +88,18 @@ public class PlayTowerSupportSelectMD : PageModule {
 			this.list.setShow(true);
 		}
 
-		this.InfomationPanel = this.mLayout.setPanel(Setting.PlaySupportSelect.InfomationPanel.Design.clone.set(this.contents.transform));
-		UISprite AttPanel = this.mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile, UIBasicSprite.Flip.Vertically
-			, this.mLayout.setSprite(Setting.PlaySupportSelect.InfomationPanel.Background.clone.set(this.InfomationPanel.transform)));
+		this.InfomationPanel = mLayout.setPanel(Setting.PlaySupportSelect.InfomationPanel.Design.clone.set(this.contents.transform));
+		UISprite AttPanel = mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile, UIBasicSprite.Flip.Vertically
+			, mLayout.setSprite(Setting.PlaySupportSelect.InfomationPanel.Background.clone.set(this.InfomationPanel.transform)));
 		AttPanel.gameObject.AddComponent<BoxCollider>();
 
 		this.AttSprite = new Dictionary<int, UISprite>();
-		this.AttArea = this.mLayout.setObject(Setting.PlaySupportSelect.InfomationPanel.Attribution.Design.clone.set(this.InfomationPanel.transform));
+		this.AttArea = mLayout.setObject(Setting.PlaySupportSelect.InfomationPanel.Attribution.Design.clone.set(this.InfomationPanel.transform));
 		// Ten attribute icons are laid out in a 5x2 grid, keyed 0, 10, ..., 90. For example, i=7
 		// sits at column 2, row 1 under key 70. The second row is drawn one depth higher so it
 		// overlaps the first.
 		for (int i=0;i<10;i++) {
-			UISprite sprite = this.mLayout.setSprite(Setting.PlaySupportSelect.InfomationPanel.Attribution.Icon.clone.set(this.AttArea.transform).add(Setting.PlaySupportSelect.InfomationPanel.Attribution.GridX * (int)(i % 5) + Setting.PlaySupportSelect.InfomationPanel.Attribution.GridY * (int)(i / 5)));
+			UISprite sprite = mLayout.setSprite(Setting.PlaySupportSelect.InfomationPanel.Attribution.Icon.clone.set(this.AttArea.transform).add(Setting.PlaySupportSelect.InfomationPanel.Attribution.GridX * (int)(i % 5) + Setting.PlaySupportSelect.InfomationPanel.Attribution.GridY * (int)(i / 5)));
 			if (i >= 5) {
 				sprite.depth += 1;
 			}
@@ -442,8 +442,8 @@ public class PlayTowerSupportSelectMD : PageModule {
 
 				// Both clause arrays are sized to the friend count, capped at SupportCount. If
 				// there are no friends they are empty and are not used.
-				KiiCorp.Cloud.Storage.KiiClause[] clause = new KiiCorp.Cloud.Storage.KiiClause[this.mUtil.range(result.Count, 0, Setting.InitUserData.SupportCount)];
-				KiiCorp.Cloud.Storage.KiiClause[] notclause = new KiiCorp.Cloud.Storage.KiiClause[this.mUtil.range(result.Count, 0, Setting.InitUserData.SupportCount)];
+				KiiCorp.Cloud.Storage.KiiClause[] clause = new KiiCorp.Cloud.Storage.KiiClause[mUtil.range(result.Count, 0, Setting.InitUserData.SupportCount)];
+				KiiCorp.Cloud.Storage.KiiClause[] notclause = new KiiCorp.Cloud.Storage.KiiClause[mUtil.range(result.Count, 0, Setting.InitUserData.SupportCount)];
 				if (result.Count > 0) {
 					int i=0;
 					// The friend list is shuffled so that a different subset of at most
@@ -460,7 +460,7 @@ public class PlayTowerSupportSelectMD : PageModule {
                     // Friend candidates exclude the guest account, the user, and anyone on a newer
                     // app version than this client.
                     query = new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.And(
-						KiiCorp.Cloud.Storage.KiiClause.NotEquals("ID", this.mUtil.sha256(Setting.InitUserData.GuestID)), 
+						KiiCorp.Cloud.Storage.KiiClause.NotEquals("ID", mUtil.sha256(Setting.InitUserData.GuestID)), 
 						KiiCorp.Cloud.Storage.KiiClause.NotEquals("ID", mResource.User.ID), 
 						KiiCorp.Cloud.Storage.KiiClause.LessThanOrEqual("Version", mResource.Instance.scene.AppVersion),
 						KiiCorp.Cloud.Storage.KiiClause.Or(clause)
@@ -484,14 +484,14 @@ public class PlayTowerSupportSelectMD : PageModule {
                 if (Setting.InitUserData.SupportCount > c) {
                     if (result.Count > 0) {
                         query = new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.And(
-                            KiiCorp.Cloud.Storage.KiiClause.NotEquals("ID", this.mUtil.sha256(Setting.InitUserData.GuestID)), 
+                            KiiCorp.Cloud.Storage.KiiClause.NotEquals("ID", mUtil.sha256(Setting.InitUserData.GuestID)), 
                             KiiCorp.Cloud.Storage.KiiClause.NotEquals("ID", mResource.User.ID),
                             KiiCorp.Cloud.Storage.KiiClause.LessThanOrEqual("Version", mResource.Instance.scene.AppVersion),
                             KiiCorp.Cloud.Storage.KiiClause.And(notclause)
                         ));
                     } else {
                         query = new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.And(
-                            KiiCorp.Cloud.Storage.KiiClause.NotEquals("ID", this.mUtil.sha256(Setting.InitUserData.GuestID)),
+                            KiiCorp.Cloud.Storage.KiiClause.NotEquals("ID", mUtil.sha256(Setting.InitUserData.GuestID)),
                             KiiCorp.Cloud.Storage.KiiClause.NotEquals("ID", mResource.User.ID),
                             KiiCorp.Cloud.Storage.KiiClause.LessThanOrEqual("Version", mResource.Instance.scene.AppVersion)
                         ));

@@ -33,17 +33,17 @@ public class PlayTowerUnitConfimationMD : PageModule {
 		
         if (mResource.Instance.scene.isLandscape) {
             if ( ! mResource.Asset.images.ContainsKey("TowerBG")) {
-                mResource.Asset.images.Add("TowerBG", this.mLayout.AlternativeImage(mLayout.AlternativeImageType.TowerLand));
+                mResource.Asset.images.Add("TowerBG", mLayout.AlternativeImage(mLayout.AlternativeImageType.TowerLand));
             }
             if ( ! mResource.Asset.images.ContainsKey("TowerEntranceBG")) {
-                mResource.Asset.images.Add("TowerEntranceBG", this.mLayout.AlternativeImage(mLayout.AlternativeImageType.TowerEntLand));
+                mResource.Asset.images.Add("TowerEntranceBG", mLayout.AlternativeImage(mLayout.AlternativeImageType.TowerEntLand));
             }
         } else {
             if ( ! mResource.Asset.images.ContainsKey("TowerBG")) {
-                mResource.Asset.images.Add("TowerBG", this.mLayout.AlternativeImage(mLayout.AlternativeImageType.Tower));
+                mResource.Asset.images.Add("TowerBG", mLayout.AlternativeImage(mLayout.AlternativeImageType.Tower));
             }
             if ( ! mResource.Asset.images.ContainsKey("TowerEntranceBG")) {
-                mResource.Asset.images.Add("TowerEntranceBG", this.mLayout.AlternativeImage(mLayout.AlternativeImageType.TowerEnt));
+                mResource.Asset.images.Add("TowerEntranceBG", mLayout.AlternativeImage(mLayout.AlternativeImageType.TowerEnt));
             }
         }
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ZDatabase;
 
 public class PlayTowerUnitSelectMD : PageModule
 {
@@ -77,7 +76,7 @@ public class PlayTowerUnitSelectMD : PageModule
         
         if (mResource.MainKeyManager != null) mResource.MainKeyManager.on(KeyCode.RightArrow);
         
-        this.mResource.Instance.Background.setThumb();
+        mResource.Instance.Background.setThumb();
         
         this.controller.infomationModule.set("UnitSelectVS");
     }
@@ -135,17 +134,17 @@ public class PlayTowerUnitSelectMD : PageModule
                 
             // Carries the song, tower and opponent entries over to the supporter selection page,
             // which reads them from the next mode's data.
-            this.mResource.Mode.transfer("MusicID");
-            this.mResource.Mode.transfer("TowerData");
-            this.mResource.Mode.transfer("MusicBaught");
-            this.mResource.Mode.transfer("VSUserID");
-            this.mResource.Mode.transfer("VSUserURI");
-            this.mResource.Mode.transfer("VSUserType");
+            mResource.Mode.transfer("MusicID");
+            mResource.Mode.transfer("TowerData");
+            mResource.Mode.transfer("MusicBaught");
+            mResource.Mode.transfer("VSUserID");
+            mResource.Mode.transfer("VSUserURI");
+            mResource.Mode.transfer("VSUserType");
             
-            this.mResource.Mode.transfer("VSUserIsDummy");
-            this.mResource.Mode.transfer("VSUserRanking");
-            this.mResource.Mode.transfer("VSUserPartyPoint");
-            this.mResource.Mode.transfer("VSUserExp");
+            mResource.Mode.transfer("VSUserIsDummy");
+            mResource.Mode.transfer("VSUserRanking");
+            mResource.Mode.transfer("VSUserPartyPoint");
+            mResource.Mode.transfer("VSUserExp");
             controller.loadModule(ModeData.Mode.Play_Tower_SupportSelect);
         }
 

@@ -174,7 +174,7 @@ public class PlayVSConfimationMD : PageModule
             controller.buttonLayer.transform,
             Setting.List.Pagenation.RightSortPosition+(mResource.Instance.scene.isLandscape ?  Setting.Common.LandscapeOffset : Vector3.zero)
        );
-        thumb           = ThumbButton.Initialize(0,gameObject,"setStart",ThumbButton.Mode.Small,mResource.Mode.get<string>("MusicID",string.Empty),Setting.Music.Data[mResource.Mode.get<string>("MusicID",string.Empty)].music.thumb,null,Setting.ColorSet.Yellow.c,false,contents.transform,new Vector3(225,680,0));
+        thumb           = ThumbButton.Initialize(0,gameObject,"setStart",ThumbButton.Mode.Play,mResource.Mode.get<string>("MusicID",string.Empty),Setting.Music.Data[mResource.Mode.get<string>("MusicID",string.Empty)].music.thumb,null,Setting.ColorSet.Yellow.c,false,contents.transform,new Vector3(225,680,0));
         infomation      = PlayInfomationModule.Initialize(PlayInfomationModule.Mode.VS,mResource.User.chara,userData,(GameData.GameLevel)mResource.Mode.get<int>("VSLevel",0),mResource.Mode.get<string>("MusicID",string.Empty),contents.transform,new Vector3(610,680,0));
 
         staminaResume   = WindowController.Init("StaminaResume",new PayPrizmWindow(gameObject,"setStamina",Localization.Get("ERROR"),Localization.Get("StaminaNotEnough"),new mButton("resume",Localization.Get("CURE"),"CureIcon"),new mButton("close",Localization.Get("CLOSE"),"CloseIcon")));
@@ -188,8 +188,8 @@ public class PlayVSConfimationMD : PageModule
             controlModule.setState(ModeData.ControlMode.Send,false);
             controlModule.setState(ModeData.ControlMode.Edit,false);
         }
-        // Recording and face camera stay off until the tutorial reaches UnLock.
-        if(mResource.User.tutorialMode < TutorialController.Mode.UnLock)
+        // Recording and face camera stay off until the tutorial reaches Ver100.
+        if(mResource.User.tutorialMode < TutorialController.Mode.Ver100)
         {
             if(!mResource.Instance.scene.isLandscape)
             {

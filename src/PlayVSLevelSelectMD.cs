@@ -10,10 +10,10 @@ public class PlayVSLevelSelectMD : PageModule
 	protected LevelListModule listModule;
 	
 	/// <summary>
-	/// Stays Unknown until a level is tapped; on Select it then falls back to the list's current
+	/// Stays None until a level is tapped; on Select it then falls back to the list's current
 	/// item.
 	/// </summary>
-	protected GameData.GameLevel selectID = GameData.GameLevel.Unknown;
+	protected GameData.GameLevel selectID = GameData.GameLevel.None;
 	
 	protected int myRating;
 	
@@ -187,7 +187,7 @@ public class PlayVSLevelSelectMD : PageModule
 			mResource.Mode.transfer("VSUserPartyPoint");
 			mResource.Mode.transfer("VSUserExp");
 			// Nothing tapped yet, so the level under the list cursor is used.
-			if (selectID == GameData.GameLevel.Unknown)
+			if (selectID == GameData.GameLevel.None)
 			{
 				selectID = listModule.list.get().level;
 			}

@@ -130,7 +130,7 @@ public class PlayVSSupportSelectMD : PageModule
 			null,
 			null,
 			mResource.User.chara,
-			charactor.Mode.NonEquipment,
+			0,
 			null,
 			UnitViewModule.Mode.Line,
 			InfomationPanel.transform,

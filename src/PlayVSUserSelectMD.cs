@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using KiiCorp.Cloud.Storage;
-using KiiWrapper;
 
 public class PlayVSUserSelectMD : PageModule{
 	protected UserListData userEvent;
@@ -297,172 +296,100 @@ public class PlayVSUserSelectMD : PageModule{
         }
     }
 
+    /// <summary>
+    /// The rivals come from this song's user list (MusicID + Setting.Bucket.App.UserList), whose
+    /// "Rating" is the VS rating, as on the VS confirmation page. Any failed query ends init on the
+    /// error page.
+    /// </summary>
     protected override IEnumerator setInit(bool overwrite=false){
         //初期化待ち
         yield return StartCoroutine(base.setInit(overwrite));
 
+        try{
         KiiWrapperResult result;
 		List<string> ids;
+        KiiQuery query;
+        KiiWrapperBucket bucket = KiiWrapper.Bucket(mResource.Mode.get("MusicID",string.Empty) + Setting.Bucket.App.UserList,KiiWrapper.SaveLevel.UnSaveAndKeep);
+        userRanking = new UserListData(null,0);
+
         // -- 自身ランク取得
         // -- 自分のランク情報を取得
         ids = new List<string>();
-        ids.Add(MainController.UserData.ID);
-        result = new KiiWrapperResult();
+        ids.Add(mResource.User.ID);
 
         //ユーザを取得設定
-        yield return StartCoroutine(
-            CWWrapper_CharaData.listUserID(
-                result,
-                ids,
-                KiiClauseList.Query(KiiRankingMaster.MusicID + " = " + '"' + mResource.Mode.get(KiiRankingMaster.MusicID,string.Empty) + '"',mBase.UserRank.Total.Length,mBase.UserRank.Total)
-            )
-        );
+        query = new KiiQuery(KiiClause.Equals("ID",ids[0]));
+        query.Limit = 1;
+        result = bucket.Query(query,string.Empty,ModeData.SortMode.None);
 
-		if(!result.success){
-			//エラーページに切り替え
-			yield return mResource.Thread.frameTask = StartCoroutine(Error(result));
-
-			yield break;
-		}
-
-            // Uses only the first returned record as the player's own entry. An empty result list
-            // throws here rather than reaching the error page.
-            myRating = ((List<CharaData>)result.data)[0].partyPoint;
+            // Uses only the first returned record as the player's own entry. A player with no
+            // record on this song rates 0.
+            myRating = result.Count > 0 ? result[0].GetInt("Rating") : 0;
 
 		// -- 友達を取得
-		string friend_nick = string.Empty;
-		List<CharaData> friendList = new List<CharaData>();
+		UserListData friendList = new UserListData(null,0);
         ids = new List<string>();
 
-		foreach(CharaData tmp in mResource.UserLocal.Kii.nick) {
-            if(tmp.ID == MainController.UserData.ID)continue;
-
-            friend_nick += tmp.nick + ",";
-            // Every friend except the player adds to the nickname string, but at most
-            // useFriendCount non-empty IDs are queried. The rest are counted only in the string.
-            if(ids.Count >= mBase.UserRank.useFriendCount)continue;
-            if(string.IsNullOrEmpty(tmp.ID))continue;
-            ids.Add(tmp.ID);
+		foreach(KiiWrapperObject tmp in KiiWrapperUser.Bucket(Setting.Bucket.User.FriendList,KiiWrapper.SaveLevel.UnSaveAndKeep).Query(new KiiQuery(),"MyList",ModeData.SortMode.None)) {
+            if(tmp.GetString("ID") == mResource.User.ID)continue;
+            // Pre-registered friends are left out, and at most ListMaxCount non-empty IDs are
+            // queried.
+            if(tmp.Has("PreRegist") && tmp.GetBoolean("PreRegist"))continue;
+            if(ids.Count >= Setting.Common.ListMaxCount)continue;
+            if(string.IsNullOrEmpty(tmp.GetString("ID")))continue;
+            ids.Add(tmp.GetString("ID"));
         }
 
         if(ids.Count > 0){
-            if(friend_nick.Length > 0) {
-                // Drops the trailing comma left by the loop above.
-                friend_nick = friend_nick.Remove(friend_nick.Length - 1);
-            }
-
-            result = new KiiWrapperResult();
+            List<KiiClause> clauses = new List<KiiClause>();
+            foreach(string id in ids) clauses.Add(KiiClause.Equals("ID",id));
 
             // -- 友達を取得
-            yield return StartCoroutine(CWWrapper_CharaData.listQuery(result,KiiClauseList.Query(Kii.ANDOR_TYPE.In,Kii.KEY.id,ids),KiiClauseList.Query(friend_nick.Length + " 1 " + KiiRankingMaster.MusicID + " " + mResource.Mode.get(KiiRankingMaster.MusicID,string.Empty),mBase.UserRank.Friend.Length,mBase.UserRank.Friend)));
-
-			if(!result.success){
-				//エラーページに切り替え
-				yield return mResource.Thread.frameTask = StartCoroutine(Error(result));
-
-				yield break;
-			}
-
-			// A null result leaves friendList null instead of an empty list.
-			friendList = result.data!=null ? ((List<CharaData>)result.data) : null;
+            friendList = new UserListData(bucket.Query(new KiiQuery(KiiClause.Or(clauses.ToArray())),"FriendList",ModeData.SortMode.None),ids.Count);
 		}
 
         // -- VSレベルの上下を設定
-        int lvUp = mCalculate.getLevel(myRating,0,mBase.Level.List);
+        int lvUp = (int)mParams.getRank(myRating);
 
-        // Indexes List[lvUp + 1], so it depends on getLevel never returning the last index of the
-        // level list. At level 0 the rating-band query is skipped and userRanking keeps whatever
-        // it held before.
+        // Indexes threshold[lvUp + 1], so a rating in the last rank band throws into the error
+        // page. At rank 0 the rating-band query is skipped.
         if(lvUp > 0){
-            // The search centre is myRating lowered by half the width of the current level band.
-            // With band bounds 1000 and 1200 and a rating of 1150, the centre is 1150 - 100 =
-            // 1050. getDiff then widens it using the first two Total values.
-            int[] p = mCalculate.getDiff((myRating - ((mBase.Level.List[lvUp + 1] - mBase.Level.List[lvUp]) / 2)),mBase.UserRank.Total[0],mBase.UserRank.Total[1]);
-            int start = p[0];
-            int end = p[1];
+            // The search centre is myRating lowered by half the width of the current rank band,
+            // and the band searched reaches MatchingPartyPointRange either side of it.
+            int center = myRating - ((mParams.threshold[lvUp + 1] - mParams.threshold[lvUp]) / 2);
+            int start = center - Setting.www.MatchingPartyPointRange;
+            int end = center + Setting.www.MatchingPartyPointRange;
 
             //ユーザを取得設定
-            result = new KiiWrapperResult();
-            yield return StartCoroutine(
-                CWWrapper_CharaData.listQuery(
-                    result,
-                    KiiClauseList.Query(
-                        Kii.Params.sort(Kii.KEY.partypoint,Kii.ORDER.ASC),
-                        "(" + KiiRankingMaster.MusicID + " = " + '"' + mResource.Mode.get(KiiRankingMaster.MusicID,string.Empty) + '"' + ")",
-                        KiiClause.GreaterThan(KiiUserMaster.PartyPoint,start),
-                        KiiClause.LessThanOrEqual(KiiUserMaster.PartyPoint,end)
-                    )
-
-                )
-            );
-
-            if(!result.success){
-                //エラーページに切り替え
-                yield return mResource.Thread.frameTask = StartCoroutine(Error(result));
-
-                yield break;
-            }
-
-            userRanking.setData((List<CharaData>)result.data);
+            query = new KiiQuery(KiiClause.And(KiiClause.NotEquals("ID",mResource.User.ID),KiiClause.GreaterThan("Rating",start),KiiClause.LessThanOrEqual("Rating",end)));
+            query.SortByAsc("Rating");
+            userRanking = new UserListData(bucket.Query(query,"RankingList",ModeData.SortMode.None),Setting.Common.ListMaxCount);
         }
 
         // -- 自分のレベル以上のランクを取得
-        result = new KiiWrapperResult();
-        yield return StartCoroutine(
-            CWWrapper_CharaData.listQuery(
-                result,
-                KiiClauseList.Query(
-                    Kii.ANDOR_TYPE.And,
-                    KiiClause.LessThan(KiiUserMaster.PartyPoint ,mBase.UserRank.Upper.To
-                    )
-                ),
-                result
-            )
-        );
+        // The nearest ratings below the player's, nearest first, and the nearest above it.
+        query = new KiiQuery(KiiClause.And(KiiClause.NotEquals("ID",mResource.User.ID),KiiClause.LessThan("Rating",myRating)));
+        query.SortByDesc("Rating");
+        query.Limit = Setting.Common.ListMaxCount;
+        List<CharaData> list1 = new List<CharaData>(new UserListData(bucket.Query(query,"LowerList",ModeData.SortMode.None),Setting.Common.ListMaxCount).Values);
 
-        if(!result.success){
-            //エラーページに切り替え
-            yield return mResource.Thread.frameTask = StartCoroutine(Error(result));
-
-            yield break;
-        }
-
-        // Copies the first result, because result is reused by the next query.
-        List<CharaData> list1 = ((List<CharaData>)result.data).Clone();
-
-        result = new KiiWrapperResult();
-        yield return StartCoroutine(
-            CWWrapper_CharaData.listQuery(
-                result,
-                KiiClauseList.Query(
-                    Kii.ANDOR_TYPE.And,
-                    KiiClause.GreaterThan(KiiUserMaster.PartyPoint ,mBase.UserRank.Upper.From
-                    )
-                ),
-                result
-            )
-        );
-
-        if(!result.success){
-            //エラーページに切り替え
-            yield return mResource.Thread.frameTask = StartCoroutine(Error(result));
-
-            yield break;
-        }
-
-        List<CharaData> list2 = ((List<CharaData>)result.data);
+        query = new KiiQuery(KiiClause.And(KiiClause.NotEquals("ID",mResource.User.ID),KiiClause.GreaterThan("Rating",myRating)));
+        query.SortByAsc("Rating");
+        query.Limit = Setting.Common.ListMaxCount;
+        List<CharaData> list2 = new List<CharaData>(new UserListData(bucket.Query(query,"UpperList",ModeData.SortMode.None),Setting.Common.ListMaxCount).Values);
         int cnt = 0;
         
         // Interleaves the two result lists one by one, so entries alternate list1, list2, list1,
         // ... while both have items. When one list runs out, the rest of the longer one follows in
-        // order. For example, with 3 and 1 entries the order is a0, b0, a1, a2.
+        // order. For example, with 3 and 1 entries the order is a0, b0, a1, a2. Rivals already
+        // listed by the rating band keep their place.
         while(cnt < list1.Count || cnt < list2.Count){
 
-            if(cnt < list1.Count){
-                userRanking.add(list1[cnt]);
+            if(cnt < list1.Count && !userRanking.data.ContainsKey(list1[cnt].ID)){
+                userRanking.data.Add(list1[cnt].ID,list1[cnt]);
             }
-            if(cnt < list2.Count){
-                userRanking.add(list2[cnt]);
+            if(cnt < list2.Count && !userRanking.data.ContainsKey(list2[cnt].ID)){
+                userRanking.data.Add(list2[cnt].ID,list2[cnt]);
             }
 
             ++cnt;
@@ -471,14 +398,14 @@ public class PlayVSUserSelectMD : PageModule{
         bool isFriend = false;
 
         //パーティ設定なし
-        userRandom.setData(new List<CharaData>());
+        userRandom = new UserListData(null,0);
 
-        userEvent.setData(new List<CharaData>());
-        userPickUp.setData(new List<CharaData>());
+        userEvent = new UserListData(null,0);
+        userPickUp = new UserListData(null,0);
 
         // isFriend is false at this point, so the friend list fetched above is never shown. The
         // random, event and pick-up lists are likewise set empty.
-        userFriend.setData(isFriend?friendList:new List<CharaData>());
+        userFriend = isFriend?friendList:new UserListData(null,0);
 
 
 		// Repeats the same empty assignments for tutorial sessions, so these lists stay empty
@@ -487,41 +414,48 @@ public class PlayVSUserSelectMD : PageModule{
 
 			isFriend = false;
 
-            userRandom.setData(new List<CharaData>());
+            userRandom = new UserListData(null,0);
 
-			userEvent.setData(new List<CharaData>());
-            userPickUp.setData(new List<CharaData>());
+			userEvent = new UserListData(null,0);
+            userPickUp = new UserListData(null,0);
 
-			userFriend.setData(isFriend?friendList:new List<CharaData>());
+			userFriend = isFriend?friendList:new UserListData(null,0);
         }
 
-        // In the play tutorial, the configured tutorial user IDs are moved up via sortData. Each
-        // ID is looked for in the friend list first and only then in the ranking list. IDs found
-        // in neither list are ignored.
-        if(mResource.User.tutorialMode == TutorialController.Mode.Play && Setting.InitUserData.TutorialUser.ContainsKey(mResource.User.isTutorial(TutorialController.Mode.Initial))) {
-            string[] tmpArray = Setting.InitUserData.TutorialUser[mResource.User.isTutorial(TutorialController.Mode.Initial)].Value;
-
-            bool flag;
-            foreach(string tmp in tmpArray) {
-                flag = true;
-                for(int i = 0;i < userFriend.Count;++i) {
-                    if(tmp == userFriend.get(i).ID) {
-                        userFriend.sortData(i);
-                        flag = false;
-                        break;
-                    }
-                }
-
-                if(flag) {
-                    for(int i = 0;i < userRanking.Count;++i) {
-                        if(tmp == userRanking.get(i).ID) {
-                            userRanking.sortData(i);
-                            break;
-                        }
-                    }
+        // In the play tutorial, the tutorial user IDs set for this tutorial mode are moved to the
+        // top, each looked for in the friend list first and only then in the ranking list. IDs
+        // found in neither list are ignored.
+        if(mResource.User.tutorialMode == TutorialController.Mode.Play && Setting.InitUserData.TutorialUserList.ContainsKey(mResource.User.tutorialMode)) {
+            foreach(string tmp in Setting.InitUserData.TutorialUserList[mResource.User.tutorialMode]) {
+                if(userFriend.data.ContainsKey(tmp)) {
+                    moveTop(ref userFriend,tmp);
+                } else if(userRanking.data.ContainsKey(tmp)) {
+                    moveTop(ref userRanking,tmp);
                 }
             }
         }
+
+        setInitEndProcess();
+        }catch(System.Exception e){
+            Debug.Log(e.StackTrace);
+            mResource.Thread.main = Error(Localization.Get(e.Message));
+            yield break;
+        }
+        if(!isError) mResource.Thread.main = setInitEnd(overwrite);
+    }
+
+    /// <summary>
+    /// Puts the entry of this ID first in the list, the others keeping their order.
+    /// </summary>
+    private static void moveTop(ref UserListData list,string id){
+        CharaData top = list.data[id];
+        List<KeyValuePair<string,CharaData>> rest = new List<KeyValuePair<string,CharaData>>(list.data);
+        list.data.Clear();
+        list.data.Add(id,top);
+        foreach(KeyValuePair<string,CharaData> tmp in rest) {
+            if(tmp.Key != id) list.data.Add(tmp.Key,tmp.Value);
+        }
+        list.topData = top;
     }
 
 }

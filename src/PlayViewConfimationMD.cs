@@ -123,7 +123,7 @@ public class PlayViewConfimationMD : PageModule {
 			loadImage.init(this.data.musicID + "L", LoadImage.getURL(LoadImage.Type.MusicThumb),Setting.Music.Data[this.data.musicID].music.thumbLand,Setting.Music.Data[this.data.musicID].music.thumbLand, Setting.ThumbButton.ImageLand.scale, null, mResource.Asset.getAlternativeImage(mLayout.AlternativeImageType.MusicLand));
 		
 		}
-		this.thumb = ThumbButton.Initialize(0, gameObject, "setStart", ThumbButton.Mode.Music, this.data.musicID, Setting.Music.Data[this.data.musicID].music.thumb, null, Setting.ColorSet.Yellow.c, false, contents.transform, new Vector3(225, 680, 0));
+		this.thumb = ThumbButton.Initialize(0, gameObject, "setStart", ThumbButton.Mode.Play, this.data.musicID, Setting.Music.Data[this.data.musicID].music.thumb, null, Setting.ColorSet.Yellow.c, false, contents.transform, new Vector3(225, 680, 0));
 		this.infomation = PlayInfomationModule.Initialize(gameObject, "setBet", PlayInfomationModule.Mode.PlayView, this.me, this.enemy, (GameData.GameLevel)this.level, this.data.musicID, contents.transform, new Vector3(610, 680, 0));
 		
 		this.staminaResume = WindowController.Init("StaminaResume", new PayPrizmWindow(gameObject, "setStamina", Localization.Get("ERROR"), Localization.Get("StaminaNotEnough"), new mButton("resume", Localization.Get("CURE"), "CureIcon"), new mButton("close", Localization.Get("CLOSE"), "CloseIcon")));
@@ -356,8 +356,8 @@ public class PlayViewConfimationMD : PageModule {
 			mResource.NetworkController.room
 		), this.data.mediaID,
 		mResource.Mode.get<int>("PlayViewNetwork", 0) > 0 ?
-		GameData.AutomaticMode.Network :
-		GameData.AutomaticMode.Local,
+		GameData.AutomaticMode.Online :
+		GameData.AutomaticMode.Offline,
 		this.data.uri, me.ID);
 		mResource.User.UpdateMeta(KiiWrapper.SaveLevel.Save);
 		controller.toOtherController();

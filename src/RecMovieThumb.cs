@@ -100,7 +100,7 @@ public class RecMovieThumb : Window {
         // Practice, tutorial, adjust and auto-play runs earn no coin bonus, so they only get the
         // plain "Shared" notice.
         if (mResource.Game.mode == GameData.GameMode.Practice || mResource.Game.mode == GameData.GameMode.PracticeTutorial || 
-                mResource.Game.mode == GameData.GameMode.Adjust || mResource.Game.isAutomatic != GameData.AutoMode.OFF)
+                mResource.Game.mode == GameData.GameMode.Adjust || mResource.Game.isAutomatic != GameData.AutomaticMode.None)
         {
             setInfomationBox( Localization.Get("Shared") );
         } else {
@@ -241,7 +241,7 @@ public class RecMovieThumbReceiver : WindowReceiver {
             // Once uploaded the share button turns into a view button, matching setShare's branch.
             window.shareButton.text = Localization.Get("Confimation");
             if (mResource.Game.mode == GameData.GameMode.Practice || mResource.Game.mode == GameData.GameMode.PracticeTutorial || 
-                mResource.Game.mode == GameData.GameMode.Adjust || mResource.Game.isAutomatic != GameData.AutoMode.OFF)
+                mResource.Game.mode == GameData.GameMode.Adjust || mResource.Game.isAutomatic != GameData.AutomaticMode.None)
             {
                 // isShareBonus guards against repeat: the sound, notice and bonus happen only on
                 // the first frame after upload.

@@ -605,7 +605,7 @@ public class ST : SKILL
                             // an automatic run, sets nothing here and leaves updateOnly untouched,
                             // so the condition is set in one place only.
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     // A debuff fired from the Me side lands on Target.Enemy, and a
                                     // buff lands on Target.Me. The enemy branches below reverse
@@ -617,7 +617,7 @@ public class ST : SKILL
                         else
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     // The condition is set through controller.score, and the same
                                     // k and target are used for mes[k] as for the single entry.
@@ -632,7 +632,7 @@ public class ST : SKILL
                         if (k < 0)
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     // The returned updateOnly is stored on the note, so later
                                     // score handling can read it from the note instead of the
@@ -643,7 +643,7 @@ public class ST : SKILL
                         else
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     mResource.Game.mes[k].score.mdata[n].data.me.updateOnly = controller.score.setCondition(skill.skill.skill.condition, skill.skill.skill.length * Setting.Game.OneTurnTick, skill.skill.skill.power, skill.skill.skill.cap, mParams.StatusEffectType.DeBuff, k, mParams.Target.Enemy, false);
                                 }
@@ -697,7 +697,7 @@ public class ST : SKILL
                         if (k < 0)
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     // A buff from the Me side is applied to Target.Me with
                                     // StatusEffectType.Buff.
@@ -707,7 +707,7 @@ public class ST : SKILL
                         else
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     mResource.Game.mes[k].score.mdata[n].data.me.updateOnly = skill.updateOnly = controller.score.setCondition(skill.skill.skill.condition, skill.skill.skill.length * Setting.Game.OneTurnTick, skill.skill.skill.power, skill.skill.skill.cap, mParams.StatusEffectType.Buff, k, mParams.Target.Me, false);
                                 }
@@ -718,7 +718,7 @@ public class ST : SKILL
                         if (k < 0)
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     mResource.Game.me.score.mdata[n].data.me.updateOnly = controller.score.setCondition(skill.skill.skill.condition, skill.skill.skill.length * Setting.Game.OneTurnTick, skill.skill.skill.power, skill.skill.skill.cap, mParams.StatusEffectType.Buff, k, mParams.Target.Me, false);
                                 }
@@ -726,7 +726,7 @@ public class ST : SKILL
                         else
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     mResource.Game.mes[k].score.mdata[n].data.me.updateOnly = controller.score.setCondition(skill.skill.skill.condition, skill.skill.skill.length * Setting.Game.OneTurnTick, skill.skill.skill.power, skill.skill.skill.cap, mParams.StatusEffectType.Buff, k, mParams.Target.Me, false);
                                 }
@@ -780,7 +780,7 @@ public class ST : SKILL
                         if (k < 0)
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     // A debuff from the enemy side lands on Target.Me.
                                     mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly = skill.updateOnly = controller.score.setCondition(skill.skill.skill.condition, skill.skill.skill.length * Setting.Game.OneTurnTick, skill.skill.skill.power, skill.skill.skill.cap, mParams.StatusEffectType.DeBuff, k, mParams.Target.Me, false);
@@ -789,7 +789,7 @@ public class ST : SKILL
                         else
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly = skill.updateOnly = controller.score.setCondition(skill.skill.skill.condition, skill.skill.skill.length * Setting.Game.OneTurnTick, skill.skill.skill.power, skill.skill.skill.cap, mParams.StatusEffectType.DeBuff, k, mParams.Target.Me, false);
                                 }
@@ -800,7 +800,7 @@ public class ST : SKILL
                         if (k < 0)
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly = controller.score.setCondition(skill.skill.skill.condition, skill.skill.skill.length * Setting.Game.OneTurnTick, skill.skill.skill.power, skill.skill.skill.cap, mParams.StatusEffectType.DeBuff, k, mParams.Target.Me, false);
                                 }
@@ -808,7 +808,7 @@ public class ST : SKILL
                         else
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly = controller.score.setCondition(skill.skill.skill.condition, skill.skill.skill.length * Setting.Game.OneTurnTick, skill.skill.skill.power, skill.skill.skill.cap, mParams.StatusEffectType.DeBuff, k, mParams.Target.Me, false);
                                 }
@@ -854,7 +854,7 @@ public class ST : SKILL
                         if (k < 0)
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     // A buff from the enemy side is applied to Target.Enemy.
                                     mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly = skill.updateOnly = controller.score.setCondition(skill.skill.skill.condition, skill.skill.skill.length * Setting.Game.OneTurnTick, skill.skill.skill.power, skill.skill.skill.cap, mParams.StatusEffectType.Buff, k, mParams.Target.Enemy, false);
@@ -863,7 +863,7 @@ public class ST : SKILL
                         else
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly = skill.updateOnly = controller.score.setCondition(skill.skill.skill.condition, skill.skill.skill.length * Setting.Game.OneTurnTick, skill.skill.skill.power, skill.skill.skill.cap, mParams.StatusEffectType.Buff, k, mParams.Target.Enemy, false);
                                 }
@@ -874,7 +874,7 @@ public class ST : SKILL
                         if (k < 0)
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly = controller.score.setCondition(skill.skill.skill.condition, skill.skill.skill.length * Setting.Game.OneTurnTick, skill.skill.skill.power, skill.skill.skill.cap, mParams.StatusEffectType.Buff, k, mParams.Target.Enemy, false);
                                 }
@@ -882,7 +882,7 @@ public class ST : SKILL
                         else
                         {
                             if (skill.isSuccess && mResource.Game.network.isMaster)
-                                if ( mResource.Game.isAutomatic == false)
+                                if ( mResource.Game.isAutomatic == 0)
                                 {
                                     mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly = controller.score.setCondition(skill.skill.skill.condition, skill.skill.skill.length * Setting.Game.OneTurnTick, skill.skill.skill.power, skill.skill.skill.cap, mParams.StatusEffectType.Buff, k, mParams.Target.Enemy, false);
                                 }

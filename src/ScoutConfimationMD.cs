@@ -305,13 +305,13 @@ public class ScoutConfimationMD : PageModule {
 				movie = MovieTexModule.Initialize("ScoutMovie", -500, new Vector3(80f, 0f, 128f), true, MovieTexModule.FadeType.WhiteWhite, mResource.Instance.rootPanel.transform, Vector3.zero, controller);
 			}
 			if (mResource.Instance.scene.isLandscape) {
-				if (mResource.Instance.lang == Setting.Common.Lang.Jap) {
+				if (mResource.Instance.lang == mResource.Language.Japanese) {
 					rareMovie = MovieTexModule.Initialize("ScoutRareJPLandscape", -505, new Vector3(128f, 0f, 80f), true, MovieTexModule.FadeType.WhiteWhite, mResource.Instance.rootPanel.transform, Vector3.zero, controller);
 				} else {
 					rareMovie = MovieTexModule.Initialize("ScoutRareENLandscape", -505, new Vector3(128f, 0f, 80f), true, MovieTexModule.FadeType.WhiteWhite, mResource.Instance.rootPanel.transform, Vector3.zero, controller);
 				}
 			} else {
-				if (mResource.Instance.lang == Setting.Common.Lang.Jap) {
+				if (mResource.Instance.lang == mResource.Language.Japanese) {
 					rareMovie = MovieTexModule.Initialize("ScoutRareJP", -505, new Vector3(80f, 0f, 128f), true, MovieTexModule.FadeType.WhiteWhite, mResource.Instance.rootPanel.transform, Vector3.zero, controller);
 				} else {
 					rareMovie = MovieTexModule.Initialize("ScoutRareEN", -505, new Vector3(80f, 0f, 128f), true, MovieTexModule.FadeType.WhiteWhite, mResource.Instance.rootPanel.transform, Vector3.zero, controller);

@@ -126,7 +126,7 @@ public class ScoutMD : PageModule {
 		if (!mResource.User.isAllowMode(ModeData.Mode.Scout)) {
 			mResource.User.setAllowMode(ModeData.Mode.Scout);
 		}
-		if (mResource.User.tutorialMode >= TutorialController.Mode.First) {
+		if (mResource.User.tutorialMode >= TutorialController.Mode.Ver100) {
 			controller.footerModule.setAllEnable();
 		}
 
@@ -434,7 +434,7 @@ public class ScoutMD : PageModule {
 				if (!uri.ContainsKey(o.GetString("ID"))) {
 					uri.Add(o.GetString("ID"), o.Uri.ToString());
 				}
-				if (!ticket.ContainsKey(o.GetString("ID")) && o.GetInt("Type") == UseItem.Ticket) {
+				if (!ticket.ContainsKey(o.GetString("ID")) && o.GetInt("Type") == (int)mParams.ItemType.ScoutTicket) {
 					// A ticket entry with no Num field counts as one ticket.
 					ticket.Add(o.GetString("ID"), o.Has("Num") ? o.GetInt("Num") : 1);
 				}
@@ -522,7 +522,7 @@ public class ScoutMD : PageModule {
 				if (!uri.ContainsKey(o.GetString("ID"))) {
 					uri.Add(o.GetString("ID"), o.Uri.ToString());
 				}
-				if (!ticket.ContainsKey(o.GetString("ID")) && o.GetInt("Type") == UseItem.Ticket) {
+				if (!ticket.ContainsKey(o.GetString("ID")) && o.GetInt("Type") == (int)mParams.ItemType.ScoutTicket) {
 					ticket.Add(o.GetString("ID"), o.Has("Num") ? o.GetInt("Num") : 1);
 				}
 				if (

@@ -192,10 +192,10 @@ public class ScrollListModule : mObject {
     public void add(List<MenuStructure> data, List<ModeData.Mode> disableList) {
         foreach (MenuStructure tmp in data) {
 			if(viewType == Type.Menu || viewType == Type.MenuWindow){
-				MenuBoxModule setting = target != null && functionID != null ? MenuBoxModule.Initialize(seq, target, functionID, viewType == Type.Menu ? MenuBoxModule.Mode.Normal : MenuBoxModule.Mode.Window, tmp, tmp.color, 
+				MenuBoxModule setting = target != null && functionID != null ? MenuBoxModule.Initialize(seq, target, functionID, viewType == Type.Menu ? MenuBoxModule.Mode.Menu : MenuBoxModule.Mode.MenuWindow, tmp, tmp.color, 
 				                                                                                        (tmp.menu == ModeData.Mode.Other_FriendMenu || (tmp.menu == ModeData.Mode.Other_Friend_Request_ReceiveList && mResource.User.newFriendRequest > 0)) ? mResource.User.newFriendRequest : 0,
 				                                                                                        scrollPanel.transform, new Vector3(400, 640, 0)).set(scrollPanel).set(gestureWatcher) : 
-					                      MenuBoxModule.Initialize (seq, viewType == Type.Menu ? MenuBoxModule.Mode.Normal : MenuBoxModule.Mode.Window, tmp, tmp.color, 
+					                      MenuBoxModule.Initialize (seq, viewType == Type.Menu ? MenuBoxModule.Mode.Menu : MenuBoxModule.Mode.MenuWindow, tmp, tmp.color, 
 				                                                                                        (tmp.menu == ModeData.Mode.Other_FriendMenu || (tmp.menu == ModeData.Mode.Other_Friend_Request_ReceiveList && mResource.User.newFriendRequest > 0)) ? mResource.User.newFriendRequest : 0,
 				                                                                                        scrollPanel.transform, new Vector3(400, 640, 0)).set(scrollPanel).set(gestureWatcher);
 				//EveryPlay無料使用制限は再生不可表示
@@ -307,11 +307,11 @@ public class ScrollListModule : mObject {
 				UserBoxModule setting = target != null && functionID != null ? 
 					UserBoxModule.Initialize(seq, target, functionID, 
 					                         viewType == Type.SupportUser ? 
-					                         UserBoxModule.Mode.Support : viewType == Type.SupportUserTower ? 
-					                         UserBoxModule.Mode.TowerSupport : UserBoxModule.Mode.ColTowerSupport, tmp, tmp.leader.color, scrollPanel.transform, new Vector3(400, 640, 0)).set(scrollPanel).set(gestureWatcher) : 
+					                         UserBoxModule.Mode.SupportUser : viewType == Type.SupportUserTower ? 
+					                         UserBoxModule.Mode.SupportUserTower : UserBoxModule.Mode.SupportUserCol, tmp, tmp.leader.color, scrollPanel.transform, new Vector3(400, 640, 0)).set(scrollPanel).set(gestureWatcher) : 
 						                     UserBoxModule.Initialize(seq, viewType == Type.SupportUser ? 
-					                         UserBoxModule.Mode.Support : viewType == Type.SupportUserTower ? 
-					                         UserBoxModule.Mode.TowerSupport : UserBoxModule.Mode.ColTowerSupport, tmp, tmp.leader.color, scrollPanel.transform, new Vector3(400, 640, 0)).set(scrollPanel).set(gestureWatcher);
+					                         UserBoxModule.Mode.SupportUser : viewType == Type.SupportUserTower ? 
+					                         UserBoxModule.Mode.SupportUserTower : UserBoxModule.Mode.SupportUserCol, tmp, tmp.leader.color, scrollPanel.transform, new Vector3(400, 640, 0)).set(scrollPanel).set(gestureWatcher);
 				// Only the plain support list disables the player's own entry; tower and column
 				// support lists leave it selectable.
 				if(tmp.ID == mResource.User.ID && viewType == Type.SupportUser){ setting.setDisable(); }
@@ -406,9 +406,9 @@ public class ScrollListModule : mObject {
 			if(viewType == Type.CharaList || viewType == Type.CharaListWithRare || viewType == Type.FusionList || viewType == Type.FusionBaseList){
 				CharactorIcon setting = target != null && functionID != null ? 
 					                    CharactorIcon.Initialize(target, functionID, 
-					                             viewType == Type.CharaListWithRare ? CharactorIcon.Type.ListSelectWithRare : CharactorIcon.Type.ListSelectFusion,
+					                             viewType == Type.CharaListWithRare ? CharactorIcon.Type.ListSelect : CharactorIcon.Type.ListSelect,
 					                             tmp, scrollPanel, new Vector3(400, 640, 0), scrollPanel.transform).set(scrollPanel).set(gestureWatcher) :
-					                    CharactorIcon.Initialize(viewType == Type.CharaListWithRare ? CharactorIcon.Type.ListSelectWithRare : CharactorIcon.Type.ListFusion, tmp, new Vector3(400, 640, 0), scrollPanel.transform).set(scrollPanel).set(gestureWatcher);
+					                    CharactorIcon.Initialize(viewType == Type.CharaListWithRare ? CharactorIcon.Type.List : CharactorIcon.Type.List, tmp, new Vector3(400, 640, 0), scrollPanel.transform).set(scrollPanel).set(gestureWatcher);
 				// In the plain character list, members in setList are tagged as in use; fusion
 				// lists mark them checked instead.
 				if(viewType == Type.CharaList && setList.Contains(tmp.URI)){ setting.setOption(Localization.Get("InUse")); }
@@ -541,8 +541,8 @@ public class ScrollListModule : mObject {
 			}
 			if(viewType == Type.Menu){
 				HelpBoxModule setting = target != null && functionID != null ? 
-					HelpBoxModule.Initialize(seq, target, functionID, viewType == Type.Menu ? HelpBoxModule.Mode.Normal : HelpBoxModule.Mode.Window, tmp, Setting.ColorSet.Blue.c, scrollPanel.transform, new Vector3(400, 640, 0)).set(scrollPanel).set(gestureWatcher) : 
-					HelpBoxModule.Initialize(seq, viewType == Type.Menu ? HelpBoxModule.Mode.Normal : HelpBoxModule.Mode.Window, tmp, Setting.ColorSet.Blue.c, scrollPanel.transform, new Vector3(400, 640, 0)).set(scrollPanel).set(gestureWatcher);
+					HelpBoxModule.Initialize(seq, target, functionID, viewType == Type.Menu ? HelpBoxModule.Mode.Menu : HelpBoxModule.Mode.MenuWindow, tmp, Setting.ColorSet.Blue.c, scrollPanel.transform, new Vector3(400, 640, 0)).set(scrollPanel).set(gestureWatcher) : 
+					HelpBoxModule.Initialize(seq, viewType == Type.Menu ? HelpBoxModule.Mode.Menu : HelpBoxModule.Mode.MenuWindow, tmp, Setting.ColorSet.Blue.c, scrollPanel.transform, new Vector3(400, 640, 0)).set(scrollPanel).set(gestureWatcher);
 				if(disableList != null && disableList.Contains(tmp)){ setting.setDisable(); }
 				ObjectList.Add(setting);
 			}
@@ -782,15 +782,15 @@ public class ScrollListModule : mObject {
 			// counter can exceed the number of boxes.
 			if(!Setting.Item.Data.ContainsKey(tmp)) return;
             if(!Setting.Ability.Data.ContainsKey(Setting.Item.Data[tmp].item.dataID)) return;
-            ItemBoxModule.Initialize(seq, ItemBoxModule.Mode.Normal, Setting.Item.Data[tmp].item.dataID, mParams.attributionColor[(int)Setting.Ability.Data[Setting.Item.Data[tmp].item.dataID].ability.attribution], scrollPanel.transform, new Vector3(0, 0, 0));
+            ItemBoxModule.Initialize(seq, ItemBoxModule.Mode.Skill, Setting.Item.Data[tmp].item.dataID, mParams.attributionColor[(int)Setting.Ability.Data[Setting.Item.Data[tmp].item.dataID].ability.attribution], scrollPanel.transform, new Vector3(0, 0, 0));
 		}else if (type == mParams.ItemType.ScoutMap || type == mParams.ItemType.ScoutTicket) {
 			if(!Setting.Item.Data.ContainsKey(tmp)) return;
 			if(!Setting.Map.Data.ContainsKey(Setting.Item.Data[tmp].item.dataID)) return;
-            ItemBoxModule.Initialize(seq, type == mParams.ItemType.ScoutMap ? ItemBoxModule.Mode.Map : ItemBoxModule.Mode.Ticket, Setting.Item.Data[tmp].item.dataID, mParams.ItemTypeColor[8], scrollPanel.transform, new Vector3(0, 0, 0));
+            ItemBoxModule.Initialize(seq, type == mParams.ItemType.ScoutMap ? ItemBoxModule.Mode.ScoutMap : ItemBoxModule.Mode.ScoutTicket, Setting.Item.Data[tmp].item.dataID, mParams.ItemTypeColor[8], scrollPanel.transform, new Vector3(0, 0, 0));
 		}else if (type == mParams.ItemType.Tuner) {
 			if(!Setting.Item.Data.ContainsKey(tmp)) return;
 			if(!Setting.Tuner.Data.ContainsKey(Setting.Item.Data[tmp].item.dataID)) return;
-            ItemBoxModule.Initialize(seq, ItemBoxModule.Mode.Amp, Setting.Item.Data[tmp].item.dataID, mParams.attributionColor[(int)Setting.Tuner.Data[Setting.Item.Data[tmp].item.dataID].tuner.attribution], scrollPanel.transform, new Vector3(0, 0, 0));
+            ItemBoxModule.Initialize(seq, ItemBoxModule.Mode.Tuner, Setting.Item.Data[tmp].item.dataID, mParams.attributionColor[(int)Setting.Tuner.Data[Setting.Item.Data[tmp].item.dataID].tuner.attribution], scrollPanel.transform, new Vector3(0, 0, 0));
 		}else if (type == mParams.ItemType.Music) {
             MusicBoxModule.Initialize(seq, MusicBoxModule.Mode.Item, tmp, mParams.ItemTypeColor[4], scrollPanel.transform, new Vector3(400, 640, 0));
 		}else if (type == mParams.ItemType.Prizm) {

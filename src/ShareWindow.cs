@@ -180,7 +180,7 @@ public class ShareWindow : Window {
         tex.transform.localScale = Setting.ShareWindow.Scale;
 
         if (mResource.Game.mode == GameData.GameMode.Practice || mResource.Game.mode == GameData.GameMode.PracticeTutorial || 
-            mResource.Game.mode == GameData.GameMode.Adjust || mResource.Game.isAutomatic != GameData.AutoMode.OFF)
+            mResource.Game.mode == GameData.GameMode.Adjust || mResource.Game.isAutomatic != GameData.AutomaticMode.None)
         {
             setInfomationBox( Localization.Get("Shared") );
         } else {
@@ -273,7 +273,7 @@ public class ShareWindow : Window {
         isShared = true;
         if (mode == Mode.Game) {
             if (mResource.Game.mode == GameData.GameMode.Practice || mResource.Game.mode == GameData.GameMode.PracticeTutorial 
-                || mResource.Game.isAutomatic != GameData.AutoMode.OFF
+                || mResource.Game.isAutomatic != GameData.AutomaticMode.None
             ) {
                 // No misses means a full combo, which picks a different talk line.
                 if (mResource.Game.battle.numMiss < 1) {
@@ -290,7 +290,7 @@ public class ShareWindow : Window {
             }
 
             if (mResource.Game.mode == GameData.GameMode.Practice || mResource.Game.mode == GameData.GameMode.PracticeTutorial || 
-                mResource.Game.mode == GameData.GameMode.Adjust || mResource.Game.isAutomatic != GameData.AutoMode.OFF)
+                mResource.Game.mode == GameData.GameMode.Adjust || mResource.Game.isAutomatic != GameData.AutomaticMode.None)
             {
                 _share = string.Format(Localization.Get("ShareTwitterTextFreeValue"), _share, mResource.Game.music.music.text.name,
                     mResource.Game.music.artist.text.name, Mathf.RoundToInt(mResource.Game.battle.playPoint));
@@ -302,7 +302,7 @@ public class ShareWindow : Window {
             // The bonus needs a real battle with auto-play off; isShareBonus makes it apply once:
             // 200 at 1.5 becomes (long)300, then state is saved.
             if (mResource.Game.mode != GameData.GameMode.Practice && mResource.Game.mode != GameData.GameMode.PracticeTutorial && 
-                mResource.Game.mode != GameData.GameMode.Adjust && mResource.Game.isAutomatic == GameData.AutoMode.OFF)
+                mResource.Game.mode != GameData.GameMode.Adjust && mResource.Game.isAutomatic == GameData.AutomaticMode.None)
             {
                 if( !mResource.Game.battle.isShareBonus) {
                     mResource.Game.battle.isShareBonus = true;

@@ -102,12 +102,12 @@ public class ShopArtistSelectMD : PageModule {
 				if (!tmp.artist.isAvailable && !mResource.Instance.scene.TestMode && !mResource.Instance.scene.DemoMode) {
 					continue;
 				}
-				if (tmp.artist.type != FixedSetting.Artist.Type.Artist) {
+				if (tmp.artist.type != FixedSetting.Artist.Type.Music) {
 					continue;
 				}
 				// In Japanese, an artist is added when any music at all allows overseas play. The
 				// check is over all music, not only this artist's.
-				if (mResource.Instance.lang == Language.Type.Ja) {
+				if (mResource.Instance.lang == mResource.Language.Japanese) {
 					bool add = false;
 					foreach (FixedSetting.Music m in Setting.Music.Data.Values) {
 						if (m.music.enableOverSea) add = true;

@@ -64,7 +64,7 @@ public class ShopMD : PageModule {
 		if (!mResource.User.isAllowMode(ModeData.Mode.Shop)) {
 			mResource.User.setAllowMode(ModeData.Mode.Shop);
 		}
-		if (mResource.User.tutorialMode >= TutorialController.Mode.First) {
+		if (mResource.User.tutorialMode >= TutorialController.Mode.Ver100) {
 			controller.footerModule.setAllEnable();
 		}
 	}

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 
 public partial class SpecialSkillModule : mObject {
 
@@ -69,7 +70,7 @@ public partial class SpecialSkillModule : mObject {
 			}
 			controller.specialWindow.isShow = true;
 			// The window starts at zero scale so that slideInLeft can grow it in from nothing.
-			controller.specialWindow.cachedTransform.localScale = mVector3.zero;
+			controller.specialWindow.cachedTransform.localScale = Vector3.zero;
 			controller.specialWindow.UVAnime.color = Setting.ColorSet.Blue.b;
 			yield return null;
 			controller.specialWindow.changeText (
@@ -202,7 +203,7 @@ public partial class SpecialSkillModule : mObject {
                   yield break;
                 }
                 controller.specialWindow.isShow = true;
-                controller.specialWindow.cachedTransform.localScale = mVector3.zero;
+                controller.specialWindow.cachedTransform.localScale = Vector3.zero;
 								// The window tint comes from the skill's attribution, used as an
 								// index into attributionColor.
 								controller.specialWindow.UVAnime.color = mParams.attributionColor [(int)(k < 0 ? mResource.Game.me : mResource.Game.mes[k]).comboSkill[(k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).comboSkill][i].skill.skill.attribution];
@@ -578,7 +579,7 @@ public partial class SpecialSkillModule : mObject {
 													mResource.Game.me.life,
 													controller.myGUI.getGageSize(),
 													mResource.Game.me.getLifeBar(),
-													mVector3.one,
+													Vector3.one,
 													bigScale,
 													mTransform.EASETYPE.NONE
 												), EffectController.TimeResource.Time
@@ -612,7 +613,7 @@ public partial class SpecialSkillModule : mObject {
 											controller.myGUI.changeColor();
 											// Resets the root panel after the shake in case the
 											// tween left it off center.
-											mResource.Instance.rootPanel.cachedTransform.localPosition = mVector3.zero;
+											mResource.Instance.rootPanel.cachedTransform.localPosition = Vector3.zero;
 											yield return null;
 											mUtil.disableLight (controller.skillEffect.damageAnimation [atr] [seq].label);
 											yield return null;
@@ -695,7 +696,7 @@ public partial class SpecialSkillModule : mObject {
 													mResource.Game.enemy.life,
 													controller.enemyGUI.getGageSize(),
 													mResource.Game.enemy.getLifeBar(),
-													mVector3.one,
+													Vector3.one,
 													bigScale,
 													mTransform.EASETYPE.NONE
 												), EffectController.TimeResource.Time
@@ -762,7 +763,7 @@ public partial class SpecialSkillModule : mObject {
 											atr = 0;
 											controller.skillEffect.textAnimationEnemy [atr].anime.OnPlayPause ();
 											yield return null;
-											controller.skillEffect.textAnimationEnemy [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? (int)mParams.StatusEffect.NotEffect : (int)tmpSkillData.skill.skill.condition)];
+											controller.skillEffect.textAnimationEnemy [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? (int)mParams.StatusEffect.NONE : (int)tmpSkillData.skill.skill.condition)];
 											controller.skillEffect.textAnimationEnemy [atr].eLabel.text = controller.skillEffect.textAnimationEnemy [atr].sLabel.text;
 											mUtil.enableHeavy (controller.skillEffect.textAnimationEnemy [atr].sLabel);
 											yield return null;
@@ -793,7 +794,7 @@ public partial class SpecialSkillModule : mObject {
 											atr = 0;
 											controller.skillEffect.textAnimation [atr].anime.OnPlayPause ();
 											yield return null;
-											controller.skillEffect.textAnimation [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? (int)mParams.StatusEffect.NotEffect : (int)tmpSkillData.skill.skill.condition)];
+											controller.skillEffect.textAnimation [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? (int)mParams.StatusEffect.NONE : (int)tmpSkillData.skill.skill.condition)];
 											mUtil.enableHeavy (controller.skillEffect.textAnimation [atr].sLabel);
 											yield return null;
 											controller.skillEffect.textAnimation [atr].anime.Play(
@@ -827,7 +828,7 @@ public partial class SpecialSkillModule : mObject {
 											atr = 0;
 											controller.skillEffect.textAnimation [atr].anime.OnPlayPause ();
 											yield return null;
-											controller.skillEffect.textAnimation [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? (int)mParams.StatusEffect.NotEffect : (int)tmpSkillData.skill.skill.condition)];
+											controller.skillEffect.textAnimation [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? (int)mParams.StatusEffect.NONE : (int)tmpSkillData.skill.skill.condition)];
 											mUtil.enableHeavy (controller.skillEffect.textAnimation [atr].sLabel);
 											yield return null;
 											controller.skillEffect.textAnimation [atr].anime.Play(
@@ -856,7 +857,7 @@ public partial class SpecialSkillModule : mObject {
 											yield return null;
 											atr = 0;
 											controller.skillEffect.textAnimationEnemy [atr].anime.OnPlayPause ();
-											controller.skillEffect.textAnimationEnemy [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? (int)mParams.StatusEffect.NotEffect : (int)tmpSkillData.skill.skill.condition)];
+											controller.skillEffect.textAnimationEnemy [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? (int)mParams.StatusEffect.NONE : (int)tmpSkillData.skill.skill.condition)];
 											controller.skillEffect.textAnimationEnemy [atr].eLabel.text = controller.skillEffect.textAnimationEnemy [atr].sLabel.text;
 											mUtil.enableHeavy (controller.skillEffect.textAnimationEnemy [atr].sLabel);
 											yield return null;
@@ -987,7 +988,7 @@ public partial class SpecialSkillModule : mObject {
 													mResource.Game.me.life,
 													controller.myGUI.getGageSize(),
 													mResource.Game.me.getLifeBar(),
-													mVector3.one,
+													Vector3.one,
 													bigScale,
 													mTransform.EASETYPE.NONE
 												), EffectController.TimeResource.Time
@@ -1045,7 +1046,7 @@ public partial class SpecialSkillModule : mObject {
 													mResource.Game.enemy.life,
 													controller.enemyGUI.getGageSize(),
 													mResource.Game.enemy.getLifeBar(),
-													mVector3.one,
+													Vector3.one,
 													bigScale,
 													mTransform.EASETYPE.NONE
 												), EffectController.TimeResource.Time
@@ -1103,7 +1104,7 @@ public partial class SpecialSkillModule : mObject {
 													mResource.Game.enemy.life,
 													controller.enemyGUI.getGageSize(),
 													mResource.Game.enemy.getLifeBar(),
-													mVector3.one,
+													Vector3.one,
 													bigScale,
 													mTransform.EASETYPE.NONE
 												), EffectController.TimeResource.Time
@@ -1162,7 +1163,7 @@ public partial class SpecialSkillModule : mObject {
 													mResource.Game.me.life,
 													controller.myGUI.getGageSize(),
 													mResource.Game.me.getLifeBar(),
-													mVector3.one,
+													Vector3.one,
 													bigScale,
 													mTransform.EASETYPE.NONE
 												), EffectController.TimeResource.Time
@@ -1295,7 +1296,7 @@ public partial class SpecialSkillModule : mObject {
                     yield break;
                   }
                   controller.specialWindowEnemy.isShow = true;
-                  controller.specialWindowEnemy.cachedTransform.localScale = mVector3.zero;
+                  controller.specialWindowEnemy.cachedTransform.localScale = Vector3.zero;
                   controller.specialWindowEnemy.UVAnime.color = mParams.attributionColor [(int)(k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).comboSkill[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).comboSkill][i].skill.skill.attribution];
                   yield return null;
                   controller.specialWindowEnemy.changeText (
@@ -1628,7 +1629,7 @@ public partial class SpecialSkillModule : mObject {
 															mResource.Game.enemy.life,
 															controller.enemyGUI.getGageSize(),
 															mResource.Game.enemy.getLifeBar(),
-															mVector3.one,
+															Vector3.one,
 															bigScale,
 															mTransform.EASETYPE.NONE
 														), EffectController.TimeResource.Time
@@ -1763,7 +1764,7 @@ public partial class SpecialSkillModule : mObject {
 															mResource.Game.me.life,
 															controller.myGUI.getGageSize(),
 															mResource.Game.me.getLifeBar(),
-															mVector3.one,
+															Vector3.one,
 															bigScale,
 															mTransform.EASETYPE.NONE
 														), EffectController.TimeResource.Time
@@ -1787,7 +1788,7 @@ public partial class SpecialSkillModule : mObject {
 															yield return null;
 														}
 													}
-													mResource.Instance.rootPanel.cachedTransform.localPosition = mVector3.zero;
+													mResource.Instance.rootPanel.cachedTransform.localPosition = Vector3.zero;
 													controller.myGUI.changeColor();
 													yield return null;
 													mUtil.disableLight (controller.skillEffect.damageAnimation [atr] [seq].label);
@@ -1799,7 +1800,7 @@ public partial class SpecialSkillModule : mObject {
 													atr = 0;
 													controller.skillEffect.textAnimation [atr].anime.OnPlayPause ();
 													yield return null;
-													controller.skillEffect.textAnimation [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? (int)mParams.StatusEffect.NotEffect : (int)tmpSkillData.skill.skill.condition)];
+													controller.skillEffect.textAnimation [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? (int)mParams.StatusEffect.NONE : (int)tmpSkillData.skill.skill.condition)];
 													mUtil.enableHeavy (controller.skillEffect.textAnimation [atr].sLabel);
 													yield return null;
 													controller.skillEffect.textAnimation [atr].anime.Play(
@@ -1829,7 +1830,7 @@ public partial class SpecialSkillModule : mObject {
 													atr = 0;
 													controller.skillEffect.textAnimationEnemy [atr].anime.OnPlayPause ();
 													yield return null;
-													controller.skillEffect.textAnimationEnemy [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? (int)mParams.StatusEffect.NotEffect : (int)tmpSkillData.skill.skill.condition)];
+													controller.skillEffect.textAnimationEnemy [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? (int)mParams.StatusEffect.NONE : (int)tmpSkillData.skill.skill.condition)];
 													controller.skillEffect.textAnimationEnemy [atr].eLabel.text = controller.skillEffect.textAnimationEnemy [atr].sLabel.text;
 													mUtil.enableHeavy (controller.skillEffect.textAnimationEnemy [atr].sLabel);
 													yield return null;
@@ -1861,7 +1862,7 @@ public partial class SpecialSkillModule : mObject {
 													yield return null;
 													atr = 0;
 													controller.skillEffect.textAnimationEnemy [atr].anime.OnPlayPause ();
-													controller.skillEffect.textAnimationEnemy [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? (int)mParams.StatusEffect.NotEffect : (int)tmpSkillData.skill.skill.condition)];
+													controller.skillEffect.textAnimationEnemy [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.me.score.mdata[n].data.me.updateOnly : mResource.Game.mes[k].score.mdata[n].data.me.updateOnly) ? (int)mParams.StatusEffect.NONE : (int)tmpSkillData.skill.skill.condition)];
 													controller.skillEffect.textAnimationEnemy [atr].eLabel.text = controller.skillEffect.textAnimationEnemy [atr].sLabel.text;
 													mUtil.enableHeavy (controller.skillEffect.textAnimationEnemy [atr].sLabel);
 													yield return null;
@@ -1891,7 +1892,7 @@ public partial class SpecialSkillModule : mObject {
 													atr = 0;
 													controller.skillEffect.textAnimation [atr].anime.OnPlayPause ();
 													yield return null;
-													controller.skillEffect.textAnimation [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? (int)mParams.StatusEffect.NotEffect : (int)tmpSkillData.skill.skill.condition)];
+													controller.skillEffect.textAnimation [atr].sLabel.text = controller.skillEffect.textAnimationData [(mParams.StatusEffect)((k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy.updateOnly : mResource.Game.enemies[k].score.mdata[n].data.enemy.updateOnly) ? (int)mParams.StatusEffect.NONE : (int)tmpSkillData.skill.skill.condition)];
 													mUtil.enableHeavy (controller.skillEffect.textAnimation [atr].sLabel);
 													yield return null;
 													controller.skillEffect.textAnimation [atr].anime.Play(
@@ -2019,7 +2020,7 @@ public partial class SpecialSkillModule : mObject {
 															mResource.Game.enemy.life,
 															controller.enemyGUI.getGageSize(),
 															mResource.Game.enemy.getLifeBar(),
-															mVector3.one,
+															Vector3.one,
 															bigScale,
 															mTransform.EASETYPE.NONE
 														), EffectController.TimeResource.Time
@@ -2079,7 +2080,7 @@ public partial class SpecialSkillModule : mObject {
 															mResource.Game.me.life,
 															controller.myGUI.getGageSize(),
 															mResource.Game.me.getLifeBar(),
-															mVector3.one,
+															Vector3.one,
 															bigScale,
 															mTransform.EASETYPE.NONE
 														), EffectController.TimeResource.Time
@@ -2140,7 +2141,7 @@ public partial class SpecialSkillModule : mObject {
 															mResource.Game.me.life,
 															controller.myGUI.getGageSize(),
 															mResource.Game.me.getLifeBar(),
-															mVector3.one,
+															Vector3.one,
 															bigScale,
 															mTransform.EASETYPE.NONE
 														), EffectController.TimeResource.Time
@@ -2199,7 +2200,7 @@ public partial class SpecialSkillModule : mObject {
 															mResource.Game.enemy.life,
 															controller.enemyGUI.getGageSize(),
 															mResource.Game.enemy.getLifeBar(),
-															mVector3.one,
+															Vector3.one,
 															bigScale,
 															mTransform.EASETYPE.NONE
 														), EffectController.TimeResource.Time

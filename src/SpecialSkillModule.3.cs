@@ -1042,7 +1042,7 @@ public partial class SpecialSkillModule : mObject {
 					yield return null;
 					// The combo is logged only in manual play in the colosseum. The task is stored
 					// on the thread holder for later pickup.
-					if((int)mResource.Game.isAutomatic == Setting.Logic.LogicABC.Off 
+					if((int)mResource.Game.isAutomatic == (int)GameData.AutomaticMode.None 
 						&& mResource.Game.wapperMode == GameData.WrapperMode.Collosseum) {
 						mResource.Thread.load = mResource.LocalNetworkController.setLogCombo(
 							(k < 0) ? mResource.Game.me.score.mdata[n].itemFullNum : mResource.Game.mes[k].score.mdata[n].itemFullNum, 
@@ -1969,7 +1969,7 @@ public partial class SpecialSkillModule : mObject {
 					}
 					yield return null;
 					yield return null;
-					if((int)mResource.Game.isAutomatic == Setting.Logic.LogicABC.Off 
+					if((int)mResource.Game.isAutomatic == (int)GameData.AutomaticMode.None 
 						&& mResource.Game.wapperMode == GameData.WrapperMode.Collosseum) {
 						mResource.Thread.load = mResource.LocalNetworkController.setLogCombo(
 							(k < 0) ? mResource.Game.enemy.score.mdata[n].itemFullNum : mResource.Game.enemies[k].score.mdata[n].itemFullNum, 

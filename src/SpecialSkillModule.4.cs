@@ -115,7 +115,7 @@ public partial class SpecialSkillModule : mObject
 				// auto play applies the heal. Other clients record only the stats, so the heal is
 				// not counted twice.
 				if (!mResource.Game.network.isCalc(k < 0 ? mResource.Game.me.ID : mResource.Game.mes[k].ID )) {
-					if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.Automagic.None) {
+					if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None) {
 						controller.score.setLife(GameScoreModule.Type.Cure, scorePoint, n, k, mParams.Target.Me, mParams.Target.NONE, false);
 						controller.score.unsetCondition(mParams.StatusEffect.DebuffRemove, mParams.StatusEffectType.DeBuff, mParams.Target.Me);
 					} else {
@@ -188,9 +188,9 @@ public partial class SpecialSkillModule : mObject
 					controller.audio.FantasticEffect.Play();
 				}
 
-				// Every attribution from Tech through Head inclusive is charged, for the main unit
+				// Every attribution from Perf through Leaf inclusive is charged, for the main unit
 				// and each member. This relies on those enum values being contiguous.
-				for(int i=(int)mParams.Attribution.Tech;i<=(int)mParams.Attribution.Head;i++){
+				for(int i=(int)mParams.Attribution.Perf;i<=(int)mParams.Attribution.Leaf;i++){
 					mResource.Game.me.chargeSkill((mParams.Attribution)i, 0f, true);
 					
 					if (mResource.Game.mes != null && mResource.Game.mes.Length > 0) {
@@ -225,7 +225,7 @@ public partial class SpecialSkillModule : mObject
 			
 			// Harmony is logged only in colosseum without auto play. The request is kept in
 			// mResource.Thread.load.
-			if (mResource.Game.isAutomatic == GameData.Automagic.None && mResource.Game.wapperMode == GameData.WrapperMode.Collosseum) {
+			if (mResource.Game.isAutomatic == GameData.AutomaticMode.None && mResource.Game.wapperMode == GameData.WrapperMode.Collosseum) {
 				mResource.Thread.load = mResource.LocalNetworkController.setLogHarmony(n, k < 0 ? mResource.Game.me.teamNum : mResource.Game.mes[k].teamNum, mResource.Game.fullScore.mdata[n].attribution,  k < 0 ? mResource.Game.me : mResource.Game.mes[k], mResource.Game.me, mResource.Game.fullScore.mdata[n].data.me.harmonyEffect);
 			}
 			
@@ -318,7 +318,7 @@ public partial class SpecialSkillModule : mObject
 
 				// Only one client applies the heal, as on the player side.
 				if (!mResource.Game.network.isCalc(k < 0 ? mResource.Game.enemy.ID : mResource.Game.enemies[k].ID )) {
-					if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.Automagic.None) {
+					if (mResource.Game.network.isMaster && mResource.Game.isAutomatic == GameData.AutomaticMode.None) {
 						controller.score.setLife(GameScoreModule.Type.Cure, scorePoint, n, k, mParams.Target.Enemy, mParams.Target.NONE, false);
 						controller.score.unsetCondition(mParams.StatusEffect.DebuffRemove, mParams.StatusEffectType.DeBuff, mParams.Target.Enemy);
 					} else {
@@ -377,7 +377,7 @@ public partial class SpecialSkillModule : mObject
 					controller.audio.FantasticEffect.Play();
 				}
 
-				for(int i=(int)mParams.Attribution.Tech;i<=(int)mParams.Attribution.Head;i++){
+				for(int i=(int)mParams.Attribution.Perf;i<=(int)mParams.Attribution.Leaf;i++){
 					mResource.Game.enemy.chargeSkill((mParams.Attribution)i, 0, true);
 					if (mResource.Game.enemies != null && mResource.Game.enemies.Length > 0) {
 						for (int j = 0; j < mResource.Game.enemies.Length; j++) {
@@ -417,7 +417,7 @@ public partial class SpecialSkillModule : mObject
 			// Unlike the player branch, isHarmony is cleared before logging, with no frame in
 			// between.
 			isHarmony = false;
-			if (mResource.Game.isAutomatic == GameData.Automagic.None && mResource.Game.wapperMode == GameData.WrapperMode.Collosseum) {
+			if (mResource.Game.isAutomatic == GameData.AutomaticMode.None && mResource.Game.wapperMode == GameData.WrapperMode.Collosseum) {
 				mResource.Thread.load = mResource.LocalNetworkController.setLogHarmony(n, k < 0 ? mResource.Game.enemy.teamNum : mResource.Game.enemies[k].teamNum, mResource.Game.fullScore.mdata[n].attribution, k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k], mResource.Game.enemy, mResource.Game.fullScore.mdata[n].data.enemy.harmonyEffect);
 			}
 			

@@ -176,7 +176,7 @@ public class StatusFusionMD:PageModule {
 					if (!Setting.Ability.Data.ContainsKey(tmpsNow[0])) {
 						continue;
 					}
-					if (Setting.Ability.Data[tmpsNow[0]].ability.attribution != Setting.Battle.Attribute.none && Setting.Ability.Data[tmpsNow[0]].ability.attribution != charaData.attribution) {
+					if (Setting.Ability.Data[tmpsNow[0]].ability.attribution != mParams.Attribution.NONE && Setting.Ability.Data[tmpsNow[0]].ability.attribution != charaData.attribution) {
 						continue;
 					}
 					if (!selectSkillID.Contains(skillIDs[tmpNow])) {
@@ -254,14 +254,14 @@ public class StatusFusionMD:PageModule {
 				movie = MovieTexModule.Initialize("TuningMovie", -500f, new Vector3(80f, 0f, 128f), true, MovieTexModule.FadeType.WhiteWhite, mResource.Instance.rootPanel.transform, Vector3.zero, (MainController)controller);
 			}
 			if (mResource.Instance.scene.isLandscape) {
-				if (mResource.Instance.lang == Setting.Language.JP) {
+				if (mResource.Instance.lang == mResource.Language.Japanese) {
 					successMovie = MovieTexModule.Initialize("TuningMovieSuperSuccessJPLandscape", -505f, new Vector3(128f, 0f, 80f), true, MovieTexModule.FadeType.WhiteWhite, mResource.Instance.rootPanel.transform, Vector3.zero, (MainController)controller);
 					failedMovie = MovieTexModule.Initialize("TuningMovieSuccessJPLandscape", -505f, new Vector3(128f, 0f, 80f), true, MovieTexModule.FadeType.WhiteWhite, mResource.Instance.rootPanel.transform, Vector3.zero, (MainController)controller);
 				} else {
 					successMovie = MovieTexModule.Initialize("TuningMovieSuperSuccessENLandscape", -505f, new Vector3(128f, 0f, 80f), true, MovieTexModule.FadeType.WhiteWhite, mResource.Instance.rootPanel.transform, Vector3.zero, (MainController)controller);
 					failedMovie = MovieTexModule.Initialize("TuningMovieSuccessENLandscape", -505f, new Vector3(128f, 0f, 80f), true, MovieTexModule.FadeType.WhiteWhite, mResource.Instance.rootPanel.transform, Vector3.zero, (MainController)controller);
 				}
-			} else if (mResource.Instance.lang == Setting.Language.JP) {
+			} else if (mResource.Instance.lang == mResource.Language.Japanese) {
 				successMovie = MovieTexModule.Initialize("TuningMovieSuperSuccessJP", -505f, new Vector3(80f, 0f, 128f), true, MovieTexModule.FadeType.WhiteWhite, mResource.Instance.rootPanel.transform, Vector3.zero, (MainController)controller);
 				failedMovie = MovieTexModule.Initialize("TuningMovieSuccessJP", -505f, new Vector3(80f, 0f, 128f), true, MovieTexModule.FadeType.WhiteWhite, mResource.Instance.rootPanel.transform, Vector3.zero, (MainController)controller);
 			} else {
@@ -395,7 +395,7 @@ public class StatusFusionMD:PageModule {
 					if (!Setting.Ability.Data.ContainsKey(tmpsNow[0])) {
 						continue;
 					}
-					if (Setting.Ability.Data[tmpsNow[0]].ability.attribution != Setting.Battle.Attribute.none && Setting.Ability.Data[tmpsNow[0]].ability.attribution != charaData.attribution) {
+					if (Setting.Ability.Data[tmpsNow[0]].ability.attribution != mParams.Attribution.NONE && Setting.Ability.Data[tmpsNow[0]].ability.attribution != charaData.attribution) {
 						continue;
 					}
 					if (!selectSkillID.Contains(tmpNow)) {

@@ -53,8 +53,8 @@ public class StatusMD : PageModule
 			mResource.User.setAllowMode (ModeData.Mode.Status);
 		}
 
-		// The footer is enabled only when the tutorial has reached the congratulations step.
-		if (mResource.User.tutorialMode >= ModeData.TutorialMode._7_Congratulations) 
+		// The footer is enabled only when the tutorial has reached the Ver100 step.
+		if (mResource.User.tutorialMode >= TutorialController.Mode.Ver100) 
 		{
 			controller.footerModule.setAllEnable ();
 		}

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using KiiCorp.Cloud.Storage;
 
-using ZDatabase;
 
 public class StatusSupportListMD : PageModule
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using gs;
 
 public class ThreeDObjectModule : mObject
 {

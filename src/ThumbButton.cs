@@ -166,7 +166,7 @@ public class ThumbButton : ItemModule {
     /// </summary>
     protected override void setFrame() {
         // Language suffix is JP for Japanese and EN for any other language.
-        string lang = Setting.ThumbButton.StartLabel.name + ((mResource.Instance.lang == Setting.Language.Type.JP) ? "JP" : "EN");
+        string lang = Setting.ThumbButton.StartLabel.name + ((mResource.Instance.lang == mResource.Language.Japanese) ? "JP" : "EN");
         mLayout.setObject(gameObject, Setting.ThumbButton.Design.clone.set(parent).set(position));
         setNameNumber();
         // These modes sit in a window, so they register with the window keyboard manager.

@@ -178,7 +178,7 @@ public class TowerDetailModule : ItemModule
 		itemList = mLayout.setObject(Setting.TowerDetail.ItemList.Design.clone.@set(this.transform));
 
 		// The rare drop icon sends taps to the same target and function as this panel.
-		ItemIcon.Initialize(-1, target, functionName, (!isWindow ? ItemIcon.Type.TowerList : ItemIcon.Type.TowerWindow), tower.battleTower.rareDrop, Setting.TowerDetail.ItemList.RarePos, itemList.transform);
+		ItemIcon.Initialize(-1, target, functionName, (!isWindow ? ItemIcon.Type.Rare : ItemIcon.Type.RareWindow), tower.battleTower.rareDrop, Setting.TowerDetail.ItemList.RarePos, itemList.transform);
 	}
 
 	//	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*	*

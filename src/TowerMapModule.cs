@@ -207,7 +207,7 @@ public class TowerMapModule : mObject
                 prevPosition = current;
             }
 
-            button = GenericButton.Initialize(seq, this.target, functionID, null, null, key, GenericButton.Mode.NumMap,
+            button = GenericButton.Initialize(seq, this.target, functionID, null, null, key, GenericButton.Mode.MapIcon,
                 data.battleTower.startFloor == (mResource.User.MaxTowerNum + 1) ? Setting.TowerMap.NextColor : Setting.TowerMap.NormalColor, false, seekObj[seek].transform,
                 (Vector3)(data.battleTower.position - (Vector2)(Setting.TowerMap.Grid * (float)seek)));
             if (mResource.Instance.scene.isLandscape) button.set(scrollPanel);
@@ -246,7 +246,7 @@ public class TowerMapModule : mObject
                 Vector3 pos = posList[0];
                 posList.RemoveAt(0);
 
-                button = GenericButton.Initialize(seq, this.target, functionID, null, null, key, GenericButton.Mode.NumMap,
+                button = GenericButton.Initialize(seq, this.target, functionID, null, null, key, GenericButton.Mode.MapIcon,
                     Setting.TowerMap.EventColor, false, seekObj[seek].transform, new Vector3((upper.transform.localPosition.x > 0 ? 1 : -1) * pos.x, pos.y + upper.transform.localPosition.y, 1f));
                 button.setLight();
                 target = button.gameObject;

@@ -183,11 +183,11 @@ public class TunerInfomationWindow : Window
 			{
 				closeButton = GenericButton.Initialize(1, receiver.gameObject, "setClose", string.IsNullOrEmpty(this.close.image) ? "CloseIcon" : this.close.image, this.close.label, null, GenericButton.Mode.MenuWindow, Setting.ColorSet.Red.c, false, panel.transform, buttonPos + Setting.Window.Three.Button01);
 				// Remove is disabled for a negative number, when disable is set, or at any
-				// tutorial step up to and including Matching.
-				removeButton = GenericButton.Initialize(1, receiver.gameObject, "setRemove", string.IsNullOrEmpty(remove.image) ? "MinusIcon" : remove.image, remove.label, null, GenericButton.Mode.MenuWindow, Setting.ColorSet.Red.c, number < 0 || disable || mResource.User.tutorialMode <= TutorialController.Mode.Matching, panel.transform, buttonPos + Setting.Window.Three.Button02);
-				// Change uses a strict comparison, so it is already enabled at the Matching step,
+				// tutorial step up to and including Unit.
+				removeButton = GenericButton.Initialize(1, receiver.gameObject, "setRemove", string.IsNullOrEmpty(remove.image) ? "MinusIcon" : remove.image, remove.label, null, GenericButton.Mode.MenuWindow, Setting.ColorSet.Red.c, number < 0 || disable || mResource.User.tutorialMode <= TutorialController.Mode.Unit, panel.transform, buttonPos + Setting.Window.Three.Button02);
+				// Change uses a strict comparison, so it is already enabled at the Unit step,
 				// while remove is not.
-				changeButton = GenericButton.Initialize(2, receiver.gameObject, "setChange", string.IsNullOrEmpty(change.image) ? "ExchangeIcon" : change.image, change.label, null, GenericButton.Mode.BigMenuWindow, Setting.ColorSet.Green.c, number < 0 || disable || mResource.User.tutorialMode < TutorialController.Mode.Matching, panel.transform, buttonPos + Setting.Window.Three.Button03);
+				changeButton = GenericButton.Initialize(2, receiver.gameObject, "setChange", string.IsNullOrEmpty(change.image) ? "ExchangeIcon" : change.image, change.label, null, GenericButton.Mode.BigMenuWindow, Setting.ColorSet.Green.c, number < 0 || disable || mResource.User.tutorialMode < TutorialController.Mode.Unit, panel.transform, buttonPos + Setting.Window.Three.Button03);
 			}
 			else if (mode == Mode.Confimation)
 			{

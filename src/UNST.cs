@@ -491,7 +491,7 @@ public class UNST : SKILL
                     {
                         if (k < 0)
                         {
-                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                             {
                                 // On the Me side, debuffs are cleared from Target.Enemy. The k and
                                 // isSpecial branches all make the same call; they differ only in
@@ -501,7 +501,7 @@ public class UNST : SKILL
                         }
                         else
                         {
-                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                             {
                                 controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.DeBuff, mParams.Target.Enemy);
                             }
@@ -511,14 +511,14 @@ public class UNST : SKILL
                     {
                         if (k < 0)
                         {
-                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                             {
                                 controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.DeBuff, mParams.Target.Enemy);
                             }
                         }
                         else
                         {
-                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                             {
                                 controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.DeBuff, mParams.Target.Enemy);
                             }
@@ -557,14 +557,14 @@ public class UNST : SKILL
                 {
                     if (k < 0)
                     {
-                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                         {
                             controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.Buff, mParams.Target.Me);
                         }
                     }
                     else
                     {
-                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                         {
                             controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.Buff, mParams.Target.Me);
                         }
@@ -574,14 +574,14 @@ public class UNST : SKILL
                 {
                     if (k < 0)
                     {
-                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                         {
                             controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.Buff, mParams.Target.Me);
                         }
                     }
                     else
                     {
-                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                         {
                             controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.Buff, mParams.Target.Me);
                         }
@@ -632,14 +632,14 @@ public class UNST : SKILL
                     {
                         if (k < 0)
                         {
-                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                             {
                                 controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.DeBuff, mParams.Target.Me);
                             }
                         }
                         else
                         {
-                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                             {
                                 controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.DeBuff, mParams.Target.Me);
                             }
@@ -649,14 +649,14 @@ public class UNST : SKILL
                     {
                         if (k < 0)
                         {
-                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                             {
                                 controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.DeBuff, mParams.Target.Me);
                             }
                         }
                         else
                         {
-                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                            if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                             {
                                 controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.DeBuff, mParams.Target.Me);
                             }
@@ -695,14 +695,14 @@ public class UNST : SKILL
                 {
                     if (k < 0)
                     {
-                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                         {
                             controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.Buff, mParams.Target.Enemy);
                         }
                     }
                     else
                     {
-                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                         {
                             controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.Buff, mParams.Target.Enemy);
                         }
@@ -712,14 +712,14 @@ public class UNST : SKILL
                 {
                     if (k < 0)
                     {
-                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                         {
                             controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.Buff, mParams.Target.Enemy);
                         }
                     }
                     else
                     {
-                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == false)
+                        if (skill.isSuccess && mResource.Game.network.isMaster && mResource.Game.isAutomatic == 0)
                         {
                             controller.score.unsetCondition(skill.skill.skill.condition, mParams.StatusEffectType.Buff, mParams.Target.Enemy);
                         }

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using mFrameWork.Module;
-using mFrameWork.Graphic;
-using mFrameWork;
 
 /// <summary>
 /// Scrolling character picker. Play, TowerPlay and ColPlay add an attribute-match panel,

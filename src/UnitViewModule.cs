@@ -500,10 +500,10 @@ public class UnitViewModule : mObject {
 					                                        (mode != Mode.EquipChangeList) );
 				}
 
-				// During the tutorial up to the Find4 phase the support slot cannot be pressed.
+				// During the tutorial up to the Skill phase the support slot cannot be pressed.
 				// List mode is left out because there equipItem is null and the slot is an
 				// equipBox.
-				if(mode != Mode.List && mResource.User.tutorialMode <= TutorialManager.Phase.Find4){
+				if(mode != Mode.List && mResource.User.tutorialMode <= TutorialController.Mode.Skill){
 					equipItem[4].setDisable();
 				}
 			}
@@ -533,7 +533,7 @@ public class UnitViewModule : mObject {
 					                                        (mode != Mode.EquipChangeList) );
 				}
 				
-				if(mode != Mode.List && mResource.User.tutorialMode <= TutorialManager.Phase.Find4){
+				if(mode != Mode.List && mResource.User.tutorialMode <= TutorialController.Mode.Skill){
 					equipItem[4].setDisable();
 				}
 			}

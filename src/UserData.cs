@@ -142,9 +142,9 @@ public partial class UserData
             maxEquipSet = Setting.InitUserData.MaxEquipSetCount;
         }
 
-        if (tutorialMode == TutorialController.Mode.Default)
+        if (tutorialMode == TutorialController.Mode.None)
         {
-            tutorialMode = TutorialController.Mode.Main;
+            tutorialMode = TutorialController.Main;
             tutorialModeSeq = 99;
         }
     }
@@ -1259,7 +1259,7 @@ public partial class UserData
         get
         {
             if (!data.Has("TutorialData"))
-                if (tutorialMode == TutorialController.Mode.Main)
+                if (tutorialMode == TutorialController.Main)
                     return string.Empty;
                 else
                     return string.Empty;

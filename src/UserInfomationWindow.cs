@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using FixedSetting;
+using static FixedSetting;
 using MiniJSON;
 
 ///<summary>
@@ -438,8 +438,8 @@ public class UserInfomationWindow : Window
 			0,
 			null,
 			mode == Mode.View
-			? 	UnitViewModule.Mode.UIWindowFavoriteViewOverWrite 
-			: 	UnitViewModule.Mode.UIWindowFavorite, 
+			? 	UnitViewModule.Mode.ViewLine 
+			: 	UnitViewModule.Mode.Line, 
 			panel.transform, 
 			new Vector3(337f, 750f, 0f),
 			controller

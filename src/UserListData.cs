@@ -87,9 +87,9 @@ public struct UserListData
             if (!string.IsNullOrEmpty (musicID)) {
 				  mParams.Genre genre = data.Value.genre;
 				  FixedSetting.Music music = Setting.Music.Data [musicID];
-				// A dummy fits when its genre equals the music's genre or is Other.
+				// A dummy fits when its genre equals the music's genre or is AllGenre.
 				if (genre != music.music.genre) {
-					if (genre != mParams.Genre.Other)
+					if (genre != mParams.Genre.AllGenre)
 						continue;
 				}
 			}
@@ -163,7 +163,7 @@ public struct UserListData
             mParams.Genre genre = data.Value.genre;
 						FixedSetting.Music music = Setting.Music.Data [musicID];
 					if (genre != music.music.genre) {
-							if (genre != mParams.Genre.Other)
+							if (genre != mParams.Genre.AllGenre)
 								continue;
 					}
 				}

@@ -1775,7 +1775,7 @@ public class mTimeManager
 				// ignores Time.timeScale.
 				_seekFree += Time.unscaledDeltaTime;
 			} else {
-				if (mLayout.isFastest == mLayout.Fastest.True) {
+				if (mLayout.isFastest == mLayout.Fastest.Fastest) {
 					_seekFree += Time.unscaledDeltaTime;
 				} else if (mLayout.isFastest == mLayout.Fastest.Fast) {
 					_seekFree += Time.unscaledDeltaTime;

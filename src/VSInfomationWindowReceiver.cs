@@ -1,5 +1,5 @@
 using UnityEngine;
-using Setting.Common;
+using static Setting.Common;
 
 /// <summary>
 /// Receiver for the scrolling information panel; besides reporting the back button it scrolls the

@@ -1,5 +1,5 @@
 using UnityEngine;
-using FixedSetting;
+using static FixedSetting;
 
 
 ///<summary>

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using FixedSetting;
+using static FixedSetting;
 using UnityEngine;
 
 ///<summary>

@@ -400,13 +400,13 @@ public static class mLayout
 
 		// With no layer given, the object takes its parent's layer. design.parent must then not be
 		// null.
-		if (design.layer == mLayout.LayerType.None)
+		if (design.layer == mDesign.Layer.None)
 			obj.gameObject.layer = design.parent.gameObject.layer;
 		else
 			obj.gameObject.layer = (int)design.layer;
 
 		// 2D designs have z forced to 0. Otherwise z carries draw depth.
-		if (design.dimention == mDesign.Dimention.Dimention2)
+		if (design.dimention == mDesign.Dimention.Two)
 		{
 			if (design.positionType == mDesign.PositionType.ABSOLUTE)
 				obj.transform.localPosition = Normalize(design.positionAlign);
@@ -473,12 +473,12 @@ public static class mLayout
 		UIPanel panel			= obj.AddComponent<UIPanel>();
 		panel.transform.parent	= design.parent;
 		
-		if (design.layer == mLayout.LayerType.None)
+		if (design.layer == mDesign.Layer.None)
 			obj.gameObject.layer = design.parent.gameObject.layer;
 		else
 			obj.gameObject.layer = (int)design.layer;
 
-		if (design.dimention == mDesign.Dimention.Dimention2)
+		if (design.dimention == mDesign.Dimention.Two)
 		{
 			if (design.positionType == mDesign.PositionType.ABSOLUTE)
 				panel.transform.localPosition = Normalize(design.positionAlign);
@@ -640,7 +640,7 @@ public static class mLayout
 	{
 		sprite.transform.parent = design.parent;
 
-		if (design.layer == mLayout.LayerType.None)
+		if (design.layer == mDesign.Layer.None)
 			sprite.gameObject.layer = design.parent.gameObject.layer;
 		else
 			sprite.gameObject.layer = (int)design.layer;
@@ -652,7 +652,7 @@ public static class mLayout
 		sprite.name = design.name;
 		sprite.color = design.color;
 
-		if (design.dimention == mDesign.Dimention.Dimention2)
+		if (design.dimention == mDesign.Dimention.Two)
 		{
 			if (design.positionType == mDesign.PositionType.ABSOLUTE)
 				sprite.transform.localPosition = Normalize(design.positionAlign);
@@ -746,7 +746,7 @@ public static class mLayout
 	{
 		sprite.transform.parent = design.parent;
 
-		if (design.layer == mLayout.LayerType.None)
+		if (design.layer == mDesign.Layer.None)
 			sprite.gameObject.layer = design.parent.gameObject.layer;
 		else
 			sprite.gameObject.layer = (int)design.layer;
@@ -754,7 +754,7 @@ public static class mLayout
 		// The design depth becomes the sorting order for plain SpriteRenderers.
 		sprite.sortingOrder = design.depth;
 
-		if (design.dimention == mDesign.Dimention.Dimention2)
+		if (design.dimention == mDesign.Dimention.Two)
 		{
 			if (design.positionType == mDesign.PositionType.ABSOLUTE)
 				sprite.transform.localPosition = Normalize(design.positionAlign);
@@ -792,7 +792,7 @@ public static class mLayout
 	{
 		sprite.transform.parent = design.parent;
 
-		if (design.layer == mLayout.LayerType.None)
+		if (design.layer == mDesign.Layer.None)
 			sprite.gameObject.layer = design.parent.gameObject.layer;
 		else
 			sprite.gameObject.layer = (int)design.layer;
@@ -804,7 +804,7 @@ public static class mLayout
 		sprite.name = design.name;
 		sprite.color = design.color;
 
-		if (design.dimention == mDesign.Dimention.Dimention2)
+		if (design.dimention == mDesign.Dimention.Two)
 		{
 			if (design.positionType == mDesign.PositionType.ABSOLUTE)
 				sprite.transform.localPosition = Normalize(design.positionAlign);
@@ -849,7 +849,7 @@ public static class mLayout
 	{
 		tex.transform.parent = design.parent;
 
-		if (design.layer == mLayout.LayerType.None)
+		if (design.layer == mDesign.Layer.None)
 			tex.gameObject.layer = design.parent.gameObject.layer;
 		else
 			tex.gameObject.layer = (int)design.layer;
@@ -894,7 +894,7 @@ public static class mLayout
 		// The rotation adds 90° each time it is called, so reusing a renderer rotates it further.
 		tex.transform.localEulerAngles += new Vector3(0,0,90);
 		
-		if (design.dimention == mDesign.Dimention.Dimention2)
+		if (design.dimention == mDesign.Dimention.Two)
 		{
 			if (design.positionType == mDesign.PositionType.ABSOLUTE)
 				tex.transform.localPosition = Normalize(design.positionAlign);
@@ -948,7 +948,7 @@ public static class mLayout
 	{
 		texture.transform.parent = design.parent;
 
-		if (design.layer == mLayout.LayerType.None)
+		if (design.layer == mDesign.Layer.None)
 			texture.gameObject.layer = design.parent.gameObject.layer;
 		else
 			texture.gameObject.layer = (int)design.layer;
@@ -956,7 +956,7 @@ public static class mLayout
 		texture.depth = design.depth;
 		texture.pivot = design.pivot;
 
-		if (design.dimention == mDesign.Dimention.Dimention2)
+		if (design.dimention == mDesign.Dimention.Two)
 		{
 			if (design.positionType == mDesign.PositionType.ABSOLUTE)
 				texture.transform.localPosition = Normalize(design.positionAlign);
@@ -1024,7 +1024,7 @@ public static class mLayout
 	{
 		label.transform.parent = design.parent;
 	
-		if (design.layer == mLayout.LayerType.None)
+		if (design.layer == mDesign.Layer.None)
 			label.gameObject.layer = design.parent.gameObject.layer;
 		else
 			label.gameObject.layer = (int)design.layer;
@@ -1075,7 +1075,7 @@ public static class mLayout
 			}
 		}
 
-		if (design.dimention == mDesign.Dimention.Dimention2)
+		if (design.dimention == mDesign.Dimention.Two)
 		{
 			if (design.positionType == mDesign.PositionType.ABSOLUTE)
 				label.transform.localPosition = Normalize(design.positionAlign);
@@ -1214,12 +1214,12 @@ public static class mLayout
 		obj.transform.parent				= button.design.parent;
 		obj.name							= button.design.name;
 
-		if (button.design.layer == mLayout.LayerType.None)
+		if (button.design.layer == mDesign.Layer.None)
 			obj.gameObject.layer = button.design.parent.gameObject.layer;
 		else
 			obj.gameObject.layer = (int)button.design.layer;
 
-		if (button.design.dimention == mDesign.Dimention.Dimention2)
+		if (button.design.dimention == mDesign.Dimention.Two)
 		{
 			if (button.design.positionType == mDesign.PositionType.ABSOLUTE)
 				obj.transform.localPosition = Normalize(button.design.positionAlign);
@@ -1402,14 +1402,14 @@ public static class mLayout
 		obj.name							= "ScrolPanel";
 		obj.transform.parent				= design.parent;
 		
-		if (design.layer == mLayout.LayerType.None)
+		if (design.layer == mDesign.Layer.None)
 			obj.gameObject.layer = design.parent.gameObject.layer;
 		else
 			obj.gameObject.layer = (int)design.layer;
 
 		obj.transform.localScale			= mLayout.scale();
 		
-		if (design.dimention == mDesign.Dimention.Dimention2)
+		if (design.dimention == mDesign.Dimention.Two)
 			obj.transform.localPosition		= mLayout.depth(mLayout.position(), 0);
 		else
 			obj.transform.localPosition		= mLayout.depth(mLayout.position(), design.position.z);
@@ -1508,7 +1508,7 @@ public static class mLayout
 		view_scroll.transform.parent	= panel.transform;
 		view_scroll.transform.localScale	= mLayout.scale();
 
-		if (design.dimention == mDesign.Dimention.Dimention2)
+		if (design.dimention == mDesign.Dimention.Two)
 			view_scroll.transform.localPosition = mLayout.depth(mLayout.position(), 0);
 		else
 			view_scroll.transform.localPosition = mLayout.depth(mLayout.position(), design.position.z);
@@ -1664,7 +1664,7 @@ public static class mLayout
 		sBar.transform.parent				= scrollBar.design.parent;
 		sBar.transform.localScale				= Vector3.one;
 		
-		if (scrollBar.design.dimention == mDesign.Dimention.Dimention2)
+		if (scrollBar.design.dimention == mDesign.Dimention.Two)
 		{
 			if (scrollBar.design.positionType == mDesign.PositionType.ABSOLUTE)
 				sBar.transform.localPosition = Normalize(scrollBar.design.positionAlign);
@@ -1791,12 +1791,12 @@ public static class mLayout
 		sprite.depth = (int)-design.position.z;
 		sprite.pivot = design.pivot;
 
-		if (design.layer == mLayout.LayerType.None)
+		if (design.layer == mDesign.Layer.None)
 			sprite.gameObject.layer = design.parent.gameObject.layer;
 		else
 			sprite.gameObject.layer = (int)design.layer;
 
-		if (design.dimention == mDesign.Dimention.Dimention2)
+		if (design.dimention == mDesign.Dimention.Two)
 		{
 			if (design.positionType == mDesign.PositionType.ABSOLUTE)
 				sprite.transform.localPosition = Normalize(design.positionAlign);

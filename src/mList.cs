@@ -274,7 +274,7 @@ public class mList : System.IDisposable
     // get postion by point
     public Vector3 setPostion(int point)
     {
-        if (defaultDesign.positionType == mDesign.mPositionType.Align)
+        if (defaultDesign.positionType == mDesign.PositionType.ABSOLUTE)
         {
             return mLayout.Ralign(new Vector3(
                 -point * grid.x + defaultDesign.positionAlign.x,

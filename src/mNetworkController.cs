@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZPacket;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -730,7 +729,7 @@ public class mNetworkController : Photon.MonoBehaviour{
 		}
 		
 		// 自動の時以外は見ない
-		if ((mResource.Game.isAutomatic != Game.Status.Automatic.None) && (mResource.Game.networkChara[lid].ID == mResource.Game.me.ID)) {
+		if ((mResource.Game.isAutomatic != GameData.AutomaticMode.None) && (mResource.Game.networkChara[lid].ID == mResource.Game.me.ID)) {
 			mResource.Game.battle.numMaxCombo = maxCombo;
 			mResource.Game.battle.numFantastic = numFantastic;
 			mResource.Game.battle.numPerfect = numPerfect;

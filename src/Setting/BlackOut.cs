@@ -1,7 +1,4 @@
 using UnityEngine;
-using mFrameWork.Module;
-using mFrameWork.Graphic;
-using mFrameWork;
 
 namespace Setting {
 	/// <summary>

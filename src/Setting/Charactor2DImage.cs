@@ -1,6 +1,4 @@
 using UnityEngine;
-using mFrameWork.Module;
-using mFrameWork.Graphic;
 
 namespace Setting {
 	/// <summary>

@@ -1,4 +1,4 @@
-using FixedSetting;
+using static FixedSetting;
 using System;
 using System.Collections.Generic;
 

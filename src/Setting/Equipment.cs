@@ -1,5 +1,5 @@
-using FixedSetting;
-using mParams;
+using static FixedSetting;
+using static mParams;
 using System;
 using System.Collections.Generic;
 

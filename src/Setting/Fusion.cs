@@ -1,5 +1,5 @@
-using mParams;
-using FixedSetting;
+using static mParams;
+using static FixedSetting;
 
 namespace Setting
 {
@@ -347,7 +347,7 @@ namespace Setting
 				
 				// ベース素材無制限
 				if (Fusion.Data [item].fusion.materialIDs.Count < 1 &&
-				    Fusion.Data [item].fusion.materialAttribution == Attribution.none 
+				    Fusion.Data [item].fusion.materialAttribution == Attribution.NONE 
 				    && string.IsNullOrEmpty (Fusion.Data [item].fusion.materialGroup)) {
 					// A recipe with no material IDs, no attribution and no group takes any
 					// material, so it matches at once.
@@ -355,7 +355,7 @@ namespace Setting
 				}
 
 				// ID直指定
-				if (Fusion.Data [item].fusion.type == FixedSetting.Fusion.FusionData.Type.CHARACTER) {
+				if (Fusion.Data [item].fusion.type == FixedSetting.Fusion.FusionData.Type.OR) {
 					// For character-type recipes, only the material ID itself is compared here;
 					// equipment is not considered.
 					if (Fusion.Data [item].fusion.materialIDs.Contains (id))

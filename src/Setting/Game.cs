@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameData;
-using mParams;
-using FixedSetting;
+using static GameData;
+using static mParams;
+using static FixedSetting;
 
 namespace Setting
 {
@@ -710,12 +710,12 @@ namespace Setting
 		/// <summary>
 		/// タワーボーナスの調整
 		/// </summary>
-		public static Dictionary<BattleTower.StageType, float> LevelTowerBonusBoss = new Dictionary<BattleTower.StageType, float>()
+		public static Dictionary<FixedSetting.BattleTower.StageType, float> LevelTowerBonusBoss = new Dictionary<FixedSetting.BattleTower.StageType, float>()
 		{
-			{ BattleTower.StageType.Normal, 1f},
-			{ BattleTower.StageType.MiddleBoss, 1.2f },
-			{ BattleTower.StageType.Boss, 1.5f },
-			{ BattleTower.StageType.EventBoss, 2f }
+			{ FixedSetting.BattleTower.StageType.Normal, 1f},
+			{ FixedSetting.BattleTower.StageType.MiddleBoss, 1.2f },
+			{ FixedSetting.BattleTower.StageType.Boss, 1.5f },
+			{ FixedSetting.BattleTower.StageType.EventBoss, 2f }
 		};
 		/// <summary>
 		/// Musicランクでのボーナス

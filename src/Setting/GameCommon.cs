@@ -70,6 +70,10 @@ namespace Setting
 		/// </summary>
 		public static int LightEffectFadeOut = 0;
 		public static int LightEffectTime = 200;
+		/// <summary>
+		/// Footer charge marks and status effects are shown from this game state on.
+		/// </summary>
+		public static GameData.GameState PlaySpeedMaxDisplayState = GameData.GameState.START;
 
 		public static class TresureBox
 		{

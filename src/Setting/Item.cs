@@ -1,5 +1,5 @@
-using mParams;
-using FixedSetting;
+using static mParams;
+using static FixedSetting;
 
 namespace Setting
 {

@@ -569,7 +569,7 @@ namespace Setting {
 		/// </summary>
 		public static void Init() {
 			// Only JP maps to Japanese; every other language type falls through to English.
-			if(mResource.Instance.lang == mResource.LangType.JP) {
+			if(mResource.Instance.lang == mResource.Language.Japanese) {
 				Localization.language = "Japanese";
 			}
 			else {
@@ -583,7 +583,7 @@ namespace Setting {
 			
 			// Turns off IME composition so flick and tap input is not caught by a text composition
 			// window.
-			Input.imeCompositionMode = IMECompositionMode.Off;
+			UnityEngine.Input.imeCompositionMode = IMECompositionMode.Off;
 			
 			// Stores the display's refresh rate for later layout or timing work; this must come
 			// after the camera setting above if that setting changes the resolution.

@@ -1,4 +1,4 @@
-using FixedSetting;
+using static FixedSetting;
 
 namespace Setting
 {

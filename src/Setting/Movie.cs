@@ -36,7 +36,7 @@ namespace Setting
 		/// Absolute, unlike its siblings: it sits at (400, 640), the centre of an 800 by 1280 space
 		/// with the origin at a corner, and is 2000 wide so it overfills either orientation.
 		/// </summary>
-		public static mDesign WhiteOut = new mDesign("Plane", "MainAtlas", new Vector3(400, 640, -50), new Vector3(2000, Const.ScreenHeight, Size.Stack), mLayout.color(),UIWidget.Pivot.Center, mDesign.PositionType.ABSOLUTE);
+		public static mDesign WhiteOut = new mDesign("Plane", "MainAtlas", new Vector3(400, 640, -50), new Vector3(2000, mLayout.ScreenHeight, Size.Stack), mLayout.color(),UIWidget.Pivot.Center, mDesign.PositionType.ABSOLUTE);
 		/// <summary>
 		/// The name "replace" is only a placeholder for label text set later; ResizeFreely lets a
 		/// long subject grow past the 720 width.
@@ -63,12 +63,12 @@ namespace Setting
 		/// Landscape counterpart of Black with width and height swapped.
 		/// </summary>
 		public static mDesign BlackLand = new mDesign("Plane", "MainAtlas", new Vector3(0, 0, 1), new Vector3(1282, 802, Size.Stack), ColorSet.Mono.black, UIWidget.Pivot.Center, mDesign.PositionType.RELATIVE);
-		public static mDesign BG = new mDesign("Background", "TitleAtlas", new Vector3(0, 0, 0), new Vector3(Const.ScreenWidth, Const.ScreenHeight, Size.Stack), mLayout.color(),UIWidget.Pivot.Center, mDesign.PositionType.RELATIVE);
+		public static mDesign BG = new mDesign("Background", "TitleAtlas", new Vector3(0, 0, 0), new Vector3(mLayout.ScreenWidth, mLayout.ScreenHeight, Size.Stack), mLayout.color(),UIWidget.Pivot.Center, mDesign.PositionType.RELATIVE);
 		/// <summary>
 		/// Passes ScreenHeight as width and ScreenWidth as height because the landscape screen is
 		/// the portrait one turned sideways.
 		/// </summary>
-		public static mDesign BGLandscape = new mDesign("Landground", "TitleAtlas", new Vector3(0, 0, 0), new Vector3(Const.ScreenHeight, Const.ScreenWidth, Size.Stack), mLayout.color(), UIWidget.Pivot.Center, mDesign.PositionType.RELATIVE);
+		public static mDesign BGLandscape = new mDesign("Landground", "TitleAtlas", new Vector3(0, 0, 0), new Vector3(mLayout.ScreenHeight, mLayout.ScreenWidth, Size.Stack), mLayout.color(), UIWidget.Pivot.Center, mDesign.PositionType.RELATIVE);
 		
 		/// <summary>
 		/// 現在のタイトル
@@ -83,7 +83,7 @@ namespace Setting
 				/// landscape; z of -5 puts it in front of the background and behind the title
 				/// images at -10.
 				/// </summary>
-				public static mDesign Background = new mDesign("UVAnime", new Vector3(0, 50, -5), new Vector3(Const.ScreenHeight, 300, Size.Stack), mLayout.color(ColorSet.Mono.b, 0.75f), UIWidget.Pivot.Center, mDesign.PositionType.RELATIVE);
+				public static mDesign Background = new mDesign("UVAnime", new Vector3(0, 50, -5), new Vector3(mLayout.ScreenHeight, 300, Size.Stack), mLayout.color(ColorSet.Mono.b, 0.75f), UIWidget.Pivot.Center, mDesign.PositionType.RELATIVE);
 				public static mDesign Text = new mDesign("MainTitle", "TitleAtlas", new Vector3(0, 50, -10), new Vector3(800, 180, Size.Stack), mLayout.color(), UIWidget.Pivot.Center, mDesign.PositionType.RELATIVE);
 				/// <summary>
 				/// The sub-titles sit 85 above and below the main title centre at y 50, at 135 and
@@ -95,7 +95,7 @@ namespace Setting
 			/// <summary> 横画面時 </summary>
 			public static class Landscape
 			{
-				public static mDesign Background = new mDesign("UVAnime", new Vector3(0, -225, -5), new Vector3(Const.ScreenHeight, 300, Size.Stack), mLayout.color(ColorSet.Mono.b, 0.75f), UIWidget.Pivot.Center, mDesign.PositionType.RELATIVE);
+				public static mDesign Background = new mDesign("UVAnime", new Vector3(0, -225, -5), new Vector3(mLayout.ScreenHeight, 300, Size.Stack), mLayout.color(ColorSet.Mono.b, 0.75f), UIWidget.Pivot.Center, mDesign.PositionType.RELATIVE);
 				/// <summary>
 				/// Shifted 250 to the right and down to -225 to leave room for the character on the
 				/// left in landscape; the 85 spacing of the sub-titles is kept.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FixedSetting;
+using static FixedSetting;
 
 
 namespace Setting{

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using FixedSetting;
+using static FixedSetting;
 using System.Collections.Generic;
 
 namespace Setting{

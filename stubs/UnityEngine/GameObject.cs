@@ -1,0 +1,257 @@
+// Stand-in for the Unity engine (not Unity): GameObject (components, activation, Find, messages by method name).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+	public sealed class GameObject : Object
+	{
+		/// <summary>Every live game object of the scene, in creation order (assets from Resources are not in it).</summary>
+		internal static readonly List<GameObject> scene = new List<GameObject>();
+
+		internal readonly List<Component> mComponents = new List<Component>();
+		internal bool mActiveSelf = true;
+		internal bool mAsset;
+		internal bool mBuilding;
+		internal bool mDontDestroy;
+		Transform mTransform;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, false) { }
+		public GameObject(string name, params Type[] components) : this(name, false)
+		{
+			foreach (Type t in components) AddComponent(t);
+		}
+		internal GameObject(string name, bool building)
+		{
+			this.name = name;
+			mBuilding = building;
+			mTransform = (Transform)CreateComponent(typeof(Transform));
+			scene.Add(this);
+		}
+		/// <summary>An asset (prefab) object: not in the scene, its scripts don't run until it is instantiated.</summary>
+		internal static GameObject CreateAsset(string name)
+		{
+			GameObject go = new GameObject(name, true);
+			go.mAsset = true;
+			scene.Remove(go);
+			return go;
+		}
+
+		public Transform transform { get { return mTransform; } }
+		public GameObject gameObject { get { return this; } }
+		public string tag { get; set; } = "Untagged";
+		public int layer { get; set; }
+		public bool isStatic { get; set; }
+		public bool CompareTag(string t) { return tag == t; }
+
+		public bool activeSelf { get { return mActiveSelf; } }
+		public bool activeInHierarchy {
+			get {
+				if (mAsset) return false;
+				for (Transform t = mTransform; t != null; t = t.mParent)
+					if (!t.gameObject.mActiveSelf) return false;
+				return true;
+			}
+		}
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+
+		public void SetActive(bool value)
+		{
+			if (mActiveSelf == value) return;
+			var before = Lifecycle.ActiveStates(this);
+			mActiveSelf = value;
+			Lifecycle.ApplyActiveChanges(before);
+		}
+
+		#region components
+		internal Component CreateComponent(Type type)
+		{
+			Component.pendingOwner = this;
+			Component c;
+			try { c = (Component)Activator.CreateInstance(type, true); }
+			finally { Component.pendingOwner = null; }
+			c.mGameObject = this;
+			mComponents.Add(c);
+			return c;
+		}
+
+		public Component AddComponent(Type type)
+		{
+			if (type == typeof(Transform)) return mTransform;
+			Component c = CreateComponent(type);
+			if (!mBuilding && activeInHierarchy) Lifecycle.Wake(c);
+			return c;
+		}
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(string className)
+		{
+			Type t = Lifecycle.FindType(className, typeof(Component));
+			return t != null ? AddComponent(t) : null;
+		}
+
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in mComponents) if (type.IsInstanceOfType(c) && !c.mDestroyed) return c;
+			return null;
+		}
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in mComponents) if (c.GetType().Name == type && !c.mDestroyed) return c;
+			return null;
+		}
+		public Component[] GetComponents(Type type) { return mComponents.Where(c => type.IsInstanceOfType(c) && !c.mDestroyed).ToArray(); }
+		public T[] GetComponents<T>() { return mComponents.Where(c => c is T && !c.mDestroyed).Cast<T>().ToArray(); }
+		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
+
+		IEnumerable<GameObject> Tree(bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy && !mAsset) yield break;
+			if (!includeInactive && !mActiveSelf) yield break;
+			yield return this;
+			foreach (Transform c in mTransform.mChildren.ToArray())
+				foreach (GameObject g in c.gameObject.Tree(includeInactive)) yield return g;
+		}
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		{
+			return Tree(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
+		}
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
+		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+		public Component GetComponentInChildren(Type type, bool includeInactive)
+		{
+			foreach (GameObject g in Tree(includeInactive)) { Component c = g.GetComponent(type); if (c != null) return c; }
+			return null;
+		}
+		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
+		public Component GetComponentInParent(Type type)
+		{
+			for (Transform t = mTransform; t != null; t = t.mParent) { Component c = t.gameObject.GetComponent(type); if (c != null) return c; }
+			return null;
+		}
+		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
+		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
+		public T[] GetComponentsInParent<T>(bool includeInactive)
+		{
+			var list = new List<T>();
+			for (Transform t = mTransform; t != null; t = t.mParent)
+				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
+			return list.ToArray();
+		}
+		#endregion
+
+		#region messages
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver, false); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver, true); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value, options, true); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options, false); }
+		bool Deliver(string methodName, object value, bool hasValue)
+		{
+			bool found = false;
+			foreach (Component c in mComponents.ToArray())
+				if (c is MonoBehaviour && !c.mDestroyed && Lifecycle.Call(c, methodName, value, hasValue)) found = true;
+			return found;
+		}
+		void SendMessage(string methodName, object value, SendMessageOptions options, bool hasValue)
+		{
+			if (!Deliver(methodName, value, hasValue) && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		public void BroadcastMessage(string methodName) { Broadcast(methodName, null, SendMessageOptions.RequireReceiver, false); }
+		public void BroadcastMessage(string methodName, object parameter) { Broadcast(methodName, parameter, SendMessageOptions.RequireReceiver, true); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Broadcast(methodName, parameter, options, true); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { Broadcast(methodName, null, options, false); }
+		void Broadcast(string methodName, object value, SendMessageOptions options, bool hasValue)
+		{
+			bool found = false;
+			foreach (GameObject g in Tree(false).ToArray()) if (g.Deliver(methodName, value, hasValue)) found = true;
+			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+
+		public void SendMessageUpwards(string methodName) { Upwards(methodName, null, SendMessageOptions.RequireReceiver, false); }
+		public void SendMessageUpwards(string methodName, object value) { Upwards(methodName, value, SendMessageOptions.RequireReceiver, true); }
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Upwards(methodName, value, options, true); }
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Upwards(methodName, null, options, false); }
+		void Upwards(string methodName, object value, SendMessageOptions options, bool hasValue)
+		{
+			bool found = false;
+			for (Transform t = mTransform; t != null; t = t.mParent) if (t.gameObject.Deliver(methodName, value, hasValue)) found = true;
+			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
+		}
+		#endregion
+
+		#region find
+		/// <summary>An active game object by name, or by path ("a/b", "/root/child").</summary>
+		public static GameObject Find(string name)
+		{
+			if (name == null) return null;
+			bool rooted = name.StartsWith("/");
+			string[] parts = name.Trim('/').Split('/');
+			foreach (GameObject go in scene.ToArray()) {
+				if (go.mDestroyed || !go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
+				Transform t = go.mTransform;
+				bool ok = true;
+				for (int i = parts.Length - 2; i >= 0 && ok; i--) {
+					t = t.mParent;
+					ok = t != null && t.gameObject.name == parts[i];
+				}
+				if (ok && rooted && t.mParent != null) ok = false;
+				if (ok) return go;
+			}
+			return null;
+		}
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			GameObject[] all = FindGameObjectsWithTag(tag);
+			return all.Length > 0 ? all[0] : null;
+		}
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			return scene.Where(g => !g.mDestroyed && g.activeInHierarchy && g.tag == tag).ToArray();
+		}
+		#endregion
+
+		/// <summary>Runs Awake/OnEnable of a freshly built tree (Instantiate).</summary>
+		internal void WakeTree()
+		{
+			var all = new List<GameObject>();
+			Collect(all);
+			foreach (GameObject g in all) g.mBuilding = false;
+			if (mAsset) return;
+			foreach (GameObject g in all)
+				if (!g.mDestroyed && g.activeInHierarchy)
+					foreach (Component c in g.mComponents.ToArray()) Lifecycle.Wake(c);
+		}
+		internal void Collect(List<GameObject> into)
+		{
+			into.Add(this);
+			foreach (Transform c in mTransform.mChildren) c.gameObject.Collect(into);
+		}
+
+		internal override void DestroyNow()
+		{
+			if (mDestroyed) return;
+			var all = new List<GameObject>();
+			Collect(all);
+			// OnDisable then OnDestroy for every script of the tree, children first
+			for (int i = all.Count - 1; i >= 0; i--)
+				foreach (Component c in all[i].mComponents.ToArray()) Lifecycle.OnRemoved(c);
+			if (mTransform.mParent != null) mTransform.mParent.mChildren.Remove(mTransform);
+			mTransform.mParent = null;
+			foreach (GameObject g in all) {
+				g.mDestroyed = true;
+				foreach (Component c in g.mComponents) c.mDestroyed = true;
+				scene.Remove(g);
+			}
+		}
+	}
+}
