@@ -219,7 +219,7 @@ public class BackButton : ItemModule
 
 		// Icon sprite is flipped horizontally and starts in the disabled or normal foreground
 		// colour to match isDisable.
-		icon = mLayout.setSpriteAttribute(mLayout.SpriteType.Top, UIBasicSprite.Flip.Horizontally, mLayout.setSprite(Setting.BackButton.Icon.clone.set(transform).set(image).set(isDisable ? Setting.GenericButton.DisabledFGColor : Setting.GenericButton.NormalFGColor)));
+		icon = mLayout.setSpriteAttribute(mLayout.SpriteType.None, UIBasicSprite.Flip.Horizontally, mLayout.setSprite(Setting.BackButton.Icon.clone.set(transform).set(image).set(isDisable ? Setting.GenericButton.DisabledFGColor : Setting.GenericButton.NormalFGColor)));
 		if (!isDisable)
 			enabled = true;
 		Started = true;
@@ -231,7 +231,7 @@ public class BackButton : ItemModule
 		// Panel depth is the negated z of position, so a larger z draws further back.
 		panel.depth = - (int)position.z;
 		setNameNumber();
-		bg = mLayout.setSpriteAttribute(mLayout.SpriteType.Origin, mLayout.setSprite(button.buttonDesign.clone.set(transform).set(isDisable ? Setting.GenericButton.DisabledBGColor : Setting.GenericButton.NormalBGColor)));
+		bg = mLayout.setSpriteAttribute(mLayout.SpriteType.None, mLayout.setSprite(button.buttonDesign.clone.set(transform).set(isDisable ? Setting.GenericButton.DisabledBGColor : Setting.GenericButton.NormalBGColor)));
 		touchFGSprite = mLayout.setSprite(button.buttonDesign.clone.set(lightIcon).set(color).set(UIBasicSprite.Type.Sliced).set(transform).set(false));
 		touchFG = EffectController<TouchAppear>.Prewarm(touchFGSprite.gameObject, "LightEffectTouch",
 		                                                new TouchAppear(

@@ -311,6 +311,13 @@ public class EffectController<T> where T : Effect {
 	}
 
 	/// <summary>
+	/// エフェクト再生（Prewarmで渡したエフェクトをそのまま使う）
+	/// </summary>
+	public EffectController<T> Play(GameObject target, Transform transform, long duration, params EffectController.EffectOption[] options) {
+		return this.Play(target, transform, duration, this.effect, EffectController.TimeResource.Time, options);
+	}
+
+	/// <summary>
 	/// エフェクト再生
 	/// </summary>
 	/// <param name='duration'>

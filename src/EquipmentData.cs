@@ -1000,7 +1000,7 @@ public class EquipmentData {
 			return false;
 		}
 
-		public SkillData set(mParams.Target myType, int number, mParams.Target EnemyType, int targetNum){
+		public SkillData set(mParams.Target myType, int number, mParams.Target EnemyType, int targetNum = 0){
 			damage = 0;
 			damageType = GameScoreEffect.DamageEffectType.Normal;
 			updateOnly = false;

@@ -35,7 +35,7 @@ public class Fade : Effect {
 	/// <param name='easeType'>
 	/// イージング種別
 	/// </param>
-	public Fade(int min, int max, mTransform.EASETYPE easeType) {
+	public Fade(int min, int max = 0, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE) {
 		this.min = min;
 		this.max = max;
 		this.easeType = easeType;
@@ -57,7 +57,7 @@ public class Fade : Effect {
 	/// <param name='easeType'>
 	/// イージング種別
 	/// </param>
-	public Fade(SpriteRenderer target, int min, int max, mTransform.EASETYPE easeType) {
+	public Fade(SpriteRenderer target, int min, int max, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE) {
 		// Only one target kind is held at a time; reset clears the others so the first non-null
 		// branch picks the right one.
 		reset();
@@ -83,7 +83,7 @@ public class Fade : Effect {
 	/// <param name='easeType'>
 	/// イージング種別
 	/// </param>
-	public Fade(UIWidget target, int min, int max, mTransform.EASETYPE easeType) {
+	public Fade(UIWidget target, int min, int max, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE) {
 		reset();
 		this.widget = target;
 		this.min = min;
@@ -107,7 +107,7 @@ public class Fade : Effect {
 	/// <param name='easeType'>
 	/// イージング種別
 	/// </param>
-	public Fade(UIPanel target, int min, int max, mTransform.EASETYPE easeType) {
+	public Fade(UIPanel target, int min, int max, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE) {
 		reset();
 		this.panel = target;
 		this.min = min;
@@ -131,7 +131,7 @@ public class Fade : Effect {
 	/// <param name='easeType'>
 	/// イージング種別
 	/// </param>
-	public Fade(AudioSource target, int min, int max, mTransform.EASETYPE easeType) {
+	public Fade(AudioSource target, int min, int max, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE) {
 		reset();
 		this.audio = target;
 		this.min = min;
@@ -155,7 +155,7 @@ public class Fade : Effect {
 	/// <param name='easeType'>
 	/// イージング種別
 	/// </param>
-	public Fade(Material target, int min, int max, mTransform.EASETYPE easeType) {
+	public Fade(Material target, int min, int max, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE) {
 		reset();
 		this.material = target;
 		this.min = min;
@@ -192,7 +192,7 @@ public class Fade : Effect {
 		return this;
 	}
 
-	public Fade set(SpriteRenderer target, int min, int max, mTransform.EASETYPE easeType) {
+	public Fade set(SpriteRenderer target, int min, int max, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE) {
 		reset();
 		this.sprite = target;
 		this.min = min;
@@ -202,7 +202,7 @@ public class Fade : Effect {
 		return this;
 	}
 
-	public Fade set(UIWidget target, int min, int max, mTransform.EASETYPE easeType) {
+	public Fade set(UIWidget target, int min, int max, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE) {
 		reset();
 		this.widget = target;
 		this.min = min;
@@ -212,7 +212,7 @@ public class Fade : Effect {
 		return this;
 	}
 
-	public Fade set(UIPanel target, int min, int max, mTransform.EASETYPE easeType) {
+	public Fade set(UIPanel target, int min, int max, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE) {
 		reset();
 		this.panel = target;
 		this.min = min;
@@ -222,7 +222,7 @@ public class Fade : Effect {
 		return this;
 	}
 
-	public Fade set(AudioSource target, int min, int max, mTransform.EASETYPE easeType) {
+	public Fade set(AudioSource target, int min, int max, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE) {
 		reset();
 		this.audio = target;
 		this.min = min;
@@ -232,7 +232,7 @@ public class Fade : Effect {
 		return this;
 	}
 
-	public Fade set(Material target, int min, int max, mTransform.EASETYPE easeType) {
+	public Fade set(Material target, int min, int max, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE) {
 		reset();
 		this.material = target;
 		this.min = min;

@@ -168,7 +168,7 @@ public class FooterButton : ItemModule
 	{
 		var fObj = mLayout.setObject(gameObject, Setting.Footer.Button.Design.design.clone.set(parent).add(position));
 		setNameNumber();
-		bg = mLayout.setSpriteAttribute(mLayout.SpriteType.Origin, mLayout.setSprite(Setting.Footer.Button.Design.buttonDesign.clone.set(fObj.transform).set(isSelect ? Setting.Footer.Button.SelectedBGColor : Setting.Footer.Button.Design.buttonDesign.color)));
+		bg = mLayout.setSpriteAttribute(mLayout.SpriteType.None, mLayout.setSprite(Setting.Footer.Button.Design.buttonDesign.clone.set(fObj.transform).set(isSelect ? Setting.Footer.Button.SelectedBGColor : Setting.Footer.Button.Design.buttonDesign.color)));
 		fg = mLayout.setSprite(Setting.Footer.Button.Design.labelDesign.clone.set(image).set(fObj.transform).set(isSelect ? Setting.Footer.Button.SelectedFGColor : Setting.Footer.Button.Design.labelDesign.color));
 		label = mLayout.setLabelWidth(Setting.Footer.Button.Label, mLayout.setLabel(Setting.Footer.Button.Label.clone.set(fObj.transform).set(text).set(isSelect ? Setting.Footer.Button.SelectedFGColor : Setting.Footer.Button.Design.labelDesign.color)));
 

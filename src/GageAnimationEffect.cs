@@ -92,7 +92,7 @@ public class GageAnimationEffect : Effect
 		Inited = true;
 		return this;
 	}
-    public GageAnimationEffect set(UILabel label, float pointStart, float pointEnd, float scaleStart, float scaleEnd, Vector3 scaleSource, Vector3 scaleDist, mTransform.EASETYPE easeType)
+    public GageAnimationEffect set(UILabel label, float pointStart, float pointEnd, float scaleStart, float scaleEnd, Vector3 scaleSource, Vector3 scaleDist, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE)
     {
         this.scaleSource = scaleSource;
         this.scaleDist = scaleDist;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using FixedSetting;
+using static FixedSetting;
 
 public partial class GameLoadModule : Controller
 {
@@ -97,7 +97,7 @@ public partial class GameLoadModule : Controller
 
 		if(mResource.Game.network.isNetwork)
 		{
-			if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+			if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 			{
 				mResource.Game.me.gameLevel = mResource.Game.gameLevel;
 			}
@@ -178,7 +178,7 @@ public partial class GameLoadModule : Controller
 				if(mResource.Game.enemy != null)
 				{
 					if (mResource.NetworkController.data.isLocal (mResource.Game.enemy.ID)) {
-						if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+						if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 						{
 							mResource.Game.enemy.gameLevel = mResource.Game.gameLevel;
 						}
@@ -196,7 +196,7 @@ public partial class GameLoadModule : Controller
 						if(mResource.Game.mes[cnt] != null)
 						{
 							if (mResource.NetworkController.data.isLocal (mResource.Game.mes[cnt].ID)) {
-								if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+								if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 								{
 									mResource.Game.mes[cnt].gameLevel = mResource.Game.gameLevel;
 								}
@@ -216,7 +216,7 @@ public partial class GameLoadModule : Controller
 						if(mResource.Game.enemies[cnt] != null)
 						{
 							if (mResource.NetworkController.data.isLocal (mResource.Game.enemies[cnt].ID)) {
-								if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+								if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 								{
 									mResource.Game.enemies[cnt].gameLevel = mResource.Game.gameLevel;
 								}
@@ -256,18 +256,18 @@ public partial class GameLoadModule : Controller
 
 				if(mResource.Game.enemy != null)
 				{
-					// GameLevel.Not means the owner has not published a level yet, so the local
+					// GameLevel.None means the owner has not published a level yet, so the local
 					// selected level is used instead.
-					if(mResource.NetworkController.data.getLevel(mResource.Game.enemy.ID) == GameData.GameLevel.Not)
+					if(mResource.NetworkController.data.getLevel(mResource.Game.enemy.ID) == GameData.GameLevel.None)
 					{
-						if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+						if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 						{
 							mResource.Game.enemy.gameLevel = mResource.Game.gameLevel;
 						}
 					}
 					else
 					{
-						if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+						if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 						{
 							mResource.Game.enemy.gameLevel = mResource.NetworkController.data.getLevel(mResource.Game.enemy.ID);
 						}
@@ -280,16 +280,16 @@ public partial class GameLoadModule : Controller
 					{
 						if(mResource.Game.mes[cnt] != null)
 						{
-							if(mResource.NetworkController.data.getLevel(mResource.Game.mes[cnt].ID) == GameData.GameLevel.Not)
+							if(mResource.NetworkController.data.getLevel(mResource.Game.mes[cnt].ID) == GameData.GameLevel.None)
 							{
-								if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+								if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 								{
 									mResource.Game.mes[cnt].gameLevel = mResource.Game.gameLevel;
 								}
 							}
 							else
 							{
-								if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+								if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 								{
 									mResource.Game.mes[cnt].gameLevel = mResource.NetworkController.data.getLevel(mResource.Game.mes[cnt].ID);
 								}
@@ -304,16 +304,16 @@ public partial class GameLoadModule : Controller
 					{
 						if(mResource.Game.enemies[cnt] != null)
 						{
-							if(mResource.NetworkController.data.getLevel(mResource.Game.enemies[cnt].ID) == GameData.GameLevel.Not)
+							if(mResource.NetworkController.data.getLevel(mResource.Game.enemies[cnt].ID) == GameData.GameLevel.None)
 							{
-								if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+								if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 								{
 									mResource.Game.enemies[cnt].gameLevel = mResource.Game.gameLevel;
 								}
 							}
 							else
 							{
-								if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+								if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 								{
 									mResource.Game.enemies[cnt].gameLevel = mResource.NetworkController.data.getLevel(mResource.Game.enemies[cnt].ID);
 								}
@@ -352,16 +352,16 @@ public partial class GameLoadModule : Controller
 			// may have been Not while the owner was still writing.
 			if(mResource.Game.enemy != null && !mResource.NetworkController.data.isLocal(mResource.Game.enemy.ID))
 			{
-				if(mResource.NetworkController.data.getLevel(mResource.Game.enemy.ID) == GameData.GameLevel.Not)
+				if(mResource.NetworkController.data.getLevel(mResource.Game.enemy.ID) == GameData.GameLevel.None)
 				{
-					if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+					if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 					{
 						mResource.Game.enemy.gameLevel = mResource.Game.gameLevel;
 					}
 				}
 				else
 				{
-					if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+					if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 					{
 						mResource.Game.enemy.gameLevel = mResource.NetworkController.data.getLevel(mResource.Game.enemy.ID);
 					}
@@ -374,16 +374,16 @@ public partial class GameLoadModule : Controller
 				{
 					if(mResource.Game.mes[cnt] != null && !mResource.NetworkController.data.isLocal(mResource.Game.mes[cnt].ID))
 					{
-						if(mResource.NetworkController.data.getLevel(mResource.Game.mes[cnt].ID) == GameData.GameLevel.Not)
+						if(mResource.NetworkController.data.getLevel(mResource.Game.mes[cnt].ID) == GameData.GameLevel.None)
 						{
-							if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+							if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 							{
 								mResource.Game.mes[cnt].gameLevel = mResource.Game.gameLevel;
 							}
 						}
 						else
 						{
-							if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+							if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 							{
 								mResource.Game.mes[cnt].gameLevel = mResource.NetworkController.data.getLevel(mResource.Game.mes[cnt].ID);
 							}
@@ -398,16 +398,16 @@ public partial class GameLoadModule : Controller
 				{
 					if(mResource.Game.enemies[cnt] != null && !mResource.NetworkController.data.isLocal(mResource.Game.enemies[cnt].ID))
 					{
-						if(mResource.NetworkController.data.getLevel(mResource.Game.enemies[cnt].ID) == GameData.GameLevel.Not)
+						if(mResource.NetworkController.data.getLevel(mResource.Game.enemies[cnt].ID) == GameData.GameLevel.None)
 						{
-							if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+							if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 							{
 								mResource.Game.enemies[cnt].gameLevel = mResource.Game.gameLevel;
 							}
 						}
 						else
 						{
-							if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+							if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 							{
 								mResource.Game.enemies[cnt].gameLevel = mResource.NetworkController.data.getLevel(mResource.Game.enemies[cnt].ID);
 							}
@@ -475,7 +475,7 @@ public partial class GameLoadModule : Controller
 				yield return null;
 			}
 
-			if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+			if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 			{
 				mResource.Game.me.gameLevel = mResource.Game.gameLevel;
 				mResource.Game.me.teamNum = 1;
@@ -487,7 +487,7 @@ public partial class GameLoadModule : Controller
 			mResource.Game.id2netNum.Add(mResource.Game.me.ID, mResource.Game.me.networkNum);
 			if(mResource.Game.enemy != null)
 			{
-				if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+				if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 				{
 					mResource.Game.enemy.gameLevel = mResource.Game.gameLevel;
 					mResource.Game.enemy.teamNum = 2;
@@ -503,7 +503,7 @@ public partial class GameLoadModule : Controller
 				{
 					if(mResource.Game.mes[cnt] != null)
 					{
-						if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+						if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 						{
 							mResource.Game.mes[cnt].gameLevel = mResource.Game.gameLevel;
 							mResource.Game.mes[cnt].teamNum = 1;
@@ -520,7 +520,7 @@ public partial class GameLoadModule : Controller
 				{
 					if(mResource.Game.enemies[cnt] != null)
 					{
-						if(mResource.Game.isAutomatic == GameData.AutomaticMode.Off)
+						if(mResource.Game.isAutomatic == GameData.AutomaticMode.None)
 						{
 							mResource.Game.enemies[cnt].gameLevel = mResource.Game.gameLevel;
 							mResource.Game.enemies[cnt].teamNum = 2;
@@ -1280,7 +1280,7 @@ public partial class GameLoadModule : Controller
 
 	public static void getDrop()
 	{
-		if(mResource.Game.isAutomatic != GameData.AutomaticMode.Off)
+		if(mResource.Game.isAutomatic != GameData.AutomaticMode.None)
 		{
 			return;
 		}

@@ -439,7 +439,7 @@ public class GameScoreEffect : mObject
 		int n,
 		int k,
 		mParams.Target me,
-		bool isSpecial)
+		bool isSpecial = false)
 	{
 		// Special notes return before any task is chosen, so this method never sets gameTask for
 		// them.

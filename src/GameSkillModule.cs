@@ -343,7 +343,7 @@ public class GameSkillModule : mObject
                 controller.skillEffect.skillAnimation[mResource.Game.me.score.mdata[n].data.me.skillData.SID].isTest = false;
                 if (!controller.skillEffect.skillAnimation[mResource.Game.me.score.mdata[n].data.me.skillData.SID].isTest && controller.skillEffect.skillAnimation[mResource.Game.me.score.mdata[n].data.me.skillData.SID].audio != null)
                 {
-                    if (controller.skillEffect.skillAnimation[mResource.Game.me.score.mdata[n].data.me.skillData.SID].skill.skill.sound.timing == mParams.SoundEffectTiming.Start)
+                    if (controller.skillEffect.skillAnimation[mResource.Game.me.score.mdata[n].data.me.skillData.SID].skill.skill.sound.timing == FixedSetting.Skill.SoundTiming.Before)
                     {
                         controller.skillEffect.skillAnimation[mResource.Game.me.score.mdata[n].data.me.skillData.SID].audio.Play();
                     }
@@ -354,7 +354,7 @@ public class GameSkillModule : mObject
                 // enabled. Otherwise endSkill is queued after two frames.
                 if (mResource.Game.me.score.mdata[n].data.me.skillData.EnemyType != mParams.Target.Me && mResource.Mode.setting.Animation)
                 {
-                    if (controller.skillEffect.skillAnimation[mResource.Game.me.score.mdata[n].data.me.skillData.SID].skill.skill.effect.type == mParams.EffectType.Particle)
+                    if (controller.skillEffect.skillAnimation[mResource.Game.me.score.mdata[n].data.me.skillData.SID].skill.skill.effect.type == FixedSetting.Skill.AnimationType.Stay)
                     {
                         controller.skillEffect.skillAnimation[mResource.Game.me.score.mdata[n].data.me.skillData.SID].attribution = controller.skillEffect.skillAnimation[mResource.Game.me.score.mdata[n].data.me.skillData.SID].skill.skill.skill.attribution;
                         yield return null;
@@ -478,7 +478,7 @@ public class GameSkillModule : mObject
                 controller.skillEffect.skillAnimation[mResource.Game.mes[k].score.mdata[n].data.me.skillData.SID].isTest = false;
                 if (!controller.skillEffect.skillAnimation[mResource.Game.mes[k].score.mdata[n].data.me.skillData.SID].isTest && controller.skillEffect.skillAnimation[mResource.Game.mes[k].score.mdata[n].data.me.skillData.SID].audio != null)
                 {
-                    if (controller.skillEffect.skillAnimation[mResource.Game.mes[k].score.mdata[n].data.me.skillData.SID].skill.skill.sound.timing == mParams.SoundEffectTiming.Start)
+                    if (controller.skillEffect.skillAnimation[mResource.Game.mes[k].score.mdata[n].data.me.skillData.SID].skill.skill.sound.timing == FixedSetting.Skill.SoundTiming.Before)
                     {
                         controller.skillEffect.skillAnimation[mResource.Game.mes[k].score.mdata[n].data.me.skillData.SID].audio.Play();
                     }
@@ -487,7 +487,7 @@ public class GameSkillModule : mObject
                 yield return null;
                 if (mResource.Game.mes[k].score.mdata[n].data.me.skillData.EnemyType != mParams.Target.Me && mResource.Mode.setting.Animation)
                 {
-                    if (controller.skillEffect.skillAnimation[mResource.Game.mes[k].score.mdata[n].data.me.skillData.SID].skill.skill.effect.type == mParams.EffectType.Particle)
+                    if (controller.skillEffect.skillAnimation[mResource.Game.mes[k].score.mdata[n].data.me.skillData.SID].skill.skill.effect.type == FixedSetting.Skill.AnimationType.Stay)
                     {
                         controller.skillEffect.skillAnimation[mResource.Game.mes[k].score.mdata[n].data.me.skillData.SID].attribution = controller.skillEffect.skillAnimation[mResource.Game.mes[k].score.mdata[n].data.me.skillData.SID].skill.skill.skill.attribution;
                         yield return null;
@@ -658,7 +658,7 @@ public class GameSkillModule : mObject
                 controller.skillEffect.skillAnimationEnemy[mResource.Game.enemy.score.mdata[n].data.enemy.skillData.SID].isTest = false;
                 if (!controller.skillEffect.skillAnimationEnemy[mResource.Game.enemy.score.mdata[n].data.enemy.skillData.SID].isTest && controller.skillEffect.skillAnimationEnemy[mResource.Game.enemy.score.mdata[n].data.enemy.skillData.SID].audio != null)
                 {
-                    if (controller.skillEffect.skillAnimationEnemy[mResource.Game.enemy.score.mdata[n].data.enemy.skillData.SID].skill.skill.sound.timing == mParams.SoundEffectTiming.Start)
+                    if (controller.skillEffect.skillAnimationEnemy[mResource.Game.enemy.score.mdata[n].data.enemy.skillData.SID].skill.skill.sound.timing == FixedSetting.Skill.SoundTiming.Before)
                     {
                         controller.skillEffect.skillAnimationEnemy[mResource.Game.enemy.score.mdata[n].data.enemy.skillData.SID].audio.Play();
                     }
@@ -668,7 +668,7 @@ public class GameSkillModule : mObject
                 // For enemy skills the effect is skipped when the target is the enemy's own side.
                 if (mResource.Game.enemy.score.mdata[n].data.enemy.skillData.EnemyType != mParams.Target.Enemy && mResource.Mode.setting.Animation)
                 {
-                    if (controller.skillEffect.skillAnimationEnemy[mResource.Game.enemy.score.mdata[n].data.enemy.skillData.SID].skill.skill.effect.type == mParams.EffectType.Particle)
+                    if (controller.skillEffect.skillAnimationEnemy[mResource.Game.enemy.score.mdata[n].data.enemy.skillData.SID].skill.skill.effect.type == FixedSetting.Skill.AnimationType.Stay)
                     {
                         controller.skillEffect.skillAnimationEnemy[mResource.Game.enemy.score.mdata[n].data.enemy.skillData.SID].attribution = controller.skillEffect.skillAnimationEnemy[mResource.Game.enemy.score.mdata[n].data.enemy.skillData.SID].skill.skill.skill.attribution;
                         yield return null;
@@ -799,7 +799,7 @@ public class GameSkillModule : mObject
                 controller.skillEffect.skillAnimationEnemy[mResource.Game.enemies[k].score.mdata[n].data.enemy.skillData.SID].isTest = false;
                 if (!controller.skillEffect.skillAnimationEnemy[mResource.Game.enemies[k].score.mdata[n].data.enemy.skillData.SID].isTest && controller.skillEffect.skillAnimationEnemy[mResource.Game.enemies[k].score.mdata[n].data.enemy.skillData.SID].audio != null)
                 {
-                    if (controller.skillEffect.skillAnimationEnemy[mResource.Game.enemies[k].score.mdata[n].data.enemy.skillData.SID].skill.skill.sound.timing == mParams.SoundEffectTiming.Start)
+                    if (controller.skillEffect.skillAnimationEnemy[mResource.Game.enemies[k].score.mdata[n].data.enemy.skillData.SID].skill.skill.sound.timing == FixedSetting.Skill.SoundTiming.Before)
                     {
                         controller.skillEffect.skillAnimationEnemy[mResource.Game.enemies[k].score.mdata[n].data.enemy.skillData.SID].audio.Play();
                     }
@@ -808,7 +808,7 @@ public class GameSkillModule : mObject
                 yield return null;
                 if (mResource.Game.enemies[k].score.mdata[n].data.enemy.skillData.EnemyType != mParams.Target.Enemy && mResource.Mode.setting.Animation)
                 {
-                    if (controller.skillEffect.skillAnimationEnemy[mResource.Game.enemies[k].score.mdata[n].data.enemy.skillData.SID].skill.skill.effect.type == mParams.EffectType.Particle)
+                    if (controller.skillEffect.skillAnimationEnemy[mResource.Game.enemies[k].score.mdata[n].data.enemy.skillData.SID].skill.skill.effect.type == FixedSetting.Skill.AnimationType.Stay)
                     {
                         controller.skillEffect.skillAnimationEnemy[mResource.Game.enemies[k].score.mdata[n].data.enemy.skillData.SID].attribution = controller.skillEffect.skillAnimationEnemy[mResource.Game.enemies[k].score.mdata[n].data.enemy.skillData.SID].skill.skill.skill.attribution;
                         yield return null;

@@ -200,7 +200,7 @@ public class GameStatusEffectModule : mObject
 			{
 				dazzleObjMe = mLayout.set2D( Setting.Game.StatusEffect.DazzleMeLandscape.clone.set( controller.threeD.scoreBoard.transform ).set( mDesign.Layer.ThreeD ).set( false ) );
 				dazzleMeSub = mLayout.set2D( Setting.Game.StatusEffect.DazzleMeSubLandscape.clone.set( dazzleObjMe.transform ) );
-				dazzleObjEnemy = mLayout.setSpriteAttribute( mLayout.SpriteType.ThreeD, mLayout.setSprite( Setting.Game.StatusEffect.DazzleEnemyLandscape.clone.set( controller.enemyImage.transform ).set( false ) ) );
+				dazzleObjEnemy = mLayout.setSpriteAttribute( mLayout.SpriteType.None, mLayout.setSprite( Setting.Game.StatusEffect.DazzleEnemyLandscape.clone.set( controller.enemyImage.transform ).set( false ) ) );
 				dazzleMeSub.sprite = dazzleObjMe.sprite = mAtlas.Get( Setting.Game.StatusEffect.DazzleMe.resource, Setting.Game.StatusEffect.DazzleMe.name );
 				// 32000 puts the overlay near the top of Unity's sorting order range, whose
 				// maximum is 32767, so it draws over other sprites.

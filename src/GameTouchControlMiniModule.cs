@@ -93,7 +93,7 @@ public class GameTouchControlMiniModule : mObject {
         if (!isClick)
             return;
 
-        if (mResource.Game.isAutomatic == Setting.Flag.Auto.Automatic)
+        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
             return;
 
         // A null groove or a negative seq or number means the area is not bound to a note.
@@ -137,7 +137,7 @@ public class GameTouchControlMiniModule : mObject {
         if (mResource.Status.chk(Setting.Flag.State.GamePause) || !mResource.Status.chk(Setting.Flag.Control.EnableGame))
             return;
 
-        if (mResource.Game.isAutomatic == Setting.Flag.Auto.Automatic)
+        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
             return;
 
         if (isDown)

@@ -65,7 +65,7 @@ public class GameTouchControlModule : mObject {
         if (mResource.Status.chk(Setting.Flag.State.GamePause) || !mResource.Status.chk(Setting.Flag.Control.EnableGame))
             return;
 
-        if (mResource.Game.isAutomatic == Setting.Flag.Auto.Automatic)
+        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
             return;
 
 
@@ -127,7 +127,7 @@ public class GameTouchControlModule : mObject {
     /// </summary>
     void Update()
     {
-        if (mResource.Game.isAutomatic == Setting.Flag.Auto.Automatic)
+        if (mResource.Game.isAutomatic != GameData.AutomaticMode.None)
             return;
 
         if (this.getKeyCode(true))

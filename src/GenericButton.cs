@@ -206,7 +206,7 @@ public class GenericButton : ItemModule
 	/// <summary>
 	/// Returns this so the call can be chained after Initialize.
 	/// </summary>
-	public GenericButton setDisable (bool isDisable)
+	public GenericButton setDisable (bool isDisable = true)
 	{
 		if (isDisable) {
 			// Turning enabled off makes send and sendLong return early; turning the collider off
@@ -618,14 +618,14 @@ public class GenericButton : ItemModule
 		setNameNumber ();
         
 		if (mode == Mode.Circle) {
-			bg = mLayout.setSpriteAttribute (mLayout.SpriteType.Tile, button.buttonDesign.clone.@set (Setting.GenericButton.Circle.BigButton).@set (transform).@set (isDisable ? Setting.GenericButton.DisabledBGColor : Setting.GenericButton.NormalBGColor).setSprite ());
+			bg = mLayout.setSpriteAttribute (mLayout.SpriteType.TileTileTile, button.buttonDesign.clone.@set (Setting.GenericButton.Circle.BigButton).@set (transform).@set (isDisable ? Setting.GenericButton.DisabledBGColor : Setting.GenericButton.NormalBGColor).setSprite ());
 
 		} else if (mode == Mode.InFramePrizm || mode == Mode.InFrameTicket) {
 			// The Prizm and Ticket frames are not tinted with the grey or normal background
 			// colour.
 			bg = mLayout.setSpriteAttribute (mLayout.SpriteType.TileTileTile, button.buttonDesign.clone.@set (transform).setSprite ());
 		} else {
-			bg = mLayout.setSpriteAttribute (mLayout.SpriteType.Tile, button.buttonDesign.clone.@set (transform).@set (isDisable ? Setting.GenericButton.DisabledBGColor : Setting.GenericButton.NormalBGColor).setSprite ());
+			bg = mLayout.setSpriteAttribute (mLayout.SpriteType.TileTileTile, button.buttonDesign.clone.@set (transform).@set (isDisable ? Setting.GenericButton.DisabledBGColor : Setting.GenericButton.NormalBGColor).setSprite ());
 		}
 
 		// The touch glow is created hidden and starts at alpha 0 so only a press makes it visible.

@@ -170,7 +170,7 @@ public class KeyboardManager : mObject
 	/// 999 keeps the cursor above the menu panels. The cursor stays hidden and the collider stays
 	/// off until on() is called.
 	/// </summary>
-	public static KeyboardManager Initialize(string flag, Group group, Mode mode, Transform transform, bool isTutorial, int colDepth) {
+	public static KeyboardManager Initialize(string flag, Group group, Mode mode, Transform transform, bool isTutorial = false, int colDepth = 0) {
 		GameObject obj = new GameObject();
 		KeyboardManager ou = obj.AddComponent<KeyboardManager>();
 		ou.flag = flag;

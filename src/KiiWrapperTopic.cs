@@ -86,7 +86,7 @@ public class KiiWrapperTopic {
 		Debug.Log("SendTopicMessage" + mode);
 	}
 
-	public void ResMessage(ModeData.Mode mode, string subject, string msg, bool flag, string other = null, string otherID = null) {
+	public void ResMessage(ModeData.Mode mode, string subject, string msg, bool flag = true, string other = null, string otherID = null) {
 		if(_data == null || ! _data.Exists()) return;
 		KiiPushMessageData push_data = new KiiPushMessageData();
 		push_data.Put("mode", (int)mode);

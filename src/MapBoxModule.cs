@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public class MapBoxModule : ItemModule
 {
 	/// <summary>表示モード</summary>

@@ -232,12 +232,12 @@ public class MenuWindow : Window {
 		{
 			this.functionValue = this.close.functionID;
 
-			// Four buttons use the One layout positions Button01 to Button04 with indices 0 to 3
+			// Four buttons use the Four layout positions Button01 to Button04 with indices 0 to 3
 			// and default scaling.
-			this.button01Button = GenericButton.Initialize(0,this.receiver.gameObject,"setSelect01",this.button01.image,this.button01.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Setting.Window.One.Button01);
-			this.button02Button = GenericButton.Initialize(1,this.receiver.gameObject,"setSelect02",this.button02.image,this.button02.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.One.Button02);
-			this.button03Button = GenericButton.Initialize(2,this.receiver.gameObject,"setSelect03",this.button03.image,this.button03.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.One.Button03);
-			this.button04Button = GenericButton.Initialize(3,this.receiver.gameObject,"setSelect04",this.button04.image,this.button04.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.One.Button04);
+			this.button01Button = GenericButton.Initialize(0,this.receiver.gameObject,"setSelect01",this.button01.image,this.button01.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos+Setting.Window.Four.Button01);
+			this.button02Button = GenericButton.Initialize(1,this.receiver.gameObject,"setSelect02",this.button02.image,this.button02.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.Four.Button02);
+			this.button03Button = GenericButton.Initialize(2,this.receiver.gameObject,"setSelect03",this.button03.image,this.button03.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.Four.Button03);
+			this.button04Button = GenericButton.Initialize(3,this.receiver.gameObject,"setSelect04",this.button04.image,this.button04.title,null,GenericButton.Mode.MenuWindow,Setting.ColorSet.Red.c,false,this.panel.transform,this.buttonPos + Setting.Window.Four.Button04);
 		}
 		else if(this.button03!=null)
 		{

@@ -384,7 +384,8 @@ public class ModeData
 	#endregion
 
 	/// <summary>
-	/// ユーザー設定。Each is kept in PlayerPrefs under mUtil.sha256 of its setting ID.
+	/// ユーザー設定。Each is kept in PlayerPrefs under mUtil.sha256 of its setting ID. Every switch
+	/// starts off, as a switch row reads a switch never stored as 0.
 	/// </summary>
 	public class SettingData
 	{
@@ -393,13 +394,13 @@ public class ModeData
 		public float BGMVolume = 1f;					// SettingBGMVolume (0 to 1)
 		public float SEVolume = 1f;						// SettingSEVolume (0 to 1)
 		public int playSpeed = 1;						// SettingPlayersSpeed2 (index of Setting.Game.PlaySpeedArray)
-		public bool Vibrate = true;						// SettingVibrate
+		public bool Vibrate = false;					// SettingVibrate
 		public bool Beep = false;						// SettingBeep
 		public bool Smoothing = false;					// SettingSmoothing
-		public bool richEffect = true;					// SettingRichEffect
-		public bool Animation = true;					// SettingAnimation
+		public bool richEffect = false;					// SettingRichEffect
+		public bool Animation = false;					// SettingAnimation
 		public bool LowFrame = false;					// SettingLowFrame
-		public bool SampleSound = true;					// SettingSampleSound
+		public bool SampleSound = false;				// SettingSampleSound
 		public bool TouchMode = false;					// SettingTouchMode
 		public GameData.GameLevel GameRank = GameData.GameLevel.Simple;		// SettingPlayingLevel
 		public int TowerMode = 0;						// SettingTowerMode
@@ -501,12 +502,12 @@ public class ModeData
 
 	public bool isGet(string key)
 	{
-		return pastData.Count > 0 && pastData.Peek() != null && pastData.Peek().ContainsKey(key);
+		return pastData.Count > 0 && pastData.Peek().ContainsKey(key);
 	}
 
 	public bool isGetNow(string key)
 	{
-		return data != null && data.ContainsKey(key);
+		return data.ContainsKey(key);
 	}
 
 	/// <summary>
@@ -519,7 +520,7 @@ public class ModeData
 
 	public void delNow(string key)
 	{
-		if (data != null) data.Remove(key);
+		data.Remove(key);
 	}
 
 	/// <summary>
@@ -527,7 +528,7 @@ public class ModeData
 	/// </summary>
 	public void delete(string key)
 	{
-		if (pastData.Count > 0 && pastData.Peek() != null) pastData.Peek().Remove(key);
+		if (pastData.Count > 0) pastData.Peek().Remove(key);
 	}
 
 	/// <summary>

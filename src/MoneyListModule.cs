@@ -237,9 +237,9 @@ public class MoneyListModule : mObject {
     scrollPanel.scrollView.panel.depth = (int)(-Setting.BlackOut.Design.position.z - 5f);
     inPurchase = true;
 
-    Dictionary<string, System.Object> dic = (Dictionary<string, System.Object>)MiniJSON.jsonDecode(e.Receipt);
+    Dictionary<string, System.Object> dic = (Dictionary<string, System.Object>)Unibill.Impl.MiniJSON.jsonDecode(e.Receipt);
     // The receipt wraps a JSON string under "json", which is decoded a second time.
-    Dictionary<string, System.Object> dic2 = (Dictionary<string, System.Object>)MiniJSON.jsonDecode((string)dic["json"]);
+    Dictionary<string, System.Object> dic2 = (Dictionary<string, System.Object>)Unibill.Impl.MiniJSON.jsonDecode((string)dic["json"]);
     // showError is only built here as a coroutine; whether it runs is up to chkItemAndroid.
     mResource.chkItemAndroid(target, functionID, e.PurchasedItem.LocalId, dic2, showError(Localization.Get("PrizmPurchaseError")), true);
     inPurchase = false;

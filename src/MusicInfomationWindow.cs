@@ -160,7 +160,7 @@ public class MusicInfomationWindow : Window
 		musicInfo = MusicInfoModule.Initialize(null, null, MusicInfoModule.Mode.Shop, panel.transform, new Vector3(0f, -220f, -601f), null, false, false);
 
 		texture = mLayout.setTexture(Setting.MusicInfomationWindow.Thumb.clone.set(mResource.Asset.getAlternativeImage(mLayout.AlternativeImageType.Music)).set(panel.transform));
-		mLayout.setSpriteAttribute(mLayout.SpriteType.Fixed, UIBasicSprite.Flip.Vertically, mLayout.setSprite(Setting.MusicInfomationWindow.Background.clone.set(panel.transform)));
+		mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile, UIBasicSprite.Flip.Vertically, mLayout.setSprite(Setting.MusicInfomationWindow.Background.clone.set(panel.transform)));
 
 		musicInfo.transform.localScale = Setting.MusicInfomationWindow.Scale;
 

@@ -969,7 +969,7 @@ public class MusicList : mList
                 foreach (KeyValuePair<string, FixedSetting.Artist> f in Setting.Artist.Data)
                 {
 
-                    if (f.Value.artist.type != mParams.ArtistType.Girls)
+                    if (f.Value.artist.type != FixedSetting.Artist.Type.Music)
                         continue;
 
                     ret.Add(cnt++, new MusicMetaData(f.Key, Setting.Artist.Data[f.Key].text.name, mParams.MusicFileType.Folder,false,false));

@@ -14,6 +14,8 @@ public class MusicListModule : ListModule {
 	public bool isTower;
 	public bool isAutoFinish;
 	public bool isRandomPlaying;
+	// The list as its own type, so get() and mData give the MusicList entries.
+	public new MusicList list { get { return (MusicList)base.list; } set { base.list = value; } }
 
 	// Singleton
 	public static MusicListModule Initialize(GameObject target, string functionName, GameData.GameMode mode, MusicList list, mScrollPanel scrollDesign, mDesign thumbDesign, Vector3 thumbGrid, string sound, Vector3 position, Transform transform, PageController controller, bool isTower = false, bool isAuto = false) {

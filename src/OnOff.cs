@@ -41,7 +41,7 @@ public class OnOff : Effect
     /// one.
     /// </summary>
     public OnOff(int OnOffDuration,
-        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType)
+        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE)
     {
 
         this.OnOffDuration = OnOffDuration;
@@ -53,7 +53,7 @@ public class OnOff : Effect
         this.easeType = easeType;
     }
     public OnOff(SpriteRenderer target, int OnOffDuration,
-        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType)
+        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE)
     {
         reset();
         sprite = target;
@@ -84,7 +84,7 @@ public class OnOff : Effect
     }
 
     public OnOff(UIWidget target, int OnOffDuration,
-        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType)
+        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE)
     {
         reset();
         widget = target;
@@ -111,7 +111,7 @@ public class OnOff : Effect
     }
 
     public OnOff(UIPanel target, int OnOffDuration,
-      int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType)
+      int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE)
     {
         reset();
         panel = target;
@@ -138,7 +138,7 @@ public class OnOff : Effect
     }
 
     public OnOff(Material target, int OnOffDuration,
-      int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType)
+      int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE)
     {
         reset();
         material = target;
@@ -173,7 +173,7 @@ public class OnOff : Effect
         return this;
     }
     public OnOff set(SpriteRenderer target, int OnOffDuration,
-        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType)
+        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE)
     {
         reset();
         sprite = target;
@@ -204,7 +204,7 @@ public class OnOff : Effect
     }
 
     public OnOff set(UIWidget target, int OnOffDuration,
-        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType)
+        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE)
     {
         reset();
         widget = target;
@@ -236,7 +236,7 @@ public class OnOff : Effect
 
 
     public OnOff set(UIPanel target, int OnOffDuration,
-        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType)
+        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE)
     {
         reset();
         panel = target;
@@ -267,7 +267,7 @@ public class OnOff : Effect
     }
 
     public OnOff set(Material target, int OnOffDuration,
-        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType)
+        int min, int max, int OnDestroyAlpha, OnOffType type, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE)
     {
         reset();
         material = target;

@@ -76,7 +76,7 @@ public class PageModule : Controller
     /// <param name="isBlackOut">暗転するか</param>
     /// <param name="DefineResource">使用プレファブ</param>
     /// <param name="DefineObject">使用オブジェクト</param>
-    protected virtual void initData(string ID, string iconName, string name, string topName, bool isTop, ModeData.Mode topMode, bool historyDestroy, bool prefDestroy, bool isLoad, bool dataReload, bool isBlackOut, mDefine[] DefineResource, mDefine[] DefineObject)
+    protected virtual void initData(string ID, string iconName, string name, string topName = "", bool isTop = false, ModeData.Mode topMode = ModeData.Mode.None, bool historyDestroy = false, bool prefDestroy = false, bool isLoad = true, bool dataReload = false, bool isBlackOut = false, mDefine[] DefineResource = null, mDefine[] DefineObject = null)
     {
         this.ID = ID;
         this.isBlackOut = isBlackOut;
@@ -89,8 +89,8 @@ public class PageModule : Controller
         this.isLoad = isLoad;
         this.prefDestroy = prefDestroy;
         this.dataReload = dataReload;
-        this.DefineResource = DefineResource;
-        this.DefineObject = DefineObject;
+        this.DefineResource = DefineResource ?? new mDefine[0];
+        this.DefineObject = DefineObject ?? new mDefine[0];
         // -1 is set here on every initData call. backCount is left alone when the parameterless
         // initData is used.
         this.backCount = -1;
@@ -760,7 +760,7 @@ public class PageModule : Controller
     #endregion
 
     #region ページ移動制御
-    public virtual void setMoveCheck(GameObject target, string function, object val, int count = 1)
+    public virtual void setMoveCheck(GameObject target, string function, object val = null, int count = 1)
     {
         this.MoveTarget = target;
         this.MoveFuncion = function;
@@ -879,7 +879,7 @@ public class PageModule : Controller
     /// <summary>
     /// モジュールを削除する処理
     /// </summary>
-    public virtual void destroy(bool delObj)
+    public virtual void destroy(bool delObj = true)
     {
         this.setEnd();
 

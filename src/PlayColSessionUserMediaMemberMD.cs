@@ -325,7 +325,7 @@ public class PlayColSessionUserMediaMemberMD : PageModule {
 			foreach(KeyValuePair<string, int> tmp in this.locationList){
 				tmpArray.Add(tmp.Key + "." + tmp.Value);
 			}
-			mResource.Mode.set("LocationList", string.Join(",", tmpArray.ToArray()), KiiWrapper.SaveLevel.Save);
+			mResource.Mode.set("LocationList", string.Join(",", tmpArray.ToArray()), ModeData.Option.Override);
 		}
 		this.isCantInterrupt = false;
 		mResource.Instance.Enable(false);
@@ -335,7 +335,7 @@ public class PlayColSessionUserMediaMemberMD : PageModule {
 
 	public void setSelectEndConfimation(string mode){
 		// Remembers the picked player for this slot, then leaves both this list and the menu page.
-		mResource.Mode.set("CharaData_" + mResource.Mode.get<int>("SetNumber"), this.data.data[this.selectUri].Uri, KiiWrapper.SaveLevel.Save);
+		mResource.Mode.set("CharaData_" + mResource.Mode.get<int>("SetNumber"), this.data.data[this.selectUri].Uri, ModeData.Option.Override);
 		controller.backModule(2);
 	}
 	

@@ -79,14 +79,14 @@ public class PlayColSingleMusicSelectMD : PageModule {
         }
 
         this.waitingWindow = WindowController.Init(
-          WindowController.Register.NetworkWait.ToString(),
+          "NetworkWait",
           new WaitingWindow(
             gameObject,
             "suspendWait",
             Localization.Get("WaitingNetwork"),
             Localization.Get("WaitingNetworkExplain"),
             new mButton(
-              WindowController.WindowButton.close.ToString(),
+              "close",
               Localization.Get("CLOSE"),
               "CloseIcon"
             )
@@ -309,14 +309,14 @@ public class PlayColSingleMusicSelectMD : PageModule {
             // Folders have no detail page, so an info window is shown instead. An empty ID marks
             // My Folder.
             WindowController.Init(
-                WindowController.Register.InfomationWindow.ToString(),
+                "InfomationWindow",
                 new InfomationWindow(
                   gameObject,
-                  WindowController.WindowButton.close.ToString(),
+                  "close",
                   Localization.Get("Infomation"),
                   string.IsNullOrEmpty(musicList.get().ID) ? Localization.Get("ThisIsMyFolder") : string.Format(Localization.Get("ThisIsFolder"), musicList.get().name),
                   new mButton(
-                    WindowController.WindowButton.close.ToString(),
+                    "close",
                     Localization.Get("CLOSE"),
                     "CloseIcon"
                   )

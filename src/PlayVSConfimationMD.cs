@@ -380,7 +380,7 @@ public class PlayVSConfimationMD : PageModule
 			false
 		) <= -100)
 		{
-            WindowController.Show(staminaResume,staminaResume.get<PayPrizmWindow>());
+            WindowController.Show(staminaResume,staminaResume.e<PayPrizmWindow>());
             yield break;
 		}
 
@@ -429,7 +429,7 @@ public class PlayVSConfimationMD : PageModule
     {
         if(mode == "cure")
         {
-            WindowController.Show(staminaCure,staminaCure.get<PayPrizmWindow>());
+            WindowController.Show(staminaCure,staminaCure.e<PayPrizmWindow>());
         }
         else if(mode == "yes")
         {
@@ -659,7 +659,7 @@ public class PlayVSConfimationMD : PageModule
     /// </summary>
     public  void    setRetry(string mode)
     {
-        WindowController.Show(staminaResume,staminaResume.get<PayPrizmWindow>().set());
+        WindowController.Show(staminaResume,staminaResume.e<PayPrizmWindow>().set());
     }
 
     /// <summary>

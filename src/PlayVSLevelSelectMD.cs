@@ -189,7 +189,7 @@ public class PlayVSLevelSelectMD : PageModule
 			// Nothing tapped yet, so the level under the list cursor is used.
 			if (selectID == GameData.GameLevel.None)
 			{
-				selectID = listModule.list.get().level;
+				selectID = ((LevelList)listModule.list).get().level;
 			}
 			// Stored as an int, so the next page reads VSLevel as an int, not as a level name.
 			mResource.Mode.set("VSLevel", (int)selectID);

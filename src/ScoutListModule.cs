@@ -7,6 +7,8 @@ using System.Collections.Generic;
 /// entry's ID to the target.
 /// </summary>
 public class ScoutListModule : ListModule {
+	// The list as its own type, so get() and mData give the ScoutList entries.
+	public new ScoutList list { get { return (ScoutList)base.list; } set { base.list = value; } }
 	// Singleton
 	public static ScoutListModule Initialize(GameObject target, string functionName, ScoutList list, mScrollPanel scrollDesign, mDesign thumbDesign, Vector3 thumbGrid, string sound, Vector3 position, Transform transform, PageController controller) {
 		GameObject obj = new GameObject();

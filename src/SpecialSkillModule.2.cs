@@ -243,8 +243,8 @@ public partial class SpecialSkillModule : mObject {
 								if (!controller.skillEffect.skillAnimation [(k < 0 ? mResource.Game.me : mResource.Game.mes[k]).comboSkill[(k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).comboSkill][i].SID].isTest) {
 		    					    		  if(controller.skillEffect.skillAnimation [(k < 0 ? mResource.Game.me : mResource.Game.mes[k]).comboSkill[(k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).comboSkill][i].SID].audio!=null) {
 										// Sound is played here only for skills whose timing is
-										// Playing. Other timings are not handled in this method.
-										if (controller.skillEffect.skillAnimation [(k < 0 ? mResource.Game.me : mResource.Game.mes[k]).comboSkill[(k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).comboSkill][i].SID].skill.skill.sound.timing == (int)EquipmentData.EffectSoundData.SoundTiming.Playing) {
+										// Before. Other timings are not handled in this method.
+										if (controller.skillEffect.skillAnimation [(k < 0 ? mResource.Game.me : mResource.Game.mes[k]).comboSkill[(k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).comboSkill][i].SID].skill.skill.sound.timing == FixedSetting.Skill.SoundTiming.Before) {
 									controller.skillEffect.skillAnimation [(k < 0 ? mResource.Game.me : mResource.Game.mes[k]).comboSkill[(k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).comboSkill][i].SID].audio.Play ();
 									  }
 								}
@@ -258,10 +258,10 @@ public partial class SpecialSkillModule : mObject {
 									!= mParams.Target.Me && 
 									mResource.Mode.setting.Animation
 								) {
-									// Enemy-type effects play in place at a fixed slot for as long
+									// Stay-type effects play in place at a fixed slot for as long
 									// as the skill's effect time lasts. Every other type flies
 									// from a random start point to the target slot.
-									if (controller.skillEffect.skillAnimation [(k < 0 ? mResource.Game.me : mResource.Game.mes[k]).comboSkill[(k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).comboSkill][i].SID].skill.skill.effect.type == (int)SkillData.effectType.Enemy) {
+									if (controller.skillEffect.skillAnimation [(k < 0 ? mResource.Game.me : mResource.Game.mes[k]).comboSkill[(k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).comboSkill][i].SID].skill.skill.effect.type == FixedSetting.Skill.AnimationType.Stay) {
 										controller.skillEffect.skillAnimation [(k < 0 ? mResource.Game.me : mResource.Game.mes[k]).comboSkill[(k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).comboSkill][i].SID].attribution =
 											controller.skillEffect.skillAnimation [(k < 0 ? mResource.Game.me : mResource.Game.mes[k]).comboSkill[(k < 0 ? mResource.Game.me.score.mdata[n].data.me : mResource.Game.mes[k].score.mdata[n].data.me).comboSkill][i].SID].skill.skill.skill.attribution;
 										yield return null;
@@ -1336,7 +1336,7 @@ public partial class SpecialSkillModule : mObject {
 								controller.skillEffect.skillAnimationEnemy [(k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).comboSkill[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).comboSkill][i].SID].isTest = false;
 								if (!controller.skillEffect.skillAnimationEnemy [(k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).comboSkill[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).comboSkill][i].SID].isTest) {
 									if(controller.skillEffect.skillAnimationEnemy [(k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).comboSkill[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).comboSkill][i].SID].audio!=null) {
-										if (controller.skillEffect.skillAnimationEnemy [(k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).comboSkill[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).comboSkill][i].SID].skill.skill.sound.timing == (int)EquipmentData.EffectSoundData.SoundTiming.Playing) {
+										if (controller.skillEffect.skillAnimationEnemy [(k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).comboSkill[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).comboSkill][i].SID].skill.skill.sound.timing == FixedSetting.Skill.SoundTiming.Before) {
 											controller.skillEffect.skillAnimationEnemy [(k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).comboSkill[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).comboSkill][i].SID].audio.Play ();
 										}
 									}
@@ -1351,7 +1351,7 @@ public partial class SpecialSkillModule : mObject {
 									!= mParams.Target.Enemy &&
 									mResource.Mode.setting.Animation
 								) {
-									if (controller.skillEffect.skillAnimationEnemy [(k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).comboSkill[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).comboSkill][i].SID].skill.skill.effect.type == (int)SkillData.effectType.Enemy) {
+									if (controller.skillEffect.skillAnimationEnemy [(k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).comboSkill[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).comboSkill][i].SID].skill.skill.effect.type == FixedSetting.Skill.AnimationType.Stay) {
 										controller.skillEffect.skillAnimationEnemy [(k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).comboSkill[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).comboSkill][i].SID].attribution =
 											controller.skillEffect.skillAnimationEnemy [(k < 0 ? mResource.Game.enemy : mResource.Game.enemies[k]).comboSkill[(k < 0 ? mResource.Game.enemy.score.mdata[n].data.enemy : mResource.Game.enemies[k].score.mdata[n].data.enemy).comboSkill][i].SID].skill.skill.skill.attribution;
 										yield return null;

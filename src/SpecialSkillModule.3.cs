@@ -246,7 +246,7 @@ public partial class SpecialSkillModule : mObject {
 						if(!controller.skillEffect.skillAnimation[((k < 0) ? mResource.Game.me : mResource.Game.mes[k]).feverSkill[i].SID].isTest) {
 							// effect
 							if(controller.skillEffect.skillAnimation[((k < 0) ? mResource.Game.me : mResource.Game.mes[k]).feverSkill[i].SID].audio != null) {
-								if((controller.skillEffect.skillAnimation[((k < 0) ? mResource.Game.me : mResource.Game.mes[k]).feverSkill[i].SID].skill.skill.sound.timing == Skill.SoundData.Timing.Start)) {
+								if((controller.skillEffect.skillAnimation[((k < 0) ? mResource.Game.me : mResource.Game.mes[k]).feverSkill[i].SID].skill.skill.sound.timing == FixedSetting.Skill.SoundTiming.Before)) {
 									controller.skillEffect.skillAnimation[((k < 0) ? mResource.Game.me : mResource.Game.mes[k]).feverSkill[i].SID].audio.Play();
 								}
 							}
@@ -259,7 +259,7 @@ public partial class SpecialSkillModule : mObject {
 						// animation
 						if(((k < 0) ? mResource.Game.me : mResource.Game.mes[k]).feverSkill[i].EnemyType != mParams.Target.Me && mResource.Mode.setting.Animation) {
 							// normal
-							if(controller.skillEffect.skillAnimation[((k < 0) ? mResource.Game.me : mResource.Game.mes[k]).feverSkill[i].SID].skill.skill.effect.type == Skill.EffectData.Type.Normal) {
+							if(controller.skillEffect.skillAnimation[((k < 0) ? mResource.Game.me : mResource.Game.mes[k]).feverSkill[i].SID].skill.skill.effect.type == FixedSetting.Skill.AnimationType.Stay) {
 								// set
 								controller.skillEffect.skillAnimation[((k < 0) ? mResource.Game.me : mResource.Game.mes[k]).feverSkill[i].SID].attribution = controller.skillEffect.skillAnimation[((k < 0) ? mResource.Game.me : mResource.Game.mes[k]).feverSkill[i].SID].skill.skill.skill.attribution;
 								yield return null;
@@ -1199,7 +1199,7 @@ public partial class SpecialSkillModule : mObject {
 						if(!controller.skillEffect.skillAnimationEnemy[((k < 0) ? mResource.Game.enemy : mResource.Game.enemies[k]).feverSkill[i].SID].isTest) {
 							// effect
 							if(controller.skillEffect.skillAnimationEnemy[((k < 0) ? mResource.Game.enemy : mResource.Game.enemies[k]).feverSkill[i].SID].audio != null) {
-								if((controller.skillEffect.skillAnimationEnemy[((k < 0) ? mResource.Game.enemy : mResource.Game.enemies[k]).feverSkill[i].SID].skill.skill.sound.timing == Skill.SoundData.Timing.Start)) {
+								if((controller.skillEffect.skillAnimationEnemy[((k < 0) ? mResource.Game.enemy : mResource.Game.enemies[k]).feverSkill[i].SID].skill.skill.sound.timing == FixedSetting.Skill.SoundTiming.Before)) {
 									controller.skillEffect.skillAnimationEnemy[((k < 0) ? mResource.Game.enemy : mResource.Game.enemies[k]).feverSkill[i].SID].audio.Play();
 								}
 							}
@@ -1211,7 +1211,7 @@ public partial class SpecialSkillModule : mObject {
 						// animation
 						if(((k < 0) ? mResource.Game.enemy : mResource.Game.enemies[k]).feverSkill[i].EnemyType == mParams.Target.Enemy && mResource.Mode.setting.Animation) {
 							// normal
-							if(controller.skillEffect.skillAnimationEnemy[((k < 0) ? mResource.Game.enemy : mResource.Game.enemies[k]).feverSkill[i].SID].skill.skill.effect.type == Skill.EffectData.Type.Normal) {
+							if(controller.skillEffect.skillAnimationEnemy[((k < 0) ? mResource.Game.enemy : mResource.Game.enemies[k]).feverSkill[i].SID].skill.skill.effect.type == FixedSetting.Skill.AnimationType.Stay) {
 								// set
 								controller.skillEffect.skillAnimationEnemy[((k < 0) ? mResource.Game.enemy : mResource.Game.enemies[k]).feverSkill[i].SID].attribution = controller.skillEffect.skillAnimationEnemy[((k < 0) ? mResource.Game.enemy : mResource.Game.enemies[k]).feverSkill[i].SID].skill.skill.skill.attribution;
 								yield return null;

@@ -320,7 +320,7 @@ public class TitleController : MainController {
 				KiiCacheSystem.ResetFile();
 			}
 
-			JsonObject json = KiiLoaderLogin.AutoLogin();
+			KiiWrapperUser json = KiiLoaderLogin.AutoLogin();
 			mResource.User = new UserData(json);
 			mResource.Progress.set("TitleCreateProcess", 0.5f);
 
@@ -385,7 +385,7 @@ public class TitleController : MainController {
 			if(isAutoReset) {
 				KiiCacheSystem.ResetFile();
 			}
-			JsonObject json = KiiLoaderLogin.GuestLogin();
+			KiiWrapperUser json = KiiLoaderLogin.GuestLogin();
 			mResource.User = new UserData(json);
 			mResource.Progress.set("TitleCreateProcess", 0.85f);
 			if(mResource.User.isMentainance) {
@@ -979,7 +979,7 @@ public class TitleController : MainController {
 		isError = true;
 		mResource.Status.set(Setting.Flag.State.TitleRestart);
 		mResource.Status.unset(Setting.Flag.Process.FirstProcess);
-		WindowController.Init("ErrorWindow", Error().set(msg), WindowController.WindowOption.Show);
+		WindowController.Init("ErrorWindow", Error(false).set(msg), WindowController.WindowOption.Show);
 		yield return null;
 	}
 

@@ -64,10 +64,10 @@ public class TitleMovie : MovieController {
 
     protected void setFrame(){
         if(!mResource.Instance.scene.isLandscape){
-            black = mLayout.setSpriteAttribute(mLayout.SpriteType.Tiled, mLayout.setSprite (Setting.TitleMovie.Black.clone.set(this.transform)));
+            black = mLayout.setSpriteAttribute(mLayout.SpriteType.BarTile, mLayout.setSprite (Setting.TitleMovie.Black.clone.set(this.transform)));
             bg = mLayout.setSprite (Setting.TitleMovie.BG.clone.set (this.transform).set(false));
         }else{
-            black = mLayout.setSpriteAttribute(mLayout.SpriteType.Tiled, mLayout.setSprite (Setting.TitleMovie.BlackLand.clone.set(this.transform)));
+            black = mLayout.setSpriteAttribute(mLayout.SpriteType.BarTile, mLayout.setSprite (Setting.TitleMovie.BlackLand.clone.set(this.transform)));
             bg = mLayout.setSprite (Setting.TitleMovie.BGLandscape.clone.set (this.transform).set(false));
         }
         

@@ -193,7 +193,7 @@ public class TowerMapModule : mObject
             if (prevPosition == Vector3.zero) prevPosition = position = current;
             else
             {
-                sprite = mLayout.setSpriteAttribute(mLayout.SpriteType.Rail, mLayout.setSprite(
+                sprite = mLayout.setSpriteAttribute(mLayout.SpriteType.BarTile, mLayout.setSprite(
                     Setting.TowerMap.Line.clone
                     .set(current)
                     .set(seekObj[seek].transform)
@@ -257,7 +257,7 @@ public class TowerMapModule : mObject
         // 次へ
         if (seek != 0 && !string.IsNullOrEmpty(downId))
         {
-            sprite = mLayout.setSpriteAttribute(mLayout.SpriteType.Rail, mLayout.setSprite(
+            sprite = mLayout.setSpriteAttribute(mLayout.SpriteType.BarTile, mLayout.setSprite(
                 Setting.TowerMap.Line.clone
                 .set(downer.transform.localPosition)
                 .set(seekObj[seek].transform)
@@ -268,7 +268,7 @@ public class TowerMapModule : mObject
         // 下端より少し下で切る
         if (!string.IsNullOrEmpty(upId) && (Setting.BattleTower.Data[upId].battleTower.startFloor + Setting.BattleTower.Data[upId].battleTower.floorCount <= mResource.User.MaxTowerNum + 1) && Setting.BattleTower.Data[upId].battleTower.startFloor < prevFloor && cnt < 10 + seek * 10)
         {
-            sprite = mLayout.setSpriteAttribute(mLayout.SpriteType.Rail, mLayout.setSprite(
+            sprite = mLayout.setSpriteAttribute(mLayout.SpriteType.BarTile, mLayout.setSprite(
                 Setting.TowerMap.Line.clone
                 .set(upper.transform.localPosition)
                 .set(seekObj[seek].transform)

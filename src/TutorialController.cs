@@ -190,7 +190,7 @@ public class TutorialController : Controller
                     .@set(transform)
                     .@set(false));
 
-        background = mLayout.setSpriteAttribute(mLayout.SpriteType.Border,
+        background = mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile,
         mLayout.setSprite(Setting.Tutorial.Background.clone
                                 .@set(transform)
                                 .@set(Setting.Tutorial.WindowPostion[WindowPosition.Bottom])
@@ -198,23 +198,23 @@ public class TutorialController : Controller
         // Portrait and landscape use different prefab positions for the top and bottom borders.
         if (!mResource.Instance.scene.isLandscape)
         {
-            top = mLayout.setSpriteAttribute(mLayout.SpriteType.Border,
+            top = mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile,
                 mLayout.setSprite(Setting.Tutorial.Top.clone
                                         .@set(transform)
                                         .@set(false)));
-            bottom = mLayout.setSpriteAttribute(mLayout.SpriteType.Border,
+            bottom = mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile,
                 mLayout.setSprite(Setting.Tutorial.Bottom.clone
                                         .@set(transform)
                                         .@set(false)));
         }
         else
         {
-            top = mLayout.setSpriteAttribute(mLayout.SpriteType.Border,
+            top = mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile,
                 mLayout.setSprite(Setting.Tutorial.Top.clone
                                         .@set(Setting.Tutorial.TopLandscapePos)
                                         .@set(transform)
                                         .@set(false)));
-            bottom = mLayout.setSpriteAttribute(mLayout.SpriteType.Border,
+            bottom = mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile,
                 mLayout.setSprite(Setting.Tutorial.Bottom.clone
                                         .@set(Setting.Tutorial.BottomLandscapePos)
                                         .@set(transform)

@@ -110,7 +110,7 @@ public class GamePauseMenuWindow : Window {
 		}
 		foreach(InputSwitch.InputSwitchStructure module in Setting.OtherSetting.SwitchListGame.Values)
 		{
-			InputSwitch	modu	=	InputSwitch.Initialize(0,receiver.gameObject,"setSwitch",InputSwitch.Type.Game,module,Setting.ColorSet.Blue.c,scrollPanel.transform, new Vector3(0, 160, 0) + (Setting.GamePauseMenu.View.Grid.Grid * i)).set(scrollPanel);
+			InputSwitch	modu	=	InputSwitch.Initialize(0,receiver.gameObject,"setSwitch",InputSwitch.Type.Game,module,Setting.ColorSet.Blue.c,scrollPanel.transform, new Vector3(0, 160, 0) + (Setting.GamePauseMenu.View.Grid.Grid * i), controller.pagecontroller).set(scrollPanel);
 			// This sets each switch to its stored state.
 			modu.setSelect();
 

@@ -196,7 +196,7 @@ public class UserBoxModule : ItemModule
                 // language uses the English offsets, since the localized "Rank" text has a
                 // different width.
                 if (data.type == mParams.UserType.Ranker)
-                    if (mResource.Instance.lang == Localization.Language.Japanese)
+                    if (mResource.Instance.lang == mResource.Language.Japanese)
                     {
                         mLayout.setSprite(Setting.InfomationBox.User.Ranker.Background.clone.@set(UIBasicSprite.Type.Sliced).@set(transform));
                         mLayout.setLabelWidth(1f, Setting.InfomationBox.User.Ranker.Label, mLayout.setLabel(Setting.InfomationBox.User.Ranker.Label.clone.@set(Localization.Get("Rank")).@set(transform)));
@@ -272,7 +272,7 @@ public class UserBoxModule : ItemModule
                 rating = mLayout.setLabelWidth(1f, Setting.InfomationBox.User.Rating, mLayout.setLabelGradiate(Setting.ColorSet.Red.e.Start, Setting.ColorSet.Red.e.End, mLayout.setLabel(Setting.InfomationBox.User.Rating.clone.@set("YOU").@set(transform).@set(false))));
                 mLayout.setLabel(Setting.InfomationBox.Info.clone.@set(transform).@set(string.Empty + data.rating));
 
-                if (mResource.Instance.lang == Localization.Language.Japanese)
+                if (mResource.Instance.lang == mResource.Language.Japanese)
                 {
                     mLayout.setSprite(Setting.InfomationBox.User.Ranker.Background.clone.@set(UIBasicSprite.Type.Sliced).@set(transform));
                     mLayout.setLabelWidth(1f, Setting.InfomationBox.User.Ranker.Label, mLayout.setLabel(Setting.InfomationBox.User.Ranker.Label.clone.@set(Localization.Get("Rank")).@set(transform)));
@@ -292,7 +292,7 @@ public class UserBoxModule : ItemModule
                 // number.
                 mLayout.setLabel(Setting.InfomationBox.Info.clone.@set(transform).@set(data.point + " pt"));
 
-                if (mResource.Instance.lang == Localization.Language.Japanese)
+                if (mResource.Instance.lang == mResource.Language.Japanese)
                 {
                     mLayout.setSprite(Setting.InfomationBox.User.Ranker.Background.clone.@set(UIBasicSprite.Type.Sliced).@set(transform));
                     mLayout.setLabelWidth(1f, Setting.InfomationBox.User.Ranker.Label, mLayout.setLabel(Setting.InfomationBox.User.Ranker.Label.clone.@set(Localization.Get("Rank")).@set(transform)));
@@ -387,7 +387,7 @@ public class UserBoxModule : ItemModule
                     rating = mLayout.setLabelWidth(1f, Setting.InfomationBox.User.Rating, mLayout.setLabelGradiate(Setting.ColorSet.Red.e.Start, Setting.ColorSet.Red.e.End, mLayout.setLabel(Setting.InfomationBox.User.Rating.clone.@set(string.Empty + data.rating).@set(transform))));
 
                 if (data.type == mParams.UserType.Ranker)
-                    if (mResource.Instance.lang == Localization.Language.Japanese)
+                    if (mResource.Instance.lang == mResource.Language.Japanese)
                     {
                         mLayout.setSprite(Setting.InfomationBox.User.Ranker.Background.clone.@set(UIBasicSprite.Type.Sliced).@set(transform));
                         mLayout.setLabelWidth(1f, Setting.InfomationBox.User.Ranker.Label, mLayout.setLabel(Setting.InfomationBox.User.Ranker.Label.clone.@set(Localization.Get("Rank")).@set(transform)));
@@ -427,7 +427,7 @@ public class UserBoxModule : ItemModule
                 rating = mLayout.setLabelWidth(1f, Setting.InfomationBox.User.Rating, mLayout.setLabelGradiate(Setting.ColorSet.Red.e.Start, Setting.ColorSet.Red.e.End, mLayout.setLabel(Setting.InfomationBox.User.Rating.clone.@set("YOU").@set(transform).@set(false))));
                 mLayout.setLabel(Setting.InfomationBox.Info.clone.@set(transform).@set(string.Empty + data.rating));
 
-                if (mResource.Instance.lang == Localization.Language.Japanese)
+                if (mResource.Instance.lang == mResource.Language.Japanese)
                 {
                     mLayout.setSprite(Setting.InfomationBox.User.Ranker.Background.clone.@set(UIBasicSprite.Type.Sliced).@set(transform));
                     mLayout.setLabelWidth(1f, Setting.InfomationBox.User.Ranker.Label, mLayout.setLabel(Setting.InfomationBox.User.Ranker.Label.clone.@set(Localization.Get("Rank")).@set(transform)));
@@ -445,7 +445,7 @@ public class UserBoxModule : ItemModule
                 rating = mLayout.setLabelWidth(1f, Setting.InfomationBox.User.Rating, mLayout.setLabelGradiate(Setting.ColorSet.Red.e.Start, Setting.ColorSet.Red.e.End, mLayout.setLabel(Setting.InfomationBox.User.Rating.clone.@set("YOU").@set(transform).@set(false))));
                 mLayout.setLabel(Setting.InfomationBox.Info.clone.@set(transform).@set(data.point + " pt"));
 
-                if (mResource.Instance.lang == Localization.Language.Japanese)
+                if (mResource.Instance.lang == mResource.Language.Japanese)
                 {
                     mLayout.setSprite(Setting.InfomationBox.User.Ranker.Background.clone.@set(UIBasicSprite.Type.Sliced).@set(transform));
                     mLayout.setLabelWidth(1f, Setting.InfomationBox.User.Ranker.Label, mLayout.setLabel(Setting.InfomationBox.User.Ranker.Label.clone.@set(Localization.Get("Rank")).@set(transform)));

@@ -529,9 +529,9 @@ public class WebViewWindow : Window
 	{
 		// Only submit and close are destroyed here.
 		if( submitButton != null)
-			Destroy(submitButton.gameObject);
+			UnityEngine.Object.Destroy(submitButton.gameObject);
 		if( closeButton != null)
-			Destroy(closeButton.gameObject);
+			UnityEngine.Object.Destroy(closeButton.gameObject);
 	}
 		
 	
@@ -548,6 +548,6 @@ public class WebViewWindow : Window
 	{
 		// The web view GameObject is a separate object, so it must be destroyed on its own when
 		// the window ends.
-		Destroy(webViewObject.gameObject);
+		UnityEngine.Object.Destroy(webViewObject.gameObject);
 	}
 }

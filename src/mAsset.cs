@@ -43,7 +43,7 @@ public class mAsset
 	/// Entries with an empty resource path, and names already cached, are skipped. A failed load
 	/// stores null under the name.
 	/// </summary>
-	public void loadSound(mDefine[] item)
+	public void loadSound(params mDefine[] item)
 	{
 		for (int i = 0; i < item.Length; i++)
 		{
@@ -54,7 +54,7 @@ public class mAsset
 		}
 	}
 
-	public IEnumerator clearSound(mDefine[] item)
+	public IEnumerator clearSound(params mDefine[] item)
 	{
 		for (int i = 0; i < item.Length; i++)
 		{

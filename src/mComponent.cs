@@ -164,7 +164,7 @@ public class mComponent
 	/// <summary>
 	/// Only caches the prefab; getParticle makes a new instance on every call.
 	/// </summary>
-	public void loadParticle(mDefine[] item)
+	public void loadParticle(params mDefine[] item)
 	{
 		for (int i = 0; i < item.Length; i++)
 		{
@@ -288,7 +288,7 @@ public class mComponent
 		Object.Destroy(gameObject);
 	}
 
-	public void clearResource(mDefine[] item)
+	public void clearResource(params mDefine[] item)
 	{
 		for (int i = 0; i < item.Length; i++)
 		{
@@ -303,7 +303,7 @@ public class mComponent
 	/// <summary>
 	/// A null or empty outer array does nothing.
 	/// </summary>
-	public void clearResource(mDefine[][] clearResource)
+	public void clearResource(params mDefine[][] clearResource)
 	{
 		if (clearResource != null && clearResource.Length > 0)
 		{
@@ -326,7 +326,7 @@ public class mComponent
 		}
 	}
 
-	public void clearParticle(mDefine[] item)
+	public void clearParticle(params mDefine[] item)
 	{
 		for (int i = 0; i < item.Length; i++)
 		{

@@ -609,7 +609,7 @@ public static class mLayout
 	/// <summary>
 	/// クリップ範囲の設定
 	/// </summary>
-	public static UIPanel	setClip(UIPanel panel, mDesign clip, UIDrawCall.Clipping clipType, Vector3 edge)
+	public static UIPanel	setClip(this UIPanel panel, mDesign clip, UIDrawCall.Clipping clipType, Vector3 edge)
 	{
 		// Nothing is changed when the clip design is unset.
 		if (clip.isSet())
@@ -1102,6 +1102,16 @@ public static class mLayout
 	{
 		return setLabel(mComponent.CreateObject<UILabel>(design.parent), design);
 	}
+
+	/// <summary>
+	/// 太字ラベル設定（NGUI の [b] タグで囲む）
+	/// </summary>
+	public static UILabel	setLabelBold(mDesign design)
+	{
+		UILabel label = setLabel(design);
+		label.text = "[b]" + label.text + "[/b]";
+		return label;
+	}
 	
 	/// <summary>
 	/// ラベルサイズを計算する関数
@@ -1348,7 +1358,7 @@ public static class mLayout
 		BoxCollider box = AddWidgetCollider(target); 
 		box.size = collider.scale;
 
-		if (collider.positionType == mDesign.PositionType.ABSOLUTE)
+		if (collider.positionType == mCollider.PositionType.ABSOLUTE)
 			box.center = mLayout.align(collider.position, collider.offset);
 		else
 			box.center = collider.position;

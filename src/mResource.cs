@@ -249,7 +249,7 @@ public class mResource : MonoBehaviour
 		Status.set(Setting.Flag.Control.Enable);
 	}
 
-	public void EnableWindow(bool blackOut)
+	public void EnableWindow(bool blackOut = false)
 	{
 		if (blackOut)
 		{
@@ -283,12 +283,12 @@ public class mResource : MonoBehaviour
 		Loading.show(Localization.Get("LoadingData"));
 	}
 
-	public void Disable(bool blackOut)
+	public void Disable(bool blackOut = false)
 	{
 		Disable(blackOut, 0f);
 	}
 
-	public void DisableWindow(bool blackOut)
+	public void DisableWindow(bool blackOut = false)
 	{
 		if (blackOut)
 		{
@@ -1913,7 +1913,7 @@ public class mResource : MonoBehaviour
 	// =============================================================================
 	// Android AppStore Method
 
-	public static void chkItemAndroid(GameObject target, string functionID, string localid, Dictionary<string, object> res, IEnumerator error, bool isSave)
+	public static void chkItemAndroid(GameObject target, string functionID, string localid, Dictionary<string, object> res, IEnumerator error = null, bool isSave = false)
 	{
 		ZMonoSingleton<ZDatabase>.instance.WriteEnc(mUtil.sha256("BillingStatus"), mUtil.CreateBillingStatus(localid, res, User.AuthID, (localid == "stamina_full" ? User.maxStamina : User.maxPrizm)));
 
@@ -2119,7 +2119,7 @@ public class mResource : MonoBehaviour
 		Game.isReady = false;
 		if (!Game.isUpdate)
 		{
-			LobiRankingAPIBridge.SendRanking(Instance.name, "LobiCallBack", Game.music.ID, Game.battle.playPoint);
+			LobiRankingAPIBridge.SendRanking(Instance.name, "LobiCallBack", Game.music.ID, (long)Game.battle.playPoint);
 			Game.isUpdate = true;
 		}
 		else

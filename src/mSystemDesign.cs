@@ -35,8 +35,9 @@ public struct mDesign
 	public mAtlas atlas2D; 	// ２Ｄアトラス
 	public Vector3 relativeScale; // ローカル相対スケール
 	public bool initActive; // 初期アクティブ
+	public UIAnchor.Side[] anchor; // アンカー（ラベルを親の辺に合わせる）
 	
-	public mDesign(string name, Vector3 position)
+	public mDesign(string name, Vector3 position = default(Vector3))
 	{
 		isInit = true;
 		// The parameterless struct constructor leaves isInit false and size 0, so this font style
@@ -300,7 +301,7 @@ public struct mDesign
 		this.textureResource = null;					// UnityGUIテクスチャ
 		this.positionNormalize = mLayout.Normalize(this.position);// 正規化座標
 	}
-	public mDesign(string name, Vector3 position, Vector3 scale, Color color, UIWidget.Pivot pivot)
+	public mDesign(string name, Vector3 position, Vector3 scale, Color color, UIWidget.Pivot pivot = UIWidget.Pivot.Center)
 	{
 		isInit = true;
 		dimention = mDesign.Dimention.Two;
@@ -427,7 +428,7 @@ public struct mDesign
 		this.textureResource = null;					// UnityGUIテクスチャ
 		this.positionNormalize = mLayout.Normalize(this.position);// 正規化座標
 	}
-	public mDesign(string name, string resource, Vector3 position, Vector3 scale, Color color, UIWidget.Pivot pivot)
+	public mDesign(string name, string resource, Vector3 position, Vector3 scale, Color color, UIWidget.Pivot pivot = UIWidget.Pivot.Center)
 	{
 		isInit = true;
 		fontStyle = new mFont();
@@ -637,7 +638,7 @@ public struct mDesign
 	/// With an explicit font style, size comes from fontStyle.size and not from scale. The two can
 	/// differ.
 	/// </summary>
-	public mDesign(string text, string resource, Vector3 position, Vector3 scale, mFont fontStyle, Color color, UIWidget.Pivot pivot)
+	public mDesign(string text, string resource, Vector3 position, Vector3 scale, mFont fontStyle, Color color, UIWidget.Pivot pivot = UIWidget.Pivot.Center)
 	{
 		isInit = true;
 		dimention = mDesign.Dimention.Two;
@@ -841,6 +842,30 @@ public struct mDesign
 	{
 		this.dimention = dimention;
 		return this;
+	}
+	public mDesign set(UIAnchor.Side[] anchor)
+	{
+		this.anchor = anchor;
+		return this;
+	}
+	/// <summary>
+	/// Builds the object this design describes, the same as the mLayout call of the same name.
+	/// </summary>
+	public UILabel setLabel()
+	{
+		return mLayout.setLabel(this);
+	}
+	public UISprite setSprite()
+	{
+		return mLayout.setSprite(this);
+	}
+	public UIPanel setPanel()
+	{
+		return mLayout.setPanel(this);
+	}
+	public UITexture setTexture()
+	{
+		return mLayout.setTexture(this);
 	}
 	/// <summary>
 	/// Loads the assets that match objectType from resource, then sets the parent. Each branch sets

@@ -171,7 +171,6 @@ public static class mUtil
 
 	public static void enableLight(SpriteRenderer sprite) { sprite.enabled = true; }
 	public static void disableLight(SpriteRenderer sprite) { sprite.enabled = false; }
-	public static bool checkLight(SpriteRenderer sprite) { return sprite.enabled; }
 
 	/// <summary>
 	/// A bare object has no drawing component of its own, so it is switched whole.
@@ -186,7 +185,6 @@ public static class mUtil
 
 	public static void enableHeavy(GameObject obj) { obj.SetActive(true); }
 	public static void disableHeavy(GameObject obj) { obj.SetActive(false); }
-	public static bool checkHeavy(GameObject obj) { return obj.activeSelf; }
 
 	public static void enableScore(SpriteRenderer sprite) { sprite.enabled = true; }
 	public static void disableScore(SpriteRenderer sprite) { sprite.enabled = false; }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ModeData;
+using static ModeData;
 
 namespace Setting
 {

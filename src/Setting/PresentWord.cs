@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Setting;
-using ModeData;
+using static ModeData;
 
 namespace Setting
 {

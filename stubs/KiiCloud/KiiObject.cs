@@ -151,6 +151,14 @@ namespace KiiCorp.Cloud.Storage
 		/// <summary>Sends the fields set since the last read (all of a new object).</summary>
 		public void Save() { Write(false); }
 
+		/// <summary>Saves now; the callback gets the object and the exception (null on success) on the next frame.</summary>
+		public void Save(Action<KiiObject, Exception> callback)
+		{
+			Exception error = null;
+			try { Write(false); } catch (Exception e) { error = e; }
+			UnityEngine.EngineLoop.Post(() => callback(this, error));
+		}
+
 		public void SaveAllFields(bool overwrite) { Write(true); }
 
 		void Write(bool all)

@@ -53,16 +53,18 @@ namespace KiiCorp.Cloud.Storage
 		internal const string Anonymous = "ANONYMOUS_USER", AnyAuthenticated = "ANY_AUTHENTICATED_USER";
 		internal static readonly object Gate = new object();
 		static string dir;
+		static bool written;
 		static Accounts accounts;
 		static Dictionary<string, BucketRec> buckets;
 		static long lastTime;
 
-		/// <summary>The data of the folder $KII_DATA names, loaded again when the variable points elsewhere.</summary>
+		/// <summary>The data of the folder $KII_DATA names, read again when the variable points elsewhere or the folder was removed.</summary>
 		internal static Accounts Data {
 			get {
 				string d = Path.GetFullPath(Environment.GetEnvironmentVariable("KII_DATA") ?? Path.Combine(".data", "kii"));
-				if (d != dir) {
+				if (d != dir || (written && !Directory.Exists(d))) {
 					dir = d;
+					written = Directory.Exists(d);
 					string file = Path.Combine(dir, "accounts.json");
 					accounts = File.Exists(file) ? JsonSerializer.Deserialize<Accounts>(File.ReadAllText(file), PlainJson.Options) : new Accounts();
 					buckets = new Dictionary<string, BucketRec>();
@@ -81,6 +83,7 @@ namespace KiiCorp.Cloud.Storage
 		internal static void SaveAccounts()
 		{
 			Directory.CreateDirectory(dir);
+			written = true;
 			File.WriteAllText(Path.Combine(dir, "accounts.json"), JsonSerializer.Serialize(accounts, PlainJson.Options));
 		}
 
@@ -88,6 +91,7 @@ namespace KiiCorp.Cloud.Storage
 		{
 			string bdir = Path.Combine(dir, "buckets");
 			Directory.CreateDirectory(bdir);
+			written = true;
 			string name = (b.Scope == "" ? "app" : "user." + b.Scope) + "." + b.Name + ".json";
 			File.WriteAllText(Path.Combine(bdir, name), JsonSerializer.Serialize(b, PlainJson.Options));
 		}
@@ -104,7 +108,7 @@ namespace KiiCorp.Cloud.Storage
 		/// <summary>The bucket record; with create false a bucket never written to gives null.</summary>
 		internal static BucketRec Bucket(string scope, string name, bool create)
 		{
-			Accounts unused = Data;
+			Accounts loaded = Data; // reads the folder first
 			BucketRec b;
 			if (!buckets.TryGetValue(scope + "/" + name, out b) && create) {
 				b = new BucketRec { Scope = scope, Name = name };

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// One call of Frame() is one frame: time advances by Step, posted actions run, then Start, FixedUpdate, Update,
-	/// coroutines, Invokes, LateUpdate, end-of-frame coroutines, and the objects destroyed during the frame go.
+	/// coroutines, Invokes, LateUpdate, and the objects destroyed during the frame go.
 	/// </summary>
 	public static class EngineLoop
 	{
@@ -24,7 +24,6 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static readonly List<Object> destroyQueue = new List<Object>();
 		static readonly List<KeyValuePair<Object, float>> destroyLater = new List<KeyValuePair<Object, float>>();
-		static bool endPhase;
 		static readonly object NextFrame = new object();
 
 		sealed class InvokeEntry
@@ -32,7 +31,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public float due;
-			public float rate;
 		}
 
 		/// <summary>Runs `a` at the start of the next frame.</summary>
@@ -61,7 +59,7 @@ namespace UnityEngine
 			lock (posted) { actions = posted.ToArray(); posted.Clear(); }
 			foreach (Action a in actions) Guard(a);
 			foreach (var d in destroyLater.ToArray())
-				if (Time.time >= d.Value) { destroyLater.Remove(d); Object.Destroy(d.Key); }
+				if (Due(d.Value)) { destroyLater.Remove(d); Object.Destroy(d.Key); }
 
 			foreach (MonoBehaviour mb in behaviours.ToArray()) {
 				if (mb.mStarted || mb.mDestroyed || !mb.isActiveAndEnabled) continue;
@@ -70,20 +68,16 @@ namespace UnityEngine
 				if (e != null && mb.isActiveAndEnabled) mb.StartCoroutine(e);
 			}
 			Each("FixedUpdate");
-			Resume(c => c.wait is WaitForFixedUpdate && c.waitFrame <= Time.frameCount);
 			Each("Update");
-			Resume(Ready);
+			Resume();
 			foreach (InvokeEntry i in invokes.ToArray()) {
-				if (!invokes.Contains(i) || Time.time < i.due) continue;
+				if (!invokes.Contains(i) || !Due(i.due)) continue;
 				if (i.owner.mDestroyed) { invokes.Remove(i); continue; }
-				if (i.rate >= 0f) i.due += Mathf.Max(i.rate, Step); else invokes.Remove(i);
+				invokes.Remove(i);
 				if (!Lifecycle.Call(i.owner, i.method, null, false))
 					Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
 			}
 			Each("LateUpdate");
-			endPhase = true;
-			try { Resume(c => c.wait is WaitForEndOfFrame && c.waitFrame <= Time.frameCount); }
-			finally { endPhase = false; }
 			Object[] gone = destroyQueue.ToArray();
 			destroyQueue.Clear();
 			foreach (Object o in gone) o.DestroyNow();
@@ -107,6 +101,9 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 			Input.ResetState();
 		}
+
+		/// <summary>A time is reached (within a small fraction of a frame, against float rounding).</summary>
+		static bool Due(float at) { return Time.time + 1E-04f >= at; }
 
 		static void Guard(Action a)
 		{
@@ -145,23 +142,31 @@ namespace UnityEngine
 			coroutines.Remove(c);
 		}
 
+		/// <summary>A coroutine that ran to its end: those waiting for it go on at once.</summary>
+		static void Ended(Coroutine c)
+		{
+			Finish(c);
+			foreach (Coroutine w in coroutines.ToArray())
+				if (w.wait == (object)c && !w.done && !w.owner.mDestroyed && w.owner.gameObject.activeInHierarchy) Advance(w);
+		}
+
 		static bool Ready(Coroutine c)
 		{
 			object w = c.wait;
 			if (w == NextFrame) return c.waitFrame < Time.frameCount;
-			if (w is WaitForSeconds) return Time.time >= c.waitUntil && c.waitFrame < Time.frameCount;
+			if (w is WaitForSeconds) return Due(c.waitUntil) && c.waitFrame < Time.frameCount;
 			if (w is Coroutine) return ((Coroutine)w).done;
-			if (w is CustomYieldInstruction) return c.waitFrame < Time.frameCount && !((CustomYieldInstruction)w).keepWaiting;
+			if (w is WWW) return c.waitFrame < Time.frameCount && ((WWW)w).isDone;
 			if (w is AsyncOperation) return c.waitFrame < Time.frameCount && ((AsyncOperation)w).isDone;
 			return false;
 		}
 
-		static void Resume(Func<Coroutine, bool> ready)
+		static void Resume()
 		{
 			foreach (Coroutine c in coroutines.ToArray()) {
 				if (c.done) continue;
 				if (c.owner.mDestroyed || !c.owner.gameObject.activeInHierarchy) { Finish(c); continue; }
-				if (ready(c)) Advance(c);
+				if (Ready(c)) Advance(c);
 			}
 		}
 
@@ -170,7 +175,7 @@ namespace UnityEngine
 		{
 			c.wait = null;
 			while (!c.done) {
-				if (c.stack.Count == 0) { Finish(c); return; }
+				if (c.stack.Count == 0) { Ended(c); return; }
 				IEnumerator top = c.stack.Peek();
 				bool moved;
 				try { moved = top.MoveNext(); }
@@ -178,17 +183,14 @@ namespace UnityEngine
 				if (c.done) return;
 				if (!moved) { c.stack.Pop(); continue; }
 				object y = top.Current;
-				if (y is IEnumerator && !(y is CustomYieldInstruction)) { c.stack.Push((IEnumerator)y); continue; }
+				if (y is IEnumerator) { c.stack.Push((IEnumerator)y); continue; }
 				c.waitFrame = Time.frameCount;
 				if (y is WaitForSeconds) {
 					c.waitUntil = Time.time + ((WaitForSeconds)y).seconds;
 					c.wait = y;
-				} else if (y is WaitForEndOfFrame || y is WaitForFixedUpdate) {
-					c.wait = y;
-					if (endPhase || y is WaitForFixedUpdate) c.waitFrame = Time.frameCount + 1;
 				} else if (y is Coroutine && !((Coroutine)y).done) {
 					c.wait = y;
-				} else if (y is CustomYieldInstruction || y is AsyncOperation) {
+				} else if (y is WWW || y is AsyncOperation) {
 					c.wait = y;
 				} else {
 					c.wait = NextFrame;
@@ -199,9 +201,9 @@ namespace UnityEngine
 		#endregion
 
 		#region invoke
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, rate = rate });
+			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time });
 		}
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{

@@ -16,15 +16,10 @@ namespace UnityEngine
 		internal bool mActiveSelf = true;
 		internal bool mAsset;
 		internal bool mBuilding;
-		internal bool mDontDestroy;
 		Transform mTransform;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool building)
 		{
 			this.name = name;
@@ -46,7 +41,6 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public bool isStatic { get; set; }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public bool activeSelf { get { return mActiveSelf; } }
 		public bool activeInHierarchy {
@@ -57,7 +51,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -87,13 +80,8 @@ namespace UnityEngine
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className)
-		{
-			Type t = Lifecycle.FindType(className, typeof(Component));
-			return t != null ? AddComponent(t) : null;
-		}
 
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			foreach (Component c in mComponents) if (type.IsInstanceOfType(c) && !c.mDestroyed) return c;
 			return null;
@@ -104,47 +92,17 @@ namespace UnityEngine
 			foreach (Component c in mComponents) if (c.GetType().Name == type && !c.mDestroyed) return c;
 			return null;
 		}
-		public Component[] GetComponents(Type type) { return mComponents.Where(c => type.IsInstanceOfType(c) && !c.mDestroyed).ToArray(); }
 		public T[] GetComponents<T>() { return mComponents.Where(c => c is T && !c.mDestroyed).Cast<T>().ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
+		/// <summary>This object and its descendants, depth first (active ones only unless includeInactive).</summary>
 		IEnumerable<GameObject> Tree(bool includeInactive)
 		{
-			if (!includeInactive && !activeInHierarchy && !mAsset) yield break;
-			if (!includeInactive && !mActiveSelf) yield break;
+			if (!includeInactive && (!mActiveSelf || (!mAsset && !activeInHierarchy))) yield break;
 			yield return this;
 			foreach (Transform c in mTransform.mChildren.ToArray())
 				foreach (GameObject g in c.gameObject.Tree(includeInactive)) yield return g;
 		}
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return Tree(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
-		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			foreach (GameObject g in Tree(includeInactive)) { Component c = g.GetComponent(type); if (c != null) return c; }
-			return null;
-		}
-		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = mTransform; t != null; t = t.mParent) { Component c = t.gameObject.GetComponent(type); if (c != null) return c; }
-			return null;
-		}
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			var list = new List<T>();
-			for (Transform t = mTransform; t != null; t = t.mParent)
-				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
-		}
+		public T[] GetComponentsInChildren<T>() { return Tree(false).SelectMany(g => g.GetComponents<T>()).ToArray(); }
 		#endregion
 
 		#region messages
@@ -165,27 +123,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName) { Broadcast(methodName, null, SendMessageOptions.RequireReceiver, false); }
-		public void BroadcastMessage(string methodName, object parameter) { Broadcast(methodName, parameter, SendMessageOptions.RequireReceiver, true); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Broadcast(methodName, parameter, options, true); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { Broadcast(methodName, null, options, false); }
-		void Broadcast(string methodName, object value, SendMessageOptions options, bool hasValue)
-		{
-			bool found = false;
-			foreach (GameObject g in Tree(false).ToArray()) if (g.Deliver(methodName, value, hasValue)) found = true;
-			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		public void SendMessageUpwards(string methodName) { Upwards(methodName, null, SendMessageOptions.RequireReceiver, false); }
-		public void SendMessageUpwards(string methodName, object value) { Upwards(methodName, value, SendMessageOptions.RequireReceiver, true); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Upwards(methodName, value, options, true); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Upwards(methodName, null, options, false); }
-		void Upwards(string methodName, object value, SendMessageOptions options, bool hasValue)
-		{
-			bool found = false;
-			for (Transform t = mTransform; t != null; t = t.mParent) if (t.gameObject.Deliver(methodName, value, hasValue)) found = true;
-			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
-		}
 		#endregion
 
 		#region find
@@ -207,16 +144,6 @@ namespace UnityEngine
 				if (ok) return go;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return scene.Where(g => !g.mDestroyed && g.activeInHierarchy && g.tag == tag).ToArray();
 		}
 		#endregion
 

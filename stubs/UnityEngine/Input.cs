@@ -1,83 +1,55 @@
-// Stand-in for the Unity engine (not Unity): Input (keys, mouse and touches that a test or the start sets) and PlayerPrefs (a real store in a file under persistentDataPath).
-using System;
+// Stand-in for the Unity engine (not Unity): Input (keys that a test or the start sets, a location service) and PlayerPrefs (a real store in a file under persistentDataPath).
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-		Menu = 319, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325,
+		None = 0, Return = 13, Escape = 27, Space = 32, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51,
+		Q = 113, W = 119,
+		KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319,
 		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5, JoystickButton6, JoystickButton7,
 		JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11, JoystickButton12, JoystickButton13, JoystickButton14, JoystickButton15,
 		JoystickButton16, JoystickButton17, JoystickButton18, JoystickButton19
 	}
 
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-	public enum IMECompositionMode { Auto = 0, On = 1, Off = 2 }
-
-	public struct Touch
-	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
-	}
+	public enum IMECompositionMode { Auto = 0, Off = 2 }
 
 	public enum LocationServiceStatus { Stopped = 0, Initializing = 1, Running = 2, Failed = 3 }
 	public struct LocationInfo
 	{
 		public float latitude { get; set; }
 		public float longitude { get; set; }
-		public float altitude { get; set; }
-		public float horizontalAccuracy { get; set; }
-		public double timestamp { get; set; }
 	}
-	/// <summary>A device: no location; keeps the state its callers set.</summary>
+	/// <summary>A device: no location unless a test enables it; Start runs at once (Failed when not enabled by the user).</summary>
 	public class LocationService
 	{
 		public bool isEnabledByUser { get; set; }
-		public LocationServiceStatus status { get; set; } = LocationServiceStatus.Stopped;
+		public LocationServiceStatus status { get; private set; } = LocationServiceStatus.Stopped;
 		public LocationInfo lastData { get; set; }
 		public void Start() { status = isEnabledByUser ? LocationServiceStatus.Running : LocationServiceStatus.Failed; }
-		public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { Start(); }
 		public void Stop() { status = LocationServiceStatus.Stopped; }
 	}
 
 	/// <summary>
-	/// Keys, mouse buttons and touches as a test or the start sets them (stand-in-only setters: PressKey, ReleaseKey, SetTouches, mousePosition).
+	/// Keys as a test or the start sets them (stand-in-only setters: PressKey, ReleaseKey).
 	/// A key pressed between frames is "down" during the next frame, held until released, and "up" during the frame after the release.
 	/// </summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> pendingDown = new HashSet<KeyCode>(), pendingUp = new HashSet<KeyCode>();
-		static Touch[] mTouches = new Touch[0];
 		static int lastFrame = -1;
 
-		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool anyKey { get { Sync(); return held.Count > 0; } }
-		public static bool anyKeyDown { get { Sync(); return down.Count > 0; } }
-		public static string inputString { get; set; } = "";
 		public static IMECompositionMode imeCompositionMode { get; set; }
-		public static LocationService location { get; } = new LocationService();
-		public static Vector3 acceleration { get; set; }
+		public static LocationService location { get; private set; } = new LocationService();
 
 		/// <summary>Stand-in only: presses a key (down in the next frame, held until ReleaseKey).</summary>
 		public static void PressKey(KeyCode key) { pendingDown.Add(key); }
 		/// <summary>Stand-in only: releases a key (up in the next frame).</summary>
 		public static void ReleaseKey(KeyCode key) { pendingUp.Add(key); }
-		/// <summary>Stand-in only: the touches seen from now on.</summary>
-		public static void SetTouches(params Touch[] touches) { mTouches = touches ?? new Touch[0]; }
 
 		internal static void Sync()
 		{
@@ -94,29 +66,12 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { Sync(); return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { Sync(); return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { Sync(); return up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(Parse(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
-		static KeyCode Parse(string name) { return Enum.TryParse(name, true, out KeyCode k) ? k : KeyCode.None; }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool GetButton(string name) { return false; }
-		public static bool GetButtonDown(string name) { return false; }
-		public static bool GetButtonUp(string name) { return false; }
-		public static float GetAxis(string name) { return 0f; }
-		public static float GetAxisRaw(string name) { return 0f; }
-
-		public static int touchCount { get { return mTouches.Length; } }
-		public static Touch[] touches { get { return mTouches.ToArray(); } }
-		public static Touch GetTouch(int index) { return mTouches[index]; }
 
 		internal static void ResetState()
 		{
 			held.Clear(); down.Clear(); up.Clear(); pendingDown.Clear(); pendingUp.Clear();
-			mTouches = new Touch[0];
-			mousePosition = Vector3.zero;
 			lastFrame = -1;
+			location = new LocationService();
 		}
 	}
 

@@ -6,8 +6,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
 	public class Object
 	{
 		static int nextId;
@@ -15,8 +13,6 @@ namespace UnityEngine
 		internal bool mDestroyed;
 		internal bool mDestroyQueued;
 		string mName = "";
-
-		public HideFlags hideFlags { get; set; }
 
 		/// <summary>A component's name is its game object's name.</summary>
 		public string name {
@@ -58,38 +54,20 @@ namespace UnityEngine
 			obj.mDestroyQueued = true;
 			EngineLoop.QueueDestroy(obj);
 		}
-		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			if (!Alive(obj)) return;
-			obj.DestroyNow();
-		}
-		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-
 		internal virtual void DestroyNow() { mDestroyed = true; }
 
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target as GameObject;
-			if (go == null && target is Component) go = ((Component)target).gameObject;
-			if (go != null) go.transform.root.gameObject.mDontDestroy = true;
-		}
+		/// <summary>There is one scene and it is never unloaded, so every object already stays.</summary>
+		public static void DontDestroyOnLoad(Object target) { }
 		#endregion
 
 		#region Instantiate
-		public static Object Instantiate(Object original) { return Clone(original, null, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, position, rotation); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
+		/// <summary>
+		/// A copy of the object. A game object (or a component's game object) is copied with its children and components:
+		/// the fields the engine serializes (public or [SerializeField]) are copied, and references into the copied tree
+		/// point at the copies. The copy's scripts then wake (Awake, OnEnable) as if added.
+		/// </summary>
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-
-		static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+		public static Object Instantiate(Object original)
 		{
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -104,10 +82,7 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject root = Cloner.CloneTree(srcGo, map);
 			root.name = srcGo.name + "(Clone)";
-			Transform t = root.transform;
-			if (parent != null) t.SetParentQuiet(parent);
-			if (placed) { t.position = position; t.rotation = rotation; }
-			else if (parent == null) { t.localPosition = srcGo.transform.position; t.localRotation = srcGo.transform.rotation; }
+			root.transform.mLocalPosition = srcGo.transform.position;
 			root.WakeTree();
 			return original is GameObject ? root : map[original];
 		}
@@ -145,37 +120,12 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return mGameObject; } }
 		public Transform transform { get { return mGameObject != null ? mGameObject.transform : null; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public bool CompareTag(string t) { return gameObject.CompareTag(t); }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentsInChildren(type, includeInactive); }
-		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-		public Component GetComponentInParent(Type type) { return gameObject.GetComponentInParent(type); }
-		public T[] GetComponentsInParent<T>() { return gameObject.GetComponentsInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return gameObject.GetComponentsInParent<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
-		public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { gameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, parameter, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, options); }
-		public void SendMessageUpwards(string methodName) { gameObject.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value) { gameObject.SendMessageUpwards(methodName, value); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { gameObject.SendMessageUpwards(methodName, value, options); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { gameObject.SendMessageUpwards(methodName, options); }
 
 		internal override void DestroyNow()
 		{
@@ -199,7 +149,7 @@ namespace UnityEngine
 				Lifecycle.EnabledChanged(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return mEnabled && gameObject != null && gameObject.activeInHierarchy; } }
+		internal bool isActiveAndEnabled { get { return mEnabled && gameObject != null && gameObject.activeInHierarchy; } }
 	}
 
 	/// <summary>Copies a game object tree for Instantiate: serialized fields (public or [SerializeField]) are copied, references into the tree point at the copies.</summary>
@@ -225,7 +175,6 @@ namespace UnityEngine
 			map[st] = t;
 			if (parent != null) t.SetParentQuiet(parent);
 			t.mLocalPosition = st.mLocalPosition;
-			t.mLocalRotation = st.mLocalRotation;
 			t.mLocalScale = st.mLocalScale;
 			t.mEuler = st.mEuler;
 			foreach (Component c in src.mComponents) {
@@ -245,7 +194,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsInitOnly || f.IsNotSerialized) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					// stand-in engine components keep all their state; others copy what the engine serializes
 					if (t.Assembly != engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
@@ -275,12 +224,12 @@ namespace UnityEngine
 				foreach (object e in (IList)v) c.Add(CopyValue(e, map, depth + 1));
 				return c;
 			}
-			if (type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && !(v is IDictionary)) {
+			if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && !(v is IDictionary)) {
 				object c;
 				try { c = Activator.CreateInstance(type, true); } catch (MissingMethodException) { return v; }
 				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!f.IsNotSerialized) f.SetValue(c, CopyValue(f.GetValue(v), map, depth + 1));
+						if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(c, CopyValue(f.GetValue(v), map, depth + 1));
 				return c;
 			}
 			return v;

@@ -15,25 +15,23 @@ namespace UnityEngine
 	/// A web request answered from this machine: http(s)://any.host/a/b.csv reads $GAME_CONTENT/a/b.csv (default "content"),
 	/// file:// reads that local file. A missing file gives error "404". Done when made.
 	/// </summary>
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : IDisposable
 	{
 		readonly byte[] mBytes;
 		AssetBundle mBundle;
+		bool bundleRead;
 
 		public WWW(string url) : this(url, (byte[])null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form != null ? form.data : null, form != null ? form.headers : null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
 			string file = LocalPath(url);
 			if (file != null && File.Exists(file)) {
 				mBytes = File.ReadAllBytes(file);
-				responseHeaders = new Dictionary<string, string> { { "STATUS", "HTTP/1.1 200 OK" }, { "CONTENT-LENGTH", mBytes.Length.ToString() } };
 			} else {
 				mBytes = new byte[0];
 				error = "404";
-				responseHeaders = new Dictionary<string, string> { { "STATUS", "HTTP/1.1 404 Not Found" } };
 			}
 		}
 
@@ -53,13 +51,10 @@ namespace UnityEngine
 			return path.Length == 0 ? null : Path.Combine(ContentRoot, path);
 		}
 
-		public string url { get; private set; }
+		internal string url { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
-		public float uploadProgress { get { return 1f; } }
-		public int bytesDownloaded { get { return mBytes.Length; } }
-		public Dictionary<string, string> responseHeaders { get; private set; }
 		public byte[] bytes { get { return mBytes; } }
 		public string text {
 			get {
@@ -67,46 +62,31 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(mBytes, skip, mBytes.Length - skip);
 			}
 		}
-		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(mBytes); return t; } }
-		public Texture2D textureNonReadable { get { return texture; } }
-		public AudioClip audioClip { get { return new AudioClip(); } }
+		/// <summary>Blank art holding the bytes (no image decoding here).</summary>
+		public Texture2D textureNonReadable { get { return new Texture2D { encoded = mBytes }; } }
+		/// <summary>Blank sound.</summary>
 		public AudioClip GetAudioClipCompressed(bool threeD, AudioType audioType) { return new AudioClip(); }
-		public AudioClip GetAudioClip(bool threeD) { return new AudioClip(); }
-		public AudioClip GetAudioClip(bool threeD, bool stream) { return new AudioClip(); }
-		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(mBytes); }
-		public AssetBundle assetBundle { get { return mBundle ?? (mBundle = error == null ? AssetBundle.LoadFromMemory(mBytes) : null); } }
-		public override bool keepWaiting { get { return false; } }
+		/// <summary>The bytes read as a bundle (once; null with an error logged when they are not one).</summary>
+		public AssetBundle assetBundle {
+			get {
+				if (!bundleRead) { bundleRead = true; mBundle = error == null ? AssetBundle.LoadFromMemory(mBytes) : null; }
+				return mBundle;
+			}
+		}
 		public void Dispose() { }
 
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
-		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-		public static string EscapeURL(string s, Encoding e) { return EscapeURL(s); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
-		public static string UnEscapeURL(string s, Encoding e) { return UnEscapeURL(s); }
+		internal static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
 	}
 
-	public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
+	public enum AudioType { MPEG = 13 }
 
 	/// <summary>Form fields encoded as application/x-www-form-urlencoded.</summary>
 	public class WWWForm
 	{
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-		readonly List<KeyValuePair<string, byte[]>> files = new List<KeyValuePair<string, byte[]>>();
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, string value, Encoding e) { AddField(fieldName, value); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public void AddBinaryData(string fieldName, byte[] contents) { files.Add(new KeyValuePair<string, byte[]>(fieldName, contents)); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { AddBinaryData(fieldName, contents); }
-		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
-		public byte[] data {
-			get {
-				var parts = fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value))
-					.Concat(files.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(Convert.ToBase64String(f.Value))));
-				return Encoding.UTF8.GetBytes(string.Join("&", parts));
-			}
-		}
+		internal Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
+		internal byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value)))); } }
 	}
 
 	/// <summary>A bundle of assets in this stand-in's own format (see the file header). Text assets come back as TextAsset.</summary>
@@ -127,7 +107,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static AssetBundle LoadFromMemory(byte[] binary)
+		internal static AssetBundle LoadFromMemory(byte[] binary)
 		{
 			if (binary == null || binary.Length < Magic.Length || !binary.Take(Magic.Length).SequenceEqual(Magic)) {
 				Debug.LogError("The AssetBundle can't be loaded because it is not a valid bundle.");
@@ -141,12 +121,6 @@ namespace UnityEngine
 			}
 			return b;
 		}
-		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path)) : null; }
-		public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) }; }
-		public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; }
-		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return LoadFromMemoryAsync(binary); }
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return LoadFromMemory(binary); }
-		public static AssetBundle CreateFromFile(string path) { return LoadFromFile(path); }
 
 		/// <summary>The entry of that name: whole name, or the file name with or without extension (case ignored).</summary>
 		string Key(string name)
@@ -164,12 +138,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool Contains(string name) { return Key(name) != null; }
-		public string[] GetAllAssetNames() { return assets.Keys.ToArray(); }
-		public Object mainAsset { get { return assets.Count > 0 ? LoadAsset(assets.Keys.First()) : null; } }
-
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 		public Object LoadAsset(string name, Type type)
 		{
 			string k = Key(name);
@@ -178,16 +146,12 @@ namespace UnityEngine
 			if (type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(shortName, assets[k]);
 			return Resources.Placeholder(shortName, type);
 		}
-		public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
 		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { asset = LoadAsset(name, type) }; }
-		public AssetBundleRequest LoadAllAssetsAsync<T>() where T : Object { return new AssetBundleRequest { allAssets = LoadAllAssets(typeof(T)) }; }
-		public AssetBundleRequest LoadAllAssetsAsync(Type type) { return new AssetBundleRequest { allAssets = LoadAllAssets(type) }; }
-		public Object[] LoadAllAssets() { return assets.Keys.Select(k => LoadAsset(k)).ToArray(); }
-		public Object[] LoadAllAssets(Type type) { return assets.Keys.Select(k => LoadAsset(k, type)).Where(o => o != null).ToArray(); }
-		public Object Load(string name) { return LoadAsset(name); }
-		public Object Load(string name, Type type) { return LoadAsset(name, type); }
-		public AssetBundleRequest LoadAsync(string name, Type type) { return LoadAssetAsync(name, type); }
+		public AssetBundleRequest LoadAllAssetsAsync<T>() where T : Object
+		{
+			return new AssetBundleRequest { allAssets = assets.Keys.Select(k => LoadAsset(k, typeof(T))).Where(o => o != null).ToArray() };
+		}
 		public void Unload(bool unloadAllLoadedObjects) { assets.Clear(); mDestroyed = true; }
 	}
 
@@ -199,10 +163,5 @@ namespace UnityEngine
 		Object[] mAll;
 		public Object asset { get; internal set; }
 		public Object[] allAssets { get { return mAll ?? (asset != null ? new[] { asset } : new Object[0]); } internal set { mAll = value; asset = value.Length > 0 ? value[0] : null; } }
-	}
-
-	public class AssetBundleCreateRequest : AsyncOperation
-	{
-		public AssetBundle assetBundle { get; internal set; }
 	}
 }
