@@ -200,7 +200,7 @@ public class ItemCodeMD : PageModule {
 			code = mUtil.String2Narrow (code, false);
 			string[] part = code.Split('-');
 			
-			if (!Setting.Present.Data.ContainsKey (part [0]) || Setting.Present.Data [part [0]].present.mode != mParams.CodeMode.Present) {
+			if (!Setting.Present.Data.ContainsKey (part [0]) || Setting.Present.Data [part [0]].present.mode != FixedSetting.Present.Type.ItemCode) {
 				mResource.Thread.main = showError ("InvalidCode");
 				yield break;
 			}

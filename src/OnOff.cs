@@ -97,7 +97,7 @@ public class OnOff : Effect
         this.easeType = easeType;
     }
     public OnOff(UIWidget target, int OnOffDuration,
-        int min, int max, int OnDestroyAlpha, mTransform.EASETYPE easeType)
+        int min = 0, int max = 255, int OnDestroyAlpha = 255, mTransform.EASETYPE easeType = mTransform.EASETYPE.NONE)
     {
         reset();
         widget = target;

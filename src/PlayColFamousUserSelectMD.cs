@@ -84,11 +84,11 @@ public class PlayColFamousUserSelectMD : PageModule
 		controller.infomationModule.sub(Localization.Get( ((mParams.FamousPlayerType)mResource.Mode.get<int>("FamousCategory", -1)).ToString()));
 
 		// ページ情報のモジュールをアタッチ
-		controlModule	= ControlModule.Initialize(this.gameObject, transform, ref controller, Setting.PlayCol.LeftMenu, Setting.PlayCol.RightMenu);
+		controlModule	= ControlModule.Initialize(this.gameObject, transform, controller, Setting.PlayCol.LeftMenu, Setting.PlayCol.RightMenu);
 		menuList		= ScrollListModule.Initialize(
 			ID,
 			ScrollListModule.Type.FamousUser,
-			this.gameObject, "setSelect", Setting.Common.ScrollView, contents.transform, new Vector3(400f, 640f, 0f), ref controller, true);
+			this.gameObject, "setSelect", Setting.Common.ScrollView, contents.transform, new Vector3(400f, 640f, 0f), controller, true);
 
 	}
 
@@ -101,7 +101,7 @@ public class PlayColFamousUserSelectMD : PageModule
 
 		// The pick-up list is only added when setInit produced at least one user; with no matches
 		// the scroll list is shown empty.
-		if(userPickUp != null && userPickUp.isSet() && userPickUp.Count > 0)	menuList.add(null, mParams.UserTypeColor[(int)mParams.UserType.PickUp], userPickUp);
+		if(userPickUp.isSet() && userPickUp.Count > 0)	menuList.add(null, mParams.UserTypeColor[(int)mParams.UserType.PickUp], userPickUp);
 
 		menuList.setShow(true);
 	}

@@ -72,11 +72,11 @@ public class PlayColQuestListMD : PageModule
 		controller.infomationModule.sub(pageName);
 
 		// ページ情報のモジュールをアタッチ
-		controlModule	= ControlModule.Initialize(this.gameObject, transform, ref controller, Setting.PlayCol.LeftMenu, Setting.PlayCol.RightMenu);
+		controlModule	= ControlModule.Initialize(this.gameObject, transform, controller, Setting.PlayCol.LeftMenu, Setting.PlayCol.RightMenu);
 		menuList		= ScrollListModule.Initialize(
 			ID,
 			ScrollListModule.Type.QuestList,
-			this.gameObject, "setSelect", Setting.Common.ScrollView, contents.transform, new Vector3(400f, 640f, 0f), ref controller, true);
+			this.gameObject, "setSelect", Setting.Common.ScrollView, contents.transform, new Vector3(400f, 640f, 0f), controller, true);
 	}
 
 

@@ -86,11 +86,11 @@ public class PlayColRankingEventItemListMD : PageModule
 		controller.infomationModule.sub(String.Format(pageName, Setting.ColQuest.Data[id].text.name));
 
 		// ページ情報のモジュールをアタッチ
-		controlModule	= ControlModule.Initialize(this.gameObject, transform, ref controller, Setting.PlayCol.LeftMenu, Setting.PlayCol.RightMenu);
+		controlModule	= ControlModule.Initialize(this.gameObject, transform, controller, Setting.PlayCol.LeftMenu, Setting.PlayCol.RightMenu);
 		menuList		= ScrollListModule.Initialize(
 			ID,
 			ScrollListModule.Type.Menu,
-			this.gameObject, "setSelect", Setting.Common.ScrollView, contents.transform, new Vector3(400f, 640f, 0f), ref controller, true);
+			this.gameObject, "setSelect", Setting.Common.ScrollView, contents.transform, new Vector3(400f, 640f, 0f), controller, true);
 	}
 
 

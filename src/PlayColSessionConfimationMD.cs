@@ -675,7 +675,7 @@ public class PlayColSessionConfimationMD : PageModule
             else
             {
                 this.query = new KiiQuery(KiiClause.Equals("ID", mResource.User.ID));
-                this.query.Limit = new int?(1);
+                this.query.Limit = 1;
                 this.result = KiiWrapper.Bucket(mResource.Mode.get<string>("MusicID", string.Empty) + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.UnSaveAndKeep).Query(this.query, string.Empty, ModeData.SortMode.None);
                 if (this.result.Count > 0)
                 {
@@ -710,7 +710,7 @@ public class PlayColSessionConfimationMD : PageModule
             else
             {
                 this.query = new KiiQuery(KiiClause.Equals("ID", mResource.Mode.get<string>("MultiUserURIEnemy01", string.Empty)));
-                this.query.Limit = new int?(1);
+                this.query.Limit = 1;
                 KiiWrapperResult kiiResult = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.UnSaveAndKeep).Query(this.query, "EnemyData", ModeData.SortMode.None);
                 this.userData = new CharaData(kiiResult[0], (!kiiResult[0].Has("UseChara")) ? 0 : kiiResult[0].GetInt("UseChara"));
             }

@@ -255,7 +255,7 @@ public partial class PlayColSessionUserSelectMD : PageModule {
 			clickLabel = mLayout.setLabel(Setting.PlayCol.ClickLabel.clone.set(Localization.Get("ClickBack")).set(blackOut.transform).set(false));
 		}
 
-		clickEffect = EffectController<OnOff>.Prewarm(clickLabel.gameObject, "ClickNextEffect", new OnOff(clickLabel, 2000f, 1f, 255, 0, OnOff.OnOffType.SOFT, mTransform.EASETYPE.NONE));
+		clickEffect = EffectController<OnOff>.Prewarm(clickLabel.gameObject, "ClickNextEffect", new OnOff(clickLabel, 2000, 1, 255, 0, OnOff.OnOffType.SOFT, mTransform.EASETYPE.NONE));
 		// The panel starts fully transparent, and show() fades it in from whatever alpha it
 		// currently has.
 		blackOut.alpha = 0;
@@ -399,7 +399,7 @@ public partial class PlayColSessionUserSelectMD : PageModule {
 	{
 		if (mode == "cure")
 		{
-			WindowController.Show(staminaCure, staminaCure.get<PayPrizmWindow>());
+			WindowController.Show(staminaCure, staminaCure.e<PayPrizmWindow>());
 		}
 	}
 
@@ -1021,14 +1021,14 @@ public partial class PlayColSessionUserSelectMD : PageModule {
 					continue;
 				}
 				// Local or dummy entries count as connected at once. Remote ones count as
-				// connected once their process reaches StandBy.
+				// connected once their process reaches UserSelected.
 				if(!me[i].isConnect && me[i].isLocal)
 				{
 					me[i].isConnect = true;
 					meButton[i].setNetworkStatus(Localization.Get("Connected"), Setting.GenericButton.MatchingSingle.StatusConnected);
 					meButton[i].setDisable(true);
 				}
-				else if(!me[i].isConnect && mResource.NetworkController.data.getProcess(me[i].ID) >= NetworkData.Process.StandBy)
+				else if(!me[i].isConnect && mResource.NetworkController.data.getProcess(me[i].ID) >= NetworkData.Process.UserSelected)
 				{
 					me[i].isConnect = true;
 					meButton[i].setNetworkStatus(Localization.Get("Connected"), Setting.GenericButton.MatchingSingle.StatusConnected);
@@ -1052,7 +1052,7 @@ public partial class PlayColSessionUserSelectMD : PageModule {
 					enemy[i].isConnect = true;
 					enemyButton[i].setNetworkStatus(Localization.Get("Connected"), Setting.GenericButton.MatchingSingle.StatusConnected);
 				}
-				else if(!enemy[i].isConnect && mResource.NetworkController.data.getProcess(enemy[i].ID) >= NetworkData.Process.StandBy)
+				else if(!enemy[i].isConnect && mResource.NetworkController.data.getProcess(enemy[i].ID) >= NetworkData.Process.UserSelected)
 				{
 					enemy[i].isConnect = true;
 					enemyButton[i].setNetworkStatus(Localization.Get("Connected"), Setting.GenericButton.MatchingSingle.StatusConnected);
@@ -1375,9 +1375,9 @@ public partial class PlayColSessionUserSelectMD : PageModule {
 			mLayout.setLabelWidth(1.0f, Setting.GenericButton.RandomMatching.Button.labelDesign, randomMatching.label);
 		}
 		if(!mResource.NetworkController.isMaster) randomMatching.setDisable(true);
-		// The user is marked as having reached user selection, unless it is already at StandBy or
+		// The user is marked as having reached user selection, unless it is already at UserSelected or
 		// later.
-		if(mResource.NetworkController.data.getProcess(mResource.User.ID) < NetworkData.Process.StandBy)
+		if(mResource.NetworkController.data.getProcess(mResource.User.ID) < NetworkData.Process.UserSelected)
 		{
 			if(mResource.NetworkController.isMaster)
 			{
@@ -1773,7 +1773,7 @@ public partial class PlayColSessionUserSelectMD : PageModule {
 
 	public void setRetry(string mode)
 	{
-		WindowController.Show(staminaCure, staminaCure.get<PayPrizmWindow>().set());
+		WindowController.Show(staminaCure, staminaCure.e<PayPrizmWindow>().set());
 		return;
 	}
 

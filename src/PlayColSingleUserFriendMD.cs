@@ -386,7 +386,7 @@ public class PlayColSingleUserFriendMD : PageModule {
 			query.Limit = Setting.Common.LoadMaxCount;
 			// Reads the player's own friend list, limited to LoadMaxCount entries.
 			KiiWrapperBucket bucket = KiiWrapperUser.Bucket(Setting.Bucket.User.FriendList , KiiWrapper.SaveLevel.UnSaveAndKeep);
-			idList = bucket.Query(query , "MyList" , sortMode:ModeData.SortMode.None);
+			idList = bucket.Query(query , "MyList" , sort:ModeData.SortMode.None);
 			
 			KiiWrapperResult tList = new KiiWrapperResult(KiiWrapper.SaveLevel.Save , ModeData.SortMode.None);
 			foreach(KiiWrapperObject friendObj in idList) {
@@ -427,7 +427,7 @@ public class PlayColSingleUserFriendMD : PageModule {
 					// app's version.
 					query = new KiiQuery(KiiClause.And(KiiClause.NotEquals("ID" , mUtil.sha256(Setting.InitUserData.GuestID)) , KiiClause.LessThanOrEqual("Version" , mResource.Instance.scene.AppVersion) , KiiClause.Or(clauses)));
 					query.Limit = Setting.Common.LoadMaxCount;
-					result = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta , KiiWrapper.SaveLevel.SaveAndKeep).Query(query , string.Empty , sortMode:ModeData.SortMode.None);
+					result = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta , KiiWrapper.SaveLevel.SaveAndKeep).Query(query , string.Empty , sort:ModeData.SortMode.None);
 				
 					foreach(KiiWrapperObject friendObj in idList) {
 						foreach(KiiWrapperObject metaObj in result) {
@@ -491,7 +491,7 @@ public class PlayColSingleUserFriendMD : PageModule {
 			query = new KiiQuery();
 			query.Limit = Setting.Common.LoadMaxCount;
 			KiiWrapperBucket bucket = KiiWrapperUser.Bucket(Setting.Bucket.User.FriendList , KiiWrapper.SaveLevel.UnSaveAndKeep);
-			idList = bucket.Query( query , "MyList" , sortMode:ModeData.SortMode.None );
+			idList = bucket.Query( query , "MyList" , sort:ModeData.SortMode.None );
 
 			KiiWrapperResult tList = new KiiWrapperResult(KiiWrapper.SaveLevel.Save , ModeData.SortMode.None);
 			foreach(KiiWrapperObject friendObj in idList) {

@@ -516,7 +516,7 @@ public class PlayColSingleUserMediaMemberMD : PageModule {
 				// some, so any later use must check for null.
 				data = new UserListData(result, 100);
 			} else {
-				data = null;
+				data = default;
 			}
 
 			// ここまでに必要なデータクエリは撮るだけ取っている

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 public class PlayMediaPlayViewMD : PageModule
 {
-    public PlayViewBoxModule.BoxStructure selectData = null;
+    public PlayViewBoxModule.BoxStructure selectData;
     protected List<PlayViewBoxModule.BoxStructure> menuDataOnLine = null;
     protected ScrollListModule menuList = null;
     public bool isConnect = false;

@@ -282,7 +282,7 @@ public class PlayTowerMapSelectMD : PageModule {
 	{
 		mResource.Instance.Disable();
 		
-		yield return StartCoroutine(mAsset.loadAssetAudio(new mDefine("AudioClip","dangeonmovie.unity3d", "DangeonMovie"), controller.showError(Localization.Get("network related exception"))));
+		yield return StartCoroutine(mAsset.loadAssetAudio(new mDefine[]{new mDefine("AudioClip","dangeonmovie.unity3d", "DangeonMovie")}, controller.showError(Localization.Get("network related exception"))));
 		
 		if(mResource.MainKeyManager != null){
 			mResource.MainKeyManager.off();

@@ -47,11 +47,11 @@ public class PlayTowerMusicSelectMD : PageModule {
         base.setFrame ();
 
         controlModule = ControlModule.Initialize (
-            parent : gameObject,
-            target : transform,
-            controller : controller,
-            baseSmall : Setting.PlayMusicSelect.LeftMenu,
-            baseLarge : mResource.Instance.scene.isLandscape ? Setting.PlayMusicSelect.RightMenuLandscape : Setting.PlayMusicSelect.RightMenu
+            gameObject,
+            transform,
+            controller,
+            Setting.PlayMusicSelect.LeftMenu,
+            mResource.Instance.scene.isLandscape ? Setting.PlayMusicSelect.RightMenuLandscape : Setting.PlayMusicSelect.RightMenu
         );
 
         // If the tower state isn't in memory yet, it is loaded from saved data. The later isSet
@@ -84,23 +84,23 @@ public class PlayTowerMusicSelectMD : PageModule {
 
         if (!mResource.Instance.scene.isLandscape) {
             DetailButton = GenericButton.Initialize (
-                priority : 0,
-                parent : gameObject,
-                call : "setDetail",
-                spriteName : "DetailIcon",
-                label : Localization.Get("Detail"),
-                circle : null,
-                type : GenericButton.Mode.BigMenu,
-                defaultColor : Setting.ColorSet.Green.c,
-                useWaitingMode : false,
-                target : transform,
-                transformSetting : Setting.GenericButton.SubmitButtonPosition
+                0,
+                gameObject,
+                "setDetail",
+                "DetailIcon",
+                Localization.Get("Detail"),
+                null,
+                GenericButton.Mode.BigMenu,
+                Setting.ColorSet.Green.c,
+                false,
+                transform,
+                Setting.GenericButton.SubmitButtonPosition
             );
         }
 
         // The Back control is hidden, and the page sends back to home, matching the backToHome
         // branch in keyDownBackFook.
-        controlModule.setState (setting:ModeData.ControlMode.Back, display:false);
+        controlModule.setState (ModeData.ControlMode.Back, false);
         controller.nowPage.disableBack = false;
         controller.nowPage.backToHome = true;
     }
@@ -112,23 +112,23 @@ public class PlayTowerMusicSelectMD : PageModule {
         mResource.Instance.Background.change("TowerBG");
 
         musicList = new MusicList (
-            parent : gameObject,
-            data : mData
+            gameObject,
+            mData
         );
 
         musicListModule = MusicListModule.Initialize (
-            parent : gameObject,
-            callback : "setSelect",
-            gameMode : GameData.GameMode.VS,
-            contentList : musicList,
-            viewType : Setting.Common.ListView,
-            designSetting : Setting.MusicList.Item.Design,
-            gridSetting : Setting.MusicList.Grid,
-            seInfomationModule : controller.sSequence(),
-            windowSetting : new Vector3 (400f, 650f + 40f, 0f),
-            target : contents.transform,
-            controller : controller,
-            useMoveKey : true
+            gameObject,
+            "setSelect",
+            GameData.GameMode.VS,
+            musicList,
+            Setting.Common.ListView,
+            Setting.MusicList.Item.Design,
+            Setting.MusicList.Grid,
+            controller.sSequence(),
+            new Vector3 (400f, 650f + 40f, 0f),
+            contents.transform,
+            controller,
+            true
         );
 
         // musicFolder is only set when a folder is open. The folder panel is built just then, so
@@ -142,9 +142,9 @@ public class PlayTowerMusicSelectMD : PageModule {
         }
 
         if (musicFolder == null) {
-            controlModule.setState (setting:ModeData.ControlMode.Up, display:false);
+            controlModule.setState (ModeData.ControlMode.Up, false);
         } else {
-            controlModule.setState (setting:ModeData.ControlMode.Up, display:true);
+            controlModule.setState (ModeData.ControlMode.Up, true);
         }
 
         // チュートリアル
@@ -152,7 +152,7 @@ public class PlayTowerMusicSelectMD : PageModule {
             if (!mResource.Instance.scene.isLandscape) {
                 DetailButton.setDisable(true);
             } else {
-                controlModule.setState (setting:ModeData.ControlMode.Submit, display:false);
+                controlModule.setState (ModeData.ControlMode.Submit, false);
             }
         }
     }
@@ -239,23 +239,23 @@ public class PlayTowerMusicSelectMD : PageModule {
         // A reload rebuilds the list and module from the new mData. The old module was released
         // with PreDestroy before update was called.
         musicList = new MusicList (
-            parent : gameObject,
-            data : mData
+            gameObject,
+            mData
         );
 
         musicListModule = MusicListModule.Initialize (
-            parent : gameObject,
-            callback : "setSelect",
-            gameMode : GameData.GameMode.VS,
-            contentList : musicList,
-            viewType : Setting.Common.ListView,
-            designSetting : Setting.MusicList.Item.Design,
-            gridSetting : Setting.MusicList.Grid,
-            seInfomationModule : controller.sSequence(),
-            windowSetting : new Vector3 (400f, 650f + 40f, 0f),
-            target : contents.transform,
-            controller : controller,
-            useMoveKey : true
+            gameObject,
+            "setSelect",
+            GameData.GameMode.VS,
+            musicList,
+            Setting.Common.ListView,
+            Setting.MusicList.Item.Design,
+            Setting.MusicList.Grid,
+            controller.sSequence(),
+            new Vector3 (400f, 650f + 40f, 0f),
+            contents.transform,
+            controller,
+            true
         );
 
         if (musicFolder != null) {
@@ -267,9 +267,9 @@ public class PlayTowerMusicSelectMD : PageModule {
         }
 
         if (musicFolder == null) {
-            controlModule.setState (setting:ModeData.ControlMode.Up, display:false);
+            controlModule.setState (ModeData.ControlMode.Up, false);
         } else {
-            controlModule.setState (setting:ModeData.ControlMode.Up, display:true);
+            controlModule.setState (ModeData.ControlMode.Up, true);
         }
     }
 
@@ -317,17 +317,17 @@ public class PlayTowerMusicSelectMD : PageModule {
             }
         } else if (musicList.get().type == mParams.MusicFileType.Folder) {
             WindowController.Init (
-                name : "InfomationWindow",
-                childWindow : new InfomationWindow (
-                    parent : gameObject,
-                    call : "close",
-                    title : Localization.Get("Infomation"),
-                    message : string.IsNullOrEmpty(musicList.get().ID)
+                "InfomationWindow",
+                new InfomationWindow (
+                    gameObject,
+                    "close",
+                    Localization.Get("Infomation"),
+                    string.IsNullOrEmpty(musicList.get().ID)
                         ? Localization.Get("ThisIsMyFolder")
                         : string.Format(Localization.Get("ThisIsFolder"), musicList.get().name),
-                    button : new mButton ("close", Localization.Get("CLOSE"), "CloseIcon")
+                    new mButton ("close", Localization.Get("CLOSE"), "CloseIcon")
                 ),
-                option : new WindowController.WindowOption[]{WindowController.WindowOption.Show}
+                new WindowController.WindowOption[]{WindowController.WindowOption.Show}
             );
         } else {
             // Any other entry type is treated as a song, and its detail page is opened.
@@ -553,18 +553,18 @@ public class PlayTowerMusicSelectMD : PageModule {
                     // across all genres, ignoring the stage filters.
                     if (mResource.User.tutorialMode >= TutorialController.Mode.Play) {
                         mData = MusicList.GetMusicList (
-                            userData: mResource.User.data,							//	ユーザデータ
-                            insertTargetMusic: string.Empty,						//	プレイ中の楽曲
-                            gameMode: GameData.GameMode.VS,						//	ゲームモード
-                            getCount: musicCount,							            //	取得数
-                            genre: Setting.BattleTower.getGenre (mResource.Tower.ID, mResource.Tower.nowStageNum),							            //	絞り込むジャンル
-                            isBaught: false,										//	購入済みしか表示しない
-                            isPurchased: false,										//	購入済み含めて表示しない
-                            subLimit: true,											//	ジャンル絞り込み後に表示数を切り捨てる
-                            forBossGenre: Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].artistList,			//	ボスバトル用アーティスト絞り込み
-                            forBossWhite: Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].musicList,				//	ボスバトル用固定楽曲絞込み
-                            seed: mResource.User.ID + System.DateTime.UtcNow.ToShortDateString() + mResource.Tower.ID + mResource.Tower.Number,											//	順番固定用シード値
-                            useSeed : true
+                            mResource.User.data,							//	ユーザデータ
+                            string.Empty,						//	プレイ中の楽曲
+                            GameData.GameMode.VS,						//	ゲームモード
+                            musicCount,							            //	取得数
+                            Setting.BattleTower.getGenre (mResource.Tower.ID, mResource.Tower.nowStageNum),							            //	絞り込むジャンル
+                            false,										//	購入済みしか表示しない
+                            false,										//	購入済み含めて表示しない
+                            true,											//	ジャンル絞り込み後に表示数を切り捨てる
+                            Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].artistList,			//	ボスバトル用アーティスト絞り込み
+                            Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].musicList,				//	ボスバトル用固定楽曲絞込み
+                            mResource.User.ID + System.DateTime.UtcNow.ToShortDateString() + mResource.Tower.ID + mResource.Tower.Number,											//	順番固定用シード値
+                            true
                         );
                     } else {
                         mData = MusicList.GetRandomMusicList (
@@ -584,35 +584,35 @@ public class PlayTowerMusicSelectMD : PageModule {
                     /****	Myフォルダならランダム	****/
                     if (string.IsNullOrEmpty(mResource.Mode.now<string>("Folder", string.Empty))) {
                         mData = MusicList.GetRandomMusicList (
-                            userData: mResource.User.data,							//	ユーザデータ
-                            insertTargetMusic: mResource.User.musicSelect,			//	プレイ中の楽曲
-                            getCount: musicCount,								    //	取得数
-                            genre: Setting.BattleTower.getGenre (mResource.Tower.ID, mResource.Tower.nowStageNum),							//	絞り込むジャンル
-                            isBaught: true,											//	購入済みしか表示しない
-                            forBossGenre: Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].artistList,			//	ボスバトル用アーティスト絞り込み
-                            forBossWhite: Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].musicList,			//	ボスバトル用固定楽曲絞込み
-                            seed: mResource.User.ID + System.DateTime.UtcNow.ToShortDateString() + mResource.Tower.ID + mResource.Tower.Number											//	順番固定用シード値
+                            mResource.User.data,							//	ユーザデータ
+                            mResource.User.musicSelect,			//	プレイ中の楽曲
+                            musicCount,								    //	取得数
+                            Setting.BattleTower.getGenre (mResource.Tower.ID, mResource.Tower.nowStageNum),							//	絞り込むジャンル
+                            true,											//	購入済みしか表示しない
+                            Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].artistList,			//	ボスバトル用アーティスト絞り込み
+                            Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].musicList,			//	ボスバトル用固定楽曲絞込み
+                            mResource.User.ID + System.DateTime.UtcNow.ToShortDateString() + mResource.Tower.ID + mResource.Tower.Number											//	順番固定用シード値
                         );
                     } else {
                         /****	その他のフォルダ内容	****/
                         musicFolder = MusicList.GetFolderData (
                             mResource.User.data,
-                            targetID: mResource.Mode.now<string>("Folder", string.Empty)
+                            mResource.Mode.now<string>("Folder", string.Empty)
                         );
 
                         mData = MusicList.GetMusicList (
-                            userData: mResource.User.data,							//	ユーザデータ
-                            insertTargetMusic: mResource.Mode.now<string>("Folder", string.Empty),			//	プレイ中の楽曲
-                            gameMode: GameData.GameMode.VS,						//	ゲームモード
-                            getCount: musicCount,							            //	取得数
-                            genre: Setting.BattleTower.getGenre (mResource.Tower.ID, mResource.Tower.nowStageNum),							//	絞り込むジャンル
-                            isBaught: false,										//	購入済みしか表示しない
-                            isPurchased: false,										//	購入済み含めて表示しない
-                            subLimit: true,											//	ジャンル絞り込み後に表示数を切り捨てる
-                            forBossGenre: Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].artistList,			//	ボスバトル用アーティスト絞り込み
-                            forBossWhite: Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].musicList,		//	ボスバトル用固定楽曲絞込み
-                            seed: mResource.User.ID + System.DateTime.UtcNow.ToShortDateString() + mResource.Tower.ID + mResource.Tower.Number,											//	順番固定用シード値
-                            useSeed : true
+                            mResource.User.data,							//	ユーザデータ
+                            mResource.Mode.now<string>("Folder", string.Empty),			//	プレイ中の楽曲
+                            GameData.GameMode.VS,						//	ゲームモード
+                            musicCount,							            //	取得数
+                            Setting.BattleTower.getGenre (mResource.Tower.ID, mResource.Tower.nowStageNum),							//	絞り込むジャンル
+                            false,										//	購入済みしか表示しない
+                            false,										//	購入済み含めて表示しない
+                            true,											//	ジャンル絞り込み後に表示数を切り捨てる
+                            Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].artistList,			//	ボスバトル用アーティスト絞り込み
+                            Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].musicList,		//	ボスバトル用固定楽曲絞込み
+                            mResource.User.ID + System.DateTime.UtcNow.ToShortDateString() + mResource.Tower.ID + mResource.Tower.Number,											//	順番固定用シード値
+                            true
                         );
                     }
 
@@ -656,18 +656,18 @@ public class PlayTowerMusicSelectMD : PageModule {
                 if (!mResource.Mode.isGetNow("MyFolderMode") || mResource.Mode.now<int>("MyFolderMode", 0) == 0) {
                     if (mResource.User.tutorialMode >= TutorialController.Mode.Play) {
                         mData = MusicList.GetMusicList (
-                            userData: mResource.User.data,							//	ユーザデータ
-                            insertTargetMusic: string.Empty,						//	プレイ中の楽曲
-                            gameMode: GameData.GameMode.VS,						//	ゲームモード
-                            getCount: musicCount,							            //	取得数
-                            genre: Setting.BattleTower.getGenre (mResource.Tower.ID, mResource.Tower.nowStageNum),							            //	絞り込むジャンル
-                            isBaught: false,										//	購入済みしか表示しない
-                            isPurchased: false,										//	購入済み含めて表示しない
-                            subLimit: true,											//	ジャンル絞り込み後に表示数を切り捨てる
-                            forBossGenre: Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].artistList,			//	ボスバトル用アーティスト絞り込み
-                            forBossWhite: Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].musicList,				//	ボスバトル用固定楽曲絞込み
-                            seed: mResource.User.ID + System.DateTime.UtcNow.ToShortDateString() + mResource.Tower.ID + mResource.Tower.Number,											//	順番固定用シード値
-                            useSeed : true
+                            mResource.User.data,							//	ユーザデータ
+                            string.Empty,						//	プレイ中の楽曲
+                            GameData.GameMode.VS,						//	ゲームモード
+                            musicCount,							            //	取得数
+                            Setting.BattleTower.getGenre (mResource.Tower.ID, mResource.Tower.nowStageNum),							            //	絞り込むジャンル
+                            false,										//	購入済みしか表示しない
+                            false,										//	購入済み含めて表示しない
+                            true,											//	ジャンル絞り込み後に表示数を切り捨てる
+                            Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].artistList,			//	ボスバトル用アーティスト絞り込み
+                            Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].musicList,				//	ボスバトル用固定楽曲絞込み
+                            mResource.User.ID + System.DateTime.UtcNow.ToShortDateString() + mResource.Tower.ID + mResource.Tower.Number,											//	順番固定用シード値
+                            true
                         );
                     } else {
                         mData = MusicList.GetRandomMusicList (
@@ -687,35 +687,35 @@ public class PlayTowerMusicSelectMD : PageModule {
                     /****	Myフォルダならランダム	****/
                     if (string.IsNullOrEmpty(mResource.Mode.now<string>("Folder", string.Empty))) {
                         mData = MusicList.GetRandomMusicList (
-                            userData: mResource.User.data,							//	ユーザデータ
-                            insertTargetMusic: mResource.User.musicSelect,			//	プレイ中の楽曲
-                            getCount: musicCount,								    //	取得数
-                            genre: Setting.BattleTower.getGenre (mResource.Tower.ID, mResource.Tower.nowStageNum),							//	絞り込むジャンル
-                            isBaught: true,											//	購入済みしか表示しない
-                            forBossGenre: Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].artistList,			//	ボスバトル用アーティスト絞り込み
-                            forBossWhite: Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].musicList,		//	ボスバトル用固定楽曲絞込み
-                            seed: mResource.User.ID + System.DateTime.UtcNow.ToShortDateString() + mResource.Tower.ID + mResource.Tower.Number											//	順番固定用シード値
+                            mResource.User.data,							//	ユーザデータ
+                            mResource.User.musicSelect,			//	プレイ中の楽曲
+                            musicCount,								    //	取得数
+                            Setting.BattleTower.getGenre (mResource.Tower.ID, mResource.Tower.nowStageNum),							//	絞り込むジャンル
+                            true,											//	購入済みしか表示しない
+                            Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].artistList,			//	ボスバトル用アーティスト絞り込み
+                            Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].musicList,		//	ボスバトル用固定楽曲絞込み
+                            mResource.User.ID + System.DateTime.UtcNow.ToShortDateString() + mResource.Tower.ID + mResource.Tower.Number											//	順番固定用シード値
                         );
                     } else {
                         /****	その他のフォルダ内容	****/
                         musicFolder = MusicList.GetFolderData (
                             mResource.User.data,
-                            targetID: mResource.Mode.now<string>("Folder", string.Empty)
+                            mResource.Mode.now<string>("Folder", string.Empty)
                         );
 
                         mData = MusicList.GetMusicList (
-                            userData: mResource.User.data,							//	ユーザデータ
-                            insertTargetMusic: mResource.Mode.now<string>("Folder", string.Empty),			//	プレイ中の楽曲
-                            gameMode: GameData.GameMode.VS,						//	ゲームモード
-                            getCount: musicCount,							            //	取得数
-                            genre: Setting.BattleTower.getGenre (mResource.Tower.ID, mResource.Tower.nowStageNum),							//	絞り込むジャンル
-                            isBaught: false,										//	購入済みしか表示しない
-                            isPurchased: false,										//	購入済み含めて表示しない
-                            subLimit: true,											//	ジャンル絞り込み後に表示数を切り捨てる
-                            forBossGenre: Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].artistList,			//	ボスバトル用アーティスト絞り込み
-                            forBossWhite: Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].musicList,		//	ボスバトル用固定楽曲絞込み
-                            seed: mResource.User.ID + System.DateTime.UtcNow.ToShortDateString() + mResource.Tower.ID + mResource.Tower.Number,											//	順番固定用シード値
-                            useSeed : true
+                            mResource.User.data,							//	ユーザデータ
+                            mResource.Mode.now<string>("Folder", string.Empty),			//	プレイ中の楽曲
+                            GameData.GameMode.VS,						//	ゲームモード
+                            musicCount,							            //	取得数
+                            Setting.BattleTower.getGenre (mResource.Tower.ID, mResource.Tower.nowStageNum),							//	絞り込むジャンル
+                            false,										//	購入済みしか表示しない
+                            false,										//	購入済み含めて表示しない
+                            true,											//	ジャンル絞り込み後に表示数を切り捨てる
+                            Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].artistList,			//	ボスバトル用アーティスト絞り込み
+                            Setting.BattleTower.Data[mResource.Tower.ID].battleTower.stageData[mResource.Tower.nowStageNum].musicList,		//	ボスバトル用固定楽曲絞込み
+                            mResource.User.ID + System.DateTime.UtcNow.ToShortDateString() + mResource.Tower.ID + mResource.Tower.Number,											//	順番固定用シード値
+                            true
                         );
                     }
 

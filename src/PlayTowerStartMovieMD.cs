@@ -74,7 +74,7 @@ public class PlayTowerStartMovieMD : PageModule
 		blackOut = mLayout.setPanel(Setting.Common.BlackOut.DesignBig.clone.set( transform ).add(mResource.Instance.scene.isLandscape ? -Setting.Common.LandscapeOffset : Vector3.zero).set(0).set(false));
 		mLayout.setSprite(Setting.Common.BlackOut.BackgroundBig.clone.set( blackOut.transform).set(UIBasicSprite.Type.Tiled).set(Color.white));
 		//フェイド
-		this.bgmFade		= EffectController<Fade>.Prewarm( this.gameObject , "BGMFadeOut"	, new Fade( mUtil.TransVolumeInt( this.mResource.Mode.setting.BGMVolume , mResource.Mode.setting.SoundMute ) , 0 , mTransform.EASETYPE.NONE ));
+		this.bgmFade		= EffectController<Fade>.Prewarm( this.gameObject , "BGMFadeOut"	, new Fade( mUtil.TransVolumeInt( mResource.Mode.setting.BGMVolume , mResource.Mode.setting.SoundMute ) , 0 , mTransform.EASETYPE.NONE ));
 
 		//movie
 		if(mResource.Instance.scene.isLandscape){
@@ -207,7 +207,7 @@ public class PlayTowerStartMovieMD : PageModule
 		//ムービーが読み込めなかったら飛ばす
 		if( !mResource.Tower.isContinue && this.movie.isFileReady() ) {
 			//フェードアウト
-			this.bgmFade.Play( Setting.Game.Start.FadeOutTime , this.bgmFade.clone.set(this.mResource.Audio.audioBGM));
+			this.bgmFade.Play( Setting.Game.Start.FadeOutTime , this.bgmFade.clone.set(mResource.Audio.audioBGM));
 			
 			//動画スタート
 			this.movie.Play( "DangeonMoveMovieStart" );
@@ -216,7 +216,7 @@ public class PlayTowerStartMovieMD : PageModule
 			while( this.movie  != null && this.movie.isPlaying ) {				yield return null;			}
 			
 			//フェードイン
-			this.bgmFade.Play( 500	, this.bgmFade.clone.set(this.mResource.Audio.audioBGM , 0 , mUtil.TransVolumeInt( this.mResource.Mode.setting.BGMVolume , mResource.Mode.setting.SoundMute ) , mTransform.EASETYPE.NONE ));
+			this.bgmFade.Play( 500	, this.bgmFade.clone.set(mResource.Audio.audioBGM , 0 , mUtil.TransVolumeInt( mResource.Mode.setting.BGMVolume , mResource.Mode.setting.SoundMute ) , mTransform.EASETYPE.NONE ));
 		}		
 		
 		//背景描画
@@ -369,7 +369,7 @@ public class PlayTowerStartMovieMD : PageModule
 	//--------
 	public override void setControl( ModeData.ControlMode mode ) {
 		// Every control mode falls to default, so this page ignores all input.
-		if( this.mResource.Status.anime() || !this.mResource.Status.chk( Setting.Flag.Control.Enable ) ) return;	//アニメーション中、ディセーブル中は動かない
+		if( mResource.Status.anime() || !mResource.Status.chk( Setting.Flag.Control.Enable ) ) return;	//アニメーション中、ディセーブル中は動かない
 
 		switch( mode ) {
 			default:

@@ -380,11 +380,8 @@ public class StatusDetailMD : PageModule
         gameObject, "boughtPrizm",
         Localization.Get("PrizmList"),
         Localization.Get("PrizmEmpty"),
-        new mButton[]
-        {
-          new mButton("close", Localization.Get("CANCEL")),
-          new mButton("bought", Localization.Get("BOUGHT")),
-        }
+        new mButton("close", Localization.Get("CANCEL")),
+        new mButton("bought", Localization.Get("BOUGHT"))
        ), WindowController.WindowOption.Show);
     else
     {

@@ -35,20 +35,20 @@ public class StatusFusionMaterialSelectMD : PageModule
     protected override void initData()
     {
         base.initData(
-            pageName : "StatusFusionMaterialSelect" ,
-            name : "IStatus",
-            title : Localization.Get("StatusFusionMaterialSelectPage"),
-            close : string.Empty,
-            shade : false,
-            mode : ModeData.Mode.Status,
-            noevent : false,
-            pause : false,
-            bg : true,
-            disableanime : false,
-            timeout : false,
-            unionmode : new mDefine[]{
+            "StatusFusionMaterialSelect" ,
+            "IStatus",
+            Localization.Get("StatusFusionMaterialSelectPage"),
+            string.Empty,
+            false,
+            ModeData.Mode.Status,
+            false,
+            false,
+            true,
+            false,
+            false,
+            new mDefine[]{
             },
-            disablemode : new mDefine[]{
+            new mDefine[]{
             }
         );
     }
@@ -59,11 +59,11 @@ public class StatusFusionMaterialSelectMD : PageModule
         base.setFrame();
         this.controller.infomationModule.sub(pageName);
         this.controlModule = ControlModule.Initialize(
-            page :this.gameObject,
-            object_t :this.transform,
-            controller : controller,
-            leftmenu : Setting.StatusFusionMaterialSelect.LeftMenu,
-            rightmenu : Setting.StatusFusionMaterialSelect.RightMenu
+            this.gameObject,
+            this.transform,
+            controller,
+            Setting.StatusFusionMaterialSelect.LeftMenu,
+            Setting.StatusFusionMaterialSelect.RightMenu
         );
         // The sort order and page are restored from mode state, so the list reopens where the
         // player left it.
@@ -77,75 +77,75 @@ public class StatusFusionMaterialSelectMD : PageModule
         base.setContents();
 
         this.prevButton = GenericButton.Initialize(
-            ID : 0 ,
-            target : gameObject,
-            function : "setPrev",
-            spriteName : Setting.List.Pagenation.PrevButton,
-            spriteBG : Setting.List.Pagenation.PrevButton,
-            texture : null,
-            mode : GenericButton.Mode.Circle,
-            color : Setting.List.Pagenation.PrevColor,
-            locale : false,
-            parent : this.controller.buttonLayer.transform,
-            position :Setting.List.Pagenation.PrevPosition+ (mResource.Instance.scene.isLandscape ? Setting.List.Pagenation.LandscapePosition : Vector3.zero)
+            0 ,
+            gameObject,
+            "setPrev",
+            Setting.List.Pagenation.PrevButton,
+            Setting.List.Pagenation.PrevButton,
+            null,
+            GenericButton.Mode.Circle,
+            Setting.List.Pagenation.PrevColor,
+            false,
+            this.controller.buttonLayer.transform,
+            Setting.List.Pagenation.PrevPosition+ (mResource.Instance.scene.isLandscape ? Setting.List.Pagenation.LandscapePosition : Vector3.zero)
         );
         this.nextButton = GenericButton.Initialize(
-            ID : 0 ,
-            target : gameObject,
-            function : "setNext",
-            spriteName : Setting.List.Pagenation.NextButton,
-            spriteBG : Setting.List.Pagenation.NextButton,
-            texture : null,
-            mode : GenericButton.Mode.Circle,
-            color : Setting.List.Pagenation.NextColor,
-            locale : false,
-            parent : this.controller.buttonLayer.transform,
-            position : Setting.List.Pagenation.NextPosition+ (mResource.Instance.scene.isLandscape ? Setting.List.Pagenation.LandscapePosition : Vector3.zero)
+            0 ,
+            gameObject,
+            "setNext",
+            Setting.List.Pagenation.NextButton,
+            Setting.List.Pagenation.NextButton,
+            null,
+            GenericButton.Mode.Circle,
+            Setting.List.Pagenation.NextColor,
+            false,
+            this.controller.buttonLayer.transform,
+            Setting.List.Pagenation.NextPosition+ (mResource.Instance.scene.isLandscape ? Setting.List.Pagenation.LandscapePosition : Vector3.zero)
         );
         this.nextButton.transform.localScale= this.prevButton.transform.localScale= Setting.List.Pagenation.CircleButtonScale;
         this.sortButton = GenericButton.Initialize(
-            ID : 0 ,
-            target : gameObject,
-            function : "setSort",
-            spriteName : null,
-            spriteBG : Localization.Get(ModeData.SortModeName[(int)sortMode]),
-            texture : null,
-            mode : GenericButton.Mode.SortButton,
-            color : Setting.List.Pagenation.SortColor,
-            locale : false,
-            parent : this.controller.buttonLayer.transform,
-            position : Setting.List.Pagenation.SortPosition+ (mResource.Instance.scene.isLandscape ? Setting.Common.LandscapeOffset : Vector3.zero)
+            0 ,
+            gameObject,
+            "setSort",
+            null,
+            Localization.Get(ModeData.SortModeName[(int)sortMode]),
+            null,
+            GenericButton.Mode.SortButton,
+            Setting.List.Pagenation.SortColor,
+            false,
+            this.controller.buttonLayer.transform,
+            Setting.List.Pagenation.SortPosition+ (mResource.Instance.scene.isLandscape ? Setting.Common.LandscapeOffset : Vector3.zero)
         );
         mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile ,UIBasicSprite.Flip.Vertically , mLayout.setSprite(Setting.StatusFusionMaterialSelect.Background.clone.set(contents.transform)));
         this.controller.footerModule.setAllDisable();
 
         // アイテムグリッドの生成
         this.grid = ScrollListModule.Initialize(
-            ID: ID + seek.ToString() + sortMode.ToString() ,
-            Type : ScrollListModule.Type.FusionList ,
-            target : gameObject ,
-            function : "setSelect" ,
-            Grid : Setting.StatusFusionMaterialSelect.GridView ,
-            parent : contents.transform,
-            gridposition : new Vector3(400,550,0) ,
-            controller : controller,
-            locale : true
+            ID + seek.ToString() + sortMode.ToString() ,
+            ScrollListModule.Type.FusionList ,
+            gameObject ,
+            "setSelect" ,
+            Setting.StatusFusionMaterialSelect.GridView ,
+            contents.transform,
+            new Vector3(400,550,0) ,
+            controller,
+            true
             ).setGesture(gameObject ,"setGesture");
         // setList marks picked items and disableList marks the base item, which cannot be chosen
         // as its own material.
         this.grid.add(
-            data : data ,
-            FlagSetIDList : setList ,
-            FlagDisableIDList : disableList
+            data ,
+            setList ,
+            disableList
         );
         this.grid.setShow( true);
         this.unitView = UnitViewModule.Initialize(
-            page: gameObject ,
-            function : "setSelect",
-            setData : materialChara,
-            parent :contents.transform ,
-            position : new Vector3 ( 260 , 905 , 0 ) ,
-            controller :controller
+            gameObject ,
+            "setSelect",
+            materialChara,
+            contents.transform ,
+            new Vector3 ( 260 , 905 , 0 ) ,
+            controller
         );
         this.unitView.transform.localScale = new Vector3(0.8f,0.8f,1);
 
@@ -218,30 +218,30 @@ public class StatusFusionMaterialSelectMD : PageModule
         base.setUpdate(mode);
 
         this.grid = ScrollListModule.Initialize(
-            ID: ID + seek.ToString() + sortMode.ToString() ,
-            Type : ScrollListModule.Type.FusionList ,
-            target : gameObject ,
-            function : "setSelect" ,
-            Grid : Setting.StatusFusionMaterialSelect.GridView ,
-            parent : contents.transform,
-            gridposition : new Vector3(400,550,0) ,
-            controller : controller,
-            locale : true
+            ID + seek.ToString() + sortMode.ToString() ,
+            ScrollListModule.Type.FusionList ,
+            gameObject ,
+            "setSelect" ,
+            Setting.StatusFusionMaterialSelect.GridView ,
+            contents.transform,
+            new Vector3(400,550,0) ,
+            controller,
+            true
             ).setGesture(gameObject ,"setGesture");
         this.grid.add(
-            data : data ,
-            FlagSetIDList : setList ,
-            FlagDisableIDList : disableList
+            data ,
+            setList ,
+            disableList
         );
         this.grid.setShow( true);
         mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile ,UIBasicSprite.Flip.Vertically , mLayout.setSprite(Setting.StatusFusionMaterialSelect.Background.clone.set(contents.transform)));
         this.unitView = UnitViewModule.Initialize(
-            page: gameObject ,
-            function : "setSelect",
-            setData : materialChara,
-            parent :contents.transform ,
-            position : new Vector3 ( 260 , 905 , 0 ) ,
-            controller :controller
+            gameObject ,
+            "setSelect",
+            materialChara,
+            contents.transform ,
+            new Vector3 ( 260 , 905 , 0 ) ,
+            controller
         );
         this.unitView.transform.localScale = new Vector3(0.8f,0.8f,1);
 
@@ -635,12 +635,12 @@ public class StatusFusionMaterialSelectMD : PageModule
             GameObject.Destroy(this.unitView.gameObject);
         }
         this.unitView = UnitViewModule.Initialize(
-            page: gameObject ,
-            function : "setSelect",
-            setData : materialChara,
-            parent :contents.transform ,
-            position : new Vector3 ( 260 , 905 , 0 ) ,
-            controller :controller
+            gameObject ,
+            "setSelect",
+            materialChara,
+            contents.transform ,
+            new Vector3 ( 260 , 905 , 0 ) ,
+            controller
         );
         this.unitView.transform.localScale = new Vector3(0.8f,0.8f,1);
     }

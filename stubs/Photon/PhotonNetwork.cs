@@ -20,7 +20,7 @@ public static class PhotonNetwork
 	public static bool connected { get; private set; }
 	public static bool insideLobby { get; private set; }
 	public static Room room { get; private set; }
-	public static PhotonPlayer player { get; private set; } = new PhotonPlayer();
+	public static PhotonPlayer player { get; } = new PhotonPlayer();
 
 	public static bool inRoom {
 		get { return room != null; }

@@ -81,7 +81,7 @@ namespace UnityEngine
 	/// Resources.Load: a TextAsset is the file of that path under $GAME_RESOURCES (default "Resources"), any extension.
 	/// A path whose last part names a MonoBehaviour class of the loaded assemblies gives a game object of that name carrying it
 	/// (the prefab the editor would hold); a Component type asked for gives a game object carrying it; other art is a blank object
-	/// of the asked type. Loaded assets are kept, so a path loads the same object each time.
+	/// of the asked type (a blank texture when no type is asked for). Loaded assets are kept, so a path loads the same object each time.
 	/// </summary>
 	public static class Resources
 	{
@@ -127,16 +127,20 @@ namespace UnityEngine
 			return Placeholder(last, type);
 		}
 
-		/// <summary>What the editor would hold for an asset that is not here: a prefab of a script class, or blank art.</summary>
+		/// <summary>
+		/// What the editor would hold for an asset that is not here: a prefab of a script class, or blank art
+		/// (a blank texture when no type is asked for and no script class has the name).
+		/// </summary>
 		internal static Object Placeholder(string last, Type type)
 		{
-			if (type == typeof(Object) || type == typeof(GameObject)) {
+			Type script = type == typeof(Object) || type == typeof(GameObject) ? Lifecycle.FindType(last, typeof(MonoBehaviour)) : null;
+			if (script != null || type == typeof(GameObject)) {
 				GameObject go = GameObject.CreateAsset(last);
-				Type script = Lifecycle.FindType(last, typeof(MonoBehaviour));
 				if (script != null) go.CreateComponent(script);
 				go.WakeTree();
 				return go;
 			}
+			if (type == typeof(Object)) type = typeof(Texture2D);
 			if (typeof(Component).IsAssignableFrom(type)) {
 				GameObject go = GameObject.CreateAsset(last);
 				Component c = type == typeof(Transform) ? go.transform : go.CreateComponent(type);

@@ -23,10 +23,10 @@ namespace UnityEngine
 			}
 			return EngineLoop.StartCoroutine(this, routine, null);
 		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null, false); }
-		Coroutine StartCoroutine(string methodName, object value, bool hasValue)
+		/// <summary>Starts the coroutine method of that name (public or not); StopCoroutine(name) stops it.</summary>
+		public Coroutine StartCoroutine(string methodName)
 		{
-			IEnumerator e = Lifecycle.Invoke(this, methodName, value, hasValue) as IEnumerator;
+			IEnumerator e = Lifecycle.Invoke(this, methodName, null, false) as IEnumerator;
 			if (e == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			Coroutine c = StartCoroutine(e);
 			if (c != null) c.methodName = methodName;
