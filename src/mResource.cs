@@ -1641,7 +1641,7 @@ public class mResource : MonoBehaviour
 				continue;
 			}
 
-			string query = ("S" + pair.Value.music.sound).Replace(".mp3", "unity3d").ToLower();
+			string query = ("S" + pair.Value.music.sound).Replace(".mp3", ".unity3d").ToLower();
 
 			if (DL.downloadList.Contains("S" + pair.Value.music.sound))
 			{
@@ -1668,7 +1668,7 @@ public class mResource : MonoBehaviour
 					continue;
 				}
 
-				query = pair.Value.music.sound.Replace(".mp3", "unity3d").ToLower();
+				query = pair.Value.music.sound.Replace(".mp3", ".unity3d").ToLower();
 
 				if (DL.downloadList.Contains(pair.Value.music.sound))
 				{

@@ -112,7 +112,19 @@ public class UIAtlas : MonoBehaviour
 
 	public Material spriteMaterial { get { return material; } }
 
-	public Texture texture { get { return material != null ? material.mainTexture : null; } }
+	// An atlas loaded without its art (every placeholder here) gets blank art, as the engine's assets do.
+	[System.NonSerialized] Texture mBlank;
+
+	/// <summary>The atlas texture: its material's, or a blank one when the atlas has no art.</summary>
+	public Texture texture
+	{
+		get
+		{
+			if (material != null && material.mainTexture != null) return material.mainTexture;
+			if (mBlank == null) mBlank = new Texture();
+			return mBlank;
+		}
+	}
 
 	/// <summary>The sprite of that name, or null when the atlas has none.</summary>
 	public UISpriteData GetSprite(string name)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not Unity): Resources and the asset types (TextAsset read from $GAME_RESOURCES, prefabs made from script class names, blank art).
+// Stand-in for the Unity engine (not Unity): Resources and the asset types (TextAsset read from $GAME_RESOURCES, prefabs made from script class names or a .prefab file, blank art).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -80,7 +80,8 @@ namespace UnityEngine
 	/// <summary>
 	/// Resources.Load: a TextAsset is the file of that path under $GAME_RESOURCES (default "Resources"), any extension.
 	/// A path whose last part names a MonoBehaviour class of the loaded assemblies gives a game object of that name carrying it
-	/// (the prefab the editor would hold); a Component type asked for gives a game object carrying it; other art is a blank object
+	/// (the prefab the editor would hold), and so does a file `path.prefab` listing the component classes, one a line (a prefab whose
+	/// name is no class, e.g. an atlas); a Component type asked for gives a game object carrying it; other art is a blank object
 	/// of the asked type (a blank texture when no type is asked for). Loaded assets are kept, so a path loads the same object each time.
 	/// </summary>
 	public static class Resources
@@ -124,7 +125,17 @@ namespace UnityEngine
 			last = last.Substring(last.LastIndexOf('/') + 1);
 			if (type.IsAssignableFrom(typeof(TextAsset)) && file != null) return new TextAsset(last, File.ReadAllBytes(file));
 			if (type == typeof(TextAsset)) return null;
+			if (file != null && file.EndsWith(".prefab") && type == typeof(GameObject)) return Prefab(last, File.ReadAllText(file));
 			return Placeholder(last, type);
+		}
+
+		/// <summary>A prefab from its description (a .prefab file or a bundle entry): its component classes, one a line.</summary>
+		internal static GameObject Prefab(string name, string classes)
+		{
+			GameObject go = GameObject.CreateAsset(name);
+			foreach (string c in classes.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0)) go.CreateComponent(Lifecycle.FindType(c, typeof(Component)));
+			go.WakeTree();
+			return go;
 		}
 
 		/// <summary>

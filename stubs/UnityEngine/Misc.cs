@@ -11,14 +11,15 @@ namespace UnityEngine
 
 	public delegate void AndroidJavaRunnable();
 
-	/// <summary>A device bridge: there is no Java here, calls do nothing and return defaults.</summary>
+	/// <summary>A device bridge: there is no Java here, calls do nothing and return defaults; a static Java object
+	/// (the current activity) is a blank bridge object, as a device always has one.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
 		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T GetStatic<T>(string fieldName) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default(T); }
 		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject

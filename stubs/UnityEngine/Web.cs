@@ -2,7 +2,8 @@
 //
 // AssetBundle file format of this stand-in (not Unity's): UTF-8 text "SIAB1" (5 bytes), then an int32 count, then per asset
 // a BinaryWriter string (length-prefixed UTF-8 name, e.g. "SkillData.csv" or "data/SkillData.csv"), an int32 length and the bytes.
-// AssetBundle.Build writes such a file from names and bytes.
+// AssetBundle.Build writes such a file from names and bytes. An entry loaded as a GameObject is a prefab: its bytes list the
+// component classes, one a line (as a .prefab file under Resources); an empty entry gives the blank asset Resources would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,8 +46,9 @@ namespace UnityEngine
 		/// <summary>The file standing for the URL, or null when the URL has no path.</summary>
 		internal static string LocalPath(string url)
 		{
+			// file:// then the path, with any number of slashes before it (the game writes "file:///" + an absolute path).
+			if (url.StartsWith("file://")) { string p = url.Substring(7).TrimStart('/'); return Path.IsPathRooted(p) ? p : "/" + p; }
 			if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri)) return null;
-			if (uri.IsFile) return uri.LocalPath;
 			string path = Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/');
 			return path.Length == 0 ? null : Path.Combine(ContentRoot, path);
 		}
@@ -144,6 +146,7 @@ namespace UnityEngine
 			if (k == null) return null;
 			string shortName = Path.GetFileNameWithoutExtension(k.Replace('\\', '/'));
 			if (type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(shortName, assets[k]);
+			if (type == typeof(GameObject) && assets[k].Length > 0) return Resources.Prefab(shortName, Encoding.UTF8.GetString(assets[k]));
 			return Resources.Placeholder(shortName, type);
 		}
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
