@@ -1,7 +1,7 @@
 // The start (not part of the game): does the engine's part for the first scene, as Unity does when it loads it, and no more.
 // It builds what the content server would hold from the repo's own files, creates the objects the scene holds and the code
 // finds, adds SceneController last (its Awake is the game's first line), then runs the engine stand-in's loop and reads the
-// user's commands (README, "Start"): tap <name or path>, back, type <text>, wait <frames>, screen.
+// user's commands (README, "Start"): tap <name or path>, back, type <text>, wait <frames or name>, screen.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -15,14 +15,19 @@ using UnityStandardAssets.ImageEffects;
 
 public static class Start
 {
-	/// <summary>Frames a tap waits for its object to appear (10 s).</summary>
-	const int TapWait = 600;
+	/// <summary>How long a tap (or a wait for a name) waits for its object to appear (the first boot downloads for a while).</summary>
+	static readonly TimeSpan TapWait = TimeSpan.FromSeconds(30);
+	/// <summary>Milliseconds a frame lasts at least: 16 (real time) for a user at a terminal, 1 for a command file. The game's
+	/// background threads (mTaskManager) step every 100 ms of real time, so frames must not race far ahead of them.</summary>
+	public static int FrameTime = 1;
+	/// <summary>Half a second: a user looks that long after a tap or the back key, and at a target before touching it.</summary>
+	const int AfterTap = 30;
 
 	public static int Main(string[] args)
 	{
 		Content();
 		Scene();
-		if (args.Length == 0 && !Console.IsInputRedirected) Live();
+		if (args.Length == 0 && !Console.IsInputRedirected) { FrameTime = 16; Live(); }
 		else foreach (string line in args.Length > 0 ? File.ReadLines(args[0]) : ReadAll(Console.In)) {
 			if (EngineLoop.Quit) break;
 			Console.WriteLine("> " + line);
@@ -44,9 +49,8 @@ public static class Start
 		bool ended = false;
 		new Thread(() => { foreach (string l in ReadAll(Console.In)) lines.Enqueue(l); ended = true; }) { IsBackground = true }.Start();
 		while (!EngineLoop.Quit && !(ended && lines.IsEmpty)) {
-			if (lines.TryDequeue(out string line)) { Do(line); continue; }
-			EngineLoop.Frame();
-			Thread.Sleep(16);
+			if (lines.TryDequeue(out string line)) Do(line);
+			else Frame();
 		}
 	}
 
@@ -121,46 +125,84 @@ public static class Start
 		return new GameObject("SceneController").AddComponent<SceneController>();
 	}
 
+	static void Frame()
+	{
+		EngineLoop.Frame();
+		Thread.Sleep(FrameTime);
+	}
+
+	static void Run(int frames)
+	{
+		for (int i = 0; i < frames && !EngineLoop.Quit; i++) Frame();
+	}
+
+	/// <summary>Runs frames until the target can be tapped (see Find) and has been so for half a second, as a user sees it
+	/// before touching it (a window ignores touches while it opens); at most TapWait. Returns it or null.</summary>
+	static GameObject Await(string target)
+	{
+		GameObject go = null;
+		var waited = System.Diagnostics.Stopwatch.StartNew();
+		for (int seen = 0; seen < AfterTap && waited.Elapsed < TapWait && !EngineLoop.Quit; Frame()) {
+			GameObject now = Find(target);
+			seen = now != null && now == go ? seen + 1 : 0;
+			go = now;
+		}
+		return go != null && go == Find(target) ? go : null;
+	}
+
 	/// <summary>Runs one command; false when it could not be done.</summary>
 	public static bool Do(string line)
 	{
 		string[] w = line.Trim().Split(new[] { ' ' }, 2);
 		string arg = w.Length > 1 ? w[1] : "";
+		if (w[0].Length == 0 || w[0].StartsWith("#")) return true;
 		switch (w[0]) {
-			case "": case "#": return true;
-			case "wait": EngineLoop.Run(int.Parse(arg)); return true;
+			case "wait":
+				if (int.TryParse(arg, out int frames)) Run(frames);
+				else if (Await(arg) == null) { Console.WriteLine("not on the screen: " + arg); return false; }
+				return true;
 			case "screen": Console.Write(Screen()); return true;
-			case "type": UICamera.Type(arg); EngineLoop.Frame(); return true;
+			case "type":
+				UIInput input = UICamera.selectedObject != null ? UICamera.selectedObject.GetComponent<UIInput>() : null;
+				if (input == null) { Console.WriteLine("no input selected: tap one first"); return false; }
+				input.value = "";
+				UICamera.Type(arg);
+				Frame();
+				return true;
 			case "back":
 				Input.PressKey(KeyCode.Escape);
-				EngineLoop.Frame();
+				Frame();
 				Input.ReleaseKey(KeyCode.Escape);
-				EngineLoop.Frame();
+				Run(AfterTap);
 				return true;
 			case "tap":
-				GameObject go = null;
-				EngineLoop.RunUntil(() => (go = Find(arg)) != null, TapWait);
+				GameObject go = Await(arg);
 				if (go == null || !UICamera.Press(go)) { Console.WriteLine("nothing to tap: " + arg); return false; }
-				EngineLoop.Run(5);
+				Run(5);
 				UICamera.Release();
-				EngineLoop.Frame();
+				Run(AfterTap);
 				return true;
 			default:
-				if (w[0].StartsWith("#")) return true;
-				Console.WriteLine("commands: tap <name or path>, back, type <text>, wait <frames>, screen");
+				Console.WriteLine("commands: tap <name or path>, back, type <text>, wait <frames or name>, screen");
 				return false;
 		}
 	}
 
-	/// <summary>The last tappable active object under the UI root whose path ends with the given name or path.</summary>
+	/// <summary>What a finger on the target hits: the target (the last active object under the UI root whose path ends with
+	/// the given name or path, or that carries a component of that name, e.g. UIInput) or, when it takes no touch (a label on
+	/// a button), its nearest ancestor that does.</summary>
 	public static GameObject Find(string target)
 	{
 		GameObject found = null;
 		Walk((go, path, depth) => {
-			if ((path == target || path.EndsWith("/" + target)) && go.GetComponents<Collider>().Any(c => c.enabled)) found = go;
+			if (path != target && !path.EndsWith("/" + target) && go.GetComponent(target) == null) return;
+			for (Transform t = go.transform; t != null; t = t.parent)
+				if (Touchable(t.gameObject)) { found = t.gameObject; return; }
 		});
 		return found;
 	}
+
+	static bool Touchable(GameObject go) { return go.GetComponents<Collider>().Any(c => c.enabled); }
 
 	/// <summary>The screen: the active objects under the UI root in tree order, with their labels' text; * marks what can be tapped.</summary>
 	public static string Screen()
@@ -169,7 +211,7 @@ public static class Start
 		Walk((go, path, depth) => {
 			UILabel label = go.GetComponent<UILabel>();
 			s.Append(new string(' ', depth * 2)).Append(go.name);
-			if (go.GetComponents<Collider>().Any(c => c.enabled)) s.Append(" *");
+			if (Touchable(go)) s.Append(" *");
 			if (label != null && label.enabled && label.text.Length > 0) s.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
 			s.AppendLine();
 		});

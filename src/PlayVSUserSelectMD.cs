@@ -303,7 +303,7 @@ public class PlayVSUserSelectMD : PageModule{
     /// </summary>
     protected override IEnumerator setInit(bool overwrite=false){
         //初期化待ち
-        yield return StartCoroutine(base.setInit(overwrite));
+        yield return null;
 
         try{
         KiiWrapperResult result;

@@ -10,18 +10,11 @@ public class BetterList<T> : IEnumerable<T>
 	/// <summary>Number of items in the list.</summary>
 	public int size = 0;
 
+	/// <summary>The item at i; as with an array, a slot past size but within the storage reads (and writes) as is.</summary>
 	public T this[int i]
 	{
-		get
-		{
-			if (i < 0 || i >= size) throw new System.ArgumentOutOfRangeException("i");
-			return mBuffer[i];
-		}
-		set
-		{
-			if (i < 0 || i >= size) throw new System.ArgumentOutOfRangeException("i");
-			mBuffer[i] = value;
-		}
+		get { return mBuffer[i]; }
+		set { mBuffer[i] = value; }
 	}
 
 	public IEnumerator<T> GetEnumerator()
@@ -59,9 +52,10 @@ public class BetterList<T> : IEnumerable<T>
 		return false;
 	}
 
+	/// <summary>Removes the item at index; an index outside the list is left alone.</summary>
 	public void RemoveAt(int index)
 	{
-		if (index < 0 || index >= size) throw new System.ArgumentOutOfRangeException("index");
+		if (index < 0 || index >= size) return;
 		--size;
 		System.Array.Copy(mBuffer, index + 1, mBuffer, index, size - index);
 		mBuffer[size] = default(T);

@@ -47,7 +47,7 @@ namespace UnityEngine
 		internal static string LocalPath(string url)
 		{
 			// file:// then the path, with any number of slashes before it (the game writes "file:///" + an absolute path).
-			if (url.StartsWith("file://")) { string p = url.Substring(7).TrimStart('/'); return Path.IsPathRooted(p) ? p : "/" + p; }
+			if (url.StartsWith("file://")) { string p = Uri.UnescapeDataString(url.Substring(7)).TrimStart('/'); return Path.IsPathRooted(p) ? p : "/" + p; }
 			if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri)) return null;
 			string path = Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/');
 			return path.Length == 0 ? null : Path.Combine(ContentRoot, path);

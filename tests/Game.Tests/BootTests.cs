@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The boot jobs (shared/gaps/boot-and-jobs.md §7, jobs 1-3) through the start program (example/): it does the engine's
+/// part for the first scene, then takes a user's commands. Each test is a fresh install: its own persistentDataPath and
+/// Kii store; the repo's Resources and content folders.
+/// </summary>
+[Collection("Engine")]
+public class BootTests
+{
+	static string Root()
+	{
+		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+			if (File.Exists(Path.Combine(d.FullName, "example", "newuser.txt"))) return d.FullName;
+		throw new DirectoryNotFoundException("example/newuser.txt");
+	}
+
+	static void Install()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(Root(), "Resources"));
+		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(Root(), "content"));
+		Environment.SetEnvironmentVariable("GAME_DATA", data);
+		Environment.SetEnvironmentVariable("KII_DATA", Path.Combine(data, "kii"));
+	}
+
+	/// <summary>The app starts: the first scene is loaded.</summary>
+	static void Launch()
+	{
+		EngineLoop.Reset();
+		Start.Content();
+		Start.Scene();
+	}
+
+	/// <summary>The app is closed, as the program ends.</summary>
+	static void Close()
+	{
+		Application.Quit();
+		EngineLoop.Reset();
+	}
+
+	static void Do(params string[] commands)
+	{
+		foreach (string c in commands) Assert.True(Start.Do(c), c);
+	}
+
+	static void NewUser()
+	{
+		Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")));
+	}
+
+	static int Users()
+	{
+		string accounts = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("KII_DATA"), "accounts.json"));
+		return accounts.Split("\"Displayname\"").Length - 1;
+	}
+
+	[Fact]
+	public void TheFirstStartDownloadsTheBaseDataAndShowsTheTitle()
+	{
+		Install();
+		Launch();
+		Do("wait TouchToStart", "wait 300");
+
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<TitleController>());
+		Assert.Contains("\"Ver. 1.3.3\"", Start.Screen());
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "mainatlas.unity3d")));
+		Assert.True(Setting.Music.Data.ContainsKey("M0000001"));
+		Close();
+	}
+
+	[Fact]
+	public void ANewUserNamesTheAccountAndReachesTheMainPage()
+	{
+		Install();
+		Launch();
+		NewUser();
+
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayMD>());
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<FooterModule>());
+		Assert.Contains("\"Taro\"", Start.Screen());
+		Assert.Equal(2, Users()); // the shared guest account and Taro
+		Close();
+	}
+
+	[Fact]
+	public void TheSecondStartLogsInWithTheSavedToken()
+	{
+		Install();
+		Launch();
+		NewUser();
+		Close();
+
+		Launch();
+		Do("wait TouchToStart", "wait 300", "tap TouchToStart", "wait HomePage");
+
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayMD>());
+		Assert.Contains("\"Taro\"", Start.Screen());
+		Assert.Equal(2, Users()); // no new account
+		Close();
+	}
+}
