@@ -779,7 +779,7 @@ public partial class PlayColSessionUserSelectMD : PageModule {
 			}
 			return n;
 		};
-		yield return StartCoroutine(addTeam(mResource.User.ID, mResource.NetworkController.isMaster || teamCount(1) <= teamCount(2) ? 1 : 2));
+		addTeam(mResource.User.ID, mResource.NetworkController.isMaster || teamCount(1) <= teamCount(2) ? 1 : 2).MoveNext();
 
 		int member = NetworkData.RoomMember[NetworkData.RoomType.ColSession];
 		float time = mResource.Time.time + Setting.www.MatchingTimeout;
@@ -834,8 +834,8 @@ public partial class PlayColSessionUserSelectMD : PageModule {
 					CharaData data = tmpSort[pick].enemy[0];
 					tmpSort.RemoveAt(pick);
 					mResource.NetworkController.data.addUser(data.ID, true, data.isDummy);
-					yield return StartCoroutine(setData(data.ID, data, true, data.isDummy));
-					yield return StartCoroutine(addTeam(data.ID, team));
+					setData(data.ID, data, true, data.isDummy).MoveNext();
+					addTeam(data.ID, team).MoveNext();
 				}
 			}
 			if(teamCount(1) < Count || teamCount(2) < Count)

@@ -618,7 +618,7 @@ public partial class PlayColSingleUserSelectMD : PageModule
 				if (wait < mResource.Time.time) { mResource.Thread.main = setRandomStop(true); yield break; }
 			}
 		}
-		yield return StartCoroutine(addTeam(mResource.User.ID, mResource.NetworkController.isMaster ? 1 : 2));
+		addTeam(mResource.User.ID, mResource.NetworkController.isMaster ? 1 : 2).MoveNext();
 
 		float time						  = mResource.Time.time + Setting.www.MatchingTimeout;
 		while (mResource.NetworkController.data.userActiveCount() < 2 && time > mResource.Time.time)
@@ -661,8 +661,8 @@ public partial class PlayColSingleUserSelectMD : PageModule
 			CharaData enemyData				  = tmpSort[Random.Range(0, Mathf.Min(Count, tmpSort.Count))].enemy[0];
 
 			mResource.NetworkController.data.addUser(enemyData.ID, true, enemyData.isDummy);
-			yield return StartCoroutine(setData(enemyData.ID, enemyData, true, enemyData.isDummy));
-			yield return StartCoroutine(addTeam(enemyData.ID, 2));
+			setData(enemyData.ID, enemyData, true, enemyData.isDummy).MoveNext();
+			addTeam(enemyData.ID, 2).MoveNext();
 		}
 		mResource.Thread.main				  = setRandomEnd();
 	}
