@@ -117,12 +117,18 @@ public static class Start
 		panel.AddComponent<UIPanel>();
 		new GameObject("mTaskManager").AddComponent<mTaskManager>();
 		new GameObject("AdController").AddComponent<AdController>();
+		// SceneController is the first class loaded: it wakes before mNetworkController, whose Awake turns its object off.
+		GameObject scene = new GameObject("SceneController");
+		scene.SetActive(false);
 		GameObject network = new GameObject("mNetworkController");
+		network.transform.parent = scene.transform;
 		network.AddComponent<PhotonView>();
 		network.AddComponent<mNetworkController>();
 		new GameObject("PushReceiver").AddComponent<PushReceiver>();
 		new GameObject("KiiPushPlugin").AddComponent<KiiPushPlugin>();
-		return new GameObject("SceneController").AddComponent<SceneController>();
+		SceneController controller = scene.AddComponent<SceneController>();
+		scene.SetActive(true);
+		return controller;
 	}
 
 	static void Frame()

@@ -211,7 +211,7 @@ public class ItemCodeMD : PageModule {
 			else {
 				query = new KiiQuery (KiiClause.Equals ("Code", code));
 				query.Limit = 1;
-				KiiWrapperResult result = KiiWrapper.Bucket (Setting.Bucket.App.ItemCodeList, KiiWrapper.SaveLevel.UnSaveAndKeep).Query (query, string.Empty, ModeData.SortMode.None);
+				KiiWrapperResult result = KiiWrapper.Bucket (Setting.Bucket.App.ItemCodeList, KiiWrapper.SaveLevel.Save).Query (query, string.Empty, ModeData.SortMode.None);
 				if (result != null && result.Count > 0) {
 					mResource.Thread.main = showError ("ThisCodeUsed");
 					yield break;

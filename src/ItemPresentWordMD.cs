@@ -236,7 +236,7 @@ public class ItemPresentWordMD : PageModule
 			// すでにゲット済みの場合
 			query = new KiiQuery(KiiClause.Equals("Code", code));
 			query.Limit = 1;
-			KiiWrapperResult result = KiiWrapperUser.Bucket(Setting.Bucket.User.ItemCodeList, KiiWrapper.SaveLevel.UnSaveAndKeep).Query(query, string.Empty, ModeData.SortMode.None);
+			KiiWrapperResult result = KiiWrapperUser.Bucket(Setting.Bucket.User.ItemCodeList, KiiWrapper.SaveLevel.Save).Query(query, string.Empty, ModeData.SortMode.None);
 			if (result != null && result.Count > 0)
 			{
 				mResource.Thread.main = showError("ThisWordUsed");

@@ -137,7 +137,7 @@ public class PlayColFamousUserSelectMD : PageModule
 			Localization.Get("ColFamousPlayerVS"),
 			data, 
 			new mButton("yes", Localization.Get("YES"), "SubmitIcon"),
-			new mButton("no", Localization.Get("NO"), "CloseIcon")));
+			new mButton("no", Localization.Get("NO"), "CloseIcon")), WindowController.WindowOption.Show);
 	}
 
 

@@ -209,7 +209,7 @@ public class PlayColSessionUserMediaMemberMD : PageModule {
 		this.selectUri = uri;
 		// selectUri is kept for the confirmation callback and for the later steps that read the
 		// same entry.
-		WindowController.Init("UserInfomation", new UserInfomationWindow(this.gameObject, "setSelectConfimation", Localization.Get("ColBattleRequestConfimation"), this.data.data[this.selectUri], new mButton("yes", Localization.Get("YES"), "SubmitIcon"), new mButton("no", Localization.Get("NO"), "CloseIcon")));
+		WindowController.Init("UserInfomation", new UserInfomationWindow(this.gameObject, "setSelectConfimation", Localization.Get("ColBattleRequestConfimation"), this.data.data[this.selectUri], new mButton("yes", Localization.Get("YES"), "SubmitIcon"), new mButton("no", Localization.Get("NO"), "CloseIcon")), WindowController.WindowOption.Show);
 	}
 
 	public void setSelectConfimation(string mode){

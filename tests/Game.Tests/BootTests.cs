@@ -12,14 +12,14 @@ using Xunit;
 [Collection("Engine")]
 public class BootTests
 {
-	static string Root()
+	internal static string Root()
 	{
 		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
 			if (File.Exists(Path.Combine(d.FullName, "example", "newuser.txt"))) return d.FullName;
 		throw new DirectoryNotFoundException("example/newuser.txt");
 	}
 
-	static void Install()
+	internal static void Install()
 	{
 		string data = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(Root(), "Resources"));
@@ -29,7 +29,7 @@ public class BootTests
 	}
 
 	/// <summary>The app starts: the first scene is loaded.</summary>
-	static void Launch()
+	internal static void Launch()
 	{
 		EngineLoop.Reset();
 		Start.Content();
@@ -37,18 +37,18 @@ public class BootTests
 	}
 
 	/// <summary>The app is closed, as the program ends.</summary>
-	static void Close()
+	internal static void Close()
 	{
 		Application.Quit();
 		EngineLoop.Reset();
 	}
 
-	static void Do(params string[] commands)
+	internal static void Do(params string[] commands)
 	{
 		foreach (string c in commands) Assert.True(Start.Do(c), c);
 	}
 
-	static void NewUser()
+	internal static void NewUser()
 	{
 		Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")));
 	}

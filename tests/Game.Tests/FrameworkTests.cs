@@ -32,6 +32,16 @@ public class FrameworkTests
 		foreach (string c in File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt"))) Assert.True(Start.Do(c), c);
 	}
 
+	// Frames as the start runs them (at least 1 ms each): the pages load on mTaskManager's threads, which step in real time.
+	static bool Until(Func<bool> done)
+	{
+		for (int i = 0; i < 12000 && !done(); i++) {
+			EngineLoop.Frame();
+			System.Threading.Thread.Sleep(1);
+		}
+		return done();
+	}
+
 	static PageController Pages()
 	{
 		return UnityEngine.Object.FindObjectOfType<PageController>();
@@ -45,18 +55,18 @@ public class FrameworkTests
 	public void TheNextPageGetsThePageDataAndBackGivesItBack()
 	{
 		NewUserOnThePlayPage();
-		Assert.True(EngineLoop.RunUntil(() => Pages() != null && Pages().nowPage is PlayMD && mResource.Status.chk(Setting.Flag.Control.Enable), 3000), "no Play page");
+		Assert.True(Until(() => Pages() != null && Pages().nowPage is PlayMD && mResource.Status.chk(Setting.Flag.Control.Enable)), "no Play page");
 		Assert.False(string.IsNullOrEmpty(mResource.User.ID));
 
 		mResource.Mode.set("ListSeekCount", 3);
 		Pages().loadModule(ModeData.Mode.Other);
-		Assert.True(EngineLoop.RunUntil(() => Pages().nowPage is OtherMD && mResource.Status.chk(Setting.Flag.Control.Enable), 3000), "no Other page");
+		Assert.True(Until(() => Pages().nowPage is OtherMD && mResource.Status.chk(Setting.Flag.Control.Enable)), "no Other page");
 		Assert.Equal(ModeData.Mode.Other, mResource.Mode.mode);
 		Assert.Equal(3, mResource.Mode.get<int>("ListSeekCount"));
 		Assert.Equal(0, mResource.Mode.now<int>("ListSeekCount"));
 
 		Pages().backModule();
-		Assert.True(EngineLoop.RunUntil(() => Pages().nowPage is PlayMD && mResource.Status.chk(Setting.Flag.Control.Enable), 3000), "Back did not reopen the Play page");
+		Assert.True(Until(() => Pages().nowPage is PlayMD && mResource.Status.chk(Setting.Flag.Control.Enable)), "Back did not reopen the Play page");
 		Assert.Equal(ModeData.Mode.Play, mResource.Mode.mode);
 		Assert.Equal(3, mResource.Mode.now<int>("ListSeekCount"));
 		Assert.Empty(mResource.Mode.pastMode);

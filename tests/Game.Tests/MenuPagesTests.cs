@@ -19,7 +19,11 @@ public class MenuPagesTests
 		throw new DirectoryNotFoundException("example/newuser.txt");
 	}
 
-	/// <summary>A fresh install: the first scene, then a new user (example/newuser.txt) to the Play page.</summary>
+	/// <summary>
+	/// A fresh install: the first scene, then a new user (example/newuser.txt) to the Play page. The app settings read
+	/// at login (made on the empty server by UserData.NewAppData) get the Prizm piece cap the pages read
+	/// (UserData.maxPrizmPiece), which that default lacks, as the operators would set it.
+	/// </summary>
 	static void NewUser()
 	{
 		string device = Path.Combine(Path.GetTempPath(), "pages-" + Guid.NewGuid().ToString("N"));
@@ -32,6 +36,7 @@ public class MenuPagesTests
 		Start.Scene();
 		foreach (string c in File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt"))) Assert.True(Start.Do(c), c);
 		Shown<PlayMD>();
+		mResource.User.apps["MaxPrizmPiece"] = "9999";
 	}
 
 	static PageController Pages() { return UnityEngine.Object.FindObjectOfType<PageController>(); }
@@ -72,7 +77,7 @@ public class MenuPagesTests
 	/// <summary>A finger on what shows text (a button, a list entry), once it takes touches; e.g. the footer's "UnitPage".</summary>
 	static void Tap(string text)
 	{
-		Assert.True(Start.Do("tap " + text), "nothing to tap: " + text + "; windows " + Windows());
+		Assert.True(Start.Do("tap " + text), "nothing to tap: " + text + "; windows " + Windows() + "\n" + Start.Screen());
 	}
 
 	/// <summary>Waits for a window showing text and taps its button answer.</summary>
@@ -118,10 +123,12 @@ public class MenuPagesTests
 		mResource.User.Refresh();
 		Assert.Equal(900, mResource.User.gold);
 	}
-	/// <summary>Types text into the page's input (tapped first, as a finger selects it).</summary>
+	/// <summary>Types text into the page's first input box (tapped first, as a finger selects it); typing on past a
+	/// full box goes on in the next, as the boxes move the focus.</summary>
 	static void Type(string text)
 	{
-		Tap("UIInput");
+		UIInput box = UnityEngine.Object.FindObjectsOfType<UIInput>().First();
+		Assert.True(UICamera.Click(box.gameObject), "no input");
 		Assert.True(Start.Do("type " + text), "type " + text);
 	}
 
@@ -145,11 +152,129 @@ public class MenuPagesTests
 		Assert.True(Until(() => Pages().nowPage is ItemPresentWordMD && Ready() && mResource.User.prizm_free == prizm + 5), "no Prizm; windows " + Windows());
 		Assert.Equal(1, Count(Setting.Bucket.User.ItemCodeList));
 
+		Assert.True(Start.Do("back"));
+		Shown<OtherGiftMenuMD>();
+		Tap("PresentWord");
+		Shown<ItemPresentWordMD>();
 		Type("GIFTWORD");
 		Tap("Submit");
 		Answer("ThisWordUsed", "CLOSE");
 		Assert.Equal(prizm + 5, mResource.User.prizm_free);
 		Assert.Equal(1, Count(Setting.Bucket.User.ItemCodeList));
+	}
+
+	/// <summary>
+	/// Job 35: the item code. Other, Gift, ItemCode: the code of the Present and CodeList tables typed into its three
+	/// boxes (CODE-AAAA-0001, 3 Prizm pieces) gives its pieces once; the same code again is refused as used.
+	/// </summary>
+	[Fact]
+	public void AnItemCodeGivesItsPrizmPiecesOnceAndIsRefusedTheSecondTime()
+	{
+		NewUser();
+		int pieces = mResource.User.prizm_piece;
+		Tap("OtherPage");
+		Shown<OtherMD>();
+		Tap("GiftPage");
+		Shown<OtherGiftMenuMD>();
+		Tap("ItemCode");
+		Shown<ItemCodeMD>();
+		Type("CODEAAAA0001");
+		Tap("Submit");
+		Assert.True(Until(() => Pages().nowPage is ItemCodeMD && Ready() && mResource.User.prizm_piece == pieces + 3), "no pieces; windows " + Windows());
+
+		Assert.True(Start.Do("back"));
+		Shown<OtherGiftMenuMD>();
+		Tap("ItemCode");
+		Shown<ItemCodeMD>();
+		Type("CODEAAAA0001");
+		Tap("Submit");
+		Answer("ThisCodeUsed", "CLOSE");
+		Assert.Equal(pieces + 3, mResource.User.prizm_piece);
+	}
+
+	/// <summary>
+	/// Job 29: buying Prizm. Shop, PrizmShop: the Prizm list of the store; a pack tapped goes to the store, which
+	/// (the stand-in has none) ends it unpaid: no Prizm is credited and the list stays open until closed.
+	/// </summary>
+	[Fact]
+	public void APrizmPurchaseTheStoreLeavesUnpaidCreditsNothing()
+	{
+		NewUser();
+		int prizm = mResource.User.prizm_free + mResource.User.prizm_charge;
+		Tap("ShopPage");
+		Shown<ShopMD>();
+		Tap("PrizmShop");
+		Assert.True(Until(() => Windows().Contains("PrizmWindow") && mResource.Status.chk(Setting.Flag.Control.EnableWindow)), "no Prizm list; " + Windows());
+		Tap("9999_prizm005");
+		Assert.True(Until(() => !mResource.Status.chk(Setting.Flag.Process.PurchaseProcess) && !mResource.Loading.isShow), "the purchase did not end");
+		Assert.Equal(prizm, mResource.User.prizm_free + mResource.User.prizm_charge);
+		mResource.User.Refresh();
+		Assert.Equal(prizm, mResource.User.prizm_free + mResource.User.prizm_charge);
+		Answer("PrizmWindow", "CANCEL");
+		Shown<ShopMD>();
+	}
+
+	/// <summary>
+	/// Job 30: refilling stamina. Shop, StaminaShop: the refill window's CURE spends one Prizm and fills the stamina.
+	/// The user has spent stamina and holds Prizm (as after battles and a present).
+	/// </summary>
+	[Fact]
+	public void AStaminaRefillSpendsOnePrizmAndFillsTheStamina()
+	{
+		NewUser();
+		mResource.User.stamina = 10;
+		mResource.User.prizm_free = 3;
+		mResource.User.Update();
+		Tap("ShopPage");
+		Shown<ShopMD>();
+		Tap("StaminaShop");
+		Answer("StaminaResume", "CURE");
+		Answer("StaminaCured", "CLOSE");
+		Assert.Equal(mResource.User.maxStamina, mResource.User.stamina);
+		Assert.Equal(2, mResource.User.prizm_free);
+	}
+
+	/// <summary>
+	/// Job 31: exchanging Prizm pieces. Shop, PrizmExchange: 250 pieces give 2 Prizm for 200 pieces.
+	/// </summary>
+	[Fact]
+	public void APrizmExchangeTurnsEachHundredPiecesIntoOnePrizm()
+	{
+		NewUser();
+		mResource.User.prizm_piece = 250;
+		mResource.User.Update();
+		int prizm = mResource.User.prizm_free;
+		Tap("ShopPage");
+		Shown<ShopMD>();
+		Tap("PrizmExchange");
+		Shown<ShopPrizmExchangeMD>();
+		Tap("PrizmExchangeLabel");
+		Answer("PrizmExchangeConfimation", "YES");
+		Answer("PrizmExchangeSuccess", "CLOSE");
+		Assert.Equal(50, mResource.User.prizm_piece);
+		Assert.Equal(prizm + 2, mResource.User.prizm_free);
+	}
+
+	/// <summary>
+	/// Job 32: the rewarded video. Shop, UnityAds: with no ad filled (the stand-in fills none) the daily lottery is
+	/// drawn all the same: a Prizm or one of the prizes the operators list (AdGetItem, here a tuner) is given, once a day.
+	/// </summary>
+	[Fact]
+	public void TheDailyLotteryIsDrawnOnceWhenNoAdIsFilled()
+	{
+		NewUser();
+		mResource.User.apps["AdGetItem"] = "IU000001";
+		int prizm = mResource.User.prizm_free;
+		int tuners = Count(Setting.Bucket.User.TunerList);
+		Tap("ShopPage");
+		Shown<ShopMD>();
+		Tap("UnityAds");
+		Shown<ShopUnityAdsMD>();
+		Tap("UnityAdsChallenge");
+		Answer("UnityAdsGet", "CLOSE");
+		Shown<ShopMD>();
+		Assert.True(mResource.User.prizm_free > prizm || Count(Setting.Bucket.User.TunerList) > tuners, "no prize");
+		Assert.False(mResource.User.isFukubiki);
 	}
 
 }

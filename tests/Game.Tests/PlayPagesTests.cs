@@ -33,7 +33,7 @@ public class PlayPagesTests
 		Assert.True(Until(() => {
 			TitleMovie title = Object.FindObjectOfType<TitleMovie>();
 			return title != null && title.enabled && mResource.Status.chk(Setting.Flag.Control.Enable);
-		}, 6000), "no title screen");
+		}, 12000), "no title screen");
 		UICamera.Click(Object.FindObjectOfType<TitleMovie>().gameObject);
 		string[] answers = { "OK", "YES", "AGREE", "SkipDownload", "CLOSE" };
 		Assert.True(Until(() => {
@@ -55,6 +55,12 @@ public class PlayPagesTests
 			if (Time.frameCount % 10 == 0 && button != null) UICamera.Click(button.gameObject);
 			return false;
 		}, 600), window + " did not close on " + text + " (window input " + mResource.Status.chk(Setting.Flag.Control.EnableWindow) + ", anime " + mResource.Status.anime() + ")");
+	}
+
+	// The page shown and the windows open, for a failure message.
+	static string Where()
+	{
+		return "page " + (Pages() == null || Pages().nowPage == null ? "none" : Pages().nowPage.GetType().Name) + ", windows " + FrameworkTests.Windows();
 	}
 
 	// Waits until page T is shown and takes input (a page that takes pushes allows them at the end of its entry).
@@ -110,10 +116,17 @@ public class PlayPagesTests
 
 	// Another player, who played on a first device before this one: their user meta (where the supports
 	// come from) and, as the server keeps it, their rating record in each song's user list (where the
-	// rivals come from). Gives that player's ID; the store is left in KII_DATA for the next device.
-	static string OtherPlayer()
+	// rivals come from); their meta may be kept under more IDs too (as more players, or as the famous
+	// players of the table). Gives that player's ID; the store is left in KII_DATA for the next device.
+	static string OtherPlayer(System.Func<System.Collections.Generic.IEnumerable<string>> alsoAs = null)
 	{
 		ToPlayPage();
+		foreach (string other in alsoAs == null ? new string[0] : alsoAs()) {
+			KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save).NewKiiObject();
+			foreach (string key in mResource.User.chara.data.Keys) meta[key] = mResource.User.chara.data[key];
+			meta["ID"] = other;
+			meta.Save(KiiWrapper.SaveLevel.Save);
+		}
 		foreach (string song in Setting.Music.Data.Keys) {
 			KiiWrapperObject record = KiiWrapper.Bucket(song + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.Save).NewKiiObject();
 			foreach (string key in mResource.User.chara.data.Keys) record[key] = mResource.User.chara.data[key];
@@ -151,7 +164,7 @@ public class PlayPagesTests
 		Shown<PlayVSLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Hard);
 		Shown<PlayVSConfimationMD>().gameObject.SendMessage("setStart");
 
-		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; page " + (Pages() == null ? "none" : Pages().nowPage.GetType().Name) + ", windows " + FrameworkTests.Windows());
+		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.GameMode.VS, mResource.Game.mode);
 		Assert.Equal(music, mResource.Game.music.ID);
 		Assert.Equal(GameData.GameLevel.Hard, mResource.Game.gameLevel);
@@ -181,7 +194,7 @@ public class PlayPagesTests
 		Shown<PlayPracticeLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Simple);
 		Shown<PlayPracticeConfimationMD>().gameObject.SendMessage("setStart");
 
-		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; windows " + FrameworkTests.Windows());
+		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.GameMode.Practice, mResource.Game.mode);
 		Assert.Equal(song, mResource.Game.music.ID);
 		Assert.Equal(GameData.GameLevel.Simple, mResource.Game.gameLevel);
@@ -212,7 +225,7 @@ public class PlayPagesTests
 		Shown<PlayTowerLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
 		Shown<PlayTowerConfimationMD>().gameObject.SendMessage("setStart");
 
-		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; windows " + FrameworkTests.Windows());
+		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.WrapperMode.BattleTower, mResource.Game.wapperMode);
 		Assert.Equal(Setting.BattleTower.Data[tower].battleTower.stageData[0].userID, mResource.Game.enemy.ID);
 		Assert.Equal(GameData.GameLevel.Normal, mResource.Game.gameLevel);
@@ -221,22 +234,99 @@ public class PlayPagesTests
 
 	/// <summary>
 	/// Job 13: a Colosseum single battle by random matching. With nobody else in the room when the wait
-	/// runs out, the room's master (this player) pairs with a CPU player; the song, unit, support and level
-	/// then lead to the battle against them on the Colosseum wrapper.
+	/// runs out, the room's master (this player) pairs with a player kept on this device (a registered
+	/// one or a CPU player); the song, unit, support and level then lead to the battle against them on
+	/// the Colosseum wrapper.
 	/// </summary>
 	[Fact]
-	public void ARandomColosseumMatchPairsWithACPUPlayerAndStartsTheBattle()
+	public void ARandomColosseumMatchWithNobodyInTheRoomStartsTheBattleAgainstAKeptPlayer()
 	{
-		ToPlayPage();
+		string support = OtherPlayer();
+		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
 		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
 		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_Col_Single_UserSelect);
 		Shown<PlayColSingleUserSelectMD>().gameObject.SendMessage("setRandom");
 		Answer("ErrorWindow", "YES");
 		Answer("ErrorWindow", "OK");
-		string rival = mResource.Mode.now<string>("VSUserID");
 		Pages().nowPage.gameObject.SendMessage("setRandom");
-		System.IO.File.WriteAllText("/tmp/playdbg.txt", "rival " + rival + " " + Pages().nowPage.GetType().Name + " " + FrameworkTests.Windows() + " inroom=" + mResource.NetworkController.InRoom + " users=" + mResource.NetworkController.data.userActiveCount() + "\n");
 		ChooseSong<PlayColSingleMusicSelectMD>();
-		System.IO.File.AppendAllText("/tmp/playdbg.txt", Pages().nowPage.GetType().Name + " " + FrameworkTests.Windows() + " inroom=" + mResource.NetworkController.InRoom + "\n");
+		string rival = mResource.Mode.get<string>("VSUserID");
+		string music = mResource.Mode.get<string>("MusicID");
+		Shown<PlayColSingleUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
+		if (Until(() => FrameworkTests.Windows() != "" || !(Pages().nowPage is PlayColSingleUnitSelectMD), 300) && FrameworkTests.Windows() != "") Answer("ErrorWindow", "YES");
+		Shown<PlayColSingleSupportSelectMD>().gameObject.SendMessage("setSelect", support);
+		Answer("CharactorInfomationWindow", "Select");
+		Shown<PlayColSingleLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
+		Shown<PlayColSingleConfimationMD>().gameObject.SendMessage("setStart");
+
+		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
+		Assert.Equal(GameData.WrapperMode.Collosseum, mResource.Game.wapperMode);
+		Assert.Equal(rival, mResource.Game.user.ID);
+		Assert.Equal(music, mResource.Game.music.ID);
+		EngineLoop.Reset();
+	}
+
+	/// <summary>
+	/// Job 15: the famous-player challenge. A famous player of the table, kept as a user, is listed under
+	/// their category; tapping them and a song leads through the Colosseum unit, support and level pages
+	/// to a battle against them.
+	/// </summary>
+	[Fact]
+	public void AFamousPlayerChosenInTheirCategoryIsTheBattlesOpponent()
+	{
+		string support = OtherPlayer(() => Setting.FamousPlayer.Data.Values.Select(f => f.ID));
+		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
+		FixedSetting.FamousPlayer famous = Setting.FamousPlayer.Data.Values.First();
+		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
+		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_Col_Famous_CatSelect);
+		Shown<PlayColFamousCatSelectMD>().gameObject.SendMessage("setSelect", (int)famous.player.type);
+		UserBoxModule box = Shown<PlayColFamousUserSelectMD>().GetComponentsInChildren<UserBoxModule>().First(b => b.data != null && b.data.ID == famous.ID);
+		Assert.True(UICamera.Click(box.gameObject));
+		Answer("UserInfomationWindow", "YES");
+		ChooseSong<PlayColFamousMusicSelectMD>();
+		string music = mResource.Mode.get<string>("MusicID");
+		Shown<PlayColSingleUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
+		if (Until(() => FrameworkTests.Windows() != "" || !(Pages().nowPage is PlayColSingleUnitSelectMD), 300) && FrameworkTests.Windows() != "") Answer("ErrorWindow", "YES");
+		Shown<PlayColSingleSupportSelectMD>().gameObject.SendMessage("setSelect", support);
+		Answer("CharactorInfomationWindow", "Select");
+		Shown<PlayColSingleLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
+		Shown<PlayColSingleConfimationMD>().gameObject.SendMessage("setStart");
+
+		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
+		Assert.Equal(famous.ID, mResource.Game.user.ID);
+		Assert.Equal(music, mResource.Game.music.ID);
+		EngineLoop.Reset();
+	}
+
+	/// <summary>
+	/// Job 14: a Colosseum session (three against three) by random matching. With nobody else in the room,
+	/// the master fills both teams from the players kept on this device; the song, unit, support and level
+	/// lead to the team battle.
+	/// </summary>
+	[Fact]
+	public void ARandomSessionMatchFillsBothTeamsAndStartsTheTeamBattle()
+	{
+		string support = OtherPlayer(() => new[] { "P2", "P3", "P4", "P5" });
+		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
+		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
+		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_Col_Session_UserSelect);
+		Shown<PlayColSessionUserSelectMD>().gameObject.SendMessage("setRandom");
+		Answer("ErrorWindow", "YES");
+		Answer("ErrorWindow", "OK");
+		Pages().nowPage.gameObject.SendMessage("setRandom");
+		string[] enemies = { mResource.Mode.get<string>("MultiUserIDEnemy01"), mResource.Mode.get<string>("MultiUserIDEnemy02"), mResource.Mode.get<string>("MultiUserIDEnemy03") };
+		ChooseSong<PlayColSessionMusicSelectMD>();
+		Shown<PlayColSessionUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
+		if (Until(() => FrameworkTests.Windows() != "" || !(Pages().nowPage is PlayColSessionUnitSelectMD), 300) && FrameworkTests.Windows() != "") Answer("ErrorWindow", "YES");
+		Shown<PlayColSessionSupportSelectMD>().gameObject.SendMessage("setSelect", support);
+		Answer("CharactorInfomationWindow", "Select");
+		Shown<PlayColSessionLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
+		Shown<PlayColSessionConfimationMD>().gameObject.SendMessage("setStart");
+
+		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
+		Assert.Equal(GameData.WrapperMode.Collosseum, mResource.Game.wapperMode);
+		Assert.Equal(enemies, new[] { mResource.Game.user.ID }.Concat(mResource.Game.userEnemies.Select(u => u.ID)));
+		Assert.Equal(2, mResource.Game.userMes.Length);
+		EngineLoop.Reset();
 	}
 }
