@@ -1,7 +1,7 @@
 // The start (not part of the game): does the engine's part for the first scene, as Unity does when it loads it, and no more.
 // It builds what the content server would hold from the repo's own files, creates the objects the scene holds and the code
 // finds, adds SceneController last (its Awake is the game's first line), then runs the engine stand-in's loop and reads the
-// user's commands (README, "Start"): tap <name or path>, back, type <text>, wait <frames or name>, screen.
+// user's commands (README, "Start"): tap <name or path>, hold <name or path>, back, type <text>, wait <frames or name>, screen.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -182,14 +182,15 @@ public static class Start
 				Run(AfterTap);
 				return true;
 			case "tap":
+			case "hold":
 				GameObject go = Await(arg);
 				if (go == null || !UICamera.Press(go)) { Console.WriteLine("nothing to tap: " + arg); return false; }
-				Run(5);
+				Run(w[0] == "hold" ? 60 : 5);
 				UICamera.Release();
 				Run(AfterTap);
 				return true;
 			default:
-				Console.WriteLine("commands: tap <name or path>, back, type <text>, wait <frames or name>, screen");
+				Console.WriteLine("commands: tap <name or path>, hold <name or path>, back, type <text>, wait <frames or name>, screen");
 				return false;
 		}
 	}

@@ -700,7 +700,7 @@ public class GameResultMD : PageModule
 					this.gameObject,"close",
 					Localization.Get("Infomation"),Localization.Get("ThisIsVirtualUser"),
 					new mButton("CLOSE",Localization.Get("CLOSE"),"CloseIcon")
-				));
+				), WindowController.WindowOption.Show);
 				return;
 			}else{
 				mResource.Mode.set("UserViewMode",2);

@@ -257,7 +257,7 @@ public class MoneyListModule : mObject {
     }
     mResource.Instance.Enable();
 
-    WindowController.Init("InputError", new ErrorWindow(mResource.Instance.gameObject, "close", Localization.Get("ERROR"), Localization.Get(text), new mButton("Close", Localization.Get("CLOSE"))));
+    WindowController.Init("InputError", new ErrorWindow(mResource.Instance.gameObject, "close", Localization.Get("ERROR"), Localization.Get(text), new mButton("Close", Localization.Get("CLOSE"))), WindowController.WindowOption.Show);
     yield return null;
   }
 

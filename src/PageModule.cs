@@ -398,7 +398,7 @@ public class PageModule : Controller
         // tutorial (both of which suppress bonuses), then login bonuses. At most one branch runs.
         if (mResource.User.isMentainance)
         {
-            WindowController.Init("Mentenance", (Window)(new ErrorWindow(base.gameObject, "setShutDown", Localization.Get("ERROR"), Localization.Get("MentainanceNow"), new mButton("close", Localization.Get("CLOSE"), "CloseIcon"))));
+            WindowController.Init("Mentenance", (Window)(new ErrorWindow(base.gameObject, "setShutDown", Localization.Get("ERROR"), Localization.Get("MentainanceNow"), new mButton("close", Localization.Get("CLOSE"), "CloseIcon"))), WindowController.WindowOption.Show);
         }
         else if (mResource.User.versionAndroid > mResource.Instance.scene.AppVersion)
         {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using KiiCorp.Cloud.Storage;
 
@@ -86,8 +87,6 @@ public class PlayColQuestListMD : PageModule
 	{
 		base.setContents();
 
-		// valData is never filled on this page, so setSelect's valData[id] lookup depends on it
-		// being set elsewhere before selection.
 		menuList.add(null, Setting.ColorSet.Yellow.b, questList, valData);
 
 		menuList.setShow(true);
@@ -120,7 +119,7 @@ public class PlayColQuestListMD : PageModule
 			id,
 			valData[id]
 			, false
-			, new mButton("close", Localization.Get("CLOSE"), "CloseIcon")));
+			, new mButton("close", Localization.Get("CLOSE"), "CloseIcon")), WindowController.WindowOption.Show);
 	}
 
 	public void setClose(string mode)
@@ -153,7 +152,7 @@ public class PlayColQuestListMD : PageModule
 			String.Format(Localization.Get("ColQuestItemList"), Setting.ColQuest.Data[id].text.name),
 			String.Format(Localization.Get("ColQuestItemListExplain"), Setting.ColQuest.Data[id].text.name),
 			itemList,
-			new mButton("no", Localization.Get("RETURN"), "BackIcon")));
+			new mButton("no", Localization.Get("RETURN"), "BackIcon")), WindowController.WindowOption.Show);
 	}
 
 	public void returnSelect(string mode)
@@ -171,7 +170,7 @@ public class PlayColQuestListMD : PageModule
 			null,
 			id,
 			0, false,
-			new mButton("no", Localization.Get("RETURN"), "BackIcon")));
+			new mButton("no", Localization.Get("RETURN"), "BackIcon")), WindowController.WindowOption.Show);
 
 	}
 
@@ -181,5 +180,59 @@ public class PlayColQuestListMD : PageModule
 	public void setSelectReturn(string mode)
 	{
 		setItemList(selectData);
+	}
+
+	//-------------------------------
+	// 初期化
+	//-------------------------------
+	/// <summary>
+	/// Lists the running quests of the table but the ranking events (the Colosseum menu shows those),
+	/// with the player's count of each from the quest record GameData.setQuest keeps; a count of a past
+	/// day, month or year reads 0, as setQuest restarts it.
+	/// </summary>
+	protected override IEnumerator setInit(bool overwrite)
+	{
+		try
+		{
+			questList							= new List<string>();
+			loadData							= new Dictionary<string, int>();
+			valData								= new Dictionary<string, int>();
+			KiiWrapperObject	questObj		= null;
+			if(mResource.User.meta.Has("QuestURI"))
+			{
+				questObj						= KiiWrapperObject.CreateByUri(new Uri(mResource.User.meta.GetString("QuestURI")), KiiWrapper.SaveLevel.UnSaveAndKeep);
+			}
+			else
+			{
+				KiiWrapperResult	res			= KiiWrapperUser.Bucket(Setting.Bucket.User.QuestData, KiiWrapper.SaveLevel.UnSaveAndFileSave).Query(new KiiQuery(KiiClause.GreaterThan("Time", 0)), "MyList", ModeData.SortMode.None);
+				if(res != null && res.Count > 0)	questObj	= res[0];
+			}
+			date								= (questObj != null && questObj.Has("Time")) ? questObj.GetLong("Time") : mUtil.DateTime2UnixTime(DateTime.UtcNow);
+			DateTime	last					= mUtil.UnixTime2DateTime(date);
+
+			foreach(KeyValuePair<string, FixedSetting.ColQuestPlayer> v in Setting.ColQuest.Data)
+			{
+				if(v.Value.quest.showType == FixedSetting.ColQuestPlayer.ShowType.Event)														continue;
+				if(v.Value.quest.date  > 0 && v.Value.quest.date  > mUtil.DateTime2UnixTime(DateTime.UtcNow))		continue;
+				if(v.Value.quest.term  > 0 && v.Value.quest.term  < mUtil.DateTime2UnixTime(DateTime.UtcNow))		continue;
+
+				questList.Add(v.Key);
+				loadData[v.Key]					= (questObj != null && questObj.Has(v.Key)) ? questObj.GetInt(v.Key) : 0;
+				bool	isPast					= (v.Value.quest.termType == GameData.RatingMode.Day && last.Day != DateTime.UtcNow.Day)
+												|| (v.Value.quest.termType == GameData.RatingMode.Month && last.Month != DateTime.UtcNow.Month)
+												|| (v.Value.quest.termType == GameData.RatingMode.Year && last.Year != DateTime.UtcNow.Year);
+				valData[v.Key]					= isPast ? 0 : loadData[v.Key];
+			}
+
+			setInitEndProcess();
+		}
+		catch(Exception e)
+		{
+			Debug.Log(e.StackTrace);
+			mResource.Thread.main				= Error(Localization.Get(e.Message));
+			yield break;
+		}
+
+		if(!isError)	mResource.Thread.main	= setInitEnd(overwrite);
 	}
 }

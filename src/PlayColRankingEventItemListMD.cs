@@ -164,7 +164,7 @@ public class PlayColRankingEventItemListMD : PageModule
 			String.Format(Localization.Get("RankingEventItemList"), Setting.ColQuest.Data[id].text.name, border),
 			String.Format(Localization.Get("RankingEventItemListExplain"), Setting.ColQuest.Data[id].text.name, border),
 			itemList,
-			new mButton("no", Localization.Get("CLOSE"), "CloseIcon")));
+			new mButton("no", Localization.Get("CLOSE"), "CloseIcon")), WindowController.WindowOption.Show);
 	}
 
 
@@ -177,7 +177,7 @@ public class PlayColRankingEventItemListMD : PageModule
 			null,
 			id,
 			0, false,
-			new mButton("no", Localization.Get("RETURN"), "BackIcon")));
+			new mButton("no", Localization.Get("RETURN"), "BackIcon")), WindowController.WindowOption.Show);
 	}
 
 	/// <summary>

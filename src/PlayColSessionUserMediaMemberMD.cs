@@ -329,7 +329,7 @@ public class PlayColSessionUserMediaMemberMD : PageModule {
 		}
 		this.isCantInterrupt = false;
 		mResource.Instance.Enable(false);
-		WindowController.Init("Selected", new ErrorWindow(this.gameObject, "setSelectEndConfimation", Localization.Get("Confimation"), string.Format(Localization.Get("ColBattleRequestSent"), this.data.data[this.selectUri].userName), new mButton("exit", Localization.Get("CLOSE"), "CloseIcon")));
+		WindowController.Init("Selected", new ErrorWindow(this.gameObject, "setSelectEndConfimation", Localization.Get("Confimation"), string.Format(Localization.Get("ColBattleRequestSent"), this.data.data[this.selectUri].userName), new mButton("exit", Localization.Get("CLOSE"), "CloseIcon")), WindowController.WindowOption.Show);
 		yield return null;
 	}
 
@@ -403,7 +403,7 @@ public class PlayColSessionUserMediaMemberMD : PageModule {
 	///</summary>
 	public override void setCancel(string ID, string Name){
 		mResource.NetworkController.data.clearUser(ID);
-		WindowController.Init("Canecel", new ErrorWindow(this.gameObject, "close", Localization.Get("Confimation"), string.Format(Localization.Get("CancelMatching"), Name), new mButton("close", Localization.Get("CLOSE"), "CloseIcon")));
+		WindowController.Init("Canecel", new ErrorWindow(this.gameObject, "close", Localization.Get("Confimation"), string.Format(Localization.Get("CancelMatching"), Name), new mButton("close", Localization.Get("CLOSE"), "CloseIcon")), WindowController.WindowOption.Show);
 	}
 	#endregion
 
@@ -466,7 +466,7 @@ public class PlayColSessionUserMediaMemberMD : PageModule {
 	protected IEnumerator showError(string text){
 		this.isCantInterrupt = false;
 		mResource.Instance.Enable(false);
-		WindowController.Init("InputError", new ErrorWindow(this.gameObject, "close", Localization.Get("ERROR"), Localization.Get(text), new mButton("Close", Localization.Get("CLOSE"))));
+		WindowController.Init("InputError", new ErrorWindow(this.gameObject, "close", Localization.Get("ERROR"), Localization.Get(text), new mButton("Close", Localization.Get("CLOSE"))), WindowController.WindowOption.Show);
 		yield return null;
 	}
 

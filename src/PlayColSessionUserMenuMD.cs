@@ -104,7 +104,7 @@ public class PlayColSessionUserMenuMD : PageModule {
 	///</summary>
 	public override void setCancel(string ID, string Name){
 		mResource.NetworkController.data.clearUser(ID);
-		WindowController.Init("Canecel", new ErrorWindow(this.gameObject, "close", Localization.Get("Confimation"), string.Format(Localization.Get("CancelMatching"), Name), new mButton("close", Localization.Get("CLOSE"), "CloseIcon")));
+		WindowController.Init("Canecel", new ErrorWindow(this.gameObject, "close", Localization.Get("Confimation"), string.Format(Localization.Get("CancelMatching"), Name), new mButton("close", Localization.Get("CLOSE"), "CloseIcon")), WindowController.WindowOption.Show);
 	}
 	#endregion
 

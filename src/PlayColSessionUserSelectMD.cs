@@ -328,7 +328,7 @@ public partial class PlayColSessionUserSelectMD : PageModule {
 					Localization.Get("ERROR"),
 					Localization.Get("network related exception"),
 					new mButton("close", Localization.Get("CLOSE"))
-				));
+				), WindowController.WindowOption.Show);
 				yield break;
 			}
 			yield return null;

@@ -308,7 +308,7 @@ public partial class PlayColSingleUserSelectMD : PageModule
 		// leaves the page.
 		while (!PhotonNetwork.connected) { if (time < mResource.Time.time) { WindowController.Init("Error", new ErrorWindow(this.gameObject,
 		"forceReturn", Localization.Get("ERROR"), Localization.Get("network related exception"),
-		new mButton("close", Localization.Get("CLOSE")))); yield break; } else yield return null; }
+		new mButton("close", Localization.Get("CLOSE"))), WindowController.WindowOption.Show); yield break; } else yield return null; }
 	}
 
 	public void forceReturn(string mode)

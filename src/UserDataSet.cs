@@ -126,6 +126,12 @@ public partial class UserData {
 		metaData ["RareGachaProb"] = "1";
 		metaData ["VersionAndroid"] = "1";
 		metaData ["VersionIPhone"] = "1";
+		metaData ["MaxPrizmPiece"] = "9999";
+		metaData ["PrizmPieceProb"] = "10";
+		metaData ["LoginBonusGold"] = "100";
+		metaData ["LoginBonusPrizm"] = "10";
+		metaData ["ContinueBonusPrizm"] = "20";
+		metaData ["ContinueBonusDay"] = "7";
 
 		metaData.Save(KiiWrapper.SaveLevel.Save);
 

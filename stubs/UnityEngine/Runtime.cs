@@ -86,7 +86,12 @@ namespace UnityEngine
 			EngineLoop.SendQuit();
 			PlayerPrefs.Save();
 		}
-		public static void CaptureScreenshot(string filename) { Debug.Log("CaptureScreenshot: " + filename); }
+		/// <summary>Writes the capture where a device does, persistentDataPath/filename; no screen is drawn here, so it is empty.</summary>
+		public static void CaptureScreenshot(string filename)
+		{
+			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new byte[0]);
+			Debug.Log("CaptureScreenshot: " + filename);
+		}
 	}
 
 	public sealed class SleepTimeout

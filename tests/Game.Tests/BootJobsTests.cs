@@ -54,7 +54,7 @@ public class BootJobsTests
 		UICamera.Release();
 	}
 
-	/// <summary>The server's records as its operator changes them between two starts: the Kii stand-in's store is copied,
+	/// <summary>The server's records as they stand between two starts on a later day: the Kii stand-in's store is copied,
 	/// edited, and KII_DATA points at the copy (the stand-in reads a store it has not read yet).</summary>
 	static void Server(Action<string> edit)
 	{
@@ -89,8 +89,8 @@ public class BootJobsTests
 
 	static bool Taro(JsonObject rec) { return (string)rec["Fields"]["Name"] == "Taro"; }
 
-	/// <summary>Job 3: Taro logged in yesterday and the day before; today the daily bonus (gold and Prizm pieces) and the
-	/// consecutive bonus show, one window after the other. The amounts are the operator's settings (ApplicationData).</summary>
+	/// <summary>Job 3: Taro logged in on each of the six days before; today the daily bonus (gold and Prizm pieces) and the
+	/// consecutive bonus of the seventh day show, one window after the other (the amounts: UserData.NewAppData).</summary>
 	[Fact]
 	public void AReturningUserGetsTheDailyAndTheConsecutiveLoginBonus()
 	{
@@ -99,13 +99,7 @@ public class BootJobsTests
 		BootTests.NewUser();
 		BootTests.Close();
 		long yesterday = mUtil.DateTime2UnixTime(DateTime.UtcNow.AddDays(-1));
-		Server(store => {
-			Edit(store, "buckets/app.ApplicationData.json", o => true, f => {
-				f["LoginBonusGold"] = "100"; f["LoginBonusPrizm"] = "10"; f["ContinueBonusPrizm"] = "20"; f["ContinueBonusDay"] = "2";
-				f["MaxPrizmPiece"] = "9999"; f["PrizmPieceProb"] = "10";
-			});
-			Edit(store, "buckets/app.UserMeta.json", Taro, f => { f["LoginTime"] = yesterday; f["LoginCount"] = 1; });
-		});
+		Server(store => Edit(store, "buckets/app.UserMeta.json", Taro, f => { f["LoginTime"] = yesterday; f["LoginCount"] = 6; }));
 
 		BootTests.Launch();
 		Login();
@@ -123,6 +117,7 @@ public class BootJobsTests
 		Assert.Equal(0, mResource.User.continueLogin);
 		BootTests.Close();
 	}
+
 	/// <summary>Job 4 starts from an account the server holds with no tutorial state (one made without the game's fields):
 	/// it reads as FreePlay, and the title asks for the tutorial or the skip. A new account is not asked: UserData.InitData
 	/// stores TutorialController.Main, which is Ver100 ("normal play"), as UserData.Adjust and TutorialController.init do.</summary>
@@ -157,6 +152,124 @@ public class BootJobsTests
 		BootTests.Do("tap ToTutorial");
 		Until(() => UnityEngine.Object.FindObjectOfType<GameController>() != null, "no battle");
 		Assert.Equal(GameData.GameMode.PracticeTutorial, mResource.Game.mode);
+		BootTests.Close();
+	}
+
+	/// <summary>Job 8: the app ends on a page the user went to (the program's end, as the system ends it: OnApplicationQuit
+	/// saves the mode and the page history); the next start, after the title, opens that page again. Its history is not
+	/// kept: TitleController.finish ends the title with mResource.endObject, whose DeleteSaveData keeps only the keys
+	/// Setting.Main.SaveKey* list, so back goes home.</summary>
+	[Fact]
+	public void TheNextStartReopensTheLastPage()
+	{
+		BootTests.Install();
+		BootTests.Launch();
+		BootTests.NewUser();
+		Home();
+		BootTests.Do("tap OtherPage");
+		Until(() => On<OtherMD>(), "no Other page");
+		BootTests.Do("tap OtherFriendPage");
+		Until(() => On<OtherFriendMenuMD>(), "no friends menu");
+		BootTests.Close();
+
+		BootTests.Launch();
+		Login();
+		Until(() => On<OtherFriendMenuMD>(), "the friends menu did not open again");
+		BootTests.Do("back");
+		Until(() => On<PlayMD>(), "back did not go home");
+		BootTests.Close();
+	}
+
+	/// <summary>Job 7: a long press on TakeOver asks to reset the local data; yes clears the device's Kii cache and logs in
+	/// again, to the main page instead of the page the app ended on.</summary>
+	[Fact]
+	public void ALongPressOnTakeOverResetsTheLocalDataAndLogsInAgain()
+	{
+		BootTests.Install();
+		BootTests.Launch();
+		BootTests.NewUser();
+		Home();
+		BootTests.Do("tap OtherPage");
+		Until(() => On<OtherMD>(), "no Other page");
+		string stale = Path.Combine(mResource.Instance.DataPath, ".Cache", "stale");
+		File.WriteAllText(stale, "");
+		BootTests.Close();
+
+		BootTests.Launch();
+		BootTests.Do("wait TouchToStart", "wait 300");
+		Hold("TakeOver");
+		BootTests.Do("wait AutoResetMode", "tap YES", "wait HomePage");
+		Until(() => On<PlayMD>(), "no main page after the reset");
+		Assert.False(File.Exists(stale));
+		Assert.Equal("Taro", mResource.User.name);
+		BootTests.Close();
+	}
+
+	/// <summary>Job 9: the back key on the main page ends the app, after its fade.</summary>
+	[Fact]
+	public void TheBackKeyEndsTheAppFromTheMainPage()
+	{
+		BootTests.Install();
+		BootTests.Launch();
+		BootTests.NewUser();
+		Home();
+		BootTests.Do("back");
+		Until(() => EngineLoop.Quit, "the app did not end");
+		BootTests.Close();
+	}
+
+	/// <summary>Job 9: a guest who tapped TakeOver goes back from the password-reset page to the title; back on the title
+	/// ends the app.</summary>
+	[Fact]
+	public void TheBackKeyLeavesTheTakeOverForTheTitleAndTheTitleForGood()
+	{
+		BootTests.Install();
+		BootTests.Launch();
+		BootTests.Do("wait TouchToStart", "wait 300", "tap TakeOver");
+		Until(() => On<PassResetMD>(), "no password reset page");
+		BootTests.Do("back", "wait TouchToStart", "wait 300");
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<TitleController>());
+		BootTests.Do("back");
+		Until(() => EngineLoop.Quit, "the app did not end");
+		BootTests.Close();
+	}
+
+	/// <summary>Job 21: the camera button of a page captures the screen and offers it to share; Share hands the text and
+	/// the picture to SocialConnector (the stand-in logs it).</summary>
+	[Fact]
+	public void TheCameraButtonSharesAScreenshot()
+	{
+		BootTests.Install();
+		BootTests.Launch();
+		BootTests.NewUser();
+		Home();
+		BootTests.Do("tap MuteButton/Frame02", "wait CaptureShare");
+		Until(() => Start.Find("LoadingIcon") == null, "the picture did not load");
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try { BootTests.Do("tap SHARE"); }
+		finally { Console.SetOut(console); }
+		string shared = log.ToString().Split('\n').Single(l => l.StartsWith("SocialConnector.Share:"));
+		string picture = shared.Substring(shared.IndexOf("image=") + 6).Trim();
+		Assert.StartsWith(Application.persistentDataPath, picture);
+		Assert.True(File.Exists(picture), picture);
+		BootTests.Close();
+	}
+
+	/// <summary>Job 39: a friend request pushed to the user's topic (as OtherFriendRegisterMD sends it, here from the user's
+	/// own account: one device runs at a time) comes through the Kii stand-in's push to PushReceiver, which asks; yes opens the
+	/// received requests.</summary>
+	[Fact]
+	public void APushedFriendRequestOpensTheReceivedRequests()
+	{
+		BootTests.Install();
+		BootTests.Launch();
+		BootTests.NewUser();
+		Home();
+		mResource.User.topic.SendMessage(ModeData.Mode.Other_Friend_Request_ReceiveList, "RecievedFriendRequestSubject", "RecievedFriendRequest");
+		BootTests.Do("wait PushReceivedFriend", "tap YES");
+		Until(() => On<OtherFriendRequestReceiveListMD>(), "no received requests page");
 		BootTests.Close();
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using KiiCorp.Cloud.Storage;
 using UnityEngine;
 using Xunit;
 
@@ -19,22 +20,55 @@ public class MenuPagesTests
 		throw new DirectoryNotFoundException("example/newuser.txt");
 	}
 
-	/// <summary>
-	/// A fresh install: the first scene, then a new user (example/newuser.txt) to the Play page. The app settings read
-	/// at login (made on the empty server by UserData.NewAppData) get the Prizm piece cap the pages read
-	/// (UserData.maxPrizmPiece), which that default lacks, as the operators would set it.
-	/// </summary>
-	static void NewUser()
+	/// <summary>The server (the Kii stand-in's store) of the running test; each new user's device is a folder of its own.</summary>
+	static string server;
+
+	/// <summary>The app on a device is started: the one running before is closed first (its preferences are saved to
+	/// its own device).</summary>
+	static void Device(string device)
 	{
-		string device = Path.Combine(Path.GetTempPath(), "pages-" + Guid.NewGuid().ToString("N"));
+		Application.Quit();
 		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(Root(), "Resources"));
 		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(Root(), "content"));
 		Environment.SetEnvironmentVariable("GAME_DATA", device);
-		Environment.SetEnvironmentVariable("KII_DATA", Path.Combine(device, "kii"));
+		Environment.SetEnvironmentVariable("KII_DATA", server);
 		EngineLoop.Reset();
 		Start.Content();
 		Start.Scene();
-		foreach (string c in File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt"))) Assert.True(Start.Do(c), c);
+	}
+
+	/// <summary>
+	/// A fresh install (on a fresh server unless sameServer): the first scene, then a new user (example/newuser.txt,
+	/// with the name given) to the Play page. Returns the device's folder.
+	/// </summary>
+	static string NewUser(string name = "Taro", bool sameServer = false)
+	{
+		string device = Path.Combine(Path.GetTempPath(), "pages-" + Guid.NewGuid().ToString("N"));
+		if (!sameServer) server = Path.Combine(device, "kii");
+		Device(device);
+		foreach (string c in File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")))
+			Assert.True(Start.Do(c == "type Taro" ? "type " + name : c), c + "; windows " + Windows() + "\n" + Start.Screen());
+		Played();
+		return device;
+	}
+
+	/// <summary>The app started again on a device: the saved token logs the user in, to the Play page, where the news
+	/// and the event list of the day are shown first and closed.</summary>
+	static void Relaunch(string device)
+	{
+		Device(device);
+		foreach (string c in new[] { "wait TouchToStart", "wait 300", "tap TouchToStart" }) Assert.True(Start.Do(c), c);
+		Answer("WebViewWindow", "CLOSE");
+		Answer("EventWindow", "CLOSE");
+		Played();
+	}
+
+	/// <summary>
+	/// On the Play page, the app settings read at login (made on the empty server by UserData.NewAppData) get the Prizm
+	/// piece cap the pages read (UserData.maxPrizmPiece), which that default lacks, as the operators would set it.
+	/// </summary>
+	static void Played()
+	{
 		Shown<PlayMD>();
 		mResource.User.apps["MaxPrizmPiece"] = "9999";
 	}
@@ -88,10 +122,13 @@ public class MenuPagesTests
 		Assert.True(Until(() => !Windows().Contains(text)), text + " did not close on " + answer);
 	}
 
-	static int Count(string bucket)
+	/// <summary>The objects of one of the user's buckets, as the server holds them.</summary>
+	static KiiObject[] Objects(string bucket)
 	{
-		return KiiWrapperUser.Bucket(bucket, KiiWrapper.SaveLevel.Save).Count(string.Empty);
+		return KiiUser.CurrentUser.Bucket(bucket).Query(new KiiQuery()).ToArray();
 	}
+
+	static int Count(string bucket) { return Objects(bucket).Length; }
 
 	/// <summary>
 	/// Job 25: a scout with gold. The map chosen on the Scout page, its gold button and the start take 100 gold;
@@ -127,7 +164,8 @@ public class MenuPagesTests
 	/// full box goes on in the next, as the boxes move the focus.</summary>
 	static void Type(string text)
 	{
-		UIInput box = UnityEngine.Object.FindObjectsOfType<UIInput>().First();
+		UIInput box = null;
+		Assert.True(Until(() => (box = UnityEngine.Object.FindObjectsOfType<UIInput>().FirstOrDefault()) != null), "no input; windows " + Windows() + "\n" + Start.Screen());
 		Assert.True(UICamera.Click(box.gameObject), "no input");
 		Assert.True(Start.Do("type " + text), "type " + text);
 	}
@@ -275,6 +313,229 @@ public class MenuPagesTests
 		Shown<ShopMD>();
 		Assert.True(mResource.User.prizm_free > prizm || Count(Setting.Bucket.User.TunerList) > tuners, "no prize");
 		Assert.False(mResource.User.isFukubiki);
+	}
+
+	/// <summary>
+	/// Job 28: buying a song. Shop, MusicShop, the artist, the song (M0000003, 3 Prizm), BUY: the price is paid and the
+	/// song joins the user's songs.
+	/// </summary>
+	[Fact]
+	public void BuyingASongPaysItsPriceAndAddsItToTheUsersSongs()
+	{
+		NewUser();
+		mResource.User.prizm_free = 5;
+		mResource.User.Update();
+		Tap("ShopPage");
+		Shown<ShopMD>();
+		Tap("MusicShop");
+		Shown<ShopArtistSelectMD>();
+		Tap("9999_AR000001");
+		Shown<ShopMusicSelectMD>();
+		Tap("9998_M0000003");
+		Answer("MusicBuyConfimation", "BUY");
+		Answer("MusicBaught", "CLOSE");
+		Assert.Equal(5 - Setting.Music.Data["M0000003"].music.price, mResource.User.prizm_free);
+		Assert.Contains(Objects(Setting.Bucket.User.MusicFileList), o => o.GetString("ID") == "M0000003");
+	}
+
+	/// <summary>Another player's record in a song's ranking bucket, as the server keeps it (made from a CPU player of
+	/// the tables).</summary>
+	static void Player(string id, string name, string song, int rating)
+	{
+		KiiWrapperObject cpu = Setting.DummyUser.Data.Values.First(d => d.enable && !d.isEvent).get(1);
+		KiiWrapperObject player = KiiWrapper.Bucket(song + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.Save).NewKiiObject();
+		foreach (string key in cpu.Keys) player[key] = cpu[key];
+		player["ID"] = id;
+		player["Name"] = name;
+		player["Rating"] = rating;
+		player.Save(KiiWrapper.SaveLevel.Save);
+	}
+
+	/// <summary>
+	/// Job 36: a song's ranking. The song page (Other_Music, as the music lists open it) and its Ranking button: the
+	/// players of that song are listed by rating, highest first.
+	/// </summary>
+	[Fact]
+	public void ASongsRankingListsItsPlayersHighestRatingFirst()
+	{
+		NewUser();
+		Player("RIVAL1", "Rival1", "M0000002", 200);
+		Player("RIVAL2", "Rival2", "M0000002", 300);
+		mResource.Mode.set("MusicID", "M0000002");
+		Pages().loadModule(ModeData.Mode.Other_Music);
+		Shown<OtherMusicMD>();
+		Tap("Ranking");
+		Shown<OtherMusicRankingMD>();
+		string screen = Start.Screen();
+		Assert.Contains("\"Rival2\"", screen);
+		Assert.True(screen.IndexOf("\"Rival2\"") < screen.IndexOf("\"Rival1\""), screen);
+	}
+
+	/// <summary>
+	/// Job 33: the user name. Other, MyMenuPage, OtherUserNameChangePage: a name with an NG word of the table is refused;
+	/// a good one, confirmed, is saved on the server and shown in the header.
+	/// </summary>
+	[Fact]
+	public void ANewUserNameIsCheckedForNGWordsThenSavedAndShown()
+	{
+		NewUser();
+		Tap("OtherPage");
+		Shown<OtherMD>();
+		Tap("MyMenuPage");
+		Shown<OtherMyPageMenuMD>();
+		Tap("OtherUserNameChangePage");
+		Shown<OtherUserNameChangeMD>();
+		Type("ngword");
+		Tap("Submit");
+		Answer("NGWordUserName", "CLOSE");
+		Type("Hanako");
+		Tap("Submit");
+		Answer("InputUserNameConfimation", "YES");
+		Answer("UserNameChangeSuccess", "CLOSE");
+		Shown<OtherMD>();
+		Assert.Equal("Hanako", Pages().headerModule.userName.text);
+		mResource.User.Refresh();
+		Assert.Equal("Hanako", mResource.User.name);
+	}
+
+	/// <summary>
+	/// Job 37: the full download. Other, OtherSettingPage, the download button, YES: the cache is emptied and every
+	/// optional asset (here the songs' sound bundles of the content server) is downloaded to the device; the list of
+	/// what is there is kept for the next start.
+	/// </summary>
+	[Fact]
+	public void TheFullDownloadFetchesEverySongsSoundToTheDevice()
+	{
+		NewUser();
+		Tap("OtherPage");
+		Shown<OtherMD>();
+		Tap("OtherSettingPage");
+		Shown<OtherSettingMD>();
+		Tap("DonwloadAssetUpdate");
+		Answer("DownloadConfimation", "YES");
+		Assert.True(Until(() => Windows().Contains("DownloadAssetSuccess"), 20000), "no download; windows " + Windows());
+		Answer("DownloadAssetSuccess", "CLOSE");
+		string[] kept = PlayerPrefs.GetString(mUtil.sha256(Setting.Flag.State.DownloadList)).Split(',');
+		foreach (FixedSetting.Music song in Setting.Music.Data.Values.Where(m => !string.IsNullOrEmpty(m.music.sound))) {
+			Assert.Contains("S" + song.music.sound, kept);
+			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, ("S" + song.music.sound).Replace(".mp3", ".unity3d").ToLower())), song.ID);
+		}
+	}
+
+	/// <summary>
+	/// Job 38: help. Other, OtherHelpPage: a topic of the Help table opens its page in the web view window, which
+	/// closes back onto the help list.
+	/// </summary>
+	[Fact]
+	public void AHelpTopicOpensItsPageInTheWebView()
+	{
+		NewUser();
+		Tap("OtherPage");
+		Shown<OtherMD>();
+		Tap("OtherHelpPage");
+		Shown<OtherHelpMD>();
+		Tap("9999_H0000001");
+		Assert.True(Until(() => Windows().Contains("WebViewWindow")), "no web view; " + Windows());
+		WebViewWindow web = (WebViewWindow)UnityEngine.Object.FindObjectsOfType<WindowController>().Single().window;
+		Assert.Equal(Setting.Help.Data["H0000001"].help.url, web.url);
+		Answer("WebViewWindow", "CLOSE");
+		Shown<OtherHelpMD>();
+	}
+
+	/// <summary>
+	/// Job 34: friends. Jiro's friend code registered by Taro on another device (Other, OtherFriendPage,
+	/// OtherFriendRegisterPage) is a request on both sides; Jiro, on his device, allows it from his received
+	/// requests, and both are friends.
+	/// </summary>
+	[Fact]
+	public void AFriendRequestByCodeIsAllowedByTheOtherUserAndBothAreFriends()
+	{
+		string jiroDevice = NewUser("Jiro");
+		string jiro = mResource.User.ID;
+		NewUser("Taro", true);
+		string taro = mResource.User.ID;
+		Register(jiro);
+		Assert.True(Friend(jiro).GetBoolean("PreRegist"));
+
+		Relaunch(jiroDevice);
+		Tap("OtherPage");
+		Shown<OtherMD>();
+		Tap("OtherFriendPage");
+		Shown<OtherFriendMenuMD>();
+		Tap("OtherFriendRequestReceiveListPage");
+		Shown<OtherFriendRequestReceiveListMD>();
+		Pages().nowPage.SendMessage("setSelect", taro);
+		Answer("OtherFriendRequestReceiveConfimation", "Allow");
+		Answer("OtherFriendAddSuccess", "CLOSE");
+		Assert.False(Friend(taro).GetBoolean("PreRegist"));
+	}
+
+	/// <summary>
+	/// Job 34: a sent request cancelled. Taro registers Jiro's friend code, then removes the request from his sent
+	/// requests (OtherFriendRequestSendListPage): the request is gone.
+	/// </summary>
+	[Fact]
+	public void ASentFriendRequestRemovedIsGone()
+	{
+		NewUser("Jiro");
+		string jiro = mResource.User.ID;
+		NewUser("Taro", true);
+		Register(jiro);
+		Shown<OtherFriendMenuMD>();
+		Tap("OtherFriendRequestSendListPage");
+		Shown<OtherFriendRequestSendListMD>();
+		Pages().nowPage.SendMessage("setSelect", jiro);
+		Answer("OtherFriendRequestSendConfimation", "Remove");
+		Answer("FriendRequestRemoveConfimation", "YES");
+		Answer("OtherFriendRemoveSuccess", "CLOSE");
+		Assert.Null(Friend(jiro));
+	}
+
+	/// <summary>Other, OtherFriendPage, OtherFriendRegisterPage: the friend code typed and the user found confirmed.</summary>
+	static void Register(string code)
+	{
+		Tap("OtherPage");
+		Shown<OtherMD>();
+		Tap("OtherFriendPage");
+		Shown<OtherFriendMenuMD>();
+		Tap("OtherFriendRegisterPage");
+		Shown<OtherFriendRegisterMD>();
+		Type(code);
+		Tap("Submit");
+		Answer("OtherFriendRegisterComfimation", "Submit");
+		Answer("OtherFriendRegisterSuccess", "CLOSE");
+	}
+
+	/// <summary>The user's friend record of another user, as the server holds it (null when there is none).</summary>
+	static KiiObject Friend(string id)
+	{
+		return Objects(Setting.Bucket.User.FriendList).FirstOrDefault(o => o.GetString("ID") == id);
+	}
+
+	/// <summary>
+	/// Job 22: the unit. Status, UnitEdit, the second member, Exchange: the member list offers the user's other
+	/// characters; the one picked takes that place in the unit, which the user's public profile (UserMeta) holds.
+	/// </summary>
+	[Fact]
+	public void AMemberExchangedInTheUnitIsSavedInTheProfile()
+	{
+		NewUser();
+		Tap("UnitPage");
+		Shown<StatusMD>();
+		Tap("UnitEdit");
+		Shown<StatusUnitEditMD>();
+		EquipmentData second = mResource.User.chara.equipment[1];
+		Pages().nowPage.SendMessage("setSelect", second);
+		Answer(Localization.Get("RemoveUnit"), "Exchange");
+		Shown<StatusMemberSelectListMD>();
+		CharactorIcon other = UnityEngine.Object.FindObjectsOfType<CharactorIcon>()
+			.First(c => c.data != null && !mResource.User.chara.equipment.Any(e => e.URI == c.data.URI));
+		Assert.True(UICamera.Click(other.gameObject));
+		Answer("ExchangeAfter", "Exchange");
+		Shown<StatusUnitEditMD>();
+		Assert.Equal(other.data.URI, mResource.User.chara.equipment[1].URI);
+		mResource.User.Refresh();
+		Assert.Contains(other.data.URI + ":" + other.data.ID, mResource.User.meta.GetString("Equipment" + (mResource.User.useChara + 1)));
 	}
 
 }

@@ -1,15 +1,23 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The Play jobs as the program joins them: a first run to the Play page (FrameworkTests.Boot), then the
-/// page's own taps and the messages its lists send, page after page.
+/// The Play jobs as the program joins them: a new user on a fresh install through the start program (BootTests),
+/// then the page's own taps and the messages its lists send, page after page.
 /// </summary>
 [Collection("Engine")]
 public class PlayPagesTests
 {
-	static PageController Pages() { return FrameworkTests.Pages(); }
+	static PageController Pages() { return Object.FindObjectOfType<PageController>(); }
+
+	// The open windows with their labels, e.g. "ErrorWindow[ERROR|network related exception|RETRY]".
+	static string Windows()
+	{
+		return string.Join(" ", Object.FindObjectsOfType<WindowController>().Select(w => (w.window == null ? "?" : w.window.GetType().Name)
+			+ "[" + string.Join("|", w.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => !string.IsNullOrEmpty(t))) + "]"));
+	}
 
 	// Frames until done, each at least a millisecond apart: the pages' loads run on mTaskManager's threads,
 	// which take a turn every 100 ms, so a wait counted in frames alone can run out before they do.
@@ -23,23 +31,14 @@ public class PlayPagesTests
 		return done();
 	}
 
-	// A new account from the title to the Play page: the title tapped, then each first-run window answered
-	// (the name, its confirmation, the terms, no optional download, the bonus) as it comes. A second
+	// A new user (example/newuser.txt, with the name given) on a fresh install, to the Play page; a second
 	// device may join the Kii store of a first one.
-	static void ToPlayPage(string kii = null)
+	static void ToPlayPage(string kii = null, string name = "Taro")
 	{
-		FrameworkTests.Boot();
+		BootTests.Install();
 		if (kii != null) System.Environment.SetEnvironmentVariable("KII_DATA", kii);
-		Assert.True(Until(() => {
-			TitleMovie title = Object.FindObjectOfType<TitleMovie>();
-			return title != null && title.enabled && mResource.Status.chk(Setting.Flag.Control.Enable);
-		}, 12000), "no title screen");
-		UICamera.Click(Object.FindObjectOfType<TitleMovie>().gameObject);
-		string[] answers = { "OK", "YES", "AGREE", "SkipDownload", "CLOSE" };
-		Assert.True(Until(() => {
-			if (Time.frameCount % 10 == 0) answers.Any(FrameworkTests.Tap);
-			return Pages() != null && Pages().nowPage is PlayMD && FrameworkTests.Windows() == "";
-		}, 12000), "no Play page; windows " + FrameworkTests.Windows());
+		BootTests.Launch();
+		BootTests.Do(File.ReadAllLines(Path.Combine(BootTests.Root(), "example", "newuser.txt")).Select(c => c == "type Taro" ? "type " + name : c).ToArray());
 		Shown<PlayMD>();
 	}
 
@@ -47,7 +46,7 @@ public class PlayPagesTests
 	static void Answer(string window, string text)
 	{
 		System.Func<WindowController> open = () => Object.FindObjectsOfType<WindowController>().FirstOrDefault(w => w.window != null && w.window.GetType().Name == window);
-		Assert.True(Until(() => open() != null, 3000), window + " never opened; open: " + FrameworkTests.Windows());
+		Assert.True(Until(() => open() != null, 3000), window + " never opened; open: " + Windows());
 		Assert.True(Until(() => {
 			WindowController w = open();
 			if (w == null) return true;
@@ -60,7 +59,7 @@ public class PlayPagesTests
 	// The page shown and the windows open, for a failure message.
 	static string Where()
 	{
-		return "page " + (Pages() == null || Pages().nowPage == null ? "none" : Pages().nowPage.GetType().Name) + ", windows " + FrameworkTests.Windows();
+		return "page " + (Pages() == null || Pages().nowPage == null ? "none" : Pages().nowPage.GetType().Name) + ", windows " + Windows();
 	}
 
 	// Waits until page T is shown and takes input (a page that takes pushes allows them at the end of its entry).
@@ -69,7 +68,7 @@ public class PlayPagesTests
 		Assert.True(Until(() => Pages() != null && Pages().nowPage is T && !Pages().nowPage.isInterrupt && !mResource.Loading.isShow
 			&& (mResource.Status.chk(Setting.Flag.Control.EnablePush) || !Pages().nowPage.isAutoPush)
 			&& mResource.Status.chk(Setting.Flag.Control.Enable) && !mResource.Status.anime(), 3000),
-			"no " + typeof(T).Name + (Pages() != null && Pages().nowPage != null ? " interrupt=" + Pages().nowPage.isInterrupt + " error=" + Pages().nowPage.isError : "") + " loading=" + mResource.Loading.isShow + " enable=" + mResource.Status.chk(Setting.Flag.Control.Enable) + " anime=" + mResource.Status.anime() + "; page " + (Pages() == null || Pages().nowPage == null ? "none" : Pages().nowPage.GetType().Name) + ", windows " + FrameworkTests.Windows());
+			"no " + typeof(T).Name + "; " + Where());
 		EngineLoop.Run(10);
 		return (T)Pages().nowPage;
 	}
@@ -115,24 +114,43 @@ public class PlayPagesTests
 	}
 
 	// Another player, who played on a first device before this one: their user meta (where the supports
-	// come from) and, as the server keeps it, their rating record in each song's user list (where the
-	// rivals come from); their meta may be kept under more IDs too (as more players, or as the famous
-	// players of the table). Gives that player's ID; the store is left in KII_DATA for the next device.
+	// come from), kept under more IDs too when asked (as more players, or as the table's famous players);
+	// and, as the server keeps them, their rating record in each song's and each event's user list (where
+	// the rivals and the rankings come from) and the log of one battle. Gives that player's ID; the Kii
+	// store is left in KII_DATA for the next device.
 	static string OtherPlayer(System.Func<System.Collections.Generic.IEnumerable<string>> alsoAs = null)
 	{
-		ToPlayPage();
+		ToPlayPage(null, "Hana");
 		foreach (string other in alsoAs == null ? new string[0] : alsoAs()) {
 			KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save).NewKiiObject();
 			foreach (string key in mResource.User.chara.data.Keys) meta[key] = mResource.User.chara.data[key];
 			meta["ID"] = other;
 			meta.Save(KiiWrapper.SaveLevel.Save);
 		}
-		foreach (string song in Setting.Music.Data.Keys) {
-			KiiWrapperObject record = KiiWrapper.Bucket(song + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.Save).NewKiiObject();
+		foreach (string list in Setting.Music.Data.Keys.Concat(Setting.ColQuest.Data.Keys)) {
+			KiiWrapperObject record = KiiWrapper.Bucket(list + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.Save).NewKiiObject();
 			foreach (string key in mResource.User.chara.data.Keys) record[key] = mResource.User.chara.data[key];
 			record["Rating"] = 120;
+			record["RatingE"] = 120;
 			record.Save(KiiWrapper.SaveLevel.Save);
 		}
+		// Their battle against the table's CPU player on the first song but the tutorial's, as Play View lists it.
+		KiiWrapperObject cpu = Setting.DummyUser.Data.Values.First(d => d.enable && !d.isEvent).get(1);
+		KiiWrapperObject log = KiiWrapper.Bucket(Setting.Bucket.App.PlayLogList, KiiWrapper.SaveLevel.Save).NewKiiObject();
+		log["PlayerData"] = 0;
+		log["Music"] = Setting.Music.Data.Keys.First(m => m != Setting.InitUserData.TutorialMusicID);
+		log["Time"] = mUtil.DateTime2UnixTime(System.DateTime.UtcNow);
+		log["Version"] = mResource.Instance.scene.AppVersion;
+		foreach (KiiWrapperObject player in new[] { mResource.User.chara.data, cpu }) {
+			string who = player.GetString("ID");
+			log[who + "_Team"] = player == cpu ? 2 : 1;
+			log[who + "_Chara"] = player.GetString("Equipment");
+			log[who + "_Name"] = player.GetString("Name");
+			log[who + "_UnitName"] = player.GetString("EquipmentName");
+			log[who + "_URI"] = player == cpu ? who : mResource.User.chara.Uri;
+			log[who + "_Level"] = (int)GameData.GameLevel.Normal;
+		}
+		log.Save(KiiWrapper.SaveLevel.Save);
 		string id = mResource.User.ID;
 		EngineLoop.Reset();
 		return id;
@@ -253,7 +271,7 @@ public class PlayPagesTests
 		string rival = mResource.Mode.get<string>("VSUserID");
 		string music = mResource.Mode.get<string>("MusicID");
 		Shown<PlayColSingleUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
-		if (Until(() => FrameworkTests.Windows() != "" || !(Pages().nowPage is PlayColSingleUnitSelectMD), 300) && FrameworkTests.Windows() != "") Answer("ErrorWindow", "YES");
+		if (Until(() => Windows() != "" || !(Pages().nowPage is PlayColSingleUnitSelectMD), 300) && Windows() != "") Answer("ErrorWindow", "YES");
 		Shown<PlayColSingleSupportSelectMD>().gameObject.SendMessage("setSelect", support);
 		Answer("CharactorInfomationWindow", "Select");
 		Shown<PlayColSingleLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
@@ -286,7 +304,7 @@ public class PlayPagesTests
 		ChooseSong<PlayColFamousMusicSelectMD>();
 		string music = mResource.Mode.get<string>("MusicID");
 		Shown<PlayColSingleUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
-		if (Until(() => FrameworkTests.Windows() != "" || !(Pages().nowPage is PlayColSingleUnitSelectMD), 300) && FrameworkTests.Windows() != "") Answer("ErrorWindow", "YES");
+		if (Until(() => Windows() != "" || !(Pages().nowPage is PlayColSingleUnitSelectMD), 300) && Windows() != "") Answer("ErrorWindow", "YES");
 		Shown<PlayColSingleSupportSelectMD>().gameObject.SendMessage("setSelect", support);
 		Answer("CharactorInfomationWindow", "Select");
 		Shown<PlayColSingleLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
@@ -317,7 +335,7 @@ public class PlayPagesTests
 		string[] enemies = { mResource.Mode.get<string>("MultiUserIDEnemy01"), mResource.Mode.get<string>("MultiUserIDEnemy02"), mResource.Mode.get<string>("MultiUserIDEnemy03") };
 		ChooseSong<PlayColSessionMusicSelectMD>();
 		Shown<PlayColSessionUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
-		if (Until(() => FrameworkTests.Windows() != "" || !(Pages().nowPage is PlayColSessionUnitSelectMD), 300) && FrameworkTests.Windows() != "") Answer("ErrorWindow", "YES");
+		if (Until(() => Windows() != "" || !(Pages().nowPage is PlayColSessionUnitSelectMD), 300) && Windows() != "") Answer("ErrorWindow", "YES");
 		Shown<PlayColSessionSupportSelectMD>().gameObject.SendMessage("setSelect", support);
 		Answer("CharactorInfomationWindow", "Select");
 		Shown<PlayColSessionLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
@@ -328,5 +346,116 @@ public class PlayPagesTests
 		Assert.Equal(enemies, new[] { mResource.Game.user.ID }.Concat(mResource.Game.userEnemies.Select(u => u.ID)));
 		Assert.Equal(2, mResource.Game.userMes.Length);
 		EngineLoop.Reset();
+	}
+
+	/// <summary>
+	/// Job 19: the event banners. The Play page's event list shows the running events of the data table;
+	/// tapping one takes the player where the event's action points (here the table's free-play event:
+	/// the practice songs).
+	/// </summary>
+	[Fact]
+	public void TappingTheFreePlayEventOpensThePracticeSongs()
+	{
+		ToPlayPage();
+		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_EventList);
+		Assert.True(Until(() => Object.FindObjectsOfType<EventBoxModule>().Length > 0 && mResource.Status.chk(Setting.Flag.Control.EnableWindow), 600), "no events; " + Where());
+		Until(() => false, 60);
+		string freePlay = Setting.Advertise.Get().Single(id => Setting.Advertise.Data.ContainsKey(id) && Setting.Advertise.Data[id].ad.key == "Practice");
+		EventBoxModule banner = Object.FindObjectsOfType<EventBoxModule>()
+			.Single(b => b.GetComponentsInChildren<UILabel>().Any(l => l.text == Setting.Advertise.Data[freePlay].text.name));
+		Assert.True(UICamera.Click(banner.gameObject));
+		Shown<PlayPracticeMusicSelectMD>();
+		EngineLoop.Reset();
+	}
+
+	/// <summary>
+	/// Job 17: Colosseum quests and the ranking event. A quest of the table is listed and opens its
+	/// details on a tap; the running ranking event is offered on the Colosseum menu and its ranking lists
+	/// the players the event's user list holds.
+	/// </summary>
+	[Fact]
+	public void TheQuestListAndTheRankingEventShowTheTablesQuestsAndTheRankedPlayers()
+	{
+		string other = OtherPlayer();
+		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
+		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
+		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_Col_QuestList);
+		QuestBoxModule quest = Shown<PlayColQuestListMD>().GetComponentsInChildren<QuestBoxModule>().First();
+		Assert.True(UICamera.Click(quest.gameObject));
+		Answer("ColQuestInfomationWindow", "CLOSE");
+
+		Pages().backModule();
+		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_Col_RankingEvent);
+		Shown<PlayColRankingEventMD>().gameObject.SendMessage("setRanking");
+		Assert.Contains(Shown<PlayColRankingEventListMD>().GetComponentsInChildren<UserBoxModule>(), b => b.data != null && b.data.ID == other);
+		EngineLoop.Reset();
+	}
+
+	/// <summary>
+	/// Job 18: the media (venue) mode. The show on air in the media tables is listed; its page takes the
+	/// player's entry with a phone number, which lands in the show's user list.
+	/// </summary>
+	[Fact]
+	public void EnteringTheShowOnAirPutsThePlayerInItsUserList()
+	{
+		ToPlayPage();
+		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Media_Menu);
+		Shown<PlayMediaMenuMD>().gameObject.SendMessage("setSelect", string.Empty);
+		string media = mResource.Mode.get<string>("MediaID");
+		Assert.True(Setting.Media.Data.ContainsKey(media));
+		Shown<PlayMediaDetailMD>().gameObject.SendMessage("setEntry");
+		Answer("ErrorWindow", "YES");
+		Assert.True(Until(() => Object.FindObjectsOfType<UIInput>().Length > 0, 600), "no phone input; " + Where());
+		Assert.True(UICamera.Click(Object.FindObjectsOfType<UIInput>().Last().gameObject));
+		UICamera.Type("0312345678");
+		Answer("TextWindow", "OK");
+		Answer("ErrorWindow", "OK");
+
+		KiiWrapperResult entries = KiiWrapper.Bucket(media + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.Save)
+			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None);
+		Assert.Equal("0312345678", entries.Single().GetString("Phone"));
+		EngineLoop.Reset();
+	}
+
+	/// <summary>
+	/// Job 16: Play View. The log of another player's battle is listed; choosing it and the player to
+	/// watch starts that battle played by itself from the log (offline automatic play), on its song.
+	/// </summary>
+	[Fact]
+	public void WatchingALoggedBattleReplaysItOnItsSong()
+	{
+		string other = OtherPlayer();
+		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
+		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
+		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_View_PlaySelect);
+		PlayViewBoxModule logged = Shown<PlayViewPlaySelectMD>().GetComponentsInChildren<PlayViewBoxModule>().Single();
+		Assert.True(UICamera.Click(logged.gameObject));
+		Answer("PlayViewInfomationWindow", "YES");
+		string uri = mResource.Mode.get<string>("PlayViewURI");
+		Shown<PlayViewUserSelectMD>().gameObject.SendMessage("setSelect", 0);
+		Answer("UserInfomationWindow", "YES");
+		Shown<PlayViewConfimationMD>().gameObject.SendMessage("setStart");
+
+		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
+		Assert.Equal(GameData.AutomaticMode.Offline, mResource.Game.isAutomatic);
+		Assert.Equal(uri, mResource.Game.automaticID);
+		Assert.Equal(logged.data.musicID, mResource.Game.music.ID);
+		Assert.Equal(other, mResource.Game.autoPlayID);
+		EngineLoop.Reset();
+	}
+
+	/// <summary>
+	/// The rating bands the VS rival search works in (PlayVSUserSelectMD.setInit): a rating belongs to the
+	/// first band whose upper threshold it does not pass, and a rating of 0 (a new player) has no band,
+	/// so only the nearest ratings are searched.
+	/// </summary>
+	[Fact]
+	public void ARatingFallsInTheFirstBandWhoseThresholdItDoesNotPass()
+	{
+		Assert.Equal(mParams.RANK.NONE, mParams.getRank(0));
+		Assert.Equal(mParams.RANK.G, mParams.getRank(120));
+		Assert.Equal(mParams.RANK.G, mParams.getRank(mParams.threshold[1]));
+		Assert.Equal(mParams.RANK.F, mParams.getRank(mParams.threshold[1] + 1));
+		Assert.Equal(mParams.RANK.E, mParams.getRank(1500));
 	}
 }
