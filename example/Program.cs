@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 using KiiCorp.Cloud.Unity;
 using UnityEngine;
@@ -54,9 +55,9 @@ public static class Start
 		}
 	}
 
-	/// <summary>Builds into $GAME_CONTENT what the boot downloads and is missing there: the base list and its bundles, the movies,
-	/// the data bundle (the tables of $GAME_RESOURCES/Data) and the song sound bundles (one per MusicData row).
-	/// The names come from the game's own settings; art, sound and movies are blank.</summary>
+	/// <summary>Builds into $GAME_CONTENT what the boot and the pages download, from the game's own settings and tables: the base
+	/// list and its bundles, the movies, the data bundle (the tables of $GAME_RESOURCES/Data), the character images and game
+	/// backgrounds the tables name, and the song sound bundles. Art and movies are blank, a song is silence as long as its score.</summary>
 	public static void Content()
 	{
 		string contents = Path.Combine(Env("GAME_CONTENT", "content"), "wp-content", "contents");
@@ -66,33 +67,91 @@ public static class Start
 		bundles.AddRange(Setting.Title.DefineAssetResource);
 		bundles.AddRange(Setting.Game.DefineAssetResource);
 		bundles.AddRange(Setting.Main.DefineAssetSoundResource);
+		bundles.AddRange(Setting.Game.DefineAssetSoundResource);
+		bundles.AddRange(Setting.Main.DefineAssetMovieSoundResource);
 		foreach (string alt in Setting.Main.AlternativeImagePath.Values) bundles.Add(new mDefine("Texture", alt.ToLower() + ".unity3d", alt));
 		foreach (mDefine d in bundles) Bundle(Path.Combine(contents, "ast", "Android", d.resource), d.component == "UIAtlas" || d.component == "UIFont" ? d.component : "");
-		string list = Path.Combine(contents, "ast", "BaseData.csv");
-		if (!File.Exists(list)) File.WriteAllLines(list, bundles.Select(d => "Android/" + d.resource + ",1").Distinct());
+		string list = string.Join("\n", bundles.Select(d => "Android/" + d.resource + ",1").Distinct()) + "\n";
+		Put(Path.Combine(contents, "ast", "BaseData.csv"), Encoding.UTF8.GetBytes(list));
 		foreach (string movie in Setting.Main.DefineMovieResource.Concat(Setting.Main.DefineMovieResourceLandscape).Concat(Setting.Main.DefineMovieJPResource)
-			.Concat(Setting.Main.DefineMovieJPResourceLandscape).Concat(Setting.Main.DefineMovieENResource).Concat(Setting.Main.DefineMovieENResourceLandscape)) {
-			string file = Path.Combine(contents, "mov", movie + ".ogv");
-			Directory.CreateDirectory(Path.GetDirectoryName(file));
-			if (!File.Exists(file)) File.WriteAllText(file, movie);
-		}
-		string main = Path.Combine(contents, "data", "Android", FixedSetting.DLData.Main.DataAssetPath);
-		if (!File.Exists(main)) AssetBundle.Build(main, Directory.GetFiles(data, "*.csv").ToDictionary(Path.GetFileName, File.ReadAllBytes));
-		foreach (string row in File.ReadLines(Path.Combine(data, "MusicData.csv"))) {
-			string sound = row.Split(',').FirstOrDefault(c => c.EndsWith(".mp3"));
-			if (sound == null) continue;
-			string file = sound.Replace(".mp3", ".unity3d").ToLower();
-			Bundle(Path.Combine(contents, "snd", "Android", file), "");
+			.Concat(Setting.Main.DefineMovieJPResourceLandscape).Concat(Setting.Main.DefineMovieENResource).Concat(Setting.Main.DefineMovieENResourceLandscape))
+			Put(Path.Combine(contents, "mov", movie + ".ogv"), Encoding.UTF8.GetBytes(movie));
+		Put(Path.Combine(contents, "data", "Android", FixedSetting.DLData.Main.DataAssetPath), Directory.GetFiles(data, "*.csv").ToDictionary(Path.GetFileName, File.ReadAllBytes));
+		// the images named by the tables (Setting.Equipment, Setting.Music columns), each with its "L" (large or landscape) one
+		foreach (string[] row in Rows(Path.Combine(data, "EquipmentData.csv"), 5)) Images(Path.Combine(contents, "chara", "Android"), row[4]);
+		foreach (string[] row in Rows(Path.Combine(data, "MusicData.csv"), 31)) Images(Path.Combine(contents, "bg", "Android"), row[30]);
+		foreach (string[] row in Rows(Path.Combine(data, "MusicData.csv"), 22)) {
+			if (row[21].Length == 0) continue;
+			string file = Path.ChangeExtension(row[21], ".unity3d").ToLower(), score = Path.Combine(contents, "json", row[20]);
+			Bundle(Path.Combine(contents, "snd", "Android", file), File.Exists(score) ? Silence(Seconds(score)) : new byte[0]);
 			Bundle(Path.Combine(contents, "snd", "Android", "s" + file), "");
 		}
 	}
 
-	/// <summary>A bundle holding one asset named as the code loads it (the file name in upper case): blank art or sound,
-	/// or a prefab carrying the given component (an atlas, a font).</summary>
-	static void Bundle(string path, string component)
+	static IEnumerable<string[]> Rows(string table, int columns)
 	{
-		string asset = Path.GetFileNameWithoutExtension(path).ToUpper();
-		if (!File.Exists(path)) AssetBundle.Build(path, new Dictionary<string, byte[]> { { asset, Encoding.UTF8.GetBytes(component) } });
+		return File.ReadLines(table).Where(l => l.Length > 0).Select(CSV.Parser.SplitCsvLine).Where(r => r.Length >= columns);
+	}
+
+	/// <summary>An image as LoadImage asks it ("X.png": bundle x.unity3d, asset X), and its "L" one.</summary>
+	static void Images(string folder, string image)
+	{
+		if (image.Length == 0) return;
+		foreach (string name in new[] { image, "L" + image }) Bundle(Path.Combine(folder, Path.ChangeExtension(name, ".unity3d").ToLower()), "");
+	}
+
+	/// <summary>Seconds from the start to the score's last tick (ticks a beat: "speed"; beats a minute: the first "set_tempo"), and 2 more.</summary>
+	static int Seconds(string score)
+	{
+		double speed = 480, tempo = 0, last = 0;
+		foreach (JsonElement e in JsonDocument.Parse(File.ReadAllText(score)).RootElement.GetProperty("score").EnumerateArray()) {
+			string name = e.GetProperty("event").GetString();
+			if (name == "speed") speed = e.GetProperty("value").GetDouble();
+			if (name == "set_tempo" && tempo == 0) tempo = e.GetProperty("value").GetDouble();
+			if (e.TryGetProperty("tick", out JsonElement tick)) last = Math.Max(last, tick.GetDouble());
+		}
+		return (int)Math.Ceiling(last / speed * 60 / (tempo > 0 ? tempo : 120)) + 2;
+	}
+
+	/// <summary>A WAV file of silence: PCM, 8-bit mono at 1000 Hz (1000 bytes a second).</summary>
+	static byte[] Silence(int seconds)
+	{
+		int n = 1000 * seconds;
+		var m = new MemoryStream();
+		var w = new BinaryWriter(m);
+		w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + n); w.Write(Encoding.ASCII.GetBytes("WAVE"));
+		w.Write(Encoding.ASCII.GetBytes("fmt ")); w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(1000); w.Write(1000); w.Write((short)1); w.Write((short)8);
+		w.Write(Encoding.ASCII.GetBytes("data")); w.Write(n); w.Write(Enumerable.Repeat((byte)128, n).ToArray());
+		return m.ToArray();
+	}
+
+	/// <summary>A bundle holding one asset named as the code loads it (the file name in upper case): blank art,
+	/// a prefab carrying the given component (an atlas, a font), or the given sound.</summary>
+	static void Bundle(string path, string component) { Bundle(path, Encoding.UTF8.GetBytes(component)); }
+	static void Bundle(string path, byte[] asset)
+	{
+		Put(path, new Dictionary<string, byte[]> { { Path.GetFileNameWithoutExtension(path).ToUpper(), asset } });
+	}
+	static void Put(string path, Dictionary<string, byte[]> assets)
+	{
+		string made = path + "." + Guid.NewGuid().ToString("N");
+		AssetBundle.Build(made, assets);
+		Replace(path, made);
+	}
+	static void Put(string path, byte[] bytes)
+	{
+		string made = path + "." + Guid.NewGuid().ToString("N");
+		Directory.CreateDirectory(Path.GetDirectoryName(made));
+		File.WriteAllBytes(made, bytes);
+		Replace(path, made);
+	}
+
+	/// <summary>Moves the file made to the path when none is there or it differs (a table or setting changed): a rename, so
+	/// that a start running beside this one never reads half a file.</summary>
+	static void Replace(string path, string made)
+	{
+		if (File.Exists(path) && File.ReadAllBytes(path).AsSpan().SequenceEqual(File.ReadAllBytes(made))) File.Delete(made);
+		else File.Move(made, path, true);
 	}
 
 	static string Env(string name, string fallback)

@@ -2122,11 +2122,11 @@ public class GameController : MainController {
     /// </summary>
     void OnDestroy(){
         mResource.Mode.inGame = false;
-        if (effect.PageFade != null)
+        if (effect != null && effect.PageFade != null)
             effect.PageFade.Dispose();
-        if (effect.MyHPGage != null)
+        if (effect != null && effect.MyHPGage != null)
             effect.MyHPGage.Dispose();
-        if (effect.EnemyHPGage != null)
+        if (effect != null && effect.EnemyHPGage != null)
             effect.EnemyHPGage.Dispose();
         if (pause != null)
             pause.Destroy();

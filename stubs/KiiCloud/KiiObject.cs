@@ -2,6 +2,7 @@
 // stand-in server; reads and writes are checked against the object's and the bucket's ACL for the current user.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using JsonOrg;
 
 namespace KiiCorp.Cloud.Storage
@@ -79,7 +80,8 @@ namespace KiiCorp.Cloud.Storage
 			changed.Add(key);
 		}
 
-		public IEnumerable<string> Keys() { return new List<string>(fields.Keys); }
+		/// <summary>The object's own keys; names starting with "_" are the SDK's (e.g. a "_URI" the caller set) and are left out.</summary>
+		public IEnumerable<string> Keys() { return fields.Keys.Where(k => !k.StartsWith("_")).ToList(); }
 		public bool Has(string key) { return fields.ContainsKey(key); }
 
 		public void Remove(string key)

@@ -110,21 +110,20 @@ public class UIAtlas : MonoBehaviour
 	[SerializeField] Material material;
 	[SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
 
-	public Material spriteMaterial { get { return material; } }
-
-	// An atlas loaded without its art (every placeholder here) gets blank art, as the engine's assets do.
-	[System.NonSerialized] Texture mBlank;
-
-	/// <summary>The atlas texture: its material's, or a blank one when the atlas has no art.</summary>
-	public Texture texture
+	/// <summary>The atlas material; an atlas loaded without its art (every placeholder here) gets a blank one holding a blank
+	/// texture, as the engine's assets are blank.</summary>
+	public Material spriteMaterial
 	{
 		get
 		{
-			if (material != null && material.mainTexture != null) return material.mainTexture;
-			if (mBlank == null) mBlank = new Texture();
-			return mBlank;
+			if (material == null) material = new Material((Shader)null);
+			if (material.mainTexture == null) material.mainTexture = new Texture();
+			return material;
 		}
 	}
+
+	/// <summary>The atlas texture: its material's.</summary>
+	public Texture texture { get { return spriteMaterial.mainTexture; } }
 
 	/// <summary>The sprite of that name, or null when the atlas has none.</summary>
 	public UISpriteData GetSprite(string name)

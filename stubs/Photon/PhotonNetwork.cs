@@ -1,6 +1,6 @@
 // Stand-in for Photon PUN (not the real library): PhotonNetwork, the client. Nothing goes over a network: connecting
 // succeeds at once, the rooms live in this process, and the callbacks PUN would send (OnJoinedLobby, OnJoinedRoom ...)
-// are called by name on the live MonoBehaviours on the next frame of the engine loop.
+// are called by name on the live MonoBehaviours on the next frame of the engine loop (OnDisconnectedFromPhoton at once).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,7 +95,8 @@ public static class PhotonNetwork
 		ExitRoom();
 		insideLobby = false;
 		connected = false;
-		EngineLoop.Post(() => Send("OnDisconnectedFromPhoton"));
+		// the disconnect callback comes from within the call, as the client's own status callback does
+		Send("OnDisconnectedFromPhoton");
 	}
 
 	/// <summary>Creates the room and joins it on the next frame; a taken name fails through OnPhotonCreateRoomFailed.</summary>

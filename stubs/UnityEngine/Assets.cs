@@ -48,7 +48,7 @@ namespace UnityEngine
 	/// <summary>Keeps its shader, color and texture.</summary>
 	public class Material : Object
 	{
-		internal Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader) { this.shader = shader; }
 		public Shader shader { get; set; }
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }

@@ -51,10 +51,6 @@ namespace UnityEngine
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
 	}
-	public sealed class SpriteMask : Renderer
-	{
-		public Vector2 size { get; set; } = Vector2.one;
-	}
 
 	public class Collider : Component
 	{

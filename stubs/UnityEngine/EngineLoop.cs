@@ -267,13 +267,20 @@ namespace UnityEngine
 			result = null;
 			MethodInfo[] ms = Methods(target.GetType(), name);
 			if (ms.Length == 0) return false;
-			MethodInfo m = ms.FirstOrDefault(x => x.GetParameters().Length == (hasValue ? 1 : 0)) ?? ms[0];
+			// among overloads, the one whose parameter takes the value (any reference type for null), else as many parameters as given
+			MethodInfo m = (hasValue ? ms.FirstOrDefault(x => x.GetParameters().Length == 1 && Takes(x.GetParameters()[0].ParameterType, value)) : null)
+				?? ms.FirstOrDefault(x => x.GetParameters().Length == (hasValue ? 1 : 0)) ?? ms[0];
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = ps.Length == 0 ? null : new[] { hasValue ? value : (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
 			try { result = m.Invoke(m.IsStatic ? null : target, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 			catch (ArgumentException e) { Debug.LogException(e); }
 			return true;
+		}
+
+		static bool Takes(Type parameter, object value)
+		{
+			return value == null ? !parameter.IsValueType || Nullable.GetUnderlyingType(parameter) != null : parameter.IsInstanceOfType(value);
 		}
 
 		internal static void CallIfDeclared(MonoBehaviour mb, string name)

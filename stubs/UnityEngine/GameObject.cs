@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -68,8 +69,17 @@ namespace UnityEngine
 			try { c = (Component)Activator.CreateInstance(type, true); }
 			finally { Component.pendingOwner = null; }
 			c.mGameObject = this;
+			// as the serializer, which never leaves a serialized field of a [Serializable] class null (e.g. a UnityEvent)
+			foreach (FieldInfo f in Cloner.Fields(type))
+				if (f.GetValue(c) == null && Filled(f.FieldType)) f.SetValue(c, Activator.CreateInstance(f.FieldType, true));
 			mComponents.Add(c);
 			return c;
+		}
+
+		static bool Filled(Type t)
+		{
+			return t.IsClass && !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false)
+				&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 		}
 
 		public Component AddComponent(Type type)

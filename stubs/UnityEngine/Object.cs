@@ -190,7 +190,7 @@ namespace UnityEngine
 
 		static readonly Assembly engine = typeof(Object).Assembly;
 
-		static IEnumerable<FieldInfo> Fields(Type type)
+		internal static IEnumerable<FieldInfo> Fields(Type type)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {

@@ -3,7 +3,8 @@
 // AssetBundle file format of this stand-in (not Unity's): UTF-8 text "SIAB1" (5 bytes), then an int32 count, then per asset
 // a BinaryWriter string (length-prefixed UTF-8 name, e.g. "SkillData.csv" or "data/SkillData.csv"), an int32 length and the bytes.
 // AssetBundle.Build writes such a file from names and bytes. An entry loaded as a GameObject is a prefab: its bytes list the
-// component classes, one a line (as a .prefab file under Resources); an empty entry gives the blank asset Resources would.
+// component classes, one a line (as a .prefab file under Resources); an entry loaded as an AudioClip that is a WAV file gives blank
+// sound of its length; an empty entry gives the blank asset Resources would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -147,8 +148,19 @@ namespace UnityEngine
 			string shortName = Path.GetFileNameWithoutExtension(k.Replace('\\', '/'));
 			if (type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(shortName, assets[k]);
 			if (type == typeof(GameObject) && assets[k].Length > 0) return Resources.Prefab(shortName, Encoding.UTF8.GetString(assets[k]));
+			if (type == typeof(AudioClip) && assets[k].Length >= 44 && Encoding.ASCII.GetString(assets[k], 0, 4) == "RIFF") return Wave(shortName, assets[k]);
 			return Resources.Placeholder(shortName, type);
 		}
+
+		/// <summary>Blank sound as long as the WAV file: its data chunk's size over the byte rate, at its sample rate.</summary>
+		static AudioClip Wave(string name, byte[] wav)
+		{
+			int at = 12;
+			while (at + 8 <= wav.Length && Encoding.ASCII.GetString(wav, at, 4) != "data") at += 8 + BitConverter.ToInt32(wav, at + 4);
+			int size = at + 8 <= wav.Length ? BitConverter.ToInt32(wav, at + 4) : 0;
+			return new AudioClip { name = name, frequency = BitConverter.ToInt32(wav, 24), length = (float)size / BitConverter.ToInt32(wav, 28) };
+		}
+
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
 		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { asset = LoadAsset(name, type) }; }
 		public AssetBundleRequest LoadAllAssetsAsync<T>() where T : Object

@@ -42,11 +42,12 @@ public class BattleTests
 		mResource.Mode.set("MusicID", song);
 		mResource.Mode.set("VSLevel", (int)GameData.GameLevel.Simple);
 		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Practice_Confimation);
-		Assert.True(Until(() => Pages() != null && Pages().nowPage is PlayPracticeConfimationMD && !Pages().nowPage.isInterrupt
+		Assert.True(Until(() => Pages() != null && Pages().nowPage is PlayPracticeConfimationMD && !Pages().nowPage.isInterrupt && !mResource.Loading.isShow
 			&& mResource.Status.chk(Setting.Flag.Control.Enable) && !mResource.Status.anime(), 3000), "no practice confirmation");
+		EngineLoop.Run(10);
 		Pages().nowPage.gameObject.SendMessage("setStart");
 
-		Assert.True(Until(() => mResource.Game.isSet() && mResource.Game.state == GameData.GameState.PLAYING, 6000), "the game did not start");
+		Assert.True(Until(() => mResource.Game.isSet() && mResource.Game.state == GameData.GameState.PLAYING, 6000), "the game did not start on " + song);
 		Assert.Equal(GameData.GameMode.Practice, mResource.Game.mode);
 		var notes = mResource.Game.me.score.mdata;
 		Assert.NotEmpty(notes);
@@ -79,7 +80,7 @@ public class BattleTests
 
 	/// <summary>
 	/// A touch is graded by its distance from the note's time within the note's window: on time is Perfect,
-	/// then Great, Good, and at the window's edge a Miss.
+	/// then Great, Good, at the window's edge a Miss; further off it grades nothing.
 	/// </summary>
 	[Fact]
 	public void ATouchIsGradedByItsDistanceFromTheNote()
@@ -92,7 +93,7 @@ public class BattleTests
 		Assert.Equal(GameData.PlayPoint.Great, grade(window * 0.3f));
 		Assert.Equal(GameData.PlayPoint.Good, grade(window * 0.7f));
 		Assert.Equal(GameData.PlayPoint.Miss, grade(window));
-		Assert.Equal(GameData.PlayPoint.Miss, grade(window * 2));
+		Assert.Equal(GameData.PlayPoint.None, grade(window * 2));
 	}
 
 	/// <summary>

@@ -102,7 +102,7 @@ public class DataTablesTests
 		Assert.Equal(Cell("MediaEventData", "ME000001", 7), Setting.MediaEvent.Data["ME000001"].media.mediaID);
 		Assert.Equal(int.Parse(Cell("ColQuestData", "Q0000001", 12)), Setting.ColQuest.Data["Q0000001"].quest.count);
 		Assert.Equal(Cell("PresentData", "GIFTWORD", 14), Setting.Present.Data["GIFTWORD"].present.data[0]);
-		Assert.True(Setting.Present.CodeList.contains(Cell("CodeList", "CODE01AAAA0001", 0)));
+		Assert.True(Setting.Present.CodeList.contains(Cell("CodeList", "CODEAAAA0001", 0)));
 		Assert.Contains(Cell("NGWordData", "ngword", 0), Setting.NGWord.NGWordList.data);
 
 		// The event rows become banners of the event list.

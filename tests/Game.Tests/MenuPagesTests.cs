@@ -41,7 +41,7 @@ public class MenuPagesTests
 	/// A fresh install (on a fresh server unless sameServer): the first scene, then a new user (example/newuser.txt,
 	/// with the name given) to the Play page. Returns the device's folder.
 	/// </summary>
-	static string NewUser(string name = "Taro", bool sameServer = false)
+	internal static string NewUser(string name = "Taro", bool sameServer = false)
 	{
 		string device = Path.Combine(Path.GetTempPath(), "pages-" + Guid.NewGuid().ToString("N"));
 		if (!sameServer) server = Path.Combine(device, "kii");
@@ -73,10 +73,10 @@ public class MenuPagesTests
 		mResource.User.apps["MaxPrizmPiece"] = "9999";
 	}
 
-	static PageController Pages() { return UnityEngine.Object.FindObjectOfType<PageController>(); }
+	internal static PageController Pages() { return UnityEngine.Object.FindObjectOfType<PageController>(); }
 
 	/// <summary>Frames until done, each a millisecond long at least (the page loads run on mTaskManager's threads).</summary>
-	static bool Until(Func<bool> done, int frames = 3000)
+	internal static bool Until(Func<bool> done, int frames = 3000)
 	{
 		for (int i = 0; i < frames; i++) {
 			if (done()) return true;
@@ -87,7 +87,7 @@ public class MenuPagesTests
 	}
 
 	// The open windows with their labels, e.g. "ErrorWindow[ERROR|network related exception|RETRY]".
-	static string Windows()
+	internal static string Windows()
 	{
 		return string.Join(" ", UnityEngine.Object.FindObjectsOfType<WindowController>().Select(w => (w.window == null ? "?" : w.window.GetType().Name)
 			+ "[" + string.Join("|", w.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => !string.IsNullOrEmpty(t))) + "]"));
@@ -100,7 +100,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>Waits until page T is shown and takes input, with no window open.</summary>
-	static T Shown<T>() where T : PageModule
+	internal static T Shown<T>() where T : PageModule
 	{
 		Assert.True(Until(() => Pages() != null && Pages().nowPage is T && Ready() && Windows() == ""),
 			"no " + typeof(T).Name + "; page " + (Pages() == null || Pages().nowPage == null ? "none" : Pages().nowPage.GetType().Name) + ", windows " + Windows());
@@ -109,13 +109,13 @@ public class MenuPagesTests
 	}
 
 	/// <summary>A finger on what shows text (a button, a list entry), once it takes touches; e.g. the footer's "UnitPage".</summary>
-	static void Tap(string text)
+	internal static void Tap(string text)
 	{
 		Assert.True(Start.Do("tap " + text), "nothing to tap: " + text + "; windows " + Windows() + "\n" + Start.Screen());
 	}
 
 	/// <summary>Waits for a window showing text and taps its button answer.</summary>
-	static void Answer(string text, string answer)
+	internal static void Answer(string text, string answer)
 	{
 		Assert.True(Until(() => Windows().Contains(text) && mResource.Status.chk(Setting.Flag.Control.EnableWindow)), text + " never opened; open: " + Windows());
 		Tap(answer);
@@ -131,8 +131,8 @@ public class MenuPagesTests
 	static int Count(string bucket) { return Objects(bucket).Length; }
 
 	/// <summary>
-	/// Job 25: a scout with gold. The map chosen on the Scout page, its gold button and the start take 100 gold;
-	/// the character picked from the scouted ones and recruited joins the user's characters.
+	/// Job 25: a scout with gold. The map chosen on the Scout page, its gold button and the start take the map's 100
+	/// gold; the character picked from the scouted ones and recruited joins the user's characters.
 	/// </summary>
 	[Fact]
 	public void AGoldScoutTakesTheMapsGoldAndTheRecruitedCharacterJoins()
@@ -141,7 +141,16 @@ public class MenuPagesTests
 		mResource.User.gold = 1000;
 		mResource.User.Update();
 		int before = Count(Setting.Bucket.User.EquipmentList);
+		string chosen = Scout();
+		Assert.Equal(before + 1, Count(Setting.Bucket.User.EquipmentList));
+		Assert.Contains(Objects(Setting.Bucket.User.EquipmentList), o => o.GetString("ID") == chosen && o.GetString("ParentID") == mResource.User.ID);
+		mResource.User.Refresh();
+		Assert.Equal(900, mResource.User.gold);
+	}
 
+	/// <summary>Scout, map 1, its gold button and the start; the first scouted character recruited. Returns its id.</summary>
+	static string Scout()
+	{
 		Tap("ScoutPage");
 		Shown<ScoutMD>();
 		Tap("9998_T0000001");
@@ -149,17 +158,14 @@ public class MenuPagesTests
 		Tap("ScoutGoldButtonLabel");
 		Answer("ScoutGoldUseConfimation", "Start");
 		Assert.True(Until(() => mResource.Mode.isGetNow("SelectList")), "no scout; windows " + Windows());
-		Assert.Equal(900, mResource.User.gold);
 		string chosen = mResource.Mode.now<string>("SelectList").Split(',')[0];
-
 		Pages().nowPage.SendMessage("setSelect", chosen);
 		Answer(Localization.Get("Recruit"), "Recruit");
 		Answer("ScoutMemberSelected", "NO");
 		Shown<ScoutMD>();
-		Assert.Equal(before + 1, Count(Setting.Bucket.User.EquipmentList));
-		mResource.User.Refresh();
-		Assert.Equal(900, mResource.User.gold);
+		return chosen;
 	}
+
 	/// <summary>Types text into the page's first input box (tapped first, as a finger selects it); typing on past a
 	/// full box goes on in the next, as the boxes move the focus.</summary>
 	static void Type(string text)
@@ -514,10 +520,11 @@ public class MenuPagesTests
 
 	/// <summary>
 	/// Job 22: the unit. Status, UnitEdit, the second member, Exchange: the member list offers the user's other
-	/// characters; the one picked takes that place in the unit, which the user's public profile (UserMeta) holds.
+	/// characters; the one picked takes that place in the unit and in the user's profile (UserMeta, kept on the
+	/// device until the next battle sends it).
 	/// </summary>
 	[Fact]
-	public void AMemberExchangedInTheUnitIsSavedInTheProfile()
+	public void AMemberExchangedInTheUnitIsKeptInTheProfile()
 	{
 		NewUser();
 		Tap("UnitPage");
@@ -528,14 +535,232 @@ public class MenuPagesTests
 		Pages().nowPage.SendMessage("setSelect", second);
 		Answer(Localization.Get("RemoveUnit"), "Exchange");
 		Shown<StatusMemberSelectListMD>();
-		CharactorIcon other = UnityEngine.Object.FindObjectsOfType<CharactorIcon>()
-			.First(c => c.data != null && !mResource.User.chara.equipment.Any(e => e.URI == c.data.URI));
+		CharactorIcon other = Icon(c => !mResource.User.chara.equipment.Any(e => e.URI == c.URI));
 		Assert.True(UICamera.Click(other.gameObject));
 		Answer("ExchangeAfter", "Exchange");
 		Shown<StatusUnitEditMD>();
 		Assert.Equal(other.data.URI, mResource.User.chara.equipment[1].URI);
-		mResource.User.Refresh();
 		Assert.Contains(other.data.URI + ":" + other.data.ID, mResource.User.meta.GetString("Equipment" + (mResource.User.useChara + 1)));
+	}
+
+	/// <summary>
+	/// Job 27: an unacquired gift. One waits in the user's unacquired list (as a drop leaves it there when the list of
+	/// its kind is full: GameData.getDrop); Item, UnacquireItem, the gift, Get: it joins the user's tuners and leaves
+	/// the unacquired list.
+	/// </summary>
+	[Fact]
+	public void AnUnacquiredGiftTakenJoinsTheUsersItems()
+	{
+		NewUser();
+		KiiWrapperObject gift = KiiWrapperUser.Bucket(Setting.Bucket.User.UnacquiredList, KiiWrapper.SaveLevel.UnSaveAndKeep).NewKiiObject();
+		gift["ID"] = "IU000001";
+		gift["Name"] = Setting.Item.Data["IU000001"].text.name;
+		gift["Time"] = gift["CreateTime"] = mUtil.DateTime2UnixTime(DateTime.UtcNow);
+		gift["Type"] = (int)Setting.Item.Data["IU000001"].item.type;
+		gift.Save(KiiWrapper.SaveLevel.SaveAndKeep);
+		KiiCacheSystem.AddItem(Setting.Bucket.User.UnacquiredList + "MyList", gift.origin, KiiWrapper.SaveLevel.UnSaveAndKeep);
+
+		Tap("ItemPage");
+		Shown<ItemMD>();
+		Tap("UnacquireItem");
+		Shown<ItemUnacquireMD>();
+		Pages().nowPage.SendMessage("setSelect", "IU000001");
+		Answer("ItemUnacquireWindow", "Get");
+		Answer("ItemAddSuccess", "CLOSE");
+		Assert.Empty(Objects(Setting.Bucket.User.UnacquiredList));
+		Assert.Contains(Objects(Setting.Bucket.User.TunerList), o => o.GetString("ID") == "TU000001");
+	}
+
+	/// <summary>
+	/// Job 24: fusion. A character scouted (every first character is in one of the units, which can't be material);
+	/// Status, Fusion: the leader chosen as the base and the scouted one as the material, the gold button and the
+	/// start: gold (no Prizm) is paid, the base gains experience and the material is used up.
+	/// </summary>
+	[Fact]
+	public void AFusionPaysItsGoldFeedsTheMaterialToTheBaseAndUsesItUp()
+	{
+		NewUser();
+		mResource.User.gold = 5000;
+		mResource.User.Update();
+		Scout();
+		int gold = mResource.User.gold, prizm = mResource.User.prizm_free;
+		EquipmentData leader = mResource.User.chara.equipment[0];
+		Tap("UnitPage");
+		Shown<StatusMD>();
+		Tap("Fusion");
+		Shown<StatusFusionMD>();
+		Tap("FusionBaseIcon");
+		Shown<StatusFusionBaseSelectMD>();
+		Assert.True(UICamera.Click(Icon(c => c.URI == leader.URI).gameObject));
+		Answer("Select", "Select");
+		Shown<StatusFusionMD>();
+		Tap("FusionMaterialIcon");
+		Shown<StatusFusionMaterialSelectMD>();
+		CharactorIcon material = Icon(c => !mResource.User.charaData.Any(u => u.equipment.Any(e => e.URI == c.URI)));
+		Assert.True(UICamera.Click(material.gameObject));
+		Answer("Add", "Add");
+		Assert.True(Start.Do("back"));
+		Shown<StatusFusionMD>();
+		Tap("FusionGoldButtonLabel");
+		Answer("FusionGoldUseConfimation", "Start");
+		Answer("FusionConfimation", "YES");
+		Assert.True(Until(() => Windows().Contains("Fusion") && !Windows().Contains("FusionConfimation")), "no fusion; " + Windows());
+		Results();
+		Shown<StatusFusionMD>();
+		if (UnityEngine.Object.FindObjectsOfType<GenericButton>().Any(b => b.functionName == "setSkillSubmit")) {
+			// The fused character has more skills than slots: the skills kept (those chosen at first) are confirmed.
+			Tap("Next");
+			Answer("FusionSkillSelectConfimation", "CLOSE");
+			Shown<StatusFusionMD>();
+			Tap("Submit");
+			Answer("FusionSkillConfimation", "YES");
+			Results();
+			Shown<StatusFusionMD>();
+		}
+		Assert.True(mResource.User.gold < gold);
+		Assert.Equal(prizm, mResource.User.prizm_free);
+		KiiObject[] characters = Objects(Setting.Bucket.User.EquipmentList);
+		Assert.DoesNotContain(characters, o => o.Uri.ToString().EndsWith("/" + material.data.URI));
+		Assert.True(characters.Single(o => o.Uri.ToString().EndsWith("/" + leader.URI)).GetLong("Exp") > leader.exp);
+	}
+
+	/// <summary>Taps through the windows of results shown one after another (Next, then CLOSE on the last).</summary>
+	static void Results()
+	{
+		for (string shown; (shown = Windows()) != "";) {
+			Tap(shown.Contains("|Next]") ? "Next" : "CLOSE");
+			Assert.True(Until(() => Windows() != shown), "the results stopped at " + shown);
+		}
+	}
+
+	/// <summary>The first character icon of the page whose character matches.</summary>
+	static CharactorIcon Icon(Func<EquipmentData, bool> match)
+	{
+		CharactorIcon icon = null;
+		Assert.True(Until(() => (icon = Pages().nowPage.GetComponentsInChildren<CharactorIcon>().FirstOrDefault(c => c.data != null && match(c.data))) != null), "no such character");
+		return icon;
+	}
+
+	/// <summary>Other, MyMenuPage, EmailRegisterPage: the address typed and submitted.</summary>
+	static void RegisterEmail(string address)
+	{
+		Tap("OtherPage");
+		Shown<OtherMD>();
+		Tap("MyMenuPage");
+		Shown<OtherMyPageMenuMD>();
+		Tap("EmailRegisterPage");
+		Shown<OtherEmailChangeMD>();
+		Type(address);
+		Tap("Submit");
+	}
+
+	/// <summary>
+	/// Job 6: the e-mail address. Registered by one user (Other, MyMenuPage, EmailRegisterPage) it is the account's
+	/// address on the server; another user who gives the same address is refused.
+	/// </summary>
+	[Fact]
+	public void AnEmailAddressRegisteredIsTheAccountsAndNoOtherUserCanTakeIt()
+	{
+		NewUser("Jiro");
+		RegisterEmail("jiro@mail.example");
+		Answer("Success", "CLOSE");
+		Assert.Equal("jiro@mail.example", KiiUser.CurrentUser.Email);
+
+		NewUser("Taro", true);
+		RegisterEmail("jiro@mail.example");
+		Answer("EmailChangeErrorDuplicate", "CLOSE");
+		Assert.Null(KiiUser.CurrentUser.Email);
+	}
+
+	/// <summary>
+	/// Job 5: taking the account over to another device. The user has registered an address; on the new device the
+	/// title's TakeOver opens the password reset, whose mail (the Kii stand-in's mail folder) brings a new password;
+	/// logged in with it, the device plays as that user.
+	/// </summary>
+	[Fact]
+	public void AnAccountIsTakenOverOnANewDeviceWithTheResetPassword()
+	{
+		NewUser("Jiro");
+		string jiro = mResource.User.ID;
+		RegisterEmail("jiro@mail.example");
+		Answer("Success", "CLOSE");
+
+		Device(Path.Combine(Path.GetTempPath(), "pages-" + Guid.NewGuid().ToString("N")));
+		foreach (string c in new[] { "wait TouchToStart", "wait 300", "tap TakeOver" }) Assert.True(Start.Do(c), c);
+		Shown<PassResetMD>();
+		Type("jiro@mail.example");
+		Tap("Submit");
+		Answer("PassResetSuccess", "CLOSE");
+		Shown<GuestLoginMD>();
+		string mail = File.ReadAllText(Path.Combine(server, "mail", "jiro@mail.example.txt"));
+		Type(mail.Substring(mail.LastIndexOf(' ') + 1).Trim());
+		Tap("Submit");
+		Answer("DownloadAssetConfimation", "SkipDownload");
+		Answer("DownloadAssetSkip", "CLOSE");
+		Answer("LoginSuccess", "CLOSE");
+		Assert.True(Until(() => Pages().nowPage is PlayMD), "no Play page; " + Windows());
+		Assert.Equal(jiro, mResource.User.ID);
+		Assert.Equal("Jiro", Pages().headerModule.userName.text);
+	}
+
+	/// <summary>
+	/// Job 26: an ability item. The user holds one teaching skill 1 (as a battle drop gives it: GameData.getDrop); Item,
+	/// AbilityItem, the item, Learn, a member without it, an empty skill slot, Learn: the member has the ability and the
+	/// item is used up.
+	/// </summary>
+	[Fact]
+	public void AnAbilityItemTaughtToAMemberIsLearnedAndUsedUp()
+	{
+		NewUser();
+		GameData.getDrop("S_Skill01");
+		string item = Objects(Setting.Bucket.User.AbilityList).Single().Uri.ToString();
+		EquipmentData member = mResource.User.chara.equipment.First(e => !e.abilityOrigin.Any(a => a.ID == "AB0001"));
+
+		Tap("ItemPage");
+		Shown<ItemMD>();
+		Tap("AbilityItem");
+		Shown<ItemAbilityMD>();
+		Pages().nowPage.SendMessage("setAbility", item);
+		Shown<ItemAbilityDetailMD>();
+		Tap("Learn");
+		Shown<ItemAbilityMemberSelectMD>();
+		Assert.True(UICamera.Click(Icon(c => c.URI == member.URI).gameObject));
+		Assert.True(Until(() => Windows().StartsWith("CharactorInfomationWindow") && mResource.Status.chk(Setting.Flag.Control.EnableWindow)), Windows());
+		SkillIcon slot = UnityEngine.Object.FindObjectsOfType<SkillIcon>().First(i => i.type == SkillIcon.Type.EmptyWindow && i.functionName != null);
+		Assert.True(UICamera.Click(slot.gameObject));
+		Answer("SkillExchangeWindow", "Learn");
+		Answer("AbilitySet", "CLOSE");
+		Assert.Empty(Objects(Setting.Bucket.User.AbilityList));
+		Assert.Contains("AB0001", Objects(Setting.Bucket.User.EquipmentList).Single(o => o.Uri.ToString().EndsWith("/" + member.URI)).GetString("Ability"));
+	}
+
+	/// <summary>
+	/// Job 23: a character's skills. Status, EquipList, the leader: its page shows the character; its skill 1 (AB0001),
+	/// RemoveSkill, confirmed in the pay window: one Prizm is paid and the leader no longer has the skill.
+	/// </summary>
+	[Fact]
+	public void RemovingASkillOnTheCharacterPageCostsOnePrizm()
+	{
+		NewUser();
+		mResource.User.prizm_free = 3;
+		mResource.User.Update();
+		EquipmentData leader = mResource.User.chara.equipment[0];
+		Assert.Contains(leader.abilityOrigin, a => a.ID == "AB0001");
+
+		Tap("UnitPage");
+		Shown<StatusMD>();
+		Tap("EquipList");
+		Shown<StatusEquipListMD>();
+		Assert.True(UICamera.Click(Icon(c => c.URI == leader.URI).gameObject));
+		Shown<StatusDetailMD>();
+		SkillIcon skill = null;
+		Assert.True(Until(() => (skill = Pages().nowPage.GetComponentsInChildren<SkillIcon>().FirstOrDefault(i => i.data == "AB0001" && i.functionName != null)) != null), "no skill 1");
+		Assert.True(UICamera.Click(skill.gameObject));
+		Answer("SkillInfomationWindow", "RemoveSkill");
+		Answer("SkillRemoveConfimation", "RemoveSkill");
+		Answer("SkillRemoved", "CLOSE");
+		Assert.Equal(2, mResource.User.prizm_free);
+		Assert.DoesNotContain("AB0001", Objects(Setting.Bucket.User.EquipmentList).Single(o => o.Uri.ToString().EndsWith("/" + leader.URI)).GetString("Ability"));
 	}
 
 }
