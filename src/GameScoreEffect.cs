@@ -802,7 +802,7 @@ public class GameScoreEffect : mObject
 					controller.audio.Fantastic.Play ();
 				}
 
-				// fantasticString has entries only at 1..4. NONE is excluded here, so slot 0 is
+				// fantasticString has entries only at 1..4. None is excluded here, so slot 0 is
 				// never read.
 				if (mResource.Game.me.score.mdata [n].data.me.scoreData.fantastic != FantasticEffect.None) {
 					// fantastic recoruse seq

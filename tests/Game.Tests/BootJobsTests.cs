@@ -226,7 +226,7 @@ public class BootJobsTests
 		BootTests.Install();
 		BootTests.Launch();
 		BootTests.Do("wait TouchToStart", "wait 300", "tap TakeOver");
-		Until(() => On<PassResetMD>(), "no password reset page");
+		Until(() => On<PassResetMD>() && Pages().isEnableKeyDownBack(), "no password reset page");
 		BootTests.Do("back", "wait TouchToStart", "wait 300");
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<TitleController>());
 		BootTests.Do("back");

@@ -47,7 +47,7 @@ public class MenuPagesTests
 		if (!sameServer) server = Path.Combine(device, "kii");
 		Device(device);
 		foreach (string c in File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")))
-			Assert.True(Start.Do(c == "type Taro" ? "type " + name : c), c + "; windows " + Windows() + "\n" + Start.Screen());
+			Assert.True(Start.Do(c == "type Taro" ? "type " + name : c), c + "; windows " + Windows());
 		Played();
 		return device;
 	}
@@ -160,7 +160,7 @@ public class MenuPagesTests
 		Assert.True(Until(() => mResource.Mode.isGetNow("SelectList")), "no scout; windows " + Windows());
 		string chosen = mResource.Mode.now<string>("SelectList").Split(',')[0];
 		Pages().nowPage.SendMessage("setSelect", chosen);
-		Answer(Localization.Get("Recruit"), "Recruit");
+		Answer("Recruit", "Recruit");
 		Answer("ScoutMemberSelected", "NO");
 		Shown<ScoutMD>();
 		return chosen;
