@@ -1103,6 +1103,7 @@ public partial struct GameData
 		try {
 			if (mResource.Game.isSet()) {
 				setQuest();
+				setTutorialMode();
 			}
 			mResource.User.Update(KiiWrapper.SaveLevel.Save);
 		} catch (Exception e) {

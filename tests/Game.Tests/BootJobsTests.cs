@@ -144,14 +144,27 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 4, tutorial: the practice battle of the first run starts.</summary>
+	/// <summary>Job 4, tutorial: the practice battle of the first run, on the tutorial song (TutorialData holds no guide
+	/// for it and its score no guide events, so nothing waits for a tap), is played note by note as BattleTests does and
+	/// ends on the result page, the tutorial moved on to Play.</summary>
 	[Fact]
 	public void AnAccountWithoutATutorialStatePlaysTheTutorialBattle()
 	{
 		NoTutorialState();
 		BootTests.Do("tap ToTutorial");
-		Until(() => UnityEngine.Object.FindObjectOfType<GameController>() != null, "no battle");
+		Until(() => mResource.Game.isSet() && mResource.Game.state == GameData.GameState.PLAYING, "the tutorial battle did not start");
 		Assert.Equal(GameData.GameMode.PracticeTutorial, mResource.Game.mode);
+		var notes = mResource.Game.me.score.mdata;
+		Assert.NotEmpty(notes);
+		int next = 0;
+		bool down = false;
+		Until(() => {
+			if (down) { UICamera.Release(); down = false; }
+			else if (next < notes.Count && mResource.Time.tick >= notes[next].tickTiming) down = UICamera.Press(notes[next++].obj.touchArea);
+			return On<GameResultMD>();
+		}, "no result page");
+		Assert.Equal(notes.Count, mResource.Game.battle.numPerfect);
+		Assert.Equal(TutorialController.Mode.Play, mResource.User.tutorialMode);
 		BootTests.Close();
 	}
 
