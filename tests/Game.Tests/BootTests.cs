@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -28,24 +30,45 @@ public class BootTests
 		Environment.SetEnvironmentVariable("KII_DATA", Path.Combine(data, "kii"));
 	}
 
+	/// <summary>The background threads of the app started last (mTaskManager's four task runners).</summary>
+	static Thread[] threads = new Thread[0];
+
 	/// <summary>The app starts: the first scene is loaded.</summary>
 	internal static void Launch()
 	{
-		EngineLoop.Reset();
+		End();
 		Start.Content();
 		Start.Scene();
+		Started();
+	}
+
+	/// <summary>Keeps the threads of the app just started, for End.</summary>
+	internal static void Started()
+	{
+		mTaskManager tasks = UnityEngine.Object.FindObjectOfType<mTaskManager>();
+		threads = tasks == null ? new Thread[0] : (Thread[])typeof(mTaskManager).GetField("threads", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tasks);
+	}
+
+	/// <summary>Every object of the app is gone; its task runners, which stop on the flag that mTaskManager's OnDestroy
+	/// sets once their current step is done, are waited for, so that none of them still runs a task of this app into the
+	/// next one (the game's statics, e.g. mResource.Download, are the next app's by then).</summary>
+	internal static void End()
+	{
+		EngineLoop.Reset();
+		foreach (Thread t in threads) t?.Join(TimeSpan.FromSeconds(10));
+		threads = new Thread[0];
 	}
 
 	/// <summary>The app is closed, as the program ends.</summary>
 	internal static void Close()
 	{
 		Application.Quit();
-		EngineLoop.Reset();
+		End();
 	}
 
 	internal static void Do(params string[] commands)
 	{
-		foreach (string c in commands) Assert.True(Start.Do(c), c);
+		foreach (string c in commands) if (!Start.Do(c)) Assert.Fail(c + "\n" + Start.Screen());
 	}
 
 	internal static void NewUser()

@@ -26,9 +26,10 @@ public class FrameworkTests
 		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(Root(), "content"));
 		Environment.SetEnvironmentVariable("GAME_DATA", device);
 		Environment.SetEnvironmentVariable("KII_DATA", Path.Combine(device, "kii"));
-		EngineLoop.Reset();
+		BootTests.End();
 		Start.Content();
 		Start.Scene();
+		BootTests.Started();
 		foreach (string c in File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt"))) Assert.True(Start.Do(c), c);
 	}
 

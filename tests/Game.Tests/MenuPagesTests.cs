@@ -32,9 +32,10 @@ public class MenuPagesTests
 		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(Root(), "content"));
 		Environment.SetEnvironmentVariable("GAME_DATA", device);
 		Environment.SetEnvironmentVariable("KII_DATA", server);
-		EngineLoop.Reset();
+		BootTests.End();
 		Start.Content();
 		Start.Scene();
+		BootTests.Started();
 	}
 
 	/// <summary>
