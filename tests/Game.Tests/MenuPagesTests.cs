@@ -608,7 +608,11 @@ public class MenuPagesTests
 		Assert.True(Until(() => Windows().Contains("Fusion") && !Windows().Contains("FusionConfimation")), "no fusion; " + Windows());
 		Results();
 		Shown<StatusFusionMD>();
-		if (UnityEngine.Object.FindObjectsOfType<GenericButton>().Any(b => b.functionName == "setSkillSubmit")) {
+		// The material is used up at once, or, when the fused character has more skills than slots, once the skills kept
+		// are confirmed on the page that is rebuilt for that choice.
+		Func<bool> choosing = () => UnityEngine.Object.FindObjectsOfType<GenericButton>().Any(b => b.functionName == "setSkillSubmit");
+		Assert.True(Until(() => choosing() || !Objects(Setting.Bucket.User.EquipmentList).Any(o => o.Uri.ToString().EndsWith("/" + material.data.URI))), "the material is kept and no skill choice shows");
+		if (choosing()) {
 			// The fused character has more skills than slots: the skills kept (those chosen at first) are confirmed.
 			Tap("Next");
 			Answer("FusionSkillSelectConfimation", "CLOSE");
