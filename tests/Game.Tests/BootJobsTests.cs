@@ -161,7 +161,7 @@ public class BootJobsTests
 		Until(() => {
 			if (down) { UICamera.Release(); down = false; }
 			else if (next < notes.Count && mResource.Time.tick >= notes[next].tickTiming) down = UICamera.Press(notes[next++].obj.touchArea);
-			return On<GameResultMD>();
+			return On<GameResultMD>() && mResource.Game.isUpdate && !mResource.Game.isStartUpdate;
 		}, "no result page");
 		Assert.Equal(notes.Count, mResource.Game.battle.numPerfect);
 		Assert.Equal(TutorialController.Mode.Play, mResource.User.tutorialMode);
