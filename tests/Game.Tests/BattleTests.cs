@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static BootTests;
 
 /// <summary>
 /// The battle (GameController and its modules): a practice played through from the confirmation page to the
@@ -10,20 +11,6 @@ using Xunit;
 [Collection("Engine")]
 public class BattleTests
 {
-	// Frames until done, each at least a millisecond apart: the loads run on mTaskManager's threads,
-	// which take a turn every 100 ms of real time.
-	static bool Until(Func<bool> done, int frames)
-	{
-		for (int i = 0; i < frames; i++) {
-			if (done()) return true;
-			EngineLoop.Frame();
-			System.Threading.Thread.Sleep(1);
-		}
-		return done();
-	}
-
-	static PageController Pages() { return UnityEngine.Object.FindObjectOfType<PageController>(); }
-
 	/// <summary>
 	/// Job 11 to its end: a new player's practice on the first free song at Simple. The confirmation builds the
 	/// game, the game loads the song's score, the player touches each note as it reaches the line, and the

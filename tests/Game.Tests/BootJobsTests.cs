@@ -6,6 +6,7 @@ using System.Text.Json.Nodes;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static BootTests;
 
 /// <summary>
 /// The jobs around the start (shared/gaps/boot-and-jobs.md §7: 3, 4, 7, 8, 9, 21, 39) through the start program (example/),
@@ -14,7 +15,6 @@ using Xunit;
 [Collection("Engine")]
 public class BootJobsTests
 {
-	static PageController Pages() { return UnityEngine.Object.FindObjectOfType<PageController>(); }
 
 	static bool On<T>() { return Pages() != null && Pages().nowPage is T && mResource.Status.chk(Setting.Flag.Control.Enable); }
 

@@ -66,6 +66,20 @@ public class BootTests
 		End();
 	}
 
+	internal static PageController Pages() { return UnityEngine.Object.FindObjectOfType<PageController>(); }
+
+	/// <summary>Frames until done, each a millisecond long at least (the page loads run on mTaskManager's threads, which
+	/// take a turn every 100 ms of real time).</summary>
+	internal static bool Until(Func<bool> done, int frames = 3000)
+	{
+		for (int i = 0; i < frames; i++) {
+			if (done()) return true;
+			EngineLoop.Frame();
+			Thread.Sleep(1);
+		}
+		return done();
+	}
+
 	internal static void Do(params string[] commands)
 	{
 		foreach (string c in commands) if (!Start.Do(c)) Assert.Fail(c + "\n" + Start.Screen());

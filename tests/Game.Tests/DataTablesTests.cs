@@ -4,19 +4,11 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static BootTests;
 
 [Collection("Engine")]
 public class DataTablesTests
 {
-	// The repo's Resources/Data and content folders, found from the test's own folder.
-	static string Root()
-	{
-		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent) {
-			if (File.Exists(Path.Combine(d.FullName, "Resources", "Data", "EquipmentData.csv"))) return d.FullName;
-		}
-		throw new DirectoryNotFoundException("Resources/Data");
-	}
-
 	// A cell of a table file: the row whose first field is id, the field at column.
 	static string Cell(string table, string id, int column)
 	{

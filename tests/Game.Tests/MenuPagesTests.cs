@@ -4,6 +4,7 @@ using System.Linq;
 using KiiCorp.Cloud.Storage;
 using UnityEngine;
 using Xunit;
+using static BootTests;
 
 /// <summary>
 /// The jobs of the Status, Item, Scout, Shop and Other menus (shared/gaps/boot-and-jobs.md §7, jobs 22-38) as the
@@ -13,13 +14,6 @@ using Xunit;
 [Collection("Engine")]
 public class MenuPagesTests
 {
-	static string Root()
-	{
-		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-			if (File.Exists(Path.Combine(d.FullName, "example", "newuser.txt"))) return d.FullName;
-		throw new DirectoryNotFoundException("example/newuser.txt");
-	}
-
 	/// <summary>The server (the Kii stand-in's store) of the running test; each new user's device is a folder of its own.</summary>
 	static string server;
 
@@ -72,19 +66,6 @@ public class MenuPagesTests
 	{
 		Shown<PlayMD>();
 		mResource.User.apps["MaxPrizmPiece"] = "9999";
-	}
-
-	internal static PageController Pages() { return UnityEngine.Object.FindObjectOfType<PageController>(); }
-
-	/// <summary>Frames until done, each a millisecond long at least (the page loads run on mTaskManager's threads).</summary>
-	internal static bool Until(Func<bool> done, int frames = 3000)
-	{
-		for (int i = 0; i < frames; i++) {
-			if (done()) return true;
-			EngineLoop.Frame();
-			System.Threading.Thread.Sleep(1);
-		}
-		return done();
 	}
 
 	// The open windows with their labels, e.g. "ErrorWindow[ERROR|network related exception|RETRY]".

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static BootTests;
 
 /// <summary>
 /// The Play jobs as the program joins them: a new user on a fresh install through the start program (BootTests),
@@ -10,25 +11,12 @@ using Xunit;
 [Collection("Engine")]
 public class PlayPagesTests
 {
-	static PageController Pages() { return Object.FindObjectOfType<PageController>(); }
 
 	// The open windows with their labels, e.g. "ErrorWindow[ERROR|network related exception|RETRY]".
 	static string Windows()
 	{
 		return string.Join(" ", Object.FindObjectsOfType<WindowController>().Select(w => (w.window == null ? "?" : w.window.GetType().Name)
 			+ "[" + string.Join("|", w.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => !string.IsNullOrEmpty(t))) + "]"));
-	}
-
-	// Frames until done, each at least a millisecond apart: the pages' loads run on mTaskManager's threads,
-	// which take a turn every 100 ms, so a wait counted in frames alone can run out before they do.
-	static bool Until(System.Func<bool> done, int frames)
-	{
-		for (int i = 0; i < frames; i++) {
-			if (done()) return true;
-			EngineLoop.Frame();
-			System.Threading.Thread.Sleep(1);
-		}
-		return done();
 	}
 
 	// A new user (example/newuser.txt, with the name given) on a fresh install, to the Play page; a second
@@ -40,6 +28,14 @@ public class PlayPagesTests
 		BootTests.Launch();
 		BootTests.Do(File.ReadAllLines(Path.Combine(BootTests.Root(), "example", "newuser.txt")).Select(c => c == "type Taro" ? "type " + name : c).ToArray());
 		Shown<PlayMD>();
+	}
+
+	// A second device on the server of the player OtherPlayer made, on the Colosseum menu's choice.
+	static void Colosseum(ModeData.Mode choice)
+	{
+		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
+		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
+		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", choice);
 	}
 
 	// Taps text in window W once it shows, until it has gone (the page may show a button of that text too).
@@ -260,9 +256,7 @@ public class PlayPagesTests
 	public void ARandomColosseumMatchWithNobodyInTheRoomStartsTheBattleAgainstAKeptPlayer()
 	{
 		string support = OtherPlayer();
-		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
-		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_Col_Single_UserSelect);
+		Colosseum(ModeData.Mode.Play_Col_Single_UserSelect);
 		Shown<PlayColSingleUserSelectMD>().gameObject.SendMessage("setRandom");
 		Answer("ErrorWindow", "YES");
 		Answer("ErrorWindow", "OK");
@@ -293,10 +287,8 @@ public class PlayPagesTests
 	public void AFamousPlayerChosenInTheirCategoryIsTheBattlesOpponent()
 	{
 		string support = OtherPlayer(() => Setting.FamousPlayer.Data.Values.Select(f => f.ID));
-		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
+		Colosseum(ModeData.Mode.Play_Col_Famous_CatSelect);
 		FixedSetting.FamousPlayer famous = Setting.FamousPlayer.Data.Values.First();
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
-		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_Col_Famous_CatSelect);
 		Shown<PlayColFamousCatSelectMD>().gameObject.SendMessage("setSelect", (int)famous.player.type);
 		UserBoxModule box = Shown<PlayColFamousUserSelectMD>().GetComponentsInChildren<UserBoxModule>().First(b => b.data != null && b.data.ID == famous.ID);
 		Assert.True(UICamera.Click(box.gameObject));
@@ -325,9 +317,7 @@ public class PlayPagesTests
 	public void ARandomSessionMatchFillsBothTeamsAndStartsTheTeamBattle()
 	{
 		string support = OtherPlayer(() => new[] { "P2", "P3", "P4", "P5" });
-		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
-		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_Col_Session_UserSelect);
+		Colosseum(ModeData.Mode.Play_Col_Session_UserSelect);
 		Shown<PlayColSessionUserSelectMD>().gameObject.SendMessage("setRandom");
 		Answer("ErrorWindow", "YES");
 		Answer("ErrorWindow", "OK");
@@ -377,9 +367,7 @@ public class PlayPagesTests
 	public void TheQuestListAndTheRankingEventShowTheTablesQuestsAndTheRankedPlayers()
 	{
 		string other = OtherPlayer();
-		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
-		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_Col_QuestList);
+		Colosseum(ModeData.Mode.Play_Col_QuestList);
 		QuestBoxModule quest = Shown<PlayColQuestListMD>().GetComponentsInChildren<QuestBoxModule>().First();
 		Assert.True(UICamera.Click(quest.gameObject));
 		Answer("ColQuestInfomationWindow", "CLOSE");
@@ -425,9 +413,7 @@ public class PlayPagesTests
 	public void WatchingALoggedBattleReplaysItOnItsSong()
 	{
 		string other = OtherPlayer();
-		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
-		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_View_PlaySelect);
+		Colosseum(ModeData.Mode.Play_View_PlaySelect);
 		PlayViewBoxModule logged = Shown<PlayViewPlaySelectMD>().GetComponentsInChildren<PlayViewBoxModule>().Single();
 		Assert.True(UICamera.Click(logged.gameObject));
 		Answer("PlayViewInfomationWindow", "YES");

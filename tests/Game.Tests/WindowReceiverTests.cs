@@ -17,7 +17,7 @@ public class WindowReceiverTests
 	public void TheButtonPressedInAWindowReachesTheCallerAfterTheWindowCloses()
 	{
 		MenuPagesTests.NewUser();
-		AnswerTaker page = MenuPagesTests.Pages().nowPage.gameObject.AddComponent<AnswerTaker>();
+		AnswerTaker page = BootTests.Pages().nowPage.gameObject.AddComponent<AnswerTaker>();
 
 		WindowController.Init("ErrorWindow",
 			new ErrorWindow(page.gameObject, "setRetryConfimation", "ERROR", "network related exception",
@@ -26,7 +26,7 @@ public class WindowReceiverTests
 
 		// The back button sends setReturn to the window's receiver; the answer comes once the window has gone.
 		MenuPagesTests.Answer("network related exception", "BACK");
-		Assert.True(MenuPagesTests.Until(() => page.answer != null));
+		Assert.True(BootTests.Until(() => page.answer != null));
 
 		Assert.Equal("back", page.answer);
 		Assert.False(mResource.Status.chk(Setting.Flag.View.Window));

@@ -19,10 +19,10 @@ public class WindowsTests
 		Tap("ShopPage");
 		Shown<ShopMD>();
 		Tap("StaminaShop");
-		Assert.True(Until(() => Windows().Contains("StaminaResume") && mResource.Status.chk(Setting.Flag.Control.EnableWindow)), Windows());
+		Assert.True(BootTests.Until(() => Windows().Contains("StaminaResume") && mResource.Status.chk(Setting.Flag.Control.EnableWindow)), Windows());
 		UICamera.Click(Start.Find("UnitPage"));
-		Until(() => false, 60);
-		Assert.IsType<ShopMD>(Pages().nowPage);
+		BootTests.Until(() => false, 60);
+		Assert.IsType<ShopMD>(BootTests.Pages().nowPage);
 
 		Answer("StaminaResume", "CLOSE");
 		Tap("UnitPage");
