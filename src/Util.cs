@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /**
@@ -1303,6 +1304,7 @@ public class mProgress
 	 * 進捗
 	 */
 	private Dictionary<string, float> list = new Dictionary<string, float>(16);
+	// The loaders also set and unset from mTaskManager's threads (FileWrite), so each call holds the object.
 	
 	/**
 	 * 値を入れる
@@ -1321,6 +1323,7 @@ public class mProgress
 	 * @param float status 状態フラグ 0 ~
 	 * 
 	 */
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void set(string name, float progress)
 	{
 		// Progress is stored clamped between 0 and 1.
@@ -1333,6 +1336,7 @@ public class mProgress
 	 * @param string name ステータス名
 	 * 
 	 */
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void unset(string name)
 	{
 		if (string.IsNullOrEmpty(name)) {
@@ -1350,6 +1354,7 @@ public class mProgress
 	 * @return bool
 	 */
 
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public float get(string name)
 	{
 		if (this.list.ContainsKey(name)) {
@@ -1363,6 +1368,7 @@ public class mProgress
 	 *
 	 * @return bool 何かしらのステータスを保持しているかを返す
 	 */
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public bool chk()
 	{
 		return this.list.Count > 0;
@@ -1372,6 +1378,7 @@ public class mProgress
 	 * 値を返す
 	 * 
 	 */
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public bool chk(string name)
 	{
 		return this.list.ContainsKey(name);
@@ -1381,6 +1388,7 @@ public class mProgress
 	 * 全てのステータスを削除
 	 *
 	 */
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void clear()
 	{
 		this.list.Clear();
@@ -1414,6 +1422,7 @@ public class mDownload
 	 * ダウンロードリスト
 	 */
 	public List<string> list = new List<string>(16);
+	// Set and unset from mTaskManager's threads too (the loaders' FileWrite), so each call holds the object.
 	
 	/**
 	 * 値を入れる
@@ -1421,6 +1430,7 @@ public class mDownload
 	 * @param string name
 	 * @see mStatus.set(string name, bool status = true, Type type = Type.Local)
 	 */
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void set(string name)
 	{
 		if (this.list == null) {
@@ -1437,6 +1447,7 @@ public class mDownload
 	 * @param string name ステータス名
 	 * 
 	 */
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void unset(string name)
 	{
 		if (this.list == null) {
@@ -1458,6 +1469,7 @@ public class mDownload
 	 *
 	 * @return bool 何かしらのステータスを保持しているかを返す
 	 */
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public bool chk()
 	{
 		return this.list.Count > 0;
@@ -1467,6 +1479,7 @@ public class mDownload
 	 * 同じダウンロード名の読み込みを防止する
 	 * 
 	 */
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public bool chk(string name)
 	{
 		return list.Contains(name);
@@ -1499,6 +1512,7 @@ public class mDownload
 		}
 	}
 	
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public int count()
 	{
 		if (list == null) {
@@ -1511,6 +1525,7 @@ public class mDownload
 	 * 全てのステータスを削除
 	 *
 	 */
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void clear()
 	{
 		list.Clear();
