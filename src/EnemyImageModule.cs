@@ -159,7 +159,7 @@ public class EnemyImageModule : mObject
         else
             mResource.Thread.gameTask = startSealProcess(n, k, isSpecial);
     }
-	public IEnumerator startSealProcess(int n, int k, bool isSpecial)
+	public IEnumerator startSealProcess(int n, int k = -1, bool isSpecial = false)
 	{
 		// Wait one frame before touching charges or status, so the work runs on the next tick of
 		// the game task rather than inside the caller.

@@ -10,6 +10,13 @@ public class EquipmentData {
 		Rare	//レア装備
 	}
 
+	/// <summary>
+	/// Slot numbers that a list passes when it loads an item outside a party.
+	/// </summary>
+	public static class LoadMode {
+		public const int Simple = 1;
+	}
+
 	//Kii保存データ
 	public KiiWrapperObject data;
 

@@ -1116,13 +1116,13 @@ public struct FixedSetting {
 			data["Name"] = this.text.name;
 
 			this.type = type;
-			data["PlayLevel"] = playLevel;
+			data[mParams.ParamType.PlayLevel.ToString()] = playLevel;
 			// Rating is written as 0 here and then written again with the table value further
 			// down, so the later write is the one that stays.
-			data["Rating"] = 0;
-			data["Point"] = 0;
-			data["Exp"] = 0;
-			data["Plus"] = plus;
+			data[mParams.ParamType.Rating.ToString()] = 0;
+			data[mParams.ParamType.Point.ToString()] = 0;
+			data[mParams.ParamType.Exp.ToString()] = 0;
+			data[mParams.ParamType.Plus.ToString()] = plus;
 			this.level = level;
 			data["Version"] = mResource.Instance.scene.AppVersion;
 
@@ -1134,7 +1134,7 @@ public struct FixedSetting {
 			this.genre = genre;
 			this.isEvent = isEvent;
 
-			data["Rating"] = rating;
+			data[mParams.ParamType.Rating.ToString()] = rating;
 			data["EventImageJP"] = eventImageJP;
 			data["EventImageEN"] = eventImageEN;
 			this.enable = enable;
@@ -1175,10 +1175,10 @@ public struct FixedSetting {
 			// A tutorial always uses 1. The result goes through mUtil.range with 1 and 99 before
 			// being turned into exp.
 			if (type == LevelType.Absolute) {
-				data["Exp"] = mParams.Level2Exp(mUtil.range((tutorial ? 1:this.level),1,99));
+				data[mParams.ParamType.Exp.ToString()] = mParams.Level2Exp(mUtil.range((tutorial ? 1:this.level),1,99));
 				data["Equipment"] = EquipmentData.InitEquipment2String(ids,levels,abs,0);
 			} else {
-				data["Exp"] = mParams.Level2Exp(mUtil.range((tutorial ? 1:level + this.level),1,99));
+				data[mParams.ParamType.Exp.ToString()] = mParams.Level2Exp(mUtil.range((tutorial ? 1:level + this.level),1,99));
 				// Only a Relative user passes the player level on to the equipment, while Absolute
 				// passes 0.
 				data["Equipment"] = EquipmentData.InitEquipment2String(ids,levels,abs,level);

@@ -73,6 +73,7 @@ public class GameAIModule : mObject
 
     #region 情報設定
 
+    public IEnumerator setScore(int n, mParams.Target target) { return setScore(n, -1, target); }
     /// <summary>
     /// 情報設定
     /// </summary>
@@ -2264,6 +2265,7 @@ public class GameAIModule : mObject
 
     #endregion
 
+    public IEnumerator scoreProcess(int n, mParams.Target target) { return scoreProcess(n, -1, target); }
     /// <summary>
     /// 点数計算設定
     /// </summary>

@@ -245,7 +245,7 @@ public class GameController : MainController {
     /// <param name="mode">モード</param>
     public IEnumerator bootProcess(ModeData.Mode mode){
         mResource.Progress.set(Setting.Flag.Process.GameProcess, 0);
-        mResource.Loading.show(isRestart ? Localization.Get("LoadRestart") : Localization.Get("LoadingData"), Setting.Flag.Process.GameProcess, true, true);
+        mResource.Loading.show(isRestart ? Localization.Get("LoadRestart") : Localization.Get("LoadingData"), Setting.Flag.Process.GameProcess, show3D: true, showProgress: true);
         yield return new WaitForSeconds(0.4f);
 
         if (isRestart)
@@ -336,7 +336,7 @@ public class GameController : MainController {
         }
 		yield return null;
 
-        mResource.Loading.hidden(false, true);
+        mResource.Loading.hidden(destroy: false, showHeader: true);
 		isCantInterrupt = false;
         yield return new WaitForSeconds(0.4f);
 		
@@ -420,7 +420,7 @@ public class GameController : MainController {
             header.recLabel.gameObject.SetActive(true);
         }
         
-        mResource.Loading.hidden(false, true);
+        mResource.Loading.hidden(destroy: false, showHeader: true);
         yield return new WaitForSeconds(0.5f);
         while (((VSInfomationWindow)unitInfomation.window).isPlaying)
             yield return null;
@@ -757,19 +757,19 @@ public class GameController : MainController {
         mResource.Thread.gameTask = spriteTest();
         mResource.Thread.gameTask = scoreEffect.TextTest();
         mResource.Thread.gameTask = statusEffect.TextTest();
-        mResource.Thread.gameTask = skill.runSkill(0, -1, mParams.Target.Test);
-        mResource.Thread.gameTask = scoreEffect.hit(0, -1, mParams.Target.Test);
-        mResource.Thread.gameTask = scoreEffect.normal(0, -1, mParams.Target.Test);
-        mResource.Thread.gameTask = skillEffect.click(0, -1, mParams.Target.Test);
-        mResource.Thread.gameTask = skillEffect.cure(0, -1, mParams.Target.Test);
-        mResource.Thread.gameTask = skillEffect.miss(0, -1, mParams.Target.Test);
-        mResource.Thread.gameTask = skillEffect.buff(0, -1, mParams.Target.Test);
-        mResource.Thread.gameTask = skillEffect.debuff(0, -1, mParams.Target.Test);
-        mResource.Thread.gameTask = skillEffect.skillMiss(0, -1, mParams.Target.Test);
+        mResource.Thread.gameTask = skill.runSkill(0, target: mParams.Target.Test);
+        mResource.Thread.gameTask = scoreEffect.hit(0, target: mParams.Target.Test);
+        mResource.Thread.gameTask = scoreEffect.normal(0, target: mParams.Target.Test);
+        mResource.Thread.gameTask = skillEffect.click(0, target: mParams.Target.Test);
+        mResource.Thread.gameTask = skillEffect.cure(0, target: mParams.Target.Test);
+        mResource.Thread.gameTask = skillEffect.miss(0, target: mParams.Target.Test);
+        mResource.Thread.gameTask = skillEffect.buff(0, target: mParams.Target.Test);
+        mResource.Thread.gameTask = skillEffect.debuff(0, target: mParams.Target.Test);
+        mResource.Thread.gameTask = skillEffect.skillMiss(0, target: mParams.Target.Test);
         if (mResource.Game.mode == GameData.GameMode.VS)
         {
-            mResource.Thread.gameTask = skillEffect.damage(0, -1, mParams.Target.Test);
-            mResource.Thread.gameTask = skillEffect.skillCure(0, -1, mParams.Target.Test);
+            mResource.Thread.gameTask = skillEffect.damage(0, target: mParams.Target.Test);
+            mResource.Thread.gameTask = skillEffect.skillCure(0, target: mParams.Target.Test);
         }
         if (mResource.Game.mes != null && mResource.Game.mes.Length > 0)
         {
@@ -813,11 +813,11 @@ public class GameController : MainController {
         }
         for (int i = 0; i < mResource.Game.fullScore.mdata.Count; i++)
         {
-            mResource.Game.fullScore.mdata[i].func.me.harmonySkill = specialSkill.harmonySkill(i, -1, mParams.Target.Me);
+            mResource.Game.fullScore.mdata[i].func.me.harmonySkill = specialSkill.harmonySkill(i, target: mParams.Target.Me);
             mResource.Game.fullScore.mdata[i].func.me.harmonySkill.MoveNext();
             if (mResource.Game.mode != GameData.GameMode.Practice && mResource.Game.mode != GameData.GameMode.PracticeTutorial && mResource.Game.mode != GameData.GameMode.Adjust)
             {
-                mResource.Game.fullScore.mdata[i].func.enemy.harmonySkill = specialSkill.harmonySkill(i, -1, mParams.Target.Enemy);
+                mResource.Game.fullScore.mdata[i].func.enemy.harmonySkill = specialSkill.harmonySkill(i, target: mParams.Target.Enemy);
                 mResource.Game.fullScore.mdata[i].func.enemy.harmonySkill.MoveNext();
             }
         }
@@ -834,19 +834,19 @@ public class GameController : MainController {
 			mResource.Game.me.score.mdata[i].func.me.destroyObject.MoveNext();
             mResource.Game.me.score.mdata[i].func.me.setSkillStanby.MoveNext();
             mResource.Game.me.score.mdata[i].func.me.unsetSkillStanby.MoveNext();
-            mResource.Game.me.score.mdata[i].func.me.hit = scoreEffect.hit(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.normal = scoreEffect.normal(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.gageAnime = scoreEffect.gage(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.click = skillEffect.click(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.cure = skillEffect.cure(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.miss = skillEffect.miss(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.damage = skillEffect.damage(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.reflect = skillEffect.reflect(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.buff = skillEffect.buff(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.debuff = skillEffect.debuff(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.skillMiss = skillEffect.skillMiss(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.skillCure = skillEffect.skillCure(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.skillActiveCure = skillEffect.skillActiveCure(i, -1, mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.hit = scoreEffect.hit(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.normal = scoreEffect.normal(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.gageAnime = scoreEffect.gage(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.click = skillEffect.click(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.cure = skillEffect.cure(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.miss = skillEffect.miss(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.damage = skillEffect.damage(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.reflect = skillEffect.reflect(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.buff = skillEffect.buff(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.debuff = skillEffect.debuff(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.skillMiss = skillEffect.skillMiss(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.skillCure = skillEffect.skillCure(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.skillActiveCure = skillEffect.skillActiveCure(i, target: mParams.Target.Me);
             mResource.Game.me.score.mdata[i].func.me.hit.MoveNext();
             mResource.Game.me.score.mdata[i].func.me.normal.MoveNext();
             mResource.Game.me.score.mdata[i].func.me.click.MoveNext();
@@ -859,25 +859,25 @@ public class GameController : MainController {
             mResource.Game.me.score.mdata[i].func.me.skillMiss.MoveNext();
             mResource.Game.me.score.mdata[i].func.me.skillCure.MoveNext();
             mResource.Game.me.score.mdata[i].func.me.skillActiveCure.MoveNext();
-            mResource.Game.me.score.mdata[i].func.me.skillCharge = skillEffect.SkillCharge(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.statusFree = skillEffect.statusFree(i, -1, mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.skillCharge = skillEffect.SkillCharge(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.statusFree = skillEffect.statusFree(i, target: mParams.Target.Me);
             mResource.Game.me.score.mdata[i].func.me.statusFree.MoveNext();
             mResource.Game.me.score.mdata[i].func.me.skillCharge.MoveNext();
-            mResource.Game.me.score.mdata[i].func.me.statusEffect = statusEffect.updateProcessMe(i, -1);
+            mResource.Game.me.score.mdata[i].func.me.statusEffect = statusEffect.updateProcessMe(i);
             mResource.Game.me.score.mdata[i].func.me.statusEffect.MoveNext();
-            mResource.Game.me.score.mdata[i].func.me.comboSkill = specialSkill.comboSkill(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.feverSkill = specialSkill.feverSkill(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.harmonySkill = specialSkill.harmonySkill(i, -1, mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.comboSkill = specialSkill.comboSkill(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.feverSkill = specialSkill.feverSkill(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.harmonySkill = specialSkill.harmonySkill(i, target: mParams.Target.Me);
             mResource.Game.me.score.mdata[i].func.me.comboSkill.MoveNext();
             mResource.Game.me.score.mdata[i].func.me.feverSkill.MoveNext();
             mResource.Game.me.score.mdata[i].func.me.harmonySkill.MoveNext();
             mResource.Game.me.score.mdata[i].func.me.scoreProcess = score.scoreProcess(i);
-            mResource.Game.me.score.mdata[i].func.me.setPlayRecord = score.setPlayRecord(i, -1);
-            mResource.Game.me.score.mdata[i].func.me.changeWinner = score.changeWinner(i, -1, mParams.Target.Me);
-            mResource.Game.me.score.mdata[i].func.me.endLog = score.ScoreEndLog(i, -1, mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.setPlayRecord = score.setPlayRecord(i);
+            mResource.Game.me.score.mdata[i].func.me.changeWinner = score.changeWinner(i, target: mParams.Target.Me);
+            mResource.Game.me.score.mdata[i].func.me.endLog = score.ScoreEndLog(i, target: mParams.Target.Me);
             if (mResource.Game.mode != GameData.GameMode.Practice && mResource.Game.mode != GameData.GameMode.PracticeTutorial && mResource.Game.mode != GameData.GameMode.Adjust)
             {
-                mResource.Game.me.score.mdata[i].func.me.setScore = ai.setScore(i, -1, mParams.Target.Me);
+                mResource.Game.me.score.mdata[i].func.me.setScore = ai.setScore(i, target: mParams.Target.Me);
                 mResource.Game.me.score.mdata[i].func.me.endScore = ai.EndScore(i);
             }
             mResource.Game.me.score.mdata[i].func.me.scoreProcess.MoveNext();
@@ -890,37 +890,37 @@ public class GameController : MainController {
                 mResource.Game.me.score.mdata[i].func.me.setScore.MoveNext();
             }
             if(mResource.Game.network.isNetwork){
-				mResource.Game.me.score.mdata[i].func.me.scoreSend = mResource.NetworkController.data.setScoreData(i, -1, mParams.Target.Me);
+				mResource.Game.me.score.mdata[i].func.me.scoreSend = mResource.NetworkController.data.setScoreData(i, target : mParams.Target.Me);
 				mResource.Game.me.score.mdata[i].func.me.scoreSend.MoveNext();
 			}
-			mResource.Game.me.score.mdata[i].func.me.runSkill = skill.runSkill(i, -1, mParams.Target.Me);
-			mResource.Game.me.score.mdata[i].func.me.endSkill = skill.endSkill(i, -1, mParams.Target.Me);
-			mResource.Game.me.score.mdata[i].func.me.addSkill = skill.addSkill(i, -1, mParams.Target.Me);
+			mResource.Game.me.score.mdata[i].func.me.runSkill = skill.runSkill(i, target: mParams.Target.Me);
+			mResource.Game.me.score.mdata[i].func.me.endSkill = skill.endSkill(i, target: mParams.Target.Me);
+			mResource.Game.me.score.mdata[i].func.me.addSkill = skill.addSkill(i, target: mParams.Target.Me);
 			mResource.Game.me.score.mdata[i].func.me.runSkill.MoveNext();
 			mResource.Game.me.score.mdata[i].func.me.endSkill.MoveNext();
 			mResource.Game.me.score.mdata[i].func.me.addSkill.MoveNext();
             mResource.Game.me.score.mdata[i].func.me.footerUpdateGage = footer.updateGage(i);
             mResource.Game.me.score.mdata[i].func.me.footerUpdateGage.MoveNext();
 
-            mResource.Game.me.score.mdata[i].func.me.startSealProcess = footer.startSealProcess(i, -1, false);
+            mResource.Game.me.score.mdata[i].func.me.startSealProcess = footer.startSealProcess(i);
             mResource.Game.me.score.mdata[i].func.me.startSealProcess.MoveNext();
         }
 		if(mResource.Game.mode != GameData.GameMode.Practice && mResource.Game.mode != GameData.GameMode.PracticeTutorial && mResource.Game.mode != GameData.GameMode.Adjust){
             for (int i = 0; i < mResource.Game.enemy.score.mdata.Count; i++)
             {
-                mResource.Game.enemy.score.mdata[i].func.enemy.hit = scoreEffect.hit(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.normal = scoreEffect.normal(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.gageAnime = scoreEffect.gage(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.click = skillEffect.click(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.cure = skillEffect.cure(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.miss = skillEffect.miss(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.damage = skillEffect.damage(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.reflect = skillEffect.reflect(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.buff = skillEffect.buff(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.debuff = skillEffect.debuff(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.skillMiss = skillEffect.skillMiss(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.skillCure = skillEffect.skillCure(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.skillActiveCure = skillEffect.skillActiveCure(i, -1, mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.hit = scoreEffect.hit(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.normal = scoreEffect.normal(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.gageAnime = scoreEffect.gage(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.click = skillEffect.click(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.cure = skillEffect.cure(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.miss = skillEffect.miss(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.damage = skillEffect.damage(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.reflect = skillEffect.reflect(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.buff = skillEffect.buff(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.debuff = skillEffect.debuff(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.skillMiss = skillEffect.skillMiss(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.skillCure = skillEffect.skillCure(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.skillActiveCure = skillEffect.skillActiveCure(i, target: mParams.Target.Enemy);
                 mResource.Game.enemy.score.mdata[i].func.enemy.hit.MoveNext();
                 mResource.Game.enemy.score.mdata[i].func.enemy.normal.MoveNext();
                 mResource.Game.enemy.score.mdata[i].func.enemy.click.MoveNext();
@@ -933,25 +933,25 @@ public class GameController : MainController {
                 mResource.Game.enemy.score.mdata[i].func.enemy.skillMiss.MoveNext();
                 mResource.Game.enemy.score.mdata[i].func.enemy.skillCure.MoveNext();
                 mResource.Game.enemy.score.mdata[i].func.enemy.skillActiveCure.MoveNext();
-                mResource.Game.enemy.score.mdata[i].func.enemy.statusFree = skillEffect.statusFree(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.skillCharge = skillEffect.SkillCharge(i, -1, mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.statusFree = skillEffect.statusFree(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.skillCharge = skillEffect.SkillCharge(i, target: mParams.Target.Enemy);
                 mResource.Game.enemy.score.mdata[i].func.enemy.skillCharge.MoveNext();
                 mResource.Game.enemy.score.mdata[i].func.enemy.statusFree.MoveNext();
-                mResource.Game.enemy.score.mdata[i].func.enemy.statusEffect = statusEffect.updateProcessEnemy(i, -1);
+                mResource.Game.enemy.score.mdata[i].func.enemy.statusEffect = statusEffect.updateProcessEnemy(i);
                 mResource.Game.enemy.score.mdata[i].func.enemy.statusEffect.MoveNext();
-                mResource.Game.enemy.score.mdata[i].func.enemy.comboSkill = specialSkill.comboSkill(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.feverSkill = specialSkill.feverSkill(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.harmonySkill = specialSkill.harmonySkill(i, -1, mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.comboSkill = specialSkill.comboSkill(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.feverSkill = specialSkill.feverSkill(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.harmonySkill = specialSkill.harmonySkill(i, target: mParams.Target.Enemy);
                 mResource.Game.enemy.score.mdata[i].func.enemy.comboSkill.MoveNext();
                 mResource.Game.enemy.score.mdata[i].func.enemy.feverSkill.MoveNext();
                 mResource.Game.enemy.score.mdata[i].func.enemy.harmonySkill.MoveNext();
-                mResource.Game.enemy.score.mdata[i].func.enemy.setScore = ai.setScore(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.scoreProcess = ai.scoreProcess(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.setPlayRecord = score.setPlayRecord(i, -1);
-                mResource.Game.enemy.score.mdata[i].func.enemy.changeWinner = score.changeWinner(i, -1, mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.setScore = ai.setScore(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.scoreProcess = ai.scoreProcess(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.setPlayRecord = score.setPlayRecord(i);
+                mResource.Game.enemy.score.mdata[i].func.enemy.changeWinner = score.changeWinner(i, target: mParams.Target.Enemy);
                 if (mResource.Game.mode != GameData.GameMode.Practice && mResource.Game.mode != GameData.GameMode.PracticeTutorial && mResource.Game.mode != GameData.GameMode.Adjust)
                     mResource.Game.enemy.score.mdata[i].func.enemy.endScore = ai.EndScore(i);
-                mResource.Game.enemy.score.mdata[i].func.enemy.endLog = score.ScoreEndLog(i, -1, mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.endLog = score.ScoreEndLog(i, target: mParams.Target.Enemy);
                 mResource.Game.enemy.score.mdata[i].func.enemy.setScore.MoveNext();
                 mResource.Game.enemy.score.mdata[i].func.enemy.endLog.MoveNext();
                 mResource.Game.enemy.score.mdata[i].func.enemy.scoreProcess.MoveNext();
@@ -960,18 +960,18 @@ public class GameController : MainController {
                 if (mResource.Game.mode != GameData.GameMode.Practice && mResource.Game.mode != GameData.GameMode.PracticeTutorial && mResource.Game.mode != GameData.GameMode.Adjust)
                     mResource.Game.enemy.score.mdata[i].func.enemy.endScore.MoveNext();
 
-                mResource.Game.enemy.score.mdata[i].func.enemy.runSkill = skill.runSkill(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.endSkill = skill.endSkill(i, -1, mParams.Target.Enemy);
-                mResource.Game.enemy.score.mdata[i].func.enemy.addSkill = skill.addSkill(i, -1, mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.runSkill = skill.runSkill(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.endSkill = skill.endSkill(i, target: mParams.Target.Enemy);
+                mResource.Game.enemy.score.mdata[i].func.enemy.addSkill = skill.addSkill(i, target: mParams.Target.Enemy);
                 mResource.Game.enemy.score.mdata[i].func.enemy.runSkill.MoveNext();
                 mResource.Game.enemy.score.mdata[i].func.enemy.endSkill.MoveNext();
                 mResource.Game.enemy.score.mdata[i].func.enemy.addSkill.MoveNext();
 
-                mResource.Game.enemy.score.mdata[i].func.enemy.startSealProcess = enemyImage.startSealProcess(i, -1, false);
+                mResource.Game.enemy.score.mdata[i].func.enemy.startSealProcess = enemyImage.startSealProcess(i);
                 mResource.Game.enemy.score.mdata[i].func.enemy.startSealProcess.MoveNext();
                 if (mResource.Game.network.isNetwork)
                 {
-                    mResource.Game.enemy.score.mdata[i].func.enemy.scoreSend = mResource.NetworkController.data.setScoreData(i, -1, mParams.Target.Enemy);
+                    mResource.Game.enemy.score.mdata[i].func.enemy.scoreSend = mResource.NetworkController.data.setScoreData(i, target: mParams.Target.Enemy);
                     mResource.Game.enemy.score.mdata[i].func.enemy.scoreSend.MoveNext();
                 }
 			}
@@ -1036,7 +1036,7 @@ public class GameController : MainController {
                         mResource.Game.mes[i].score.mdata[j].func.me.scoreSend = mResource.NetworkController.data.setScoreData(j, i, mParams.Target.Me);
                         mResource.Game.mes[i].score.mdata[j].func.me.scoreSend.MoveNext();
                     }
-                    mResource.Game.mes[i].score.mdata[j].func.me.startSealProcess = myTeam[i].startSealProcess(j, i, false);
+                    mResource.Game.mes[i].score.mdata[j].func.me.startSealProcess = myTeam[i].startSealProcess(j, i);
                     mResource.Game.mes[i].score.mdata[j].func.me.startSealProcess.MoveNext();
                 }
 			}
@@ -1100,7 +1100,7 @@ public class GameController : MainController {
                         mResource.Game.enemies[i].score.mdata[j].func.enemy.scoreSend = mResource.NetworkController.data.setScoreData(j, i, mParams.Target.Enemy);
                         mResource.Game.enemies[i].score.mdata[j].func.enemy.scoreSend.MoveNext();
                     }
-                    mResource.Game.enemies[i].score.mdata[j].func.enemy.startSealProcess = enemyTeam[i].startSealProcess(j, i, false);
+                    mResource.Game.enemies[i].score.mdata[j].func.enemy.startSealProcess = enemyTeam[i].startSealProcess(j, i);
                     mResource.Game.enemies[i].score.mdata[j].func.enemy.startSealProcess.MoveNext();
                 }
 			}
@@ -1786,7 +1786,7 @@ public class GameController : MainController {
         if (!mResource.Audio.audioSource.isPlaying)
             return;
         if (mResource.Game.network.isNetwork && networkRemove)
-            mResource.NetworkController.Disconnect(true);
+            mResource.NetworkController.Disconnect(networkRemove: true);
         mResource.Status.set(Setting.Flag.State.GamePause);
         mFreeMemory.GCNormalMode();
         mResource.Status.unset(Setting.Flag.Control.EnableGame);
@@ -1831,7 +1831,7 @@ public class GameController : MainController {
         if(LobiRecBridge.IsCapturing())
             LobiRecBridge.StopCapturing();
         if (mResource.Game.network.isNetwork)
-            mResource.NetworkController.Disconnect(true);
+            mResource.NetworkController.Disconnect(networkRemove: true);
 
         mResource.Instance.fadeOut.Play(mResource.Audio.audioSource.gameObject,
             mResource.Audio.audioSource.transform,
@@ -1916,7 +1916,7 @@ public class GameController : MainController {
 		else{
             mResource.Instance.Background.UVDestroy();
             if (mResource.Game.network.isNetwork)
-                mResource.NetworkController.Disconnect(true);
+                mResource.NetworkController.Disconnect(networkRemove: true);
             endAdjust();
             unsetFunc();
             mResource.Instance.uiCamera.allowMultiTouch = false;
@@ -1935,7 +1935,7 @@ public class GameController : MainController {
             yield return StartCoroutine(mResource.Asset.clearSound(Setting.Game.DefineAssetSoundResource));
             if (skillEffect != null)
                 yield return StartCoroutine(skillEffect.destroyProcess());
-			yield return StartCoroutine(mResource.Instance.endObject(null, mResource.Instance.root));
+			yield return StartCoroutine(mResource.Instance.endObject(root: mResource.Instance.root));
             mResource.Instance.Background.reload();
             if (mResource.Instance.Background.gameFrontPanel != null)
                 mResource.Instance.Background.gameFrontPanel.cachedGameObject.SetActive(false);
@@ -1993,7 +1993,7 @@ public class GameController : MainController {
         if (mResource.CommandManager != null)
             mResource.CommandManager.gameController = null;
         if (mResource.Game.network.isNetwork)
-            mResource.NetworkController.Disconnect(true);
+            mResource.NetworkController.Disconnect(networkRemove: true);
         endAdjust();
         unsetFunc();
         if (mResource.Status.chk(Setting.Flag.State.GamePause))
@@ -2021,7 +2021,7 @@ public class GameController : MainController {
         yield return StartCoroutine(mResource.Asset.clearSound(Setting.Game.DefineAssetSoundResource));
         if (skillEffect != null)
             yield return StartCoroutine(skillEffect.destroyProcess());
-		yield return StartCoroutine(mResource.Instance.endObject(null, mResource.Instance.root));
+		yield return StartCoroutine(mResource.Instance.endObject(root: mResource.Instance.root));
         mResource.Instance.Background.reload();
         if (mResource.Instance.Background.gameFrontPanel != null)
             mResource.Instance.Background.gameFrontPanel.cachedGameObject.SetActive(false);
@@ -2048,7 +2048,7 @@ public class GameController : MainController {
             denyList.Add(tmp);
 
         yield return StartCoroutine(mResource.Asset.clearImage(denyList));
-        yield return StartCoroutine(mResource.Asset.clearAudio(null));
+        yield return StartCoroutine(mResource.Asset.clearAudio());
         yield return StartCoroutine(mResource.Asset.clearData());
 
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
@@ -2111,7 +2111,7 @@ public class GameController : MainController {
         if (autoController != null)
             autoController.stop();
         if (mResource.Game.network.isNetwork)
-            mResource.NetworkController.Disconnect(true);
+            mResource.NetworkController.Disconnect(networkRemove: true);
         if (mResource.Game.wapperMode == GameData.WrapperMode.Collosseum && mResource.LocalNetworkController != null)
             mResource.LocalNetworkController.stop();
     }
@@ -2329,7 +2329,7 @@ public class GameController : MainController {
                 keyDownBack();
         }
         if (mResource.Game.network.isNetwork)
-            mResource.NetworkController.Disconnect(true);
+            mResource.NetworkController.Disconnect(networkRemove: true);
     }
 
     /// <summary>
@@ -2338,7 +2338,7 @@ public class GameController : MainController {
     void OnApplicationQuit()
     {
         if (mResource.Game.network.isNetwork)
-            mResource.NetworkController.Disconnect(true);
+            mResource.NetworkController.Disconnect(networkRemove: true);
         if (mResource.Game.isAutomatic == GameData.AutomaticMode.None)
             saveState(true);
     }

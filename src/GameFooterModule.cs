@@ -575,7 +575,7 @@ public class GameFooterModule : mObject
     /// For a normal seal, exchanges the charge of every matching character that can seal and hides
     /// its prompt, then plays the seal effect on slot k and lifts an active Seal status.
     /// </summary>
-    public IEnumerator startSealProcess(int n, int k, bool isSpecial)
+    public IEnumerator startSealProcess(int n, int k = -1, bool isSpecial = false)
     {
         yield return null;
 

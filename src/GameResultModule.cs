@@ -899,7 +899,7 @@ public class GameResultModule : Controller
             if (mResource.Game.wapperMode == GameData.WrapperMode.BattleTower || mResource.Game.wapperMode == GameData.WrapperMode.Collosseum) {
                 showedDrawResult("no");
             } else if ((int)mResource.User.tutorialMode >= (int)TutorialController.Mode.Skill ||
-                       (mResource.User.tutorialMode == TutorialController.Mode.Skill && mResource.User.tutorialModeSeq <= 5)) {
+                       (mResource.User.tutorialMode == TutorialController.Mode.Skill && mResource.User.tutorialModeSeq <= (int)TutorialController.SkillMode.Skill5)) {
                 WindowController.Init("DrawResult", new PayPrizmWindow(gameObject, "showedDrawResult",
                                                                      Localization.Get("DoYouContinue?"),
                                                                      Localization.Get("ContinueExplain"),
@@ -1431,7 +1431,7 @@ public class GameResultModule : Controller
             if (mResource.Game.wapperMode == GameData.WrapperMode.BattleTower || mResource.Game.wapperMode == GameData.WrapperMode.Collosseum) {
                 showedLoseResult("no");
             } else if ((int)mResource.User.tutorialMode >= (int)TutorialController.Mode.Skill ||
-                       (mResource.User.tutorialMode == TutorialController.Mode.Skill && mResource.User.tutorialModeSeq <= 5)) {
+                       (mResource.User.tutorialMode == TutorialController.Mode.Skill && mResource.User.tutorialModeSeq <= (int)TutorialController.SkillMode.Skill5)) {
                 WindowController.Init("DrawResult", new PayPrizmWindow(gameObject, "showedLoseResult",
                                                                            Localization.Get("DoYouContinue?"),
                                                                            Localization.Get("ContinueExplain"),

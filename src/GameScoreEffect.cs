@@ -569,6 +569,7 @@ public class GameScoreEffect : mObject
 		}
 	}
 
+	public IEnumerator hit(int n, mParams.Target target) { return hit(n, -1, target); }
 	public IEnumerator hit (int n, int k, mParams.Target me)
 	{
 		yield return null;
@@ -883,6 +884,7 @@ public class GameScoreEffect : mObject
 		yield return -1;
 	}
 
+	public IEnumerator normal(int n, mParams.Target target) { return normal(n, -1, target); }
 	public IEnumerator normal (int n, int k, mParams.Target me)
 	{
 		yield return null;
@@ -1222,6 +1224,7 @@ public class GameScoreEffect : mObject
 		yield return -1;
 	}
 
+	public IEnumerator gage(int n, mParams.Target target) { return gage(n, -1, target); }
 	public IEnumerator gage (int n, int k, mParams.Target me)
 	{
 		yield return null;

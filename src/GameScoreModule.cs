@@ -653,7 +653,7 @@ public class GameScoreModule : mObject {
   }
 
   //スコア持ち込み
-  public IEnumerator setPlayRecord( int n, int k ) {
+  public IEnumerator setPlayRecord( int n, int k = -1 ) {
     yield return null;
     
     if ( this.controller.retiredStop ) {
@@ -700,6 +700,7 @@ public class GameScoreModule : mObject {
     }
   }
 
+  public IEnumerator ScoreEndLog(int n, mParams.Target target) { return ScoreEndLog(n, -1, target); }
   public IEnumerator ScoreEndLog( int n, int k, mParams.Target me ) {
     yield return null;
 
@@ -1377,6 +1378,7 @@ public class GameScoreModule : mObject {
 
   }
 
+  public IEnumerator changeWinner(int n, mParams.Target target) { return changeWinner(n, -1, target); }
   public IEnumerator changeWinner( int n, int k, mParams.Target me ) {
     yield return null;
     

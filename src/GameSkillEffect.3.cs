@@ -3,6 +3,7 @@ using System.Collections;
 
 public partial class GameSkillEffect : mObject
 {
+  public IEnumerator click(int n, mParams.Target target) { return click(n, -1, target); }
   /// <summary>
   /// Coroutine that plays the skill-fire effect for note n. k &lt; 0 selects the main player (me or
   /// enemy), and k &gt;= 0 selects teammate mes[k] or opponent enemies[k]. Target.Me and

@@ -8,6 +8,7 @@ public partial class GameSkillEffect : mObject
 	{
 	}
 
+	public IEnumerator cure(int n, mParams.Target target) { return cure(n, -1, target); }
 	/// <summary>
 	/// Plays the heal effect for the side chosen by me and then picks the next game task. n indexes
 	/// score.mdata. k is a team slot, and a negative k means the single me or enemy entry. Me and
@@ -259,6 +260,7 @@ public partial class GameSkillEffect : mObject
 		yield return -1;
 	}
 
+	public IEnumerator miss(int n, mParams.Target target) { return miss(n, -1, target); }
 	/// <summary>
 	/// Plays the miss effect. Its parameters have the same meaning as in cure. The player side
 	/// splits by mode: the practice and adjust modes show a miss label with a gauge move, and other

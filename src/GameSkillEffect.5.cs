@@ -5,6 +5,7 @@ using UnityEngine;
 
 public partial class GameSkillEffect : mObject
 {
+	public IEnumerator damage(int n, mParams.Target target) { return damage(n, -1, target); }
 	/// <summary>
 	/// Coroutine that plays the hit effect for score entry n. When k &lt; 0 the data comes from the
 	/// single enemy or me; otherwise it comes from enemies[k] or mes[k]. With Test it only plays
@@ -334,6 +335,7 @@ public partial class GameSkillEffect : mObject
 		yield break;
 	}
 
+	public IEnumerator buff(int n, mParams.Target target) { return buff(n, -1, target); }
 	/// <summary>
 	/// Shows the buff text. The buff of a Me (or Test) target goes on the player-side text label,
 	/// and an enemy's buff goes on the enemy-side label. Hand-off rules are the same as for damage.
@@ -449,6 +451,7 @@ public partial class GameSkillEffect : mObject
 		yield break;
 	}
 
+	public IEnumerator debuff(int n, mParams.Target target) { return debuff(n, -1, target); }
 	/// <summary>
 	/// Shows the debuff text. The sides are mirrored from buff: a debuff on Me appears on the
 	/// enemy-side label, and an enemy's debuff appears on the player-side label. Hand-off still

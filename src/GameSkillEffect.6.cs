@@ -4,6 +4,7 @@ using UnityEngine;
 
 public partial class GameSkillEffect : mObject
 {
+    public IEnumerator skillMiss(int n, mParams.Target target) { return skillMiss(n, -1, target); }
     /// <summary>
     /// Plays the "miss" text for a skill, then hands the turn on. A Me target shows its text on the
     /// textAnimationEnemy label and an Enemy target on textAnimation. k &lt; 0 selects the single
@@ -129,6 +130,7 @@ public partial class GameSkillEffect : mObject
         yield break;
     }
 
+    public IEnumerator skillCure(int n, mParams.Target target) { return skillCure(n, -1, target); }
     /// <summary>
     /// Shows a heal number and animates a health gauge. A Me target heals on the enemy-side layout
     /// and animates EnemyHPGage, while any other target uses the player-side layout and MyHPGage.
@@ -293,6 +295,7 @@ public partial class GameSkillEffect : mObject
         yield break;
     }
 
+    public IEnumerator skillActiveCure(int n, mParams.Target target) { return skillActiveCure(n, -1, target); }
     /// <summary>
     /// Same effect as skillCure with the sides swapped. An Enemy target uses the enemy-side layout
     /// and gauge, while Me and Test use the player side. Unlike skillCure, a Test run still reads
@@ -433,6 +436,7 @@ public partial class GameSkillEffect : mObject
         yield break;
     }
 
+    public IEnumerator statusFree(int n, mParams.Target target) { return statusFree(n, -1, target); }
     /// <summary>
     /// Shows the text for a lifted seal and refreshes the seal icons. It sets no gameTask, so the
     /// turn hand-off is left to the caller. Test shares the player-side branch.
@@ -517,6 +521,7 @@ public partial class GameSkillEffect : mObject
         yield break;
     }
 
+    public IEnumerator SkillCharge(int n, mParams.Target target) { return SkillCharge(n, -1, target); }
     /// <summary>
     /// Shows the "full charge" text. No seal or score state changes and no gameTask is set. Test
     /// shares the player-side branch, including the sound and the support activation.

@@ -8,6 +8,7 @@ public partial class GameSkillEffect : mObject
 	//=========================================================================
 	// 反射演出
 	//=========================================================================
+	public IEnumerator reflect(int n, mParams.Target target) { return reflect(n, -1, target); }
 	/// <summary>
 	/// 反射演出
 	/// </summary>

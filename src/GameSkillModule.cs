@@ -217,6 +217,7 @@ public class GameSkillModule : mObject
         }
     }
 
+    public IEnumerator runSkill(int n, mParams.Target target) { return runSkill(n, -1, target); }
     /// <summary>
     /// Drives the skill banner and effect for one slot, then queues endSkill. Every step yields at
     /// least one frame so heavy UI work is spread out. Early exits leave endSkill unqueued.
@@ -875,6 +876,7 @@ public class GameSkillModule : mObject
         yield return -1;
     }
 
+    public IEnumerator endSkill(int n, mParams.Target target) { return endSkill(n, -1, target); }
     /// <summary>
     /// Cleans up the effect, waits for synced damage when needed, then applies the skill through
     /// its script. damage must run after set, because set prepares the values damage applies.
@@ -1132,6 +1134,7 @@ public class GameSkillModule : mObject
         yield return -1;
     }
 
+    public IEnumerator addSkill(int n, mParams.Target target) { return addSkill(n, -1, target); }
     /// <summary>
     /// Runs the chain of follow-up skills after a skill lands and animates each one's result by
     /// damage type. It finishes by exchanging the used skill and closing the slot.

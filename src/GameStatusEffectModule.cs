@@ -273,7 +273,7 @@ public class GameStatusEffectModule : mObject
 			mResource.Thread.gameTask = updateProcessEnemy( -1, -1 );
 		}
 	}
-	public virtual IEnumerator updateProcessMe( int n, int k )
+	public virtual IEnumerator updateProcessMe( int n, int k = -1 )
 	{
 		yield return null;
 
@@ -728,7 +728,7 @@ public class GameStatusEffectModule : mObject
 		}
 	}
 
-	public virtual IEnumerator updateProcessEnemy( int n, int k )
+	public virtual IEnumerator updateProcessEnemy( int n, int k = -1 )
 	{
 		yield return null;
 

@@ -174,7 +174,7 @@ public class LoadingBox:mObject{
 		}
 	}
 	
-	public void show(string label ,string key ,bool imediateDialog ,bool isBlackOut = true){
+	public void show(string label ,string key ,bool show3D ,bool showProgress = true){
 
 		if(isShow){
 			return;
@@ -191,10 +191,10 @@ public class LoadingBox:mObject{
 		
 		this.key = key;
 		title = label;
-		if(isBlackOut){
+		if(showProgress){
 			mResource.Black.show();
 		}
-		if(imediateDialog){
+		if(show3D){
 			showInvoke();
 		}else{
 			// The delayed show avoids flashing the box for short loads. hidden cancels a pending
@@ -345,17 +345,17 @@ public class LoadingBox:mObject{
 		tipsPanel.alpha = 1f;
 	}
 	
-	public void hidden(bool strong = false, bool isBlackout = true) {
-		if(isBlackout){
-			mResource.Black.hidden(strong);
+	public void hidden(bool destroy = false, bool showHeader = true) {
+		if(showHeader){
+			mResource.Black.hidden(destroy);
 		}
 		
 		if(IsInvoking("showInvoke")){
 			CancelInvoke("showInvoke");
 		}
 		
-		// The blackout is hidden before this check, and strong forces cleanup even when not shown.
-		if (!isShow && !strong) {
+		// The blackout is hidden before this check, and destroy forces cleanup even when not shown.
+		if (!isShow && !destroy) {
 			return;
 		}
 		

@@ -419,7 +419,7 @@ public class MyTeamModule: mObject
 	/// <summary>
 	/// Indices: k selects the member in mes, n selects that member's score entry.
 	/// </summary>
-	public IEnumerator startSealProcess(int n, int k, bool isSpecial)
+	public IEnumerator startSealProcess(int n, int k, bool isSpecial = false)
 	{
 		// Waits one frame before changing charges or playing effects.
 		yield return null;

@@ -808,6 +808,7 @@ public struct NetworkData
 	{
 	}
 
+	public IEnumerator setScoreData(int n, mParams.Target target) { return setScoreData(n, -1, target); }
 	public IEnumerator setScoreData(int n, int k, mParams.Target me)
 	{
 

@@ -130,7 +130,7 @@ public class PlayVSSupportSelectMD : PageModule
 			null,
 			null,
 			mResource.User.chara,
-			0,
+			charactor.Mode.NonEquipment,
 			null,
 			UnitViewModule.Mode.Line,
 			InfomationPanel.transform,

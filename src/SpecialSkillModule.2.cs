@@ -4,6 +4,7 @@ using UnityEngine;
 
 public partial class SpecialSkillModule : mObject {
 
+  public IEnumerator comboSkill(int n, mParams.Target target) { return comboSkill(n, -1, target); }
   /// <summary>
   /// Coroutine that plays one combo skill. k &lt; 0 selects the single main unit (me or enemy); k
   /// &gt;= 0 selects that index in mes or enemies. n indexes the per-turn score data, and me picks

@@ -4,6 +4,7 @@ using System.Collections;
 
 public partial class SpecialSkillModule : mObject {
 	/*--------------------------------------------------------------------------------*/
+	public IEnumerator feverSkill(int n, mParams.Target target) { return feverSkill(n, -1, target); }
 	public IEnumerator feverSkill(int n,int k,mParams.Target me) {
 		// skill
 		yield return null;

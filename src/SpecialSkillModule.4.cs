@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 public partial class SpecialSkillModule : mObject
 {
+	public IEnumerator harmonySkill(int n, mParams.Target target) { return harmonySkill(n, -1, target); }
 	/// <summary>
 	/// Coroutine that plays one harmony bonus for note n. k &lt; 0 means the main player or enemy,
 	/// otherwise index k into the member array. me picks which side's harmony data, GUI and logging

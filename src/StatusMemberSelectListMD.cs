@@ -603,13 +603,13 @@ public class StatusMemberSelectListMD : PageModule {
 			this.count = result.Count;
 			this.data = new List<EquipmentData>();
 			foreach (KiiWrapperObject result in this.result) {			
-				this.data.Add(new EquipmentData(result, 1));
+				this.data.Add(new EquipmentData(result, EquipmentData.LoadMode.Simple));
 			}
 			// sdata is the item currently in the slot. It stays null when the mode has no
 			// "EquipmentData", which marks the slot as empty.
 			if(mResource.Mode.isGet("EquipmentData")) {
 				var data = KiiWrapperObject.CreateByUri( EquipmentData.getURI(mResource.Mode.get<string>("EquipmentData", string.Empty)), KiiWrapper.SaveLevel.UnSaveAndKeep );
-				this.sdata = new EquipmentData(data, 1);
+				this.sdata = new EquipmentData(data, EquipmentData.LoadMode.Simple);
 			}
 
 			setInitEndProcess();
@@ -632,7 +632,7 @@ public class StatusMemberSelectListMD : PageModule {
 			this.count  = result.Count;
 			this.data = new List<EquipmentData>();
 			foreach (KiiWrapperObject result in this.result) {
-				this.data.Add(new EquipmentData(result, 1));
+				this.data.Add(new EquipmentData(result, EquipmentData.LoadMode.Simple));
 			}
 			
 			setReloadEndProcess();			

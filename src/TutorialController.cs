@@ -63,6 +63,12 @@ public class TutorialController : Controller
                 Bottom
             }
 
+            // スキルチュートリアルの進行位置
+            public enum SkillMode
+            {
+                Skill5 = 5,
+            }
+
         #endregion
 
     public PageController pageController;

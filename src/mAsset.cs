@@ -120,7 +120,7 @@ public class mAsset
 	/// Keys are copied first because destroyWWWAudio removes entries during the loop. denyList is
 	/// not consulted.
 	/// </summary>
-	public IEnumerator clearAudio(List<string> denyList)
+	public IEnumerator clearAudio(List<string> denyList = null)
 	{
 		string[] list = new string[audios.Count];
 		audios.Keys.CopyTo(list, 0);

@@ -1586,8 +1586,8 @@ public class mNetworkController : Photon.MonoBehaviour{
 		return true;
 	}
 	
-	public void Disconnect(bool isKill = false, bool isKillWait = false) {
-		if(isConnecting && !isKill) {
+	public void Disconnect(bool networkRemove = false, bool isKillWait = false) {
+		if(isConnecting && !networkRemove) {
 			return;
 		}
 		

@@ -350,6 +350,17 @@ public class mParams {
 		FeverSkill,
 		Fever
 	}
+
+	/// <summary>
+	/// The level fields of a user record; their names are the keys FixedSetting writes.
+	/// </summary>
+	public enum ParamType {
+		PlayLevel,
+		Rating,
+		Point,
+		Exp,
+		Plus
+	}
 	
 	//================================================================================
 	// ### Data ### 

@@ -712,6 +712,8 @@ public class mResource : MonoBehaviour
 		return false;
 	}
 
+	public IEnumerator endObject(Transform root) { return endObject(null, root); }
+
 	public IEnumerator endObject(GameObject obj, Transform parent)
 	{
 		yield return StartCoroutine(endObject(obj, parent, true));
