@@ -1532,7 +1532,7 @@ public class CharaData
     /// Returns the first standby, not-running member. With flagSet, it is marked running, so the
     /// next call moves on to another member.
     /// </summary>
-    public int isChargedSkill(mParams.Attribution att, bool flagSet)
+    public int isChargedSkill(mParams.Attribution att, bool flagSet = false)
     {
     	if (!mResource.Game.isUseSkill) return -1;
     	if (this.equipmentAttList[(int)att].Count < 1) return -1;

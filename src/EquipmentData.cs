@@ -84,7 +84,7 @@ public class EquipmentData {
 	}
 
 	/// <param name="id">マスタデータID名</param>
-	public EquipmentData (string id, long exp, int plus){
+	public EquipmentData (string id, long exp = 0, int plus = 0){
 		data = KiiWrapper.Bucket(Setting.Bucket.App.DummyUserList).NewKiiObject();
 		data["ID"] = id;
 		data["ParentID"] = string.Empty;

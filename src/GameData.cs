@@ -282,7 +282,7 @@ public partial struct GameData
 			exp = 0;
 		}
 
-		public BattleInfo(GameResult result, int stamina, int nowStamina, int playPoint, int myRating, int EnemyRating, float money, float exp,long maxMoney, long maxExp, int betGold = 0, RatingMode rmode = RatingMode.Normal, string rID = "")
+		public BattleInfo(GameResult result, int stamina, int nowStamina, int playPoint = 0, int myRating = 0, int EnemyRating = 0, float money = 0f, float exp = 0f,long maxMoney = 0, long maxExp = 0, int betGold = 0, RatingMode rmode = RatingMode.Normal, string rID = "")
 		{
 			this = new BattleInfo();
 

@@ -497,7 +497,7 @@ public class GrooveScoreModule: mObject
 
 		// If this colour group's skill is already charged, the note shows the skill glow from the
 		// start. The effect plays one frame after the sprite is enabled.
-		if(mResource.Game.me.isChargedSkill(mResource.Game.me.score.mdata[n].attribution, false) >= 0){
+		if(mResource.Game.me.isChargedSkill(mResource.Game.me.score.mdata[n].attribution) >= 0){
 			mResource.Game.me.score.mdata[n].obj.skillStanby = true;
 			mResource.Game.me.score.mdata[n].obj.skillActive.color = skillColor[mResource.Game.me.score.mdata[n].attributionNum];
 			mUtil.enableScore(mResource.Game.me.score.mdata[n].obj.skillActive);

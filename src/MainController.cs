@@ -28,7 +28,7 @@ public class MainController : Controller {
 		/// </summary>
 		/// <param name="returnFlag">復帰フラグ（ maintenance:メンテナンス, error:エラー, bava:バージョンアップ, treatment:不正行為）</param>
 		/// <returns>ErrorWindow</returns>
-		protected virtual ErrorWindow Error(bool returnFlag) {
+		protected virtual ErrorWindow Error(bool returnFlag = false) {
 			return base.Error(gameObject, returnFlag);
 		}
 

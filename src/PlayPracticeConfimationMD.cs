@@ -444,7 +444,7 @@ public class PlayPracticeConfimationMD : PageModule
             mResource.Mode.now<int>("FaceCam", 0) > 0,
             new GameData.MusicInfo(mResource.Mode.get<string>("MusicID")),
             new GameData.UserInfo(),
-            new GameData.BattleInfo(GameData.GameResult.DRAW, 0, mResource.User.stamina, 0, myRating, 0, 0f, 0f, 0L, 0L),
+            new GameData.BattleInfo(GameData.GameResult.DRAW, 0, mResource.User.stamina, 0, myRating),
             new GameData.NetworkInfo(false)
         );
         mResource.Game.me = mResource.User.chara;

@@ -172,14 +172,14 @@ public class PlayTowerSupportSelectMD : PageModule {
 	}
 
 	public void setFusionChara(string id) {
-		this.fusionSelectData = new EquipmentData(id, 0, 0);
+		this.fusionSelectData = new EquipmentData(id);
 		WindowController.Init("CharactorInfomation", new CharactorInfomationWindow(this.gameObject, "setFusionCharaReturn", "setFusionCharaSkill", null, this.fusionSelectData, new mButton("close", Localization.Get("Back"), "BackIcon")), new WindowController.WindowOption[]{
 			WindowController.WindowOption.Show,
 		});
 	}
 
 	public void setFusionCharaList(string id) {
-		this.fusionSelectData = new EquipmentData(id, 0, 0);
+		this.fusionSelectData = new EquipmentData(id);
 		WindowController.Init("CharactorInfomation", new CharactorInfomationWindow(this.gameObject, "setFusionListCharaReturn", "setFusionCharaListSkill", null, this.fusionSelectData, new mButton("close", Localization.Get("Back"), "BackIcon")), new WindowController.WindowOption[]{
 			WindowController.WindowOption.Show,
 		});

@@ -350,7 +350,7 @@ public class PlayViewConfimationMD : PageModule {
 		// above 0.
 		mResource.Game = new GameData(GameData.GameMode.VS, GameData.WrapperMode.Collosseum, mResource.Instance.getPlayID(), GameData.GameState.INIT, (GameData.GameLevel)this.level, mResource.Mode.now<int>("Rec", 0) > 0, mResource.Mode.now<int>("FaceCam", 0) > 0, new GameData.MusicInfo(this.data.musicID),
 		new GameData.UserInfo(this.enemy.ID, mParams.UserType.Random, this.enemy.isDummy),
-		new GameData.BattleInfo(GameData.GameResult.DRAW, (int)(mParams.getUseStamina(mResource.User.useStamina, (GameData.GameLevel)this.level, this.data.musicID, this.isBaught)*Setting.Game.ColStaminaAdjust), mResource.User.stamina, 0, 0, 0, 0f, 0f, 0L, 0L),
+		new GameData.BattleInfo(GameData.GameResult.DRAW, (int)(mParams.getUseStamina(mResource.User.useStamina, (GameData.GameLevel)this.level, this.data.musicID, this.isBaught)*Setting.Game.ColStaminaAdjust), mResource.User.stamina),
 		new GameData.NetworkInfo(
 			mResource.Mode.get<int>("PlayViewNetwork", 0) > 0,
 			mResource.NetworkController.room

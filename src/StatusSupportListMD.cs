@@ -76,13 +76,13 @@ public class StatusSupportListMD : PageModule
 	
 	public void setFusionChara(string id)
 	{
-		fusionSelectData = new EquipmentData(id, 0, 0);
+		fusionSelectData = new EquipmentData(id);
 		WindowController.Init("CharactorInfomation", new CharactorInfomationWindow(gameObject, "setFusionCharaReturn", "setFusionCharaSkill", null, fusionSelectData, new mButton("close", Localization.Get("Back"), "BackIcon")), new WindowController.WindowOption[] { WindowController.WindowOption.Show });
 	}
 
 	public void setFusionCharaList(string id)
 	{
-		fusionSelectData = new EquipmentData(id, 0, 0);
+		fusionSelectData = new EquipmentData(id);
 		WindowController.Init("CharactorInfomation", new CharactorInfomationWindow(gameObject, "setFusionListCharaReturn", "setFusionCharaListSkill", null, fusionSelectData, new mButton("close", Localization.Get("Back"), "BackIcon")), new WindowController.WindowOption[] { WindowController.WindowOption.Show });
 	}
 	

@@ -979,7 +979,7 @@ public class TitleController : MainController {
 		isError = true;
 		mResource.Status.set(Setting.Flag.State.TitleRestart);
 		mResource.Status.unset(Setting.Flag.Process.FirstProcess);
-		WindowController.Init("ErrorWindow", Error(false).set(msg), WindowController.WindowOption.Show);
+		WindowController.Init("ErrorWindow", Error().set(msg), WindowController.WindowOption.Show);
 		yield return null;
 	}
 
