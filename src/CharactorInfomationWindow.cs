@@ -22,15 +22,15 @@ public class CharactorInfomationWindow : Window
     public CharactorDetailModule charaDetail;
     public EffectController<Fade> contentsFade;
 
-    public CharactorInfomationWindow(GameObject target, string functionName, string skillFunction, string fusionFunction, EquipmentData data, mButton close)
+    public CharactorInfomationWindow(GameObject parent, string Back, string SkillMethod, string Method, EquipmentData Data, mButton Close)
     {
-        this.target = target;
-        this.fusionFunction = fusionFunction;
-        this.functionName = functionName;
-        this.skillFunction = skillFunction;
+        this.target = parent;
+        this.fusionFunction = Method;
+        this.functionName = Back;
+        this.skillFunction = SkillMethod;
         mode = Mode.Normal;
-        this.data = data;
-        this.close = close;
+        this.data = Data;
+        this.close = Close;
     }
 
 	/// <summary>
@@ -49,16 +49,16 @@ public class CharactorInfomationWindow : Window
 		this.close = close;
 	}
 
-    public CharactorInfomationWindow(GameObject target, string functionName, string skillFunction, string fusionFunction, EquipmentData data, mButton change, mButton close)
+    public CharactorInfomationWindow(GameObject parent, string Back, string SkillMethod, string Method, EquipmentData Data, mButton Submit, mButton Close)
     {
-        this.target = target;
-        this.fusionFunction = fusionFunction;
-        this.functionName = functionName;
-        this.skillFunction = skillFunction;
+        this.target = parent;
+        this.fusionFunction = Method;
+        this.functionName = Back;
+        this.skillFunction = SkillMethod;
         mode = Mode.Select;
-        this.data = data;
-        this.change = change;
-        this.close = close;
+        this.data = Data;
+        this.change = Submit;
+        this.close = Close;
     }
 
     public CharactorInfomationWindow(GameObject target, string functionName, string skillFunction, string fusionFunction, EquipmentData data, mButton change, mButton remove, mButton close)

@@ -13,14 +13,14 @@ public class ControlModule : mObject {
 	public Dictionary<ModeData.ControlMode, MenuStructure> leftList;
 	public Dictionary<ModeData.ControlMode, MenuStructure> rightList;
 
-	public static ControlModule Initialize(GameObject target, Transform parent, PageController controller, Dictionary<ModeData.ControlMode, MenuStructure> leftList, Dictionary<ModeData.ControlMode, MenuStructure> rightList) {
+	public static ControlModule Initialize(GameObject UIParent, Transform Parent, PageController Manager, Dictionary<ModeData.ControlMode, MenuStructure> LeftMenu, Dictionary<ModeData.ControlMode, MenuStructure> RightMenu) {
 		GameObject g = new GameObject();
 		ControlModule result = g.AddComponent<ControlModule>();
-		result.controller = controller;
-		result.parent = parent;
-		result.target = target;
-		result.leftList = leftList;
-		result.rightList = rightList;
+		result.controller = Manager;
+		result.parent = Parent;
+		result.target = UIParent;
+		result.leftList = LeftMenu;
+		result.rightList = RightMenu;
 
 		result.setFrame();
 		return result;
@@ -138,13 +138,13 @@ public class ControlModule : mObject {
 	/// <summary>
 	/// state true enables and false disables the first matching item; the lookup matches setText.
 	/// </summary>
-	public void setState(ModeData.ControlMode mode, bool state) {
+	public void setState(ModeData.ControlMode setting, bool display) {
 		if ( leftList.Count > 0 ) {
 			foreach ( KeyValuePair<ModeData.ControlMode, MenuStructure> menuItem in leftList ) {
 				if ( menuItem.Key == ModeData.ControlMode.Back ) continue;
 
-				if ( menuItem.Value.mode == mode ) {
-					menuItem.Value.itemModule.setDisable(! state);
+				if ( menuItem.Value.mode == setting ) {
+					menuItem.Value.itemModule.setDisable(! display);
 					return;
 				}
 			}
@@ -152,8 +152,8 @@ public class ControlModule : mObject {
 
 		if ( rightList.Count > 0 ) {
 			foreach ( KeyValuePair<ModeData.ControlMode, MenuStructure> menuItem in rightList ) {
-				if ( menuItem.Value.mode == mode ) {
-					menuItem.Value.itemModule.setDisable(! state);
+				if ( menuItem.Value.mode == setting ) {
+					menuItem.Value.itemModule.setDisable(! display);
 					return;
 				}
 			}

@@ -57,26 +57,26 @@ public class ErrorWindow : Window {
 	 [生成]
 	--------------------------------------------------------*/
 
-	public ErrorWindow(GameObject target,string functionName,string title,string msg,mButton close)
+	public ErrorWindow(GameObject parent,string Method,string Title,string Text,mButton Close)
 	{
-		this.target = target;
-		this.functionName = functionName;
-		this.title  = title;
-		this.msg = msg;
-		this.close = close;
+		this.target = parent;
+		this.functionName = Method;
+		this.title  = Title;
+		this.msg = Text;
+		this.close = Close;
 		// The layout follows from which buttons are passed. Button fields not passed stay at their
 		// previous value, which is null on a new object.
 		this.type = ErrorWindow.Type.One;
 	}
 	
-	public ErrorWindow(GameObject target,string functionName,string title,string msg,mButton retry,mButton back)
+	public ErrorWindow(GameObject parent,string Method,string Title,string Text,mButton Submit,mButton Close)
 	{
-		this.target = target;
-		this.functionName = functionName;
-		this.title  = title;
-		this.msg = msg;
-		this.back = back;
-		this.retry = retry;
+		this.target = parent;
+		this.functionName = Method;
+		this.title  = Title;
+		this.msg = Text;
+		this.back = Close;
+		this.retry = Submit;
 		this.type =  ErrorWindow.Type.Two;
 	}
 

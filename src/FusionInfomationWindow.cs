@@ -51,17 +51,17 @@ public class FusionInfomationWindow : Window {
 	 [生成]
 	--------------------------------------------------------*/
 
-	public FusionInfomationWindow(GameObject target,string functionName,string charaFunction,string itemFunction,string data,string observer,mButton close)
+	public FusionInfomationWindow(GameObject parent,string Back,string CharaMethod,string TunerMethod,string ID,string Chara,mButton Close)
 	{
-		this.target = target;
-		this.functionName = functionName;
-		this.charaFunction = charaFunction;
-		this.itemFunction = itemFunction;
-		this.observer = observer;
+		this.target = parent;
+		this.functionName = Back;
+		this.charaFunction = CharaMethod;
+		this.itemFunction = TunerMethod;
+		this.observer = Chara;
 		// Both the constructor and set force Normal; Edit and Select are never chosen here.
 		this.mode = FusionInfomationWindow.Mode.Normal;
-		this.data = data;
-		this.close = close;
+		this.data = ID;
+		this.close = Close;
 	}
 
 	public FusionInfomationWindow set(GameObject target,string functionName,string charaFunction,string itemFunction,string data,string observer,mButton close)

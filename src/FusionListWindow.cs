@@ -39,14 +39,14 @@ public class FusionListWindow : Window {
 	 [生成]
 	--------------------------------------------------------*/
 
-	public FusionListWindow(GameObject target,string functionName,string fusionFunction,string charaFunction,string baseID,mButton close)
+	public FusionListWindow(GameObject parent,string Back,string Method,string CharaMethod,string Type,mButton Close)
 	{
-		this.baseID = baseID;
-		this.charaFunction = charaFunction;
-		this.fusionFunction = fusionFunction;
-		this.target = target;
-		this.functionName = functionName;
-		this.close = close;
+		this.baseID = Type;
+		this.charaFunction = CharaMethod;
+		this.fusionFunction = Method;
+		this.target = parent;
+		this.functionName = Back;
+		this.close = Close;
 	}
 
 	public override void initData()

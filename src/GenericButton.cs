@@ -196,11 +196,11 @@ public class GenericButton : ItemModule
 		return genericButtonBase;
 	}
 
-	public static GenericButton Initialize (int num, GameObject target, string functionName, string image, string label, System.Object data, Mode mode, Color color, bool isDisable, Transform transform, Vector3 position)
+	public static GenericButton Initialize (int ID, GameObject target, string function, string spriteName, string spriteBG, System.Object texture, Mode mode, Color color, bool locale, Transform parent, Vector3 position)
 	{
 
 		// A batch of -1 keeps the badge hidden, since setButton hides it for any value below 1.
-		return Initialize (num, target, functionName, image, label, data, mode, color, isDisable, -1, transform, position);
+		return Initialize (ID, target, function, spriteName, spriteBG, texture, mode, color, locale, -1, parent, position);
 	}
 
 	/// <summary>

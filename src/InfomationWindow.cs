@@ -37,14 +37,14 @@ public class InfomationWindow : Window
 	/// <summary>
 	/// One-button form: submit stays unset, so setButton must not touch it.
 	/// </summary>
-	public InfomationWindow(GameObject target, string functionName, string title, string msg, mButton close)
+	public InfomationWindow(GameObject parent, string Back, string Title, string Text, mButton Close)
 	{
 		this.type = Type.One;
-		this.target = target;
-		this.functionName = functionName;
-		this.title = title;
-		this.msg = msg;
-		this.close = close;
+		this.target = parent;
+		this.functionName = Back;
+		this.title = Title;
+		this.msg = Text;
+		this.close = Close;
 	}
 
 	public InfomationWindow set(GameObject target, string functionName, string title, string msg, mButton submit, mButton close)

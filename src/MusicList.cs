@@ -23,7 +23,7 @@ public class MusicList : mList
 
     public GameObject target;
 
-    public MusicList(GameObject target, Dictionary<int, MusicMetaData> mData)
+    public MusicList(GameObject parent, Dictionary<int, MusicMetaData> data)
     {
         pointView = 0;
         pointData = 0;
@@ -32,8 +32,8 @@ public class MusicList : mList
         itemDesign = new mDesign();
         grid = Vector3.zero;
 
-        this.mSource = mData;
-        this.target = target;
+        this.mSource = data;
+        this.target = parent;
         this.mData = new Dictionary<int, MusicMetaData>(64);
         this.transition = TRANSITION.NONE;
         mView = new Dictionary<int, MusicMetaData>(64);

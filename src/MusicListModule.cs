@@ -18,28 +18,28 @@ public class MusicListModule : ListModule {
 	public new MusicList list { get { return (MusicList)base.list; } set { base.list = value; } }
 
 	// Singleton
-	public static MusicListModule Initialize(GameObject target, string functionName, GameData.GameMode mode, MusicList list, mScrollPanel scrollDesign, mDesign thumbDesign, Vector3 thumbGrid, string sound, Vector3 position, Transform transform, PageController controller, bool isTower = false, bool isAuto = false) {
+	public static MusicListModule Initialize(GameObject parent, string callback, GameData.GameMode gameMode, MusicList contentList, mScrollPanel viewType, mDesign designSetting, Vector3 gridSetting, string seInfomationModule, Vector3 windowSetting, Transform target, PageController controller, bool useMoveKey = false, bool isAuto = false) {
 		GameObject obj = new GameObject();
 		MusicListModule m = obj.AddComponent<MusicListModule>();
 		m.controller = controller;
-		m.target = target;
-		m.functionName = functionName;
-		m.parent = transform;
-		m.position = position;
-		m.list = list;
+		m.target = parent;
+		m.functionName = callback;
+		m.parent = target;
+		m.position = windowSetting;
+		m.list = contentList;
 		// A null list or a list without a source gives a count of zero, and setFrame then builds
 		// nothing.
-		m.Count = list != null && list.mSource != null ? list.mSource.Count : 0;
-		m.scrollDesign = scrollDesign;
-		m.thumbDesign = thumbDesign;
-		m.thumbGrid = thumbGrid;
-		m.sound = sound;
+		m.Count = contentList != null && contentList.mSource != null ? contentList.mSource.Count : 0;
+		m.scrollDesign = viewType;
+		m.thumbDesign = designSetting;
+		m.thumbGrid = gridSetting;
+		m.sound = seInfomationModule;
 		// The component starts disabled, and setFrame builds the layout right away so the caller
 		// gets a ready module.
 		m.enabled = false;
 		m.allowMulti = true;
-		m.mode = mode;
-		m.isTower = isTower;
+		m.mode = gameMode;
+		m.isTower = useMoveKey;
 		m.isAuto = isAuto;
 
 		m.setFrame();

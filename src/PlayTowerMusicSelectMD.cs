@@ -100,7 +100,7 @@ public class PlayTowerMusicSelectMD : PageModule {
 
         // The Back control is hidden, and the page sends back to home, matching the backToHome
         // branch in keyDownBackFook.
-        controlModule.setState (ModeData.ControlMode.Back, false);
+        controlModule.setState (setting:ModeData.ControlMode.Back, display:false);
         controller.nowPage.disableBack = false;
         controller.nowPage.backToHome = true;
     }
@@ -112,23 +112,23 @@ public class PlayTowerMusicSelectMD : PageModule {
         mResource.Instance.Background.change("TowerBG");
 
         musicList = new MusicList (
-            gameObject,
-            mData
+            parent : gameObject,
+            data : mData
         );
 
         musicListModule = MusicListModule.Initialize (
-            gameObject,
-            "setSelect",
-            GameData.GameMode.VS,
-            musicList,
-            Setting.Common.ListView,
-            Setting.MusicList.Item.Design,
-            Setting.MusicList.Grid,
-            controller.sSequence(),
-            new Vector3 (400f, 650f + 40f, 0f),
-            contents.transform,
-            controller,
-            true
+            parent : gameObject,
+            callback : "setSelect",
+            gameMode : GameData.GameMode.VS,
+            contentList : musicList,
+            viewType : Setting.Common.ListView,
+            designSetting : Setting.MusicList.Item.Design,
+            gridSetting : Setting.MusicList.Grid,
+            seInfomationModule : controller.sSequence(),
+            windowSetting : new Vector3 (400f, 650f + 40f, 0f),
+            target : contents.transform,
+            controller : controller,
+            useMoveKey : true
         );
 
         // musicFolder is only set when a folder is open. The folder panel is built just then, so
@@ -142,9 +142,9 @@ public class PlayTowerMusicSelectMD : PageModule {
         }
 
         if (musicFolder == null) {
-            controlModule.setState (ModeData.ControlMode.Up, false);
+            controlModule.setState (setting:ModeData.ControlMode.Up, display:false);
         } else {
-            controlModule.setState (ModeData.ControlMode.Up, true);
+            controlModule.setState (setting:ModeData.ControlMode.Up, display:true);
         }
 
         // チュートリアル
@@ -152,7 +152,7 @@ public class PlayTowerMusicSelectMD : PageModule {
             if (!mResource.Instance.scene.isLandscape) {
                 DetailButton.setDisable(true);
             } else {
-                controlModule.setState (ModeData.ControlMode.Submit, false);
+                controlModule.setState (setting:ModeData.ControlMode.Submit, display:false);
             }
         }
     }
@@ -239,23 +239,23 @@ public class PlayTowerMusicSelectMD : PageModule {
         // A reload rebuilds the list and module from the new mData. The old module was released
         // with PreDestroy before update was called.
         musicList = new MusicList (
-            gameObject,
-            mData
+            parent : gameObject,
+            data : mData
         );
 
         musicListModule = MusicListModule.Initialize (
-            gameObject,
-            "setSelect",
-            GameData.GameMode.VS,
-            musicList,
-            Setting.Common.ListView,
-            Setting.MusicList.Item.Design,
-            Setting.MusicList.Grid,
-            controller.sSequence(),
-            new Vector3 (400f, 650f + 40f, 0f),
-            contents.transform,
-            controller,
-            true
+            parent : gameObject,
+            callback : "setSelect",
+            gameMode : GameData.GameMode.VS,
+            contentList : musicList,
+            viewType : Setting.Common.ListView,
+            designSetting : Setting.MusicList.Item.Design,
+            gridSetting : Setting.MusicList.Grid,
+            seInfomationModule : controller.sSequence(),
+            windowSetting : new Vector3 (400f, 650f + 40f, 0f),
+            target : contents.transform,
+            controller : controller,
+            useMoveKey : true
         );
 
         if (musicFolder != null) {
@@ -267,9 +267,9 @@ public class PlayTowerMusicSelectMD : PageModule {
         }
 
         if (musicFolder == null) {
-            controlModule.setState (ModeData.ControlMode.Up, false);
+            controlModule.setState (setting:ModeData.ControlMode.Up, display:false);
         } else {
-            controlModule.setState (ModeData.ControlMode.Up, true);
+            controlModule.setState (setting:ModeData.ControlMode.Up, display:true);
         }
     }
 

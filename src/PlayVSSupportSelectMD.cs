@@ -66,11 +66,11 @@ public class PlayVSSupportSelectMD : PageModule
 		base.setFrame();
 
 		controlModule = ControlModule.Initialize(
-			gameObject,
-			transform,
-			controller,
-			Setting.PlaySupportSelect.LeftMenu,
-			Setting.PlaySupportSelect.RightMenu
+			UIParent: gameObject,
+			Parent: transform,
+			Manager: controller,
+			LeftMenu: Setting.PlaySupportSelect.LeftMenu,
+			RightMenu: Setting.PlaySupportSelect.RightMenu
 			);
 
 		// 左右に情報を追加
@@ -82,15 +82,15 @@ public class PlayVSSupportSelectMD : PageModule
 		base.setContents();
 
 		list = ScrollListModule.Initialize(
-			this.ID,
-			ScrollListModule.Type.SupportUserCol,
-			gameObject,
-			"setSelect",
-			Setting.PlaySupportSelect.ScrollView,
-			contents.transform,
-			new Vector3(400f, 585f, 0f),
-			controller,
-			true
+			ID: this.ID,
+			Type: ScrollListModule.Type.SupportUserCol,
+			UIParent: gameObject,
+			UIMethod: "setSelect",
+			Data: Setting.PlaySupportSelect.ScrollView,
+			Parent: contents.transform,
+			Position: new Vector3(400f, 585f, 0f),
+			Manager: controller,
+			isCenter: true
 			);
 		list.add(null, Color.white, selectList);
 
@@ -143,7 +143,7 @@ public class PlayVSSupportSelectMD : PageModule
 
 		if(list != null)
 		{
-			list.setShow(true);
+			list.setShow(isShow: true);
 		}
 	}
 
@@ -195,12 +195,12 @@ public class PlayVSSupportSelectMD : PageModule
 	public void setFusionList(string id)
 	{
 		WindowController.Init("FusionList", new FusionListWindow(
-			gameObject,
-			"setFusionListReturn",
-			"setFusionDetail",
-			"setFusionCharaList",
-			id,
-			new mButton("close", Localization.Get("Back"), "BackIcon")
+			parent:			gameObject,
+			Back:			"setFusionListReturn",
+			Method:			"setFusionDetail",
+			CharaMethod:	"setFusionCharaList",
+			Type:			id,
+			Close:			new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 			), WindowController.WindowOption.Show);
 	}
 
@@ -208,13 +208,13 @@ public class PlayVSSupportSelectMD : PageModule
 	{
 		fusionData = id;
 		WindowController.Init("FusionDetail", new FusionInfomationWindow(
-			gameObject,
-			"setFusionReturn",
-			"setFusionChara",
-			"setFusionTuner",
-			id,
-			selectData.leader.ID,
-			new mButton("close", Localization.Get("Back"), "BackIcon")
+			parent:			gameObject,
+			Back:			"setFusionReturn",
+			CharaMethod:	"setFusionChara",
+			TunerMethod:	"setFusionTuner",
+			ID:				id,
+			Chara:			selectData.leader.ID,
+			Close:			new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 			), WindowController.WindowOption.Show);
 	}
 
@@ -222,13 +222,13 @@ public class PlayVSSupportSelectMD : PageModule
 	{
 		fusionSelectTuner = id;
 		WindowController.Init("FusionDetail", new TunerInfomationWindow(
-			gameObject,
-			"setFusionCharaReturn",
-			"setFusionCharaTunerSkill",
-			id,
-			0,
-			false,
-			new mButton("close", Localization.Get("Back"), "BackIcon")
+			parent:			gameObject,
+			Back:			"setFusionCharaReturn",
+			SkillMethod:	"setFusionCharaTunerSkill",
+			ID:				id,
+			skillNum:		0,
+			isEdit:			false,
+			Close:			new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 			), WindowController.WindowOption.Show);
 	}
 
@@ -238,12 +238,12 @@ public class PlayVSSupportSelectMD : PageModule
 		// stats.
 		fusionSelectData = new EquipmentData(id, 0L, 0);
 		WindowController.Init("CharactorInfomation", new CharactorInfomationWindow(
-			gameObject,
-			"setFusionCharaReturn",
-			"setFusionCharaSkill",
-			null,
-			fusionSelectData,
-			new mButton("close", Localization.Get("Back"), "BackIcon")
+			parent:			gameObject,
+			Back:			"setFusionCharaReturn",
+			SkillMethod:	"setFusionCharaSkill",
+			Method:			null,
+			Data:			fusionSelectData,
+			Close:			new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 			), WindowController.WindowOption.Show);
 	}
 
@@ -251,12 +251,12 @@ public class PlayVSSupportSelectMD : PageModule
 	{
 		fusionSelectData = new EquipmentData(id, 0L, 0);
 		WindowController.Init("CharactorInfomation", new CharactorInfomationWindow(
-			gameObject,
-			"setFusionListCharaReturn",
-			"setFusionCharaListSkill",
-			null,
-			fusionSelectData,
-			new mButton("close", Localization.Get("Back"), "BackIcon")
+			parent:			gameObject,
+			Back:			"setFusionListCharaReturn",
+			SkillMethod:	"setFusionCharaListSkill",
+			Method:			null,
+			Data:			fusionSelectData,
+			Close:			new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 			), WindowController.WindowOption.Show);
 	}
 
@@ -266,22 +266,22 @@ public class PlayVSSupportSelectMD : PageModule
 		if(string.IsNullOrEmpty(id))
 		{
 			WindowController.Init("InfomationWindow", new InfomationWindow(
-				gameObject,
-				"setFusionCharaTunerSkillReturn",
-				Localization.Get("Infomation"),
-				Localization.Get("AbilityNewSet"),
-				new mButton("close", Localization.Get("Back"), "BackIcon")
+				parent:			gameObject,
+				Back:			"setFusionCharaTunerSkillReturn",
+				Title:			Localization.Get("Infomation"),
+				Text:			Localization.Get("AbilityNewSet"),
+				Close:			new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 				), WindowController.WindowOption.Show);
 		}
 		else if(Setting.Ability.Data.ContainsKey(id))
 		{
 			WindowController.Init("CharactorInfomation", new SkillInfomationWindow(
-				gameObject,
-				"setFusionCharaTunerSkillReturn",
-				id,
-				0,
-				false,
-				new mButton("close", Localization.Get("Back"), "BackIcon")
+				parent:			gameObject,
+				Back:			"setFusionCharaTunerSkillReturn",
+				ID:				id,
+				skillNum:		0,
+				isEdit:			false,
+				Close:			new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 				), WindowController.WindowOption.Show);
 		}
 	}
@@ -292,22 +292,22 @@ public class PlayVSSupportSelectMD : PageModule
 		if(string.IsNullOrEmpty(id))
 		{
 			WindowController.Init("InfomationWindow", new InfomationWindow(
-				gameObject,
-				"setFusionCharaSkillReturn",
-				Localization.Get("Infomation"),
-				Localization.Get("AbilityNewSet"),
-				new mButton("close", Localization.Get("Back"), "BackIcon")
+				parent:			gameObject,
+				Back:			"setFusionCharaSkillReturn",
+				Title:			Localization.Get("Infomation"),
+				Text:			Localization.Get("AbilityNewSet"),
+				Close:			new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 				), WindowController.WindowOption.Show);
 		}
 		else if(Setting.Ability.Data.ContainsKey(id))
 		{
 			WindowController.Init("CharactorInfomation", new SkillInfomationWindow(
-				gameObject,
-				"setFusionCharaSkillReturn",
-				id,
-				0,
-				false,
-				new mButton("close", Localization.Get("Back"), "BackIcon")
+				parent:			gameObject,
+				Back:			"setFusionCharaSkillReturn",
+				ID:				id,
+				skillNum:		0,
+				isEdit:			false,
+				Close:			new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 				), WindowController.WindowOption.Show);
 		}
 	}
@@ -318,22 +318,22 @@ public class PlayVSSupportSelectMD : PageModule
 		if(string.IsNullOrEmpty(id))
 		{
 			WindowController.Init("InfomationWindow", new InfomationWindow(
-				gameObject,
-				"setFusionCharaListSkillReturn",
-				Localization.Get("Infomation"),
-				Localization.Get("AbilityNewSet"),
-				new mButton("close", Localization.Get("Back"), "BackIcon")
+				parent:			gameObject,
+				Back:			"setFusionCharaListSkillReturn",
+				Title:			Localization.Get("Infomation"),
+				Text:			Localization.Get("AbilityNewSet"),
+				Close:			new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 				), WindowController.WindowOption.Show);
 		}
 		else if(Setting.Ability.Data.ContainsKey(id))
 		{
 			WindowController.Init("CharactorInfomation", new SkillInfomationWindow(
-				gameObject,
-				"setFusionCharaListSkillReturn",
-				id,
-				0,
-				false,
-				new mButton("close", Localization.Get("Back"), "BackIcon")
+				parent:			gameObject,
+				Back:			"setFusionCharaListSkillReturn",
+				ID:				id,
+				skillNum:		0,
+				isEdit:			false,
+				Close:			new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 				), WindowController.WindowOption.Show);
 		}
 	}
@@ -428,13 +428,13 @@ public class PlayVSSupportSelectMD : PageModule
 		}
 
 		WindowController.Init("SelectConfimation", new CharactorInfomationWindow(
-			gameObject,
-			"setSelectStart",
-			"setSkill",
-			"setFusionList",
-			selectData.leader,
-			new mButton("yes", Localization.Get("Select"), "SubmitIcon"),
-			new mButton("no", Localization.Get("CLOSE"), "CloseIcon")
+			parent:			gameObject,
+			Back:			"setSelectStart",
+			SkillMethod:	"setSkill",
+			Method:			"setFusionList",
+			Data:			selectData.leader,
+			Submit:			new mButton("yes", Localization.Get("Select"), "SubmitIcon"),
+			Close:			new mButton("no", Localization.Get("CLOSE"), "CloseIcon")
 			), WindowController.WindowOption.Show);
 	}
 
@@ -443,22 +443,22 @@ public class PlayVSSupportSelectMD : PageModule
 		if(string.IsNullOrEmpty(data))
 		{
 			WindowController.Init("InfomationWindow", new InfomationWindow(
-				gameObject,
-				"setSkillReturn",
-				Localization.Get("Infomation"),
-				Localization.Get("AbilityNewSet"),
-				new mButton("close", Localization.Get("Back"), "BackIcon")
+				parent:		gameObject,
+				Back:		"setSkillReturn",
+				Title:		Localization.Get("Infomation"),
+				Text:		Localization.Get("AbilityNewSet"),
+				Close:		new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 				), WindowController.WindowOption.Show);
 		}
 		else
 		{
 			WindowController.Init("CharactorInfomation", new SkillInfomationWindow(
-				gameObject,
-				"setSkillReturn",
-				data,
-				0,
-				false,
-				new mButton("close", Localization.Get("Back"), "BackIcon")
+				parent:		gameObject,
+				Back:		"setSkillReturn",
+				ID:			data,
+				skillNum:	0,
+				isEdit:		false,
+				Close:		new mButton(ID: "close", Text: Localization.Get("Back"), Sprite: "BackIcon")
 				), WindowController.WindowOption.Show);
 		}
 	}
@@ -564,11 +564,11 @@ public class PlayVSSupportSelectMD : PageModule
 	{
 		isCantInterrupt = false;
 		WindowController.Init("InputError", new ErrorWindow(
-			gameObject,
-			"close",
-			Localization.Get("ERROR"),
-			Localization.Get(text),
-			new mButton("Close", Localization.Get("CLOSE"))
+			parent:		gameObject,
+			Method:		"close",
+			Title:		Localization.Get("ERROR"),
+			Text:		Localization.Get(text),
+			Close:		new mButton(ID: "Close", Text: Localization.Get("CLOSE"))
 			), WindowController.WindowOption.Show);
 		yield return null;
 	}

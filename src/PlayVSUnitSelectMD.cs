@@ -52,11 +52,11 @@ public class PlayVSUnitSelectMD : PageModule
 
 		// メニュー追加
 		controlModule = ControlModule.Initialize(
-			gameObject,
-			transform,
-			controller,
-			Setting.PlayVS.LeftMenu,
-			Setting.PlayVS.RightMenu
+			UIParent: gameObject,
+			Parent: transform,
+			Manager: controller,
+			LeftMenu: Setting.PlayVS.LeftMenu,
+			RightMenu: Setting.PlayVS.RightMenu
 			);
 	}
 
@@ -70,17 +70,17 @@ public class PlayVSUnitSelectMD : PageModule
 		 *********/
 		// 選択可能なキャラ一覧
 		listModule = UnitListModule.Initialize(
-			gameObject,
-			"setSelect",
-			UnitListModule.Mode.ColPlay,
-			new UnitList(controller, UnitList.Mode.Select, false),
-			Setting.Common.ListView,
-			Setting.UnitList.Select.Background,
-			Setting.UnitList.Select.Grid,
-			controller.sSequence(),
-			new UnityEngine.Vector3(400f, 690f, 0f),
-			contents.transform,
-			controller
+			UIParent: gameObject,
+			UIMethod: "setSelect",
+			Type: UnitListModule.Mode.ColPlay,
+			List: new UnitList(controller, UnitList.Mode.Select, false),
+			View: Setting.Common.ListView,
+			Background: Setting.UnitList.Select.Background,
+			Grid: Setting.UnitList.Select.Grid,
+			Sequence: controller.sSequence(),
+			Position: new UnityEngine.Vector3(400f, 690f, 0f),
+			Parent: contents.transform,
+			Manager: controller
 			);
 		listModule.setShow();
 
@@ -127,12 +127,12 @@ public class PlayVSUnitSelectMD : PageModule
 		if(Setting.Common.AttributionMatching >= mParams.getAttributionMatch(mResource.User.chara, mResource.Mode.get<string>("MusicID", string.Empty), true))
 		{
 			WindowController.Init("ErrorWindow", new ErrorWindow(
-				this.gameObject,
-				"setSelectConfimation",
-				Localization.Get("Confimation"),
-				Localization.Get("UnitAttributionConfimation"),
-				new mButton("yes", Localization.Get("YES"), "SubmitIcon"),
-				new mButton("no", Localization.Get("NO"), "MinusIcon")
+				parent:		this.gameObject,
+				Method:		"setSelectConfimation",
+				Title:		Localization.Get("Confimation"),
+				Text:		Localization.Get("UnitAttributionConfimation"),
+				Submit:		new mButton("yes", Localization.Get("YES"), "SubmitIcon"),
+				Close:		new mButton("no", Localization.Get("NO"), "MinusIcon")
 				), WindowController.WindowOption.Show);
 			return;
 		}
@@ -141,12 +141,12 @@ public class PlayVSUnitSelectMD : PageModule
 		if(mResource.User.chara.getEquipCount() < mResource.User.equipCount && !TutorialController.isTutorial())
 		{
 			WindowController.Init("ErrorWindow", new ErrorWindow(
-				this.gameObject,
-				"setSelectConfimation",
-				Localization.Get("Confimation"),
-				Localization.Get("UnitNotFull"),
-				new mButton("yes", Localization.Get("YES"), "SubmitIcon"),
-				new mButton("no", Localization.Get("NO"), "MinusIcon")
+				parent:		this.gameObject,
+				Method:		"setSelectConfimation",
+				Title:		Localization.Get("Confimation"),
+				Text:		Localization.Get("UnitNotFull"),
+				Submit:		new mButton("yes", Localization.Get("YES"), "SubmitIcon"),
+				Close:		new mButton("no", Localization.Get("NO"), "MinusIcon")
 				), WindowController.WindowOption.Show);
 			return;
 		}

@@ -29,20 +29,20 @@ public class ScrollListModule : mObject {
 	public int Count { get{ return seq; } }
 
     //Init, Listの共通データを作っておく
-    public static ScrollListModule Initialize(string prefix, Type viewType, GameObject target, string functionID, mScrollPanel scrollDesign, Transform transform, Vector3 position, Controller controller, bool recPos = true) {
+    public static ScrollListModule Initialize(string ID, Type Type, GameObject UIParent, string UIMethod, mScrollPanel Data, Transform Parent, Vector3 Position, Controller Manager, bool isCenter = true) {
         GameObject obj = new GameObject();
 		
 		ScrollListModule setting = obj.AddComponent<ScrollListModule>();
-		setting.controller = controller;
-		setting.scrollDesign = scrollDesign;
-		setting.target = target;
-		setting.functionID = functionID;
-		setting.parent = transform;
-		setting.position = position;
-		setting.viewType = viewType;
-		setting.adjustName = prefix;
+		setting.controller = Manager;
+		setting.scrollDesign = Data;
+		setting.target = UIParent;
+		setting.functionID = UIMethod;
+		setting.parent = Parent;
+		setting.position = Position;
+		setting.viewType = Type;
+		setting.adjustName = ID;
 		
-		setting.recPos = recPos;
+		setting.recPos = isCenter;
 
 		setting.setFrame();
 		return setting;
@@ -396,8 +396,8 @@ public class ScrollListModule : mObject {
 		add(data, setList, null, skillID);
 	}
 	//リストにキャラクター情報を元に各ボックスを追加する
-	public void add(List<EquipmentData> data, List<string> setList, List<string> disableList) {
-		add(data, setList, disableList, null);
+	public void add(List<EquipmentData> data, List<string> FlagSetIDList, List<string> FlagDisableIDList) {
+		add(data, FlagSetIDList, FlagDisableIDList, null);
 	}
 	
 	//リストにキャラクター情報を元に各ボックスを追加する
@@ -762,8 +762,8 @@ public class ScrollListModule : mObject {
 	/// Saves the adjust choice before the coroutine starts, because adjustPosition reads the field
 	/// rather than an argument.
 	/// </summary>
-	public void setShow(bool adjustPos = true) {
-		this.adjustPos = adjustPos;
+	public void setShow(bool isShow = true) {
+		this.adjustPos = isShow;
 		StartCoroutine(adjustPosition());
 	}
 	

@@ -31,14 +31,14 @@ public class SkillInfomationWindow : Window{
     public Charactor2DImage chara2DImage;
     public CharactorDetailModule charaDetail;
     public EffectController<Fade> contentsFade;
-    public SkillInfomationWindow(GameObject target,string functionName,string data,int number,bool disable,mButton close){ 
-        this.target = target;
-        this.functionName = functionName;
-        this.number = number;
-        this.disable = disable;
+    public SkillInfomationWindow(GameObject parent,string Back,string ID,int skillNum,bool isEdit,mButton Close){ 
+        this.target = parent;
+        this.functionName = Back;
+        this.number = skillNum;
+        this.disable = isEdit;
         this.mode = Mode.Normal;
-        this.data = data;
-        this.close = close;
+        this.data = ID;
+        this.close = Close;
     }
     /// <summary>
     /// In Confimation mode the "yes" button is stored in change, so it reports through setChange

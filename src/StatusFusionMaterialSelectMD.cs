@@ -77,44 +77,44 @@ public class StatusFusionMaterialSelectMD : PageModule
         base.setContents();
 
         this.prevButton = GenericButton.Initialize(
-            0 ,
-            gameObject,
-            "setPrev",
-            Setting.List.Pagenation.PrevButton,
-            Setting.List.Pagenation.PrevButton,
-            null,
-            GenericButton.Mode.Circle,
-            Setting.List.Pagenation.PrevColor,
-            false,
-            this.controller.buttonLayer.transform,
-            Setting.List.Pagenation.PrevPosition+ (mResource.Instance.scene.isLandscape ? Setting.List.Pagenation.LandscapePosition : Vector3.zero)
+            ID : 0 ,
+            target : gameObject,
+            function : "setPrev",
+            spriteName : Setting.List.Pagenation.PrevButton,
+            spriteBG : Setting.List.Pagenation.PrevButton,
+            texture : null,
+            mode : GenericButton.Mode.Circle,
+            color : Setting.List.Pagenation.PrevColor,
+            locale : false,
+            parent : this.controller.buttonLayer.transform,
+            position :Setting.List.Pagenation.PrevPosition+ (mResource.Instance.scene.isLandscape ? Setting.List.Pagenation.LandscapePosition : Vector3.zero)
         );
         this.nextButton = GenericButton.Initialize(
-            0 ,
-            gameObject,
-            "setNext",
-            Setting.List.Pagenation.NextButton,
-            Setting.List.Pagenation.NextButton,
-            null,
-            GenericButton.Mode.Circle,
-            Setting.List.Pagenation.NextColor,
-            false,
-            this.controller.buttonLayer.transform,
-            Setting.List.Pagenation.NextPosition+ (mResource.Instance.scene.isLandscape ? Setting.List.Pagenation.LandscapePosition : Vector3.zero)
+            ID : 0 ,
+            target : gameObject,
+            function : "setNext",
+            spriteName : Setting.List.Pagenation.NextButton,
+            spriteBG : Setting.List.Pagenation.NextButton,
+            texture : null,
+            mode : GenericButton.Mode.Circle,
+            color : Setting.List.Pagenation.NextColor,
+            locale : false,
+            parent : this.controller.buttonLayer.transform,
+            position : Setting.List.Pagenation.NextPosition+ (mResource.Instance.scene.isLandscape ? Setting.List.Pagenation.LandscapePosition : Vector3.zero)
         );
         this.nextButton.transform.localScale= this.prevButton.transform.localScale= Setting.List.Pagenation.CircleButtonScale;
         this.sortButton = GenericButton.Initialize(
-            0 ,
-            gameObject,
-            "setSort",
-            null,
-            Localization.Get(ModeData.SortModeName[(int)sortMode]),
-            null,
-            GenericButton.Mode.SortButton,
-            Setting.List.Pagenation.SortColor,
-            false,
-            this.controller.buttonLayer.transform,
-            Setting.List.Pagenation.SortPosition+ (mResource.Instance.scene.isLandscape ? Setting.Common.LandscapeOffset : Vector3.zero)
+            ID : 0 ,
+            target : gameObject,
+            function : "setSort",
+            spriteName : null,
+            spriteBG : Localization.Get(ModeData.SortModeName[(int)sortMode]),
+            texture : null,
+            mode : GenericButton.Mode.SortButton,
+            color : Setting.List.Pagenation.SortColor,
+            locale : false,
+            parent : this.controller.buttonLayer.transform,
+            position : Setting.List.Pagenation.SortPosition+ (mResource.Instance.scene.isLandscape ? Setting.Common.LandscapeOffset : Vector3.zero)
         );
         mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile ,UIBasicSprite.Flip.Vertically , mLayout.setSprite(Setting.StatusFusionMaterialSelect.Background.clone.set(contents.transform)));
         this.controller.footerModule.setAllDisable();
@@ -134,9 +134,9 @@ public class StatusFusionMaterialSelectMD : PageModule
         // setList marks picked items and disableList marks the base item, which cannot be chosen
         // as its own material.
         this.grid.add(
-            data ,
-            setList ,
-            disableList
+            data : data ,
+            FlagSetIDList : setList ,
+            FlagDisableIDList : disableList
         );
         this.grid.setShow( true);
         this.unitView = UnitViewModule.Initialize(
@@ -229,9 +229,9 @@ public class StatusFusionMaterialSelectMD : PageModule
             true
             ).setGesture(gameObject ,"setGesture");
         this.grid.add(
-            data ,
-            setList ,
-            disableList
+            data : data ,
+            FlagSetIDList : setList ,
+            FlagDisableIDList : disableList
         );
         this.grid.setShow( true);
         mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile ,UIBasicSprite.Flip.Vertically , mLayout.setSprite(Setting.StatusFusionMaterialSelect.Background.clone.set(contents.transform)));

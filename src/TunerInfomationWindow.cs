@@ -48,16 +48,16 @@ public class TunerInfomationWindow : Window
 
 	public EffectController<Fade> contentsFade;
 
-	public TunerInfomationWindow(GameObject target, string functionName, string skillFunction, string data, int number, bool disable, mButton close)
+	public TunerInfomationWindow(GameObject parent, string Back, string SkillMethod, string ID, int skillNum, bool isEdit, mButton Close)
 	{
-		this.target = target;
-		this.functionName = functionName;
-		SkillFunction = skillFunction;
-		this.number = number;
-		this.disable = disable;
+		this.target = parent;
+		this.functionName = Back;
+		SkillFunction = SkillMethod;
+		this.number = skillNum;
+		this.disable = isEdit;
 		mode = Mode.Normal;
-		this.data = data;
-		this.close = close;
+		this.data = ID;
+		this.close = Close;
 	}
 
 	/// <summary>

@@ -28,38 +28,38 @@ public class UnitListModule : ListModule {
 	/// and allows no multi-selection.
 	/// </summary>
 	public static UnitListModule Initialize (
-		GameObject target,
-		string functionName,
-		Mode mode,
-		UnitList list,
-		mScrollPanel scrollDesign,
-		mDesign thumbDesign,
-		Vector3 thumbGrid,
-		string sound,
-		Vector3 position,
-		Transform transform,
-		PageController controller)
+		GameObject UIParent,
+		string UIMethod,
+		Mode Type,
+		UnitList List,
+		mScrollPanel View,
+		mDesign Background,
+		Vector3 Grid,
+		string Sequence,
+		Vector3 Position,
+		Transform Parent,
+		PageController Manager)
 	{
 		GameObject panelObject = new GameObject(); 
 		UnitListModule UnitListModule = panelObject.AddComponent<UnitListModule>();
 
 		
-		UnitListModule.controller			= controller;
-		UnitListModule.target				= target;
-		UnitListModule.functionName			= functionName;
+		UnitListModule.controller			= Manager;
+		UnitListModule.target				= UIParent;
+		UnitListModule.functionName			= UIMethod;
 		
-		UnitListModule.parent				= transform;	
-		UnitListModule.position				= position;
+		UnitListModule.parent				= Parent;	
+		UnitListModule.position				= Position;
 		
-		UnitListModule.list					= list;
-		UnitListModule.mode					= mode;
+		UnitListModule.list					= List;
+		UnitListModule.mode					= Type;
 		// Count comes from the user's maximum equip set. When it is below 1, setFrame and setShow
 		// build and show nothing.
 		UnitListModule.Count				= mResource.User.maxEquipSet;
-		UnitListModule.scrollDesign			= scrollDesign;
-		UnitListModule.thumbGrid			= thumbGrid;
+		UnitListModule.scrollDesign			= View;
+		UnitListModule.thumbGrid			= Grid;
 
-		UnitListModule.sound				= sound;
+		UnitListModule.sound				= Sequence;
 		
 		UnitListModule.enabled				= false;
 		UnitListModule.allowMulti			= false;

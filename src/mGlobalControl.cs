@@ -105,7 +105,7 @@ public class mButton
     /// Leaves color clear and every list null; a button built this way takes its function ID and
     /// label but no event or flag list.
     /// </summary>
-    public mButton(string functionID, string label)
+    public mButton(string ID, string Text)
     {
         this.isInit = true;
         this.color = Color.clear;
@@ -116,12 +116,12 @@ public class mButton
         this.design = new mDesign();
         this.labelDesign = new mDesign();
         this.buttonDesign = new mDesign();
-        this.functionID = functionID;
-        this.label = label;
+        this.functionID = ID;
+        this.label = Text;
         this.animeOff = false;
         this.image = null;
     }
-    public mButton(string functionID, string label, string image)
+    public mButton(string ID, string Text, string Sprite)
     {
         this.isInit = true;
         this.color = Color.clear;
@@ -132,10 +132,10 @@ public class mButton
         this.design = new mDesign();
         this.labelDesign = new mDesign();
         this.buttonDesign = new mDesign();
-        this.functionID = functionID;
-        this.label = label;
+        this.functionID = ID;
+        this.label = Text;
         this.animeOff = false;
-        this.image = image;
+        this.image = Sprite;
     }
     public mButton(Color hoverColor, mDesign design, mDesign buttonDesign)
     {
