@@ -369,7 +369,7 @@ public class MusicListModule : ListModule {
 		}
 
 		// チュートリアル対応
-		if(mResource.User.tutorialMode == TutorialController.Mode.Shop && mResource.User.tutorialModeSeq >= 0) {
+		if(mResource.User.tutorialMode == TutorialController.Mode.Shop && mResource.User.tutorialModeSeq >= TutorialController.Shop.Item.SwitchMusicGenre) {
 			while(count > (-Setting.List.ListMinMove) || list.get(count).type != mParams.MusicFileType.Folder || string.IsNullOrEmpty(list.get(count).ID)) {
 				if(count < (-Setting.List.LoopCount)) break;
 				count--;

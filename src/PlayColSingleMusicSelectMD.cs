@@ -79,14 +79,14 @@ public class PlayColSingleMusicSelectMD : PageModule {
         }
 
         this.waitingWindow = WindowController.Init(
-          "NetworkWait",
+          WindowController.Register.NetworkWait.ToString(),
           new WaitingWindow(
             gameObject,
             "suspendWait",
             Localization.Get("WaitingNetwork"),
             Localization.Get("WaitingNetworkExplain"),
             new mButton(
-              "close",
+              WindowController.WindowButton.close.ToString(),
               Localization.Get("CLOSE"),
               "CloseIcon"
             )
@@ -309,14 +309,14 @@ public class PlayColSingleMusicSelectMD : PageModule {
             // Folders have no detail page, so an info window is shown instead. An empty ID marks
             // My Folder.
             WindowController.Init(
-                "InfomationWindow",
+                WindowController.Register.InfomationWindow.ToString(),
                 new InfomationWindow(
                   gameObject,
-                  "close",
+                  WindowController.WindowButton.close.ToString(),
                   Localization.Get("Infomation"),
                   string.IsNullOrEmpty(musicList.get().ID) ? Localization.Get("ThisIsMyFolder") : string.Format(Localization.Get("ThisIsFolder"), musicList.get().name),
                   new mButton(
-                    "close",
+                    WindowController.WindowButton.close.ToString(),
                     Localization.Get("CLOSE"),
                     "CloseIcon"
                   )

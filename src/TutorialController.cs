@@ -69,6 +69,15 @@ public class TutorialController : Controller
                 Skill5 = 5,
             }
 
+            // ショップチュートリアルの進行位置
+            public static class Shop
+            {
+                public static class Item
+                {
+                    public const int SwitchMusicGenre = 0;
+                }
+            }
+
         #endregion
 
     public PageController pageController;

@@ -25,6 +25,20 @@ public class WindowController : Controller
         SlowFade,
         DontSendCommand,
     }
+
+    /// <summary>
+    /// Window IDs and button IDs that pages pass by name (ToString).
+    /// </summary>
+    public enum Register
+    {
+        NetworkWait,
+        InfomationWindow,
+    }
+
+    public enum WindowButton
+    {
+        close,
+    }
     private string ID;
     public string WindowName;
     public Window window;//インスタンスされる中身のクラス参照
