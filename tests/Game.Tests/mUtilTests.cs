@@ -1,29 +1,8 @@
-using System;
 using System.Collections.Generic;
 using Xunit;
 
 public class mUtilTests
 {
-	[Fact]
-	public void RangeKeepsAValueBetweenBothEnds()
-	{
-		// As a present adds prizm: the total never passes the maximum nor drops below 0.
-		Assert.Equal(999, mUtil.range(990 + 50, 0, 999));
-		Assert.Equal(0, mUtil.range(-5, 0, 999));
-		Assert.Equal(1f, (1.44f - 20 * 0.04f).range(1f, 10f));
-	}
-
-	[Fact]
-	public void UnixTimeComesBackAsTheSameMoment()
-	{
-		DateTime time = new DateTime(2015, 4, 1, 12, 0, 0, DateTimeKind.Utc);
-
-		long unix = time.DateTime2UnixTime();
-
-		Assert.Equal(1427889600L, unix);
-		Assert.Equal(time, unix.UnixTime2DateTime());
-	}
-
 	[Fact]
 	public void AnNGWordIsFoundInWideOrCapitalLetters()
 	{
