@@ -15,7 +15,8 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// A web request answered from this machine: http(s)://any.host/a/b.csv reads $GAME_CONTENT/a/b.csv (default "content"),
-	/// file:// reads that local file. A missing file gives error "404". Done when made.
+	/// file:// reads that local file. A missing file gives error "404". A form post goes to a script of the game's server, which is
+	/// not here: it answers "1", whatever the folder holds, which the game's only post, the purchase check, reads as refused. Done when made.
 	/// </summary>
 	public class WWW : IDisposable
 	{
@@ -29,7 +30,9 @@ namespace UnityEngine
 		{
 			this.url = url;
 			string file = LocalPath(url);
-			if (file != null && File.Exists(file)) {
+			if (postData != null) {
+				mBytes = Encoding.UTF8.GetBytes("1");
+			} else if (file != null && File.Exists(file)) {
 				mBytes = File.ReadAllBytes(file);
 			} else {
 				mBytes = new byte[0];

@@ -219,24 +219,36 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 29: buying Prizm. Shop, PrizmShop: the Prizm list of the store; a pack tapped goes to the store, which
-	/// (the stand-in has none) ends it unpaid: no Prizm is credited and the list stays open until closed.
+	/// Job 29: buying Prizm. Shop, PrizmShop: the Prizm list of the store; a pack tapped and paid at the store (the test's
+	/// own approval: the stand-in has no store) is logged and its receipt sent to the game's check, which refuses it even
+	/// with a "0" where the content server's check would be: no Prizm is credited. The purchase's end, which the code
+	/// shares with a verified one, shows "PrizmBought".
 	/// </summary>
 	[Fact]
-	public void APrizmPurchaseTheStoreLeavesUnpaidCreditsNothing()
+	public void APaidPrizmPurchaseTheReceiptCheckRefusesCreditsNothing()
 	{
 		NewUser();
 		int prizm = mResource.User.prizm_free + mResource.User.prizm_charge;
+		string gate = Path.Combine(Root(), "content", "wp-content", "contents", "GoogleInApps.php");
+		File.WriteAllText(gate, "0");
 		Tap("ShopPage");
 		Shown<ShopMD>();
 		Tap("PrizmShop");
 		Assert.True(Until(() => Windows().Contains("PrizmWindow") && mResource.Status.chk(Setting.Flag.Control.EnableWindow)), "no Prizm list; " + Windows());
+		Unibiller.StandInOnlyApproveNextPurchase("""{"json":"{\"productId\":\"prizm005\",\"orderId\":\"GPA.1\",\"packageName\":\"app\",\"purchaseToken\":\"t1\"}"}""");
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(TextWriter.Synchronized(log));
 		Tap("9999_prizm005");
-		Assert.True(Until(() => !mResource.Status.chk(Setting.Flag.Process.PurchaseProcess) && !mResource.Loading.isShow), "the purchase did not end");
+		bool ended = Until(() => Count("PurchaseHistory") == 1 && !mResource.Status.chk(Setting.Flag.Process.PurchaseProcess) && !mResource.Loading.isShow);
+		Console.SetOut(console);
+		File.Delete(gate);
+		Assert.True(ended, "the purchase did not end");
+		Assert.Contains("Update NG", log.ToString()); // mResource.chkItemAndroidDataSend: the check refused the receipt
 		Assert.Equal(prizm, mResource.User.prizm_free + mResource.User.prizm_charge);
 		mResource.User.Refresh();
 		Assert.Equal(prizm, mResource.User.prizm_free + mResource.User.prizm_charge);
-		Answer("PrizmWindow", "CANCEL");
+		Answer("PrizmBought", "CLOSE");
 		Shown<ShopMD>();
 	}
 
