@@ -132,6 +132,7 @@ public partial class UserData {
 		metaData ["LoginBonusPrizm"] = "10";
 		metaData ["ContinueBonusPrizm"] = "20";
 		metaData ["ContinueBonusDay"] = "7";
+		metaData ["AdGetItem"] = "IT000001,IU000001,S_Skill01";
 
 		metaData.Save(KiiWrapper.SaveLevel.Save);
 

@@ -294,25 +294,30 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 32: the rewarded video. Shop, UnityAds: with no ad filled (the stand-in fills none) the daily lottery is
-	/// drawn all the same: a Prizm or one of the prizes the operators list (AdGetItem, here a tuner) is given, once a day.
+	/// Job 32: the rewarded video. Shop, UnityAds: the page of a new user is on (the app data names the prizes,
+	/// AdGetItem); with no ad filled (the stand-in fills none) its button draws at once: a Prizm or one of the prizes,
+	/// kept on the server with the draw's time. A second try the same day finds the page off and its button idle.
 	/// </summary>
 	[Fact]
 	public void TheDailyLotteryIsDrawnOnceWhenNoAdIsFilled()
 	{
 		NewUser();
-		mResource.User.apps["AdGetItem"] = "IU000001";
-		int prizm = mResource.User.prizm_free;
-		int tuners = Count(Setting.Bucket.User.TunerList);
+		string[] lists = { Setting.Bucket.User.TunerList, Setting.Bucket.User.ScoutMapList, Setting.Bucket.User.AbilityList };
+		int prizm = mResource.User.prizm_free, items = lists.Sum(Count);
 		Tap("ShopPage");
 		Shown<ShopMD>();
 		Tap("UnityAds");
-		Shown<ShopUnityAdsMD>();
+		Assert.True(Shown<ShopUnityAdsMD>().fukubikiEnable, "the video page is off");
 		Tap("UnityAdsChallenge");
 		Answer("UnityAdsGet", "CLOSE");
 		Shown<ShopMD>();
-		Assert.True(mResource.User.prizm_free > prizm || Count(Setting.Bucket.User.TunerList) > tuners, "no prize");
-		Assert.False(mResource.User.isFukubiki);
+		mResource.User.Refresh();
+		Assert.True(mResource.User.prizm_free > prizm || lists.Sum(Count) == items + 1, "no prize");
+		Assert.True(mResource.User.adTime > 0, "no AdShowTime");
+		Tap("UnityAds");
+		Assert.False(Shown<ShopUnityAdsMD>().fukubikiEnable, "the video page is on again the same day");
+		Tap("UnityAdsChallenge");
+		Assert.False(Until(() => Windows() != "", 1000), "a second draw: " + Windows());
 	}
 
 	/// <summary>
