@@ -1,6 +1,6 @@
 // Stand-in for the Kii cloud SDK (not the real SDK): the in-process stand-in of the Kii server. It keeps the accounts,
-// buckets, objects, ACLs and topics of this app in memory and saves them as JSON files under $KII_DATA (default .data/kii),
-// so a second start finds what the first one left. No network is contacted.
+// buckets, objects, ACLs, topics and each device's push messages of this app in memory and saves them as JSON files under
+// $KII_DATA (default .data/kii), so a second start finds what the first one left. No network is contacted.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,11 +41,22 @@ namespace KiiCorp.Cloud.Storage
 		public List<Dictionary<string, object>> Messages = new List<Dictionary<string, object>>();
 	}
 
+	/// <summary>A push message kept for one device until the device has it: its values as the device gets them (strings).</summary>
+	internal class PushRec
+	{
+		public string Sender;
+		public long Time;
+		public Dictionary<string, string> Data = new Dictionary<string, string>();
+		public bool Delivered;
+	}
+
 	internal class Accounts
 	{
 		public Dictionary<string, UserRec> Users = new Dictionary<string, UserRec>();
 		public Dictionary<string, string> Tokens = new Dictionary<string, string>();
 		public Dictionary<string, TopicRec> Topics = new Dictionary<string, TopicRec>();
+		/// <summary>The push service's messages for each device: device token -> the messages sent to it, oldest first.</summary>
+		public Dictionary<string, List<PushRec>> Pushes = new Dictionary<string, List<PushRec>>();
 	}
 
 	internal static class KiiServer

@@ -1,7 +1,7 @@
 // Stand-in for the Kii cloud SDK (not the real SDK): topics and push. A topic on the stand-in server keeps its
-// subscribers and every message sent to it. A message goes to the devices on which its subscribers installed push; the
-// KiiPushPlugin of this process gets it on the next frame when its device is one of them. App-scope topics count as made by the app's
-// administrator, so they exist; on this server any logged-in user may send to a topic.
+// subscribers and every message sent to it. A message is kept in the store for each device on which its subscribers installed
+// push, until that device's KiiPushPlugin hands it to the game. App-scope topics count as made by the app's administrator, so
+// they exist; on this server any logged-in user may send to a topic.
 using System;
 using System.Collections.Generic;
 using JsonOrg;
@@ -72,14 +72,20 @@ namespace KiiCorp.Cloud.Storage
 					{ "sender", KiiServer.Me }, { "time", KiiServer.Now() }, { "data", PlainJson.Copy(message.data) },
 					{ "gcm", PlainJson.Copy(message.gcm) }, { "apns", PlainJson.Copy(message.apns) } };
 				t.Messages.Add(sent);
-				KiiServer.SaveAccounts();
-				var devices = new List<string>();
+				var values = new Dictionary<string, string>();
+				foreach (var e in message.data) values[e.Key] = PlainJson.AsString(e.Value);
 				foreach (string uid in t.Subscribers) {
 					UserRec u;
 					if (!KiiServer.Data.Users.TryGetValue(uid, out u)) continue;
-					foreach (var i in u.Installs) if (i.Value ? message.development : message.production) devices.Add(i.Key);
+					foreach (var i in u.Installs) {
+						if (!(i.Value ? message.development : message.production)) continue;
+						List<PushRec> kept;
+						if (!KiiServer.Data.Pushes.TryGetValue(i.Key, out kept)) KiiServer.Data.Pushes[i.Key] = kept = new List<PushRec>();
+						kept.Add(new PushRec { Sender = KiiServer.Me, Time = (long)sent["time"], Data = new Dictionary<string, string>(values) });
+					}
 				}
-				if (devices.Count > 0) KiiPushPlugin.Deliver(devices, message.data);
+				KiiServer.SaveAccounts();
+				KiiPushPlugin.Deliver();
 			}
 		}
 
