@@ -270,19 +270,21 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 39: a friend request pushed to the user's topic (as OtherFriendRegisterMD sends it, here from the user's
-	/// own account: one device runs at a time) comes through the Kii stand-in's push to PushReceiver, which asks; yes opens the
-	/// received requests.</summary>
+	/// <summary>Job 39: a friend request pushed to a user whose game is not running: Hanako, on a second device, registers
+	/// Taro's friend code (OtherFriendRegisterMD pushes it to his topic); Taro's next start, opened from the message, goes
+	/// to his received requests, which hold Hanako's.</summary>
 	[Fact]
 	public void APushedFriendRequestOpensTheReceivedRequests()
 	{
-		BootTests.Install();
+		string taro = MenuPagesTests.NewUser(), code = mResource.User.ID;
+		MenuPagesTests.NewUser("Hanako", true);
+		string hanako = mResource.User.ID;
+		MenuPagesTests.Register(code);
+		BootTests.Close();
+		Environment.SetEnvironmentVariable("GAME_DATA", taro);
 		BootTests.Launch();
-		BootTests.NewUser();
-		Home();
-		mResource.User.topic.SendMessage(ModeData.Mode.Other_Friend_Request_ReceiveList, "RecievedFriendRequestSubject", "RecievedFriendRequest");
-		BootTests.Do("wait PushReceivedFriend", "tap YES");
-		Until(() => On<OtherFriendRequestReceiveListMD>(), "no received requests page");
+		Login();
+		Until(() => On<OtherFriendRequestReceiveListMD>() && Start.Find("9999_" + hanako) != null, "no received request");
 		BootTests.Close();
 	}
 }

@@ -480,7 +480,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>Other, OtherFriendPage, OtherFriendRegisterPage: the friend code typed and the user found confirmed.</summary>
-	static void Register(string code)
+	internal static void Register(string code)
 	{
 		Tap("OtherPage");
 		Shown<OtherMD>();
