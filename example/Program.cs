@@ -203,16 +203,18 @@ public static class Start
 
 	/// <summary>Runs frames until the target can be tapped (see Find) and has been so for half a second, as a user sees it
 	/// before touching it (a window ignores touches while it opens); at most TapWait. Returns it or null.</summary>
-	static GameObject Await(string target)
+	static GameObject Await(string target) { return Await(target, out _); }
+	static GameObject Await(string target, out GameObject named)
 	{
 		GameObject go = null;
+		named = null;
 		var waited = System.Diagnostics.Stopwatch.StartNew();
 		for (int seen = 0; seen < AfterTap && waited.Elapsed < TapWait && !EngineLoop.Quit; Frame()) {
-			GameObject now = Find(target);
+			GameObject now = Find(target, out named);
 			seen = now != null && now == go ? seen + 1 : 0;
 			go = now;
 		}
-		return go != null && go == Find(target) ? go : null;
+		return go != null && go == Find(target, out named) ? go : null;
 	}
 
 	/// <summary>Runs one command; false when it could not be done.</summary>
@@ -242,8 +244,8 @@ public static class Start
 				return true;
 			case "tap":
 			case "hold":
-				GameObject go = Await(arg);
-				if (go == null || !UICamera.Press(go)) { Console.WriteLine("nothing to tap: " + arg); return false; }
+				GameObject go = Await(arg, out GameObject named);
+				if (go == null || !UICamera.Press(go, Over(named))) { Console.WriteLine("nothing to tap: " + arg); return false; }
 				Run(w[0] == "hold" ? 60 : 5);
 				UICamera.Release();
 				Run(AfterTap);
@@ -257,15 +259,41 @@ public static class Start
 	/// <summary>What a finger on the target hits: the target (the last active object under the UI root whose path ends with
 	/// the given name or path, or that carries a component of that name, e.g. UIInput) or, when it takes no touch (a label on
 	/// a button), its nearest ancestor that does.</summary>
-	public static GameObject Find(string target)
+	public static GameObject Find(string target) { return Find(target, out _); }
+	/// <summary>As Find; named is the object the name or path names (found or its descendant). One on the screen wins over
+	/// one off it (a list holds copies of its entries beyond its ends).</summary>
+	static GameObject Find(string target, out GameObject named)
 	{
-		GameObject found = null;
+		GameObject found = null, match = null;
 		Walk((go, path, depth) => {
 			if (path != target && !path.EndsWith("/" + target) && go.GetComponent(target) == null) return;
 			for (Transform t = go.transform; t != null; t = t.parent)
-				if (Touchable(t.gameObject)) { found = t.gameObject; return; }
+				if (Touchable(t.gameObject)) {
+					if (match == null || OnScreen(go) || !OnScreen(match)) { found = t.gameObject; match = go; }
+					return;
+				}
 		});
+		named = match;
 		return found;
+	}
+
+	/// <summary>The screen point a finger on the object touches: the one that mLayout.input() (x * adjustX - DefaultWidth / 2,
+	/// y * adjustY - DefaultHeight / 2, design units from the centre) turns back into its position under the UI root.</summary>
+	static Vector2 Over(GameObject go)
+	{
+		Vector3 p = UnderRoot(go);
+		return new Vector2((p.x + mLayout.DefaultWidth / 2) / mLayout.adjustX(), (p.y + mLayout.DefaultHeight / 2) / mLayout.adjustY());
+	}
+
+	static Vector3 UnderRoot(GameObject go)
+	{
+		return UnityEngine.Object.FindObjectOfType<UIRoot>().transform.InverseTransformPoint(go.transform.position);
+	}
+
+	static bool OnScreen(GameObject go)
+	{
+		Vector3 p = UnderRoot(go);
+		return Math.Abs(p.x) <= mLayout.DefaultWidth / 2 && Math.Abs(p.y) <= mLayout.DefaultHeight / 2;
 	}
 
 	static bool Touchable(GameObject go) { return go.GetComponents<Collider>().Any(c => c.enabled); }
