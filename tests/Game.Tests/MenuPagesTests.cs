@@ -47,15 +47,11 @@ public class MenuPagesTests
 		return device;
 	}
 
-	/// <summary>The app started again on a device: the saved token logs the user in, to the Play page, where the news
-	/// and the event list of the day are shown first and closed.</summary>
+	/// <summary>The app started again on a device: the saved token logs the user in.</summary>
 	static void Relaunch(string device)
 	{
 		Device(device);
 		foreach (string c in new[] { "wait TouchToStart", "wait 300", "tap TouchToStart" }) Assert.True(Start.Do(c), c);
-		Answer("WebViewWindow", "CLOSE");
-		Answer("EventWindow", "CLOSE");
-		Played();
 	}
 
 	/// <summary>
@@ -432,8 +428,8 @@ public class MenuPagesTests
 
 	/// <summary>
 	/// Job 34: friends. Jiro's friend code registered by Taro on another device (Other, OtherFriendPage,
-	/// OtherFriendRegisterPage) is a request on both sides; Jiro, on his device, allows it from his received
-	/// requests, and both are friends.
+	/// OtherFriendRegisterPage) is a request on both sides; Jiro's next start on his device opens his received
+	/// requests (the request's push); he allows it there, and both are friends.
 	/// </summary>
 	[Fact]
 	public void AFriendRequestByCodeIsAllowedByTheOtherUserAndBothAreFriends()
@@ -446,11 +442,6 @@ public class MenuPagesTests
 		Assert.True(Friend(jiro).GetBoolean("PreRegist"));
 
 		Relaunch(jiroDevice);
-		Tap("OtherPage");
-		Shown<OtherMD>();
-		Tap("OtherFriendPage");
-		Shown<OtherFriendMenuMD>();
-		Tap("OtherFriendRequestReceiveListPage");
 		Shown<OtherFriendRequestReceiveListMD>();
 		Pages().nowPage.SendMessage("setSelect", taro);
 		Answer("OtherFriendRequestReceiveConfimation", "Allow");
