@@ -671,7 +671,9 @@ public class ModeData
 	}
 
 	/// <summary>
-	/// Reads the settings and the access token back; a setting not stored keeps its default.
+	/// Reads the settings and the access token back; a setting not stored keeps its default. The
+	/// page values PageController.saveModeData stored (the open page's, and the ones handed to it)
+	/// come back here too, as the title's DeleteSaveData clears them before loadModeData reads.
 	/// </summary>
 	public void loaddata()
 	{
@@ -708,6 +710,10 @@ public class ModeData
 
 		setting.TowerSeekID = PlayerPrefs.HasKey(mUtil.sha256("SettingTowerSeekID")) ? PlayerPrefs.GetString(mUtil.sha256("SettingTowerSeekID")) : null;
 		setting.AccessToken = PlayerPrefs.HasKey(tokenKey()) ? PlayerPrefs.GetString(tokenKey()) : null;
+
+		string past = ZDatabase.instance.ReadEncString(mUtil.sha256("PastData"));
+		if (!string.IsNullOrEmpty(past)) pastData.Push(mUtil.setQuery(past.Substring(past.LastIndexOf('|') + 1), new Dictionary<string, object>(32)));
+		data = mUtil.setQuery(ZDatabase.instance.ReadEncString(mUtil.sha256("NowData")), data);
 	}
 
 	/// <summary>
