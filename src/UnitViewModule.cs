@@ -526,7 +526,7 @@ public class UnitViewModule : mObject {
 					                                      contents.transform, Setting.UnitView.PositionList + Setting.UnitView.GridList * 4f);
 				}
 				else{
-					equipItem[4] = CharactorIcon.Initialize( null, null, 
+					equipItem[4] = CharactorIcon.Initialize( target, functionName, 
 					                                        CharactorIcon.Type.EditSupportEmpty, new EquipmentData(4),
 					                                        Setting.UnitView.PositionEdit + Setting.UnitView.GridEdit * 3, 
 					                                        contents.transform, (controller != null) ? controller.gameObject : null, 
