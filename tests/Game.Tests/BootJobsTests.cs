@@ -169,9 +169,9 @@ public class BootJobsTests
 	}
 
 	/// <summary>Job 8: the app ends on a page the user went to (the program's end, as the system ends it: OnApplicationQuit
-	/// saves the mode and the page history); the next start, after the title, opens that page again. Its history is not
-	/// kept: TitleController.finish ends the title with mResource.endObject, whose DeleteSaveData keeps only the keys
-	/// Setting.Main.SaveKey* list, so back goes home.</summary>
+	/// saves the mode and the page history); the next start, after the title, opens that page again, with the values it
+	/// was handed (the song list: the artist chosen). Its history is not kept: TitleController.finish ends the title with
+	/// mResource.endObject, whose DeleteSaveData keeps only the keys Setting.Main.SaveKey* list, so back goes home.</summary>
 	[Fact]
 	public void TheNextStartReopensTheLastPage()
 	{
@@ -179,15 +179,14 @@ public class BootJobsTests
 		BootTests.Launch();
 		BootTests.NewUser();
 		Home();
-		BootTests.Do("tap OtherPage");
-		Until(() => On<OtherMD>(), "no Other page");
-		BootTests.Do("tap OtherFriendPage");
-		Until(() => On<OtherFriendMenuMD>(), "no friends menu");
+		BootTests.Do("tap ShopPage", "tap MusicShop", "tap 9999_AR000001", "wait 9999_M0000002");
+		Until(() => On<ShopMusicSelectMD>(), "no song list");
 		BootTests.Close();
 
 		BootTests.Launch();
 		Login();
-		Until(() => On<OtherFriendMenuMD>(), "the friends menu did not open again");
+		BootTests.Do("wait 9999_M0000002");
+		Until(() => On<ShopMusicSelectMD>(), "the song list did not open again");
 		BootTests.Do("back");
 		Until(() => On<PlayMD>(), "back did not go home");
 		BootTests.Close();

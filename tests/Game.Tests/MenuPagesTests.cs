@@ -526,6 +526,40 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
+	/// Job 22: the unit's support. Once a member has been exchanged (the tutorial's gate), UnitEdit's empty support slot
+	/// opens the support list; another user picked and exchanged for the unit's placeholder becomes its support, saved
+	/// to the server and there after a restart.
+	/// </summary>
+	[Fact]
+	public void ASupportPickedForTheUnitIsKeptAfterARestart()
+	{
+		NewUser("Hana");
+		string hana = mResource.User.ID;
+		string device = NewUser("Taro", true);
+		Tap("UnitPage");
+		Shown<StatusMD>();
+		Tap("UnitEdit");
+		Shown<StatusUnitEditMD>();
+		Tap("-5-0/UnitViewModule/Contents/CharactorIcon/Module/replace");
+		Answer(Localization.Get("RemoveUnit"), "Exchange");
+		Shown<StatusMemberSelectListMD>();
+		Tap("DragContent/CharactorIcon");
+		Answer("ExchangeAfter", "Exchange");
+		Shown<StatusUnitEditMD>();
+		Tap("-5-0/UnitViewModule/Contents/CharactorIcon/Module/SearchIcon");
+		Shown<StatusSupportListMD>();
+		Tap("Hana");
+		Answer("ExchangeAfter", "Exchange");
+		Shown<StatusUnitEditMD>();
+		Tap("HomePage");
+		Shown<PlayMD>();
+
+		Relaunch(device);
+		Assert.Equal(hana, mResource.User.chara.equipment.Single(e => e.isSupport).parentID);
+		Assert.Contains(":" + hana + ":", mResource.User.meta.GetString("Equipment" + (mResource.User.useChara + 1)));
+	}
+
+	/// <summary>
 	/// Job 27: an unacquired gift. One waits in the user's unacquired list (as a drop leaves it there when the list of
 	/// its kind is full: GameData.getDrop); Item, UnacquireItem, the gift, Get: it joins the user's tuners and leaves
 	/// the unacquired list.
