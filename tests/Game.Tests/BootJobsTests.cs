@@ -169,9 +169,9 @@ public class BootJobsTests
 	}
 
 	/// <summary>Job 8: the app ends on a page the user went to (the program's end, as the system ends it: OnApplicationQuit
-	/// saves the mode and the page history); the next start, after the title, opens that page again. Its history is not
-	/// kept: TitleController.finish ends the title with mResource.endObject, whose DeleteSaveData keeps only the keys
-	/// Setting.Main.SaveKey* list, so back goes home.</summary>
+	/// saves the mode and the page history); the next start, after the title, opens that page again, with the values it
+	/// was handed (the song list: the artist chosen). Its history is not kept: TitleController.finish ends the title with
+	/// mResource.endObject, whose DeleteSaveData keeps only the keys Setting.Main.SaveKey* list, so back goes home.</summary>
 	[Fact]
 	public void TheNextStartReopensTheLastPage()
 	{
@@ -179,15 +179,14 @@ public class BootJobsTests
 		BootTests.Launch();
 		BootTests.NewUser();
 		Home();
-		BootTests.Do("tap OtherPage");
-		Until(() => On<OtherMD>(), "no Other page");
-		BootTests.Do("tap OtherFriendPage");
-		Until(() => On<OtherFriendMenuMD>(), "no friends menu");
+		BootTests.Do("tap ShopPage", "tap MusicShop", "tap 9999_AR000001", "wait 9999_M0000002");
+		Until(() => On<ShopMusicSelectMD>(), "no song list");
 		BootTests.Close();
 
 		BootTests.Launch();
 		Login();
-		Until(() => On<OtherFriendMenuMD>(), "the friends menu did not open again");
+		BootTests.Do("wait 9999_M0000002");
+		Until(() => On<ShopMusicSelectMD>(), "the song list did not open again");
 		BootTests.Do("back");
 		Until(() => On<PlayMD>(), "back did not go home");
 		BootTests.Close();
@@ -270,19 +269,21 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 39: a friend request pushed to the user's topic (as OtherFriendRegisterMD sends it, here from the user's
-	/// own account: one device runs at a time) comes through the Kii stand-in's push to PushReceiver, which asks; yes opens the
-	/// received requests.</summary>
+	/// <summary>Job 39: a friend request pushed to a user whose game is not running: Hanako, on a second device, registers
+	/// Taro's friend code (OtherFriendRegisterMD pushes it to his topic); Taro's next start, opened from the message, goes
+	/// to his received requests, which hold Hanako's.</summary>
 	[Fact]
 	public void APushedFriendRequestOpensTheReceivedRequests()
 	{
-		BootTests.Install();
+		string taro = MenuPagesTests.NewUser(), code = mResource.User.ID;
+		MenuPagesTests.NewUser("Hanako", true);
+		string hanako = mResource.User.ID;
+		MenuPagesTests.Register(code);
+		BootTests.Close();
+		Environment.SetEnvironmentVariable("GAME_DATA", taro);
 		BootTests.Launch();
-		BootTests.NewUser();
-		Home();
-		mResource.User.topic.SendMessage(ModeData.Mode.Other_Friend_Request_ReceiveList, "RecievedFriendRequestSubject", "RecievedFriendRequest");
-		BootTests.Do("wait PushReceivedFriend", "tap YES");
-		Until(() => On<OtherFriendRequestReceiveListMD>(), "no received requests page");
+		Login();
+		Until(() => On<OtherFriendRequestReceiveListMD>() && Start.Find("9999_" + hanako) != null, "no received request");
 		BootTests.Close();
 	}
 }

@@ -47,15 +47,11 @@ public class MenuPagesTests
 		return device;
 	}
 
-	/// <summary>The app started again on a device: the saved token logs the user in, to the Play page, where the news
-	/// and the event list of the day are shown first and closed.</summary>
+	/// <summary>The app started again on a device: the saved token logs the user in.</summary>
 	static void Relaunch(string device)
 	{
 		Device(device);
 		foreach (string c in new[] { "wait TouchToStart", "wait 300", "tap TouchToStart" }) Assert.True(Start.Do(c), c);
-		Answer("WebViewWindow", "CLOSE");
-		Answer("EventWindow", "CLOSE");
-		Played();
 	}
 
 	/// <summary>
@@ -219,24 +215,36 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 29: buying Prizm. Shop, PrizmShop: the Prizm list of the store; a pack tapped goes to the store, which
-	/// (the stand-in has none) ends it unpaid: no Prizm is credited and the list stays open until closed.
+	/// Job 29: buying Prizm. Shop, PrizmShop: the Prizm list of the store; a pack tapped and paid at the store (the test's
+	/// own approval: the stand-in has no store) is logged and its receipt sent to the game's check, which refuses it even
+	/// with a "0" where the content server's check would be: no Prizm is credited. The purchase's end, which the code
+	/// shares with a verified one, shows "PrizmBought".
 	/// </summary>
 	[Fact]
-	public void APrizmPurchaseTheStoreLeavesUnpaidCreditsNothing()
+	public void APaidPrizmPurchaseTheReceiptCheckRefusesCreditsNothing()
 	{
 		NewUser();
 		int prizm = mResource.User.prizm_free + mResource.User.prizm_charge;
+		string gate = Path.Combine(Root(), "content", "wp-content", "contents", "GoogleInApps.php");
+		File.WriteAllText(gate, "0");
 		Tap("ShopPage");
 		Shown<ShopMD>();
 		Tap("PrizmShop");
 		Assert.True(Until(() => Windows().Contains("PrizmWindow") && mResource.Status.chk(Setting.Flag.Control.EnableWindow)), "no Prizm list; " + Windows());
+		Unibiller.StandInOnlyApproveNextPurchase("""{"json":"{\"productId\":\"prizm005\",\"orderId\":\"GPA.1\",\"packageName\":\"app\",\"purchaseToken\":\"t1\"}"}""");
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(TextWriter.Synchronized(log));
 		Tap("9999_prizm005");
-		Assert.True(Until(() => !mResource.Status.chk(Setting.Flag.Process.PurchaseProcess) && !mResource.Loading.isShow), "the purchase did not end");
+		bool ended = Until(() => Count("PurchaseHistory") == 1 && !mResource.Status.chk(Setting.Flag.Process.PurchaseProcess) && !mResource.Loading.isShow);
+		Console.SetOut(console);
+		File.Delete(gate);
+		Assert.True(ended, "the purchase did not end");
+		Assert.Contains("Update NG", log.ToString()); // mResource.chkItemAndroidDataSend: the check refused the receipt
 		Assert.Equal(prizm, mResource.User.prizm_free + mResource.User.prizm_charge);
 		mResource.User.Refresh();
 		Assert.Equal(prizm, mResource.User.prizm_free + mResource.User.prizm_charge);
-		Answer("PrizmWindow", "CANCEL");
+		Answer("PrizmBought", "CLOSE");
 		Shown<ShopMD>();
 	}
 
@@ -282,25 +290,30 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 32: the rewarded video. Shop, UnityAds: with no ad filled (the stand-in fills none) the daily lottery is
-	/// drawn all the same: a Prizm or one of the prizes the operators list (AdGetItem, here a tuner) is given, once a day.
+	/// Job 32: the rewarded video. Shop, UnityAds: the page of a new user is on (the app data names the prizes,
+	/// AdGetItem); with no ad filled (the stand-in fills none) its button draws at once: a Prizm or one of the prizes,
+	/// kept on the server with the draw's time. A second try the same day finds the page off and its button idle.
 	/// </summary>
 	[Fact]
 	public void TheDailyLotteryIsDrawnOnceWhenNoAdIsFilled()
 	{
 		NewUser();
-		mResource.User.apps["AdGetItem"] = "IU000001";
-		int prizm = mResource.User.prizm_free;
-		int tuners = Count(Setting.Bucket.User.TunerList);
+		string[] lists = { Setting.Bucket.User.TunerList, Setting.Bucket.User.ScoutMapList, Setting.Bucket.User.AbilityList };
+		int prizm = mResource.User.prizm_free, items = lists.Sum(Count);
 		Tap("ShopPage");
 		Shown<ShopMD>();
 		Tap("UnityAds");
-		Shown<ShopUnityAdsMD>();
+		Assert.True(Shown<ShopUnityAdsMD>().fukubikiEnable, "the video page is off");
 		Tap("UnityAdsChallenge");
 		Answer("UnityAdsGet", "CLOSE");
 		Shown<ShopMD>();
-		Assert.True(mResource.User.prizm_free > prizm || Count(Setting.Bucket.User.TunerList) > tuners, "no prize");
-		Assert.False(mResource.User.isFukubiki);
+		mResource.User.Refresh();
+		Assert.True(mResource.User.prizm_free > prizm || lists.Sum(Count) == items + 1, "no prize");
+		Assert.True(mResource.User.adTime > 0, "no AdShowTime");
+		Tap("UnityAds");
+		Assert.False(Shown<ShopUnityAdsMD>().fukubikiEnable, "the video page is on again the same day");
+		Tap("UnityAdsChallenge");
+		Assert.False(Until(() => Windows() != "", 1000), "a second draw: " + Windows());
 	}
 
 	/// <summary>
@@ -432,8 +445,8 @@ public class MenuPagesTests
 
 	/// <summary>
 	/// Job 34: friends. Jiro's friend code registered by Taro on another device (Other, OtherFriendPage,
-	/// OtherFriendRegisterPage) is a request on both sides; Jiro, on his device, allows it from his received
-	/// requests, and both are friends.
+	/// OtherFriendRegisterPage) is a request on both sides; Jiro's next start on his device opens his received
+	/// requests (the request's push); he allows it there, and both are friends.
 	/// </summary>
 	[Fact]
 	public void AFriendRequestByCodeIsAllowedByTheOtherUserAndBothAreFriends()
@@ -446,11 +459,6 @@ public class MenuPagesTests
 		Assert.True(Friend(jiro).GetBoolean("PreRegist"));
 
 		Relaunch(jiroDevice);
-		Tap("OtherPage");
-		Shown<OtherMD>();
-		Tap("OtherFriendPage");
-		Shown<OtherFriendMenuMD>();
-		Tap("OtherFriendRequestReceiveListPage");
 		Shown<OtherFriendRequestReceiveListMD>();
 		Pages().nowPage.SendMessage("setSelect", taro);
 		Answer("OtherFriendRequestReceiveConfimation", "Allow");
@@ -480,7 +488,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>Other, OtherFriendPage, OtherFriendRegisterPage: the friend code typed and the user found confirmed.</summary>
-	static void Register(string code)
+	internal static void Register(string code)
 	{
 		Tap("OtherPage");
 		Shown<OtherMD>();
@@ -523,6 +531,40 @@ public class MenuPagesTests
 		Shown<StatusUnitEditMD>();
 		Assert.Equal(other.data.URI, mResource.User.chara.equipment[1].URI);
 		Assert.Contains(other.data.URI + ":" + other.data.ID, mResource.User.meta.GetString("Equipment" + (mResource.User.useChara + 1)));
+	}
+
+	/// <summary>
+	/// Job 22: the unit's support. Once a member has been exchanged (the tutorial's gate), UnitEdit's empty support slot
+	/// opens the support list; another user picked and exchanged for the unit's placeholder becomes its support, saved
+	/// to the server and there after a restart.
+	/// </summary>
+	[Fact]
+	public void ASupportPickedForTheUnitIsKeptAfterARestart()
+	{
+		NewUser("Hana");
+		string hana = mResource.User.ID;
+		string device = NewUser("Taro", true);
+		Tap("UnitPage");
+		Shown<StatusMD>();
+		Tap("UnitEdit");
+		Shown<StatusUnitEditMD>();
+		Tap("-5-0/UnitViewModule/Contents/CharactorIcon/Module/replace");
+		Answer(Localization.Get("RemoveUnit"), "Exchange");
+		Shown<StatusMemberSelectListMD>();
+		Tap("DragContent/CharactorIcon");
+		Answer("ExchangeAfter", "Exchange");
+		Shown<StatusUnitEditMD>();
+		Tap("-5-0/UnitViewModule/Contents/CharactorIcon/Module/SearchIcon");
+		Shown<StatusSupportListMD>();
+		Tap("Hana");
+		Answer("ExchangeAfter", "Exchange");
+		Shown<StatusUnitEditMD>();
+		Tap("HomePage");
+		Shown<PlayMD>();
+
+		Relaunch(device);
+		Assert.Equal(hana, mResource.User.chara.equipment.Single(e => e.isSupport).parentID);
+		Assert.Contains(":" + hana + ":", mResource.User.meta.GetString("Equipment" + (mResource.User.useChara + 1)));
 	}
 
 	/// <summary>
