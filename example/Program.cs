@@ -186,6 +186,7 @@ public static class Start
 		new GameObject("PushReceiver").AddComponent<PushReceiver>();
 		new GameObject("KiiPushPlugin").AddComponent<KiiPushPlugin>();
 		SceneController controller = scene.AddComponent<SceneController>();
+		controller.isAutoPlay = Environment.GetEnvironmentVariable("GAME_AUTOPLAY") == "1";
 		scene.SetActive(true);
 		return controller;
 	}
