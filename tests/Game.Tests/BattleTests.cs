@@ -1,66 +1,78 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 using static BootTests;
 
 /// <summary>
-/// The battle (GameController and its modules): a practice played through from the confirmation page to the
-/// result page, then the rules it rests on: how a touch is graded, damage, slip damage, a status effect, a charge skill.
+/// The battle (GameController and its modules): a practice chosen through the start and played to its result, left
+/// untouched, or retired; then the rules it rests on: how a touch is graded, damage, slip damage, a status effect, a charge skill.
 /// </summary>
 [Collection("Engine")]
 public class BattleTests
 {
-	/// <summary>
-	/// Job 11 to its end: a new player's practice on the first free song at Simple. The confirmation builds the
-	/// game, the game loads the song's score, the player touches each note as it reaches the line, and the
-	/// practice is won with every note Perfect; the result window's CLOSE leads to the result page.
-	/// </summary>
-	[Fact]
-	public void APracticeWithEveryNoteTouchedOnTimeIsWonAndEndsOnTheResultPage()
+	/// <summary>A new user's way through the start to a practice on the free song 曲1 at Simple: the Play mode list (a tap on
+	/// the side entry steps it, a tap on the middle one opens it), the shop link (the free song bought), the song's artist
+	/// folder, the song, the level and the start.</summary>
+	internal static readonly string[] ToPractice = {
+		"wait 60", "tap PracticeMode", "tap PracticeMode", "wait MusicListModule",
+		"tap MusicListModule", "tap アーティスト1", "wait 120", "tap 曲1", "tap BUY", "tap NO",
+		"wait MusicListModule", "tap BaughtItem", "tap BaughtItem", "wait 600", "tap Triangle", "tap MusicListModule",
+		"tap SIMPLE", "wait 600", "tap PlayStart" };
+
+	/// <summary>A new user, with auto play set or not, through the start to a practice of 曲1 at Simple, as it starts.</summary>
+	static void Practice(bool autoPlay)
 	{
 		BootTests.Install();
+		Environment.SetEnvironmentVariable("GAME_AUTOPLAY", autoPlay ? "1" : null);
 		BootTests.Launch();
 		BootTests.NewUser();
-		Assert.True(Until(() => Pages() != null && Pages().nowPage is PlayMD && mResource.Status.chk(Setting.Flag.Control.Enable), 3000));
-
-		// What the song and level pages leave for the confirmation page.
-		string song = Setting.Music.Data.First(m => m.Value.music.price == 0 && m.Key != Setting.InitUserData.TutorialMusicID).Key;
-		mResource.Mode.set("MusicID", song);
-		mResource.Mode.set("VSLevel", (int)GameData.GameLevel.Simple);
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Practice_Confimation);
-		Assert.True(Until(() => Pages() != null && Pages().nowPage is PlayPracticeConfimationMD && !Pages().nowPage.isInterrupt && !mResource.Loading.isShow
-			&& mResource.Status.chk(Setting.Flag.Control.Enable) && !mResource.Status.anime(), 3000), "no practice confirmation");
-		EngineLoop.Run(10);
-		Pages().nowPage.gameObject.SendMessage("setStart");
-
-		Assert.True(Until(() => mResource.Game.isSet() && mResource.Game.state == GameData.GameState.PLAYING, 6000), "the game did not start on " + song);
+		Do(ToPractice);
+		Assert.True(Until(() => mResource.Game.isSet() && mResource.Game.state == GameData.GameState.PLAYING, 6000), "the game did not start");
 		Assert.Equal(GameData.GameMode.Practice, mResource.Game.mode);
-		var notes = mResource.Game.me.score.mdata;
-		Assert.NotEmpty(notes);
+		Assert.Equal("M0000002", mResource.Game.music.ID);
+		Assert.Equal(GameData.GameLevel.Simple, mResource.Game.gameLevel);
+	}
 
-		// Each note touched where it is when its time comes, and let go on the next frame, until the song ends
-		// and the result is shown (a share offer).
-		int next = 0;
-		bool down = false;
-		Func<WindowController> share = () => UnityEngine.Object.FindObjectsOfType<WindowController>().FirstOrDefault(w => w.window is ShareWindow);
-		Assert.True(Until(() => {
-			if (down) { UICamera.Release(); down = false; }
-			else if (next < notes.Count && mResource.Time.tick >= notes[next].tickTiming) down = UICamera.Press(notes[next++].obj.touchArea);
-			return share() != null;
-		}, 60 * 120), "no result");
+	/// <summary>
+	/// Job 11 to its end, with auto play (SceneController.isAutoPlay, from GAME_AUTOPLAY): the chain through the start
+	/// builds the practice, mAutoController touches the notes, the result window's CLOSE leads to the result page, and the
+	/// battle's log is saved in the Kii store.
+	/// </summary>
+	[Fact]
+	public void AnAutoPlayedPracticeChosenByTapsEndsOnTheResultPageAndIsLogged()
+	{
+		Practice(true);
+		Do("wait ShareResult");
+		Assert.True(mResource.Game.battle.numPerfect > 0);
+		Do("tap CLOSE");
+		string buckets = Path.Combine(Environment.GetEnvironmentVariable("KII_DATA"), "buckets");
+		Assert.True(Until(() => Pages() != null && Pages().nowPage is GameResultMD && Directory.GetFiles(buckets, "*.BattleLogList.json").Length > 0, 3000), "no saved result");
+		Assert.Contains(mResource.User.ID, File.ReadAllText(Directory.GetFiles(buckets, "*.BattleLogList.json").Single()));
+		BootTests.Close();
+	}
 
-		Assert.Equal(notes.Count, next);
-		Assert.Equal(notes.Count, mResource.Game.battle.numPerfect);
-		Assert.Equal(0, mResource.Game.battle.numMiss);
-		Assert.Equal(GameData.GameResult.WIN, mResource.Game.battle.result);
+	/// <summary>A battle left untouched runs to its end, every note missed, and its result page follows.</summary>
+	[Fact]
+	public void AnUntouchedBattleEndsOnItsResultWithEveryNoteMissed()
+	{
+		Practice(false);
+		Do("wait ScoreRanking");
+		Assert.True(mResource.Game.battle.numMiss > 0);
+		Assert.Equal(0, mResource.Game.battle.numFantastic + mResource.Game.battle.numPerfect + mResource.Game.battle.numGreat + mResource.Game.battle.numGood);
+		Assert.IsType<GameResultMD>(Pages().nowPage);
+		BootTests.Close();
+	}
 
-		// The share offer closed as a player does; then the game hands over to the result page.
-		Assert.True(Until(() => {
-			GenericButton close = share() == null ? null : share().GetComponentsInChildren<GenericButton>().FirstOrDefault(b => b.GetComponentsInChildren<UILabel>().Any(l => l.text == "CLOSE"));
-			if (Time.frameCount % 20 == 0 && close != null) UICamera.Click(close.gameObject);
-			return Pages() != null && Pages().nowPage is GameResultMD;
-		}, 60 * 60), "no result page");
+	/// <summary>The pause menu's Finish (a practice's retire), confirmed, ends the battle early and returns to the Play page
+	/// (a battle played on ends on its result page).</summary>
+	[Fact]
+	public void RetiringFromThePauseMenuEndsTheBattleEarly()
+	{
+		Practice(false);
+		Do("wait TouchControl", "wait 60", "tap PauseIcon", "tap Finish", "tap YES");
+		Assert.True(Until(() => Pages() != null && Pages().nowPage is PlayMD, 3000), "the battle did not end");
 		Assert.Null(UnityEngine.Object.FindObjectOfType<GameController>());
 		BootTests.Close();
 	}

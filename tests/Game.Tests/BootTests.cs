@@ -28,6 +28,7 @@ public class BootTests
 		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(Root(), "content"));
 		Environment.SetEnvironmentVariable("GAME_DATA", data);
 		Environment.SetEnvironmentVariable("KII_DATA", Path.Combine(data, "kii"));
+		Environment.SetEnvironmentVariable("GAME_AUTOPLAY", null);
 	}
 
 	/// <summary>The background threads of the app started last (mTaskManager's four task runners).</summary>

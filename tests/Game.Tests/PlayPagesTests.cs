@@ -187,35 +187,6 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 11: free (practice) play. A new player owns no song, so the practice list offers the shop; a
-	/// free song bought there is listed on return, and the song and level chosen are what the practice
-	/// starts from, with no rival.
-	/// </summary>
-	[Fact]
-	public void ThePracticeChainStartsAPracticeOnTheChosenSongAndLevel()
-	{
-		ToPlayPage();
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Practice_MusicSelect);
-		Shown<PlayPracticeMusicSelectMD>();
-		Assert.Equal(mParams.MusicFileType.Shop, ((MusicList)List<MusicListModule>().list).get().type);
-		Tap<MusicListModule>(0.5f);
-		string song = Setting.Music.Data.First(m => m.Value.music.price == 0 && m.Key != Setting.InitUserData.TutorialMusicID).Key;
-		Shown<ShopArtistSelectMD>().gameObject.SendMessage("setSelect", Setting.Music.Data[song].music.artistID);
-		Shown<ShopMusicSelectMD>().gameObject.SendMessage("setSelect", song);
-		Answer("MusicInfomationWindow", "BUY");
-		Answer("InfomationWindow", "NO");
-		ChooseSong<PlayPracticeMusicSelectMD>();
-		Shown<PlayPracticeLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Simple);
-		Shown<PlayPracticeConfimationMD>().gameObject.SendMessage("setStart");
-
-		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
-		Assert.Equal(GameData.GameMode.Practice, mResource.Game.mode);
-		Assert.Equal(song, mResource.Game.music.ID);
-		Assert.Equal(GameData.GameLevel.Simple, mResource.Game.gameLevel);
-		EngineLoop.Reset();
-	}
-
-	/// <summary>
 	/// Job 12: a Battle Tower run. The tower chosen on the map is saved as the run; its start movie brings
 	/// the floor's opponent (a CPU player of the tower's table), and the battle starts on the tower wrapper
 	/// against them with the song and level chosen.
