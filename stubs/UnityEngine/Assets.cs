@@ -132,9 +132,13 @@ namespace UnityEngine
 		/// <summary>A prefab from its description (a .prefab file or a bundle entry): its component classes, one a line.</summary>
 		internal static GameObject Prefab(string name, string classes)
 		{
+			// A line "/name" is a child object of that name (a particle's parts, which the code finds by name).
+			string[] children = classes.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("/")).Select(l => l.Substring(1)).ToArray();
+			classes = string.Join("\n", classes.Split('\n').Where(l => !l.Trim().StartsWith("/")));
 			GameObject go = GameObject.CreateAsset(name);
 			foreach (string c in classes.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0)) go.CreateComponent(Lifecycle.FindType(c, typeof(Component)));
 			go.WakeTree();
+			foreach (string child in children) GameObject.CreateAsset(child).transform.parent = go.transform;
 			return go;
 		}
 
