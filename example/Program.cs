@@ -202,18 +202,21 @@ public static class Start
 		for (int i = 0; i < frames && !EngineLoop.Quit; i++) Frame();
 	}
 
-	/// <summary>Runs frames until the target can be tapped (see Find) and has been so for half a second, as a user sees it
-	/// before touching it (a window ignores touches while it opens); at most TapWait. Returns it or null.</summary>
+	/// <summary>Runs frames until the target can be tapped (see Find) and has been so, at rest, for half a second, as a user
+	/// sees it before touching it (a window ignores touches while it opens, a list while it moves); at most TapWait. Returns it or null.</summary>
 	static GameObject Await(string target) { return Await(target, out _); }
 	static GameObject Await(string target, out GameObject named)
 	{
 		GameObject go = null;
 		named = null;
+		Vector2 at = Vector2.zero;
 		var waited = System.Diagnostics.Stopwatch.StartNew();
 		for (int seen = 0; seen < AfterTap && waited.Elapsed < TapWait && !EngineLoop.Quit; Frame()) {
 			GameObject now = Find(target, out named);
-			seen = now != null && now == go ? seen + 1 : 0;
+			Vector2 there = now != null ? Over(named) : Vector2.zero;
+			seen = now != null && now == go && there.Equals(at) ? seen + 1 : 0;
 			go = now;
+			at = there;
 		}
 		return go != null && go == Find(target, out named) ? go : null;
 	}
