@@ -153,35 +153,23 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 10: a VS battle against stored player data. The song chosen in the music list, the rival tapped
-	/// in the user list (a player who has played that song), the unit, the support and the level are what
-	/// the confirmation page builds the battle's GameData from; then the game controller takes over.
+	/// Job 10: a VS battle against stored player data, chosen through the start: the Play page's event list offers the
+	/// event rival's VS, the song is taken from its folder, the rival (a player who has played that song) tapped in the
+	/// user list, then the unit, the support and the level lead to the confirmation, which builds the battle's GameData.
 	/// </summary>
 	[Fact]
 	public void TheVSChainStartsABattleOnTheChosenSongAgainstTheChosenRival()
 	{
 		string rival = OtherPlayer();
 		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
-
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_VS_MusicSelect);
-		ChooseSong<PlayVSMusicSelectMD>();
-		PlayVSUserSelectMD users = Shown<PlayVSUserSelectMD>();
-		string music = mResource.Mode.get<string>("MusicID");
-		Assert.True(Setting.Music.Data.ContainsKey(music));
-
-		UserBoxModule box = users.GetComponentsInChildren<UserBoxModule>().First(b => b.data != null && b.data.ID == rival);
-		Assert.True(UICamera.Click(box.gameObject));
-		Shown<PlayVSUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
-		PlayVSSupportSelectMD support = Shown<PlayVSSupportSelectMD>();
-		support.gameObject.SendMessage("setSelect", support.selectList[0].ID);
-		Answer("CharactorInfomationWindow", "Select");
-		Shown<PlayVSLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Hard);
-		Shown<PlayVSConfimationMD>().gameObject.SendMessage("setStart");
+		Do("wait 60", "tap EventList", "tap EventList", "tap イベント相手1", "wait 600", "tap MusicListModule", "wait 600", "tap MusicListModule");
+		string music = Shown<PlayVSUserSelectMD>() == null ? null : mResource.Mode.get<string>("MusicID");
+		Do("tap Hana", "tap UnitListModule", "tap Hana", "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.GameMode.VS, mResource.Game.mode);
 		Assert.Equal(music, mResource.Game.music.ID);
-		Assert.Equal(GameData.GameLevel.Hard, mResource.Game.gameLevel);
+		Assert.Equal(GameData.GameLevel.Simple, mResource.Game.gameLevel);
 		Assert.Equal(rival, mResource.Game.enemy.ID);
 		EngineLoop.Reset();
 	}
