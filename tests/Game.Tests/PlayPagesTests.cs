@@ -306,13 +306,7 @@ public class PlayPagesTests
 	public void TappingTheFreePlayEventOpensThePracticeSongs()
 	{
 		ToPlayPage();
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_EventList);
-		Assert.True(Until(() => Object.FindObjectsOfType<EventBoxModule>().Length > 0 && mResource.Status.chk(Setting.Flag.Control.EnableWindow), 600), "no events; " + Where());
-		Until(() => false, 60);
-		string freePlay = Setting.Advertise.Get().Single(id => Setting.Advertise.Data.ContainsKey(id) && Setting.Advertise.Data[id].ad.key == "Practice");
-		EventBoxModule banner = Object.FindObjectsOfType<EventBoxModule>()
-			.Single(b => b.GetComponentsInChildren<UILabel>().Any(l => l.text == Setting.Advertise.Data[freePlay].text.name));
-		Assert.True(UICamera.Click(banner.gameObject));
+		Do("wait 60", "tap EventList", "tap EventList", "tap " + Setting.Advertise.Data.Values.Single(a => a.ad.key == "Practice").text.name);
 		Shown<PlayPracticeMusicSelectMD>();
 		EngineLoop.Reset();
 	}
