@@ -91,6 +91,7 @@ public class GameController : MainController {
 		
 		mResource.Status.set(Setting.Flag.Process.GameProcess, true);
 
+        ItemModule.IconObjectPool(transform);
         effect = new Effect();
         effect.PageFade = EffectController<Fade>.Prewarm(gameObject, "PageFade", new Fade(0, 255), EffectController.EffectOption.Manual);
         effect.MyHPGage = EffectController<GageAnimationEffect>.Prewarm(gameObject, "MyHPGage", new GageAnimationEffect(), EffectController.EffectOption.Manual, EffectController.EffectOption.NeverSleep);
