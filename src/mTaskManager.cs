@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
+using System.Runtime.CompilerServices;
 
 /// <summary>
 /// m task manager.
@@ -64,6 +65,7 @@ public class mTaskManager : MonoBehaviour
 	}
 	
 	public IEnumerator fixedTask {
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		set {
 			fixedTasks.Add (value);
 		}
@@ -77,12 +79,14 @@ public class mTaskManager : MonoBehaviour
 	}
 	
 	public IEnumerator nonClearFixedTask {
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		set {
 			fixedNTasks.Add (value);
 		}
 	}
 	
 	public IEnumerator frameTask {
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		set {
 			mainTasks.Add (value);
 		}
@@ -96,6 +100,7 @@ public class mTaskManager : MonoBehaviour
 	}
 	
 	public IEnumerator gameTask {
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		set {
 			mainTasks.Add (value);
 		}
@@ -109,12 +114,14 @@ public class mTaskManager : MonoBehaviour
 	}
 	
 	public IEnumerator main {
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		set {
 			mainTasks.Add (value);
 		}
 	}
 	
 	public IEnumerator nonClearMain {
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		set {
 			mainNTasks.Add (value);
 		}
@@ -128,6 +135,7 @@ public class mTaskManager : MonoBehaviour
 	}
 	
 	public IEnumerator calc {
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		set {
 			fixedTasks.Add (value);
 		}
@@ -147,6 +155,7 @@ public class mTaskManager : MonoBehaviour
 	}
 	
 	public IEnumerator load {
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		set {
 			// Each call takes the next slot from pointer, so load tasks are spread round-robin
 			// over the thread queues.
@@ -155,6 +164,7 @@ public class mTaskManager : MonoBehaviour
 	}
 
 	public IEnumerator nonClearLoad {
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		set {
 			subNTasks.Add (value);
 		}
@@ -173,6 +183,7 @@ public class mTaskManager : MonoBehaviour
 		}
 	}
 	
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void clearTasks ()
 	{
 		clearMainTask ();
@@ -217,6 +228,8 @@ public class mTaskManager : MonoBehaviour
 	int subNSeq = 0;
 	BetterList <IEnumerator> subNTasks = new BetterList <IEnumerator> ();
 	
+	// The loaders hand tasks over (main, load ...) from the runner threads, so each change of a list holds the object.
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	private void Update()
 	{
 		for (int loopcount=0; loopcount < TaskLoopCount; loopcount++) {
@@ -260,6 +273,7 @@ public class mTaskManager : MonoBehaviour
 		}
 	}
 	
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	private void FixedUpdate()
 	{
 		for (int loopcount=0; loopcount < TaskLoopCount; loopcount++) {
@@ -328,11 +342,11 @@ public class mTaskManager : MonoBehaviour
 					subSeq [id] = subTasks [id].size - 1;
 					while (subSeq [id] >= 0) {
 						if (subTasks [id] [subSeq [id]] == null) {
-							subTasks [id].RemoveAt (subSeq [id]);
+							lock (this) subTasks [id].RemoveAt (subSeq [id]);
 						} else if (!subTasks [id] [subSeq [id]].MoveNext ()) {
-							subTasks [id].RemoveAt (subSeq [id]);
+							lock (this) subTasks [id].RemoveAt (subSeq [id]);
 						} else if (subTasks [id] [subSeq [id]].Current != null) {
-							subTasks [id].RemoveAt (subSeq [id]);
+							lock (this) subTasks [id].RemoveAt (subSeq [id]);
 						} else {
 						}
 						subSeq [id] -= 1;
@@ -348,11 +362,11 @@ public class mTaskManager : MonoBehaviour
 						subNSeq = subNTasks.size - 1;
 						while (subNSeq >= 0) {
 							if (subNTasks [subNSeq] == null) {
-								subNTasks.RemoveAt (subNSeq);
+								lock (this) subNTasks.RemoveAt (subNSeq);
 							} else if (!subNTasks [subNSeq].MoveNext ()) {
-								subNTasks.RemoveAt (subNSeq);
+								lock (this) subNTasks.RemoveAt (subNSeq);
 							} else if (subNTasks [subNSeq].Current != null) {
-								subNTasks.RemoveAt (subNSeq);
+								lock (this) subNTasks.RemoveAt (subNSeq);
 							} else {
 							}
 							subNSeq -= 1;

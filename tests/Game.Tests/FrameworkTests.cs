@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using Xunit;
 using static BootTests;
@@ -41,5 +42,23 @@ public class FrameworkTests
 		Assert.Equal(3, mResource.Mode.now<int>("ListSeekCount"));
 		Assert.Empty(mResource.Mode.pastMode);
 		EngineLoop.Reset();
+	}
+
+	/// <summary>
+	/// mTaskManager's hand-over: a page's load runs on a task runner (load) and hands its end to the main thread
+	/// (main), as a page's setInit does with setInitEnd, while Update runs and drops the main tasks. None is lost.
+	/// </summary>
+	[Fact]
+	public void EveryTaskHandedFromTheRunnersToTheMainThreadRuns()
+	{
+		Install();
+		End();
+		mTaskManager tasks = new GameObject("mTaskManager").AddComponent<mTaskManager>();
+		Started();
+		int given = 0, ended = 0;
+		IEnumerator Ended() { ended++; yield break; }
+		IEnumerator Load() { tasks.main = Ended(); yield break; }
+		Assert.True(Until(() => { for (int i = 0; i < 20 && given < 4000; i++, given++) tasks.load = Load(); return ended == 4000; }), ended + " of 4000 ran");
+		Close();
 	}
 }
