@@ -207,9 +207,11 @@ public static class Start
 	{
 		GameObject go = null;
 		var waited = System.Diagnostics.Stopwatch.StartNew();
-		for (int seen = 0; seen < AfterTap && waited.Elapsed < TapWait && !EngineLoop.Quit; Frame()) {
+		var shown = System.Diagnostics.Stopwatch.StartNew(); // half a second of real time too: the task runners step in real time
+		for (int seen = 0; (seen < AfterTap || shown.ElapsedMilliseconds < 500) && waited.Elapsed < TapWait && !EngineLoop.Quit; Frame()) {
 			GameObject now = Find(target);
 			seen = now != null && now == go ? seen + 1 : 0;
+			if (seen == 0) shown.Restart();
 			go = now;
 		}
 		return go != null && go == Find(target) ? go : null;
