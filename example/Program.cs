@@ -211,10 +211,12 @@ public static class Start
 		named = null;
 		Vector2 at = Vector2.zero;
 		var waited = System.Diagnostics.Stopwatch.StartNew();
-		for (int seen = 0; seen < AfterTap && waited.Elapsed < TapWait && !EngineLoop.Quit; Frame()) {
+		var shown = System.Diagnostics.Stopwatch.StartNew(); // half a second of real time too: the task runners step in real time
+		for (int seen = 0; (seen < AfterTap || shown.ElapsedMilliseconds < 500) && waited.Elapsed < TapWait && !EngineLoop.Quit; Frame()) {
 			GameObject now = Find(target, out named);
 			Vector2 there = now != null ? Over(named) : Vector2.zero;
 			seen = now != null && now == go && there.Equals(at) ? seen + 1 : 0;
+			if (seen == 0) shown.Restart();
 			go = now;
 			at = there;
 		}
