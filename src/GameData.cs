@@ -1091,8 +1091,9 @@ public partial struct GameData
 	/// <summary>
 	/// The server half of the save that preSaveToServer starts: waits, at most NetworkTimeout
 	/// seconds, for the ranking exchange to make the game ready, counts this game's colosseum quests
-	/// (setQuest) and writes the user record back. Success goes on to afterSaveToServer; a failure
-	/// rolls the user back and ends the upload with isUpdate unset, which the result page reports.
+	/// (setQuest), adds the battle's experience and writes the user record back. Success goes on to
+	/// afterSaveToServer; a failure rolls the user back and ends the upload with isUpdate unset, which
+	/// the result page reports.
 	/// </summary>
 	public static IEnumerator saveToServer()
 	{
@@ -1104,6 +1105,9 @@ public partial struct GameData
 			if (mResource.Game.isSet()) {
 				setQuest();
 				setTutorialMode();
+				// The experience the result's rank window counts up: maxExp, or on a loss the low
+				// value scaled by LoseExpAdjust, up to the user's cap.
+				mResource.User.exp += mUtil.range(mResource.Game.battle.result != GameResult.LOSE ? mResource.Game.battle.maxExp : (int)(mParams.getLowExp(mResource.Game.me.exp, mResource.Game.me.partyPoint, mResource.Game.battle.maxExp) * Setting.Game.LoseExpAdjust), 0, mResource.User.maxExp - mResource.User.exp);
 			}
 			mResource.User.Update(KiiWrapper.SaveLevel.Save);
 		} catch (Exception e) {
