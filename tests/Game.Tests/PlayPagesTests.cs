@@ -21,10 +21,11 @@ public class PlayPagesTests
 
 	// A new user (example/newuser.txt, with the name given) on a fresh install, to the Play page; a second
 	// device may join the Kii store of a first one.
-	static void ToPlayPage(string kii = null, string name = "Taro")
+	static void ToPlayPage(string kii = null, string name = "Taro", bool autoPlay = false)
 	{
 		BootTests.Install();
 		if (kii != null) System.Environment.SetEnvironmentVariable("KII_DATA", kii);
+		System.Environment.SetEnvironmentVariable("GAME_AUTOPLAY", autoPlay ? "1" : null);
 		BootTests.Launch();
 		BootTests.Do(File.ReadAllLines(Path.Combine(BootTests.Root(), "example", "newuser.txt")).Select(c => c == "type Taro" ? "type " + name : c).ToArray());
 		Shown<PlayMD>();
@@ -156,12 +157,13 @@ public class PlayPagesTests
 	/// Job 10: a VS battle against stored player data, chosen through the start: the Play page's event list offers the
 	/// event rival's VS, the song is taken from its folder, the rival (a player who has played that song) tapped in the
 	/// user list, then the unit, the support and the level lead to the confirmation, which builds the battle's GameData.
+	/// Played by itself to its end (lost to the rival), the continue declined, the result's experience is in the store.
 	/// </summary>
 	[Fact]
 	public void TheVSChainStartsABattleOnTheChosenSongAgainstTheChosenRival()
 	{
 		string rival = OtherPlayer();
-		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
+		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"), "Taro", true);
 		Do("wait 60", "tap EventList", "tap EventList", "tap イベント相手1", "wait 600", "tap MusicListModule", "wait 600", "tap MusicListModule");
 		string music = Shown<PlayVSUserSelectMD>() == null ? null : mResource.Mode.get<string>("MusicID");
 		Do("tap Hana", "tap UnitListModule", "tap Hana", "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
@@ -171,6 +173,11 @@ public class PlayPagesTests
 		Assert.Equal(music, mResource.Game.music.ID);
 		Assert.Equal(GameData.GameLevel.Simple, mResource.Game.gameLevel);
 		Assert.Equal(rival, mResource.Game.enemy.ID);
+		Do("wait TouchControl", "wait 1500", "tap NO");
+		Assert.True(Until(() => mResource.Game.isUpdate, 3000), "the result was not saved; " + Where());
+		KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save)
+			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None)[0];
+		Assert.True(meta.GetLong("Exp") > 0, "no experience saved");
 		EngineLoop.Reset();
 	}
 
