@@ -31,12 +31,12 @@ public class PlayPagesTests
 		Shown<PlayMD>();
 	}
 
-	// A second device on the server of the player OtherPlayer made, on the Colosseum menu's choice.
-	static void Colosseum(ModeData.Mode choice)
+	// A second device on the server of the player OtherPlayer made, on the Colosseum menu's entry of that label,
+	// through the start: the Play mode list steps to the Colosseum (ColMode) and opens it.
+	static void Colosseum(string entry)
 	{
 		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
-		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", choice);
+		Do("wait 60", "tap ColMode", "tap ColMode", "wait 120", "tap ColMode", "tap " + entry);
 	}
 
 	// Taps text in window W once it shows, until it has gone (the page may show a button of that text too).
@@ -222,7 +222,7 @@ public class PlayPagesTests
 	public void ARandomColosseumMatchWithNobodyInTheRoomStartsTheBattleAgainstAKeptPlayer()
 	{
 		string support = OtherPlayer();
-		Colosseum(ModeData.Mode.Play_Col_Single_UserSelect);
+		Colosseum("SingleBattle");
 		Shown<PlayColSingleUserSelectMD>().gameObject.SendMessage("setRandom");
 		Answer("ErrorWindow", "YES");
 		Answer("ErrorWindow", "OK");
@@ -253,7 +253,7 @@ public class PlayPagesTests
 	public void AFamousPlayerChosenInTheirCategoryIsTheBattlesOpponent()
 	{
 		string support = OtherPlayer(() => Setting.FamousPlayer.Data.Values.Select(f => f.ID));
-		Colosseum(ModeData.Mode.Play_Col_Famous_CatSelect);
+		Colosseum("FamousBattle");
 		FixedSetting.FamousPlayer famous = Setting.FamousPlayer.Data.Values.First();
 		Shown<PlayColFamousCatSelectMD>().gameObject.SendMessage("setSelect", (int)famous.player.type);
 		UserBoxModule box = Shown<PlayColFamousUserSelectMD>().GetComponentsInChildren<UserBoxModule>().First(b => b.data != null && b.data.ID == famous.ID);
@@ -283,7 +283,7 @@ public class PlayPagesTests
 	public void ARandomSessionMatchFillsBothTeamsAndStartsTheTeamBattle()
 	{
 		string support = OtherPlayer(() => new[] { "P2", "P3", "P4", "P5" });
-		Colosseum(ModeData.Mode.Play_Col_Session_UserSelect);
+		Colosseum("SessionBattle");
 		Shown<PlayColSessionUserSelectMD>().gameObject.SendMessage("setRandom");
 		Answer("ErrorWindow", "YES");
 		Answer("ErrorWindow", "OK");
@@ -327,14 +327,9 @@ public class PlayPagesTests
 	public void TheQuestListAndTheRankingEventShowTheTablesQuestsAndTheRankedPlayers()
 	{
 		string other = OtherPlayer();
-		Colosseum(ModeData.Mode.Play_Col_QuestList);
-		QuestBoxModule quest = Shown<PlayColQuestListMD>().GetComponentsInChildren<QuestBoxModule>().First();
-		Assert.True(UICamera.Click(quest.gameObject));
-		Answer("ColQuestInfomationWindow", "CLOSE");
-
-		Pages().backModule();
-		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_Col_RankingEvent);
-		Shown<PlayColRankingEventMD>().gameObject.SendMessage("setRanking");
+		Colosseum("ColQuest");
+		Do("tap QuestBoxModule", "wait ColQuestSub", "tap CLOSE", "wait 60", "back", "wait 120");
+		Do("tap " + Setting.ColQuest.Data.Values.First(q => q.quest.termType == GameData.RatingMode.Event).text.name, "tap ShowRanking");
 		Assert.Contains(Shown<PlayColRankingEventListMD>().GetComponentsInChildren<UserBoxModule>(), b => b.data != null && b.data.ID == other);
 		EngineLoop.Reset();
 	}
@@ -373,7 +368,7 @@ public class PlayPagesTests
 	public void WatchingALoggedBattleReplaysItOnItsSong()
 	{
 		string other = OtherPlayer();
-		Colosseum(ModeData.Mode.Play_View_PlaySelect);
+		Colosseum("PlayViewBattle");
 		PlayViewBoxModule logged = Shown<PlayViewPlaySelectMD>().GetComponentsInChildren<PlayViewBoxModule>().Single();
 		Assert.True(UICamera.Click(logged.gameObject));
 		Answer("PlayViewInfomationWindow", "YES");
