@@ -78,34 +78,24 @@ public class PlayPagesTests
 		return list;
 	}
 
-	// A tap across page T's list at x (0 the left edge, 1 the right): its chosen entry stands in the
-	// middle, and the arrows at the sides move the list.
-	static void Tap<T>(float x) where T : ListModule
-	{
-		Assert.True(UICamera.Press(List<T>().gameObject, new Vector2(UnityEngine.Screen.width * x, UnityEngine.Screen.height / 2f)));
-		EngineLoop.Run(5);
-		UICamera.Release();
-		EngineLoop.Run(5);
-	}
-
-	// The first song of music page T's list, moved to with the right arrow; a folder on the way is opened
-	// (the list is made again from its songs).
+	// The first song of music page T's list, stepped to by taps on its arrow (Triangle); a folder on the way is
+	// opened (the list is made again from its songs); the song in the middle is tapped.
 	static void ChooseSong<T>() where T : PageModule
 	{
 		Shown<T>();
 		for (int i = 0; i < 20; i++) {
 			MusicList.MusicMetaData entry = ((MusicList)List<MusicListModule>().list).get();
 			if (entry.type == mParams.MusicFileType.File) {
-				Tap<MusicListModule>(0.5f);
+				Do("tap MusicListModule");
 				Assert.True(Until(() => !(Pages().nowPage is T), 600), "the song was not taken");
 				return;
 			}
 			if (entry.type == mParams.MusicFileType.Folder) {
-				Tap<MusicListModule>(0.5f);
+				Do("tap MusicListModule");
 				Assert.True(Until(() => mResource.Mode.now<int>("MyFolderMode", 0) == 1, 600), "the folder did not open");
 				Shown<T>();
 			}
-			else Tap<MusicListModule>(0.9f);
+			else Do("tap Triangle", "wait 30");
 		}
 		Assert.Fail("no song in the list");
 	}
@@ -189,26 +179,18 @@ public class PlayPagesTests
 	[Fact]
 	public void ATowerRunStartsTheFloorBattleAgainstTheFloorsOpponent()
 	{
-		string support = OtherPlayer();
+		OtherPlayer();
 		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Tower_MapSelect);
 		string tower = Setting.BattleTower.Data.Keys.First();
-		Shown<PlayTowerMapSelectMD>().gameObject.SendMessage("setSelect", tower);
-		Answer("TowerInfomationWindow", "Select");
-		Shown<PlayTowerUnitConfimationMD>().gameObject.SendMessage("setStart");
-		Answer("ErrorWindow", "Start");
-		Assert.Equal(tower, mResource.Tower.ID);
+		Do("wait 60", "tap BattleTowerMode", "tap 0000_MapButton", "tap Select", "wait 120", "tap Start", "wait 120", "tap 0002_MenuButton/Start");
 		ChooseSong<PlayTowerMusicSelectMD>();
-		Shown<PlayTowerUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
-		Shown<PlayTowerSupportSelectMD>().gameObject.SendMessage("setSelect", support);
-		Answer("CharactorInfomationWindow", "Select");
-		Shown<PlayTowerLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
-		Shown<PlayTowerConfimationMD>().gameObject.SendMessage("setStart");
+		Do("tap UnitListModule", "tap Hana", "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.WrapperMode.BattleTower, mResource.Game.wapperMode);
+		Assert.Equal(tower, mResource.Tower.ID);
 		Assert.Equal(Setting.BattleTower.Data[tower].battleTower.stageData[0].userID, mResource.Game.enemy.ID);
-		Assert.Equal(GameData.GameLevel.Normal, mResource.Game.gameLevel);
+		Assert.Equal(GameData.GameLevel.Simple, mResource.Game.gameLevel);
 		EngineLoop.Reset();
 	}
 
