@@ -100,6 +100,14 @@ public class PlayPagesTests
 		Assert.Fail("no song in the list");
 	}
 
+	// From unit page T through the start: the unit (a team not full is confirmed), Hana's support, SIMPLE, the start.
+	static void UnitSupportLevelStart<T>() where T : PageModule
+	{
+		Do("tap UnitListModule");
+		if (Until(() => Windows() != "" || !(Pages().nowPage is T), 300) && Windows() != "") Do("tap YES");
+		Do("tap Hana", "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
+	}
+
 	// Another player, who played on a first device before this one: their user meta (where the supports
 	// come from), kept under more IDs too when asked (as more players, or as the table's famous players);
 	// and, as the server keeps them, their rating record in each song's and each event's user list (where
@@ -184,7 +192,7 @@ public class PlayPagesTests
 		string tower = Setting.BattleTower.Data.Keys.First();
 		Do("wait 60", "tap BattleTowerMode", "tap 0000_MapButton", "tap Select", "wait 120", "tap Start", "wait 120", "tap 0002_MenuButton/Start");
 		ChooseSong<PlayTowerMusicSelectMD>();
-		Do("tap UnitListModule", "tap Hana", "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
+		UnitSupportLevelStart<PlayTowerUnitSelectMD>();
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.WrapperMode.BattleTower, mResource.Game.wapperMode);
@@ -203,21 +211,13 @@ public class PlayPagesTests
 	[Fact]
 	public void ARandomColosseumMatchWithNobodyInTheRoomStartsTheBattleAgainstAKeptPlayer()
 	{
-		string support = OtherPlayer();
+		OtherPlayer();
 		Colosseum("SingleBattle");
-		Shown<PlayColSingleUserSelectMD>().gameObject.SendMessage("setRandom");
-		Answer("ErrorWindow", "YES");
-		Answer("ErrorWindow", "OK");
-		Pages().nowPage.gameObject.SendMessage("setRandom");
+		Do("tap DecideRandomMatching", "tap YES", "tap OK", "tap DecideRandomMatching");
 		ChooseSong<PlayColSingleMusicSelectMD>();
 		string rival = mResource.Mode.get<string>("VSUserID");
 		string music = mResource.Mode.get<string>("MusicID");
-		Shown<PlayColSingleUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
-		if (Until(() => Windows() != "" || !(Pages().nowPage is PlayColSingleUnitSelectMD), 300) && Windows() != "") Answer("ErrorWindow", "YES");
-		Shown<PlayColSingleSupportSelectMD>().gameObject.SendMessage("setSelect", support);
-		Answer("CharactorInfomationWindow", "Select");
-		Shown<PlayColSingleLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
-		Shown<PlayColSingleConfimationMD>().gameObject.SendMessage("setStart");
+		UnitSupportLevelStart<PlayColSingleUnitSelectMD>();
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.WrapperMode.Collosseum, mResource.Game.wapperMode);
@@ -264,20 +264,12 @@ public class PlayPagesTests
 	[Fact]
 	public void ARandomSessionMatchFillsBothTeamsAndStartsTheTeamBattle()
 	{
-		string support = OtherPlayer(() => new[] { "P2", "P3", "P4", "P5" });
+		OtherPlayer(() => new[] { "P2", "P3", "P4", "P5" });
 		Colosseum("SessionBattle");
-		Shown<PlayColSessionUserSelectMD>().gameObject.SendMessage("setRandom");
-		Answer("ErrorWindow", "YES");
-		Answer("ErrorWindow", "OK");
-		Pages().nowPage.gameObject.SendMessage("setRandom");
+		Do("tap DecideRandomMatching", "tap YES", "tap OK", "tap DecideRandomMatching");
 		string[] enemies = { mResource.Mode.get<string>("MultiUserIDEnemy01"), mResource.Mode.get<string>("MultiUserIDEnemy02"), mResource.Mode.get<string>("MultiUserIDEnemy03") };
 		ChooseSong<PlayColSessionMusicSelectMD>();
-		Shown<PlayColSessionUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
-		if (Until(() => Windows() != "" || !(Pages().nowPage is PlayColSessionUnitSelectMD), 300) && Windows() != "") Answer("ErrorWindow", "YES");
-		Shown<PlayColSessionSupportSelectMD>().gameObject.SendMessage("setSelect", support);
-		Answer("CharactorInfomationWindow", "Select");
-		Shown<PlayColSessionLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
-		Shown<PlayColSessionConfimationMD>().gameObject.SendMessage("setStart");
+		UnitSupportLevelStart<PlayColSessionUnitSelectMD>();
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.WrapperMode.Collosseum, mResource.Game.wapperMode);
