@@ -234,21 +234,15 @@ public class PlayPagesTests
 	[Fact]
 	public void AFamousPlayerChosenInTheirCategoryIsTheBattlesOpponent()
 	{
-		string support = OtherPlayer(() => Setting.FamousPlayer.Data.Values.Select(f => f.ID));
+		OtherPlayer(() => Setting.FamousPlayer.Data.Values.Select(f => f.ID));
 		Colosseum("FamousBattle");
 		FixedSetting.FamousPlayer famous = Setting.FamousPlayer.Data.Values.First();
-		Shown<PlayColFamousCatSelectMD>().gameObject.SendMessage("setSelect", (int)famous.player.type);
+		Do("tap " + famous.player.type);
 		UserBoxModule box = Shown<PlayColFamousUserSelectMD>().GetComponentsInChildren<UserBoxModule>().First(b => b.data != null && b.data.ID == famous.ID);
-		Assert.True(UICamera.Click(box.gameObject));
-		Answer("UserInfomationWindow", "YES");
+		Do("tap " + box.name, "tap YES");
 		ChooseSong<PlayColFamousMusicSelectMD>();
 		string music = mResource.Mode.get<string>("MusicID");
-		Shown<PlayColSingleUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
-		if (Until(() => Windows() != "" || !(Pages().nowPage is PlayColSingleUnitSelectMD), 300) && Windows() != "") Answer("ErrorWindow", "YES");
-		Shown<PlayColSingleSupportSelectMD>().gameObject.SendMessage("setSelect", support);
-		Answer("CharactorInfomationWindow", "Select");
-		Shown<PlayColSingleLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
-		Shown<PlayColSingleConfimationMD>().gameObject.SendMessage("setStart");
+		UnitSupportLevelStart<PlayColSingleUnitSelectMD>();
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(famous.ID, mResource.Game.user.ID);
