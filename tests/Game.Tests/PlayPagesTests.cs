@@ -338,16 +338,11 @@ public class PlayPagesTests
 		string other = OtherPlayer();
 		Colosseum("PlayViewBattle");
 		PlayViewBoxModule logged = Shown<PlayViewPlaySelectMD>().GetComponentsInChildren<PlayViewBoxModule>().Single();
-		Assert.True(UICamera.Click(logged.gameObject));
-		Answer("PlayViewInfomationWindow", "YES");
-		string uri = mResource.Mode.get<string>("PlayViewURI");
-		Shown<PlayViewUserSelectMD>().gameObject.SendMessage("setSelect", 0);
-		Answer("UserInfomationWindow", "YES");
-		Shown<PlayViewConfimationMD>().gameObject.SendMessage("setStart");
+		Do("tap " + logged.name, "tap YES", "tap Hana", "tap YES", "wait 600", "tap PlayStart");
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.AutomaticMode.Offline, mResource.Game.isAutomatic);
-		Assert.Equal(uri, mResource.Game.automaticID);
+		Assert.Equal(logged.data.uri, mResource.Game.automaticID);
 		Assert.Equal(logged.data.musicID, mResource.Game.music.ID);
 		Assert.Equal(other, mResource.Game.autoPlayID);
 		EngineLoop.Reset();
