@@ -39,20 +39,6 @@ public class PlayPagesTests
 		Do("wait 60", "tap ColMode", "tap ColMode", "wait 120", "tap ColMode", "tap " + entry);
 	}
 
-	// Taps text in window W once it shows, until it has gone (the page may show a button of that text too).
-	static void Answer(string window, string text)
-	{
-		System.Func<WindowController> open = () => Object.FindObjectsOfType<WindowController>().FirstOrDefault(w => w.window != null && w.window.GetType().Name == window);
-		Assert.True(Until(() => open() != null, 3000), window + " never opened; open: " + Windows());
-		Assert.True(Until(() => {
-			WindowController w = open();
-			if (w == null) return true;
-			GenericButton button = w.GetComponentsInChildren<GenericButton>().FirstOrDefault(b => b.GetComponentsInChildren<UILabel>().Any(l => l.text == text));
-			if (Time.frameCount % 10 == 0 && button != null) UICamera.Click(button.gameObject);
-			return false;
-		}, 600), window + " did not close on " + text + " (window input " + mResource.Status.chk(Setting.Flag.Control.EnableWindow) + ", anime " + mResource.Status.anime() + ")");
-	}
-
 	// The page shown and the windows open, for a failure message.
 	static string Where()
 	{
@@ -100,9 +86,11 @@ public class PlayPagesTests
 		Assert.Fail("no song in the list");
 	}
 
-	// From unit page T through the start: the unit (a team not full is confirmed), Hana's support, SIMPLE, the start.
+	// From unit page T through the start: the song the roulette of a match drew is confirmed (OK) where there is one;
+	// the unit (a team not full is confirmed), Hana's support, SIMPLE, the start.
 	static void UnitSupportLevelStart<T>() where T : PageModule
 	{
+		if (Until(() => Windows() != "" || Pages().nowPage is T, 3000) && Windows() != "") Do("tap OK");
 		Do("tap UnitListModule");
 		if (Until(() => Windows() != "" || !(Pages().nowPage is T), 300) && Windows() != "") Do("tap YES");
 		Do("tap Hana", "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
@@ -303,28 +291,21 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 18: the media (venue) mode. The show on air in the media tables is listed; its page takes the
-	/// player's entry with a phone number, which lands in the show's user list.
+	/// Job 18: the media (venue) mode. The Play mode list never offers it; the show's start is pushed to the player (as
+	/// the server does), and the push opens the media menu; the show in the media tables, in its viewing time, offers its
+	/// view, which lists the show's battles to watch (Play View).
 	/// </summary>
 	[Fact]
-	public void EnteringTheShowOnAirPutsThePlayerInItsUserList()
+	public void ThePushedShowOnAirOffersItsBattlesToWatch()
 	{
 		ToPlayPage();
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Media_Menu);
-		Shown<PlayMediaMenuMD>().gameObject.SendMessage("setSelect", string.Empty);
+		mResource.User.data.topic(Setting.Bucket.Topic.UserTopic, KiiWrapper.SaveLevel.Save).SendMessage(ModeData.Mode.Play_Media_Menu, "OnAir", "OnAir");
+		Do("tap YES", "wait 120", "tap MediaListModule");
 		string media = mResource.Mode.get<string>("MediaID");
 		Assert.True(Setting.Media.Data.ContainsKey(media));
-		Shown<PlayMediaDetailMD>().gameObject.SendMessage("setEntry");
-		Answer("ErrorWindow", "YES");
-		Assert.True(Until(() => Object.FindObjectsOfType<UIInput>().Length > 0, 600), "no phone input; " + Where());
-		Assert.True(UICamera.Click(Object.FindObjectsOfType<UIInput>().Last().gameObject));
-		UICamera.Type("0312345678");
-		Answer("TextWindow", "OK");
-		Answer("ErrorWindow", "OK");
-
-		KiiWrapperResult entries = KiiWrapper.Bucket(media + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.Save)
-			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None);
-		Assert.Equal("0312345678", entries.Single().GetString("Phone"));
+		Do("tap MediaView");
+		Shown<PlayViewPlaySelectMD>();
+		Assert.Equal(media, mResource.Mode.get<string>("MediaID"));
 		EngineLoop.Reset();
 	}
 
