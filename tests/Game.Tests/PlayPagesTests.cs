@@ -21,35 +21,22 @@ public class PlayPagesTests
 
 	// A new user (example/newuser.txt, with the name given) on a fresh install, to the Play page; a second
 	// device may join the Kii store of a first one.
-	static void ToPlayPage(string kii = null, string name = "Taro")
+	static void ToPlayPage(string kii = null, string name = "Taro", bool autoPlay = false)
 	{
 		BootTests.Install();
 		if (kii != null) System.Environment.SetEnvironmentVariable("KII_DATA", kii);
+		System.Environment.SetEnvironmentVariable("GAME_AUTOPLAY", autoPlay ? "1" : null);
 		BootTests.Launch();
 		BootTests.Do(File.ReadAllLines(Path.Combine(BootTests.Root(), "example", "newuser.txt")).Select(c => c == "type Taro" ? "type " + name : c).ToArray());
 		Shown<PlayMD>();
 	}
 
-	// A second device on the server of the player OtherPlayer made, on the Colosseum menu's choice.
-	static void Colosseum(ModeData.Mode choice)
+	// A second device on the server of the player OtherPlayer made, on the Colosseum menu's entry of that label,
+	// through the start: the Play mode list steps to the Colosseum (ColMode) and opens it.
+	static void Colosseum(string entry)
 	{
 		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Col_ModeSelect);
-		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", choice);
-	}
-
-	// Taps text in window W once it shows, until it has gone (the page may show a button of that text too).
-	static void Answer(string window, string text)
-	{
-		System.Func<WindowController> open = () => Object.FindObjectsOfType<WindowController>().FirstOrDefault(w => w.window != null && w.window.GetType().Name == window);
-		Assert.True(Until(() => open() != null, 3000), window + " never opened; open: " + Windows());
-		Assert.True(Until(() => {
-			WindowController w = open();
-			if (w == null) return true;
-			GenericButton button = w.GetComponentsInChildren<GenericButton>().FirstOrDefault(b => b.GetComponentsInChildren<UILabel>().Any(l => l.text == text));
-			if (Time.frameCount % 10 == 0 && button != null) UICamera.Click(button.gameObject);
-			return false;
-		}, 600), window + " did not close on " + text + " (window input " + mResource.Status.chk(Setting.Flag.Control.EnableWindow) + ", anime " + mResource.Status.anime() + ")");
+		Do("wait 60", "tap ColMode", "tap ColMode", "wait 120", "tap ColMode", "tap " + entry);
 	}
 
 	// The page shown and the windows open, for a failure message.
@@ -77,36 +64,36 @@ public class PlayPagesTests
 		return list;
 	}
 
-	// A tap across page T's list at x (0 the left edge, 1 the right): its chosen entry stands in the
-	// middle, and the arrows at the sides move the list.
-	static void Tap<T>(float x) where T : ListModule
-	{
-		Assert.True(UICamera.Press(List<T>().gameObject, new Vector2(UnityEngine.Screen.width * x, UnityEngine.Screen.height / 2f)));
-		EngineLoop.Run(5);
-		UICamera.Release();
-		EngineLoop.Run(5);
-	}
-
-	// The first song of music page T's list, moved to with the right arrow; a folder on the way is opened
-	// (the list is made again from its songs).
+	// The first song of music page T's list, stepped to by taps on its arrow (Triangle); a folder on the way is
+	// opened (the list is made again from its songs); the song in the middle is tapped.
 	static void ChooseSong<T>() where T : PageModule
 	{
 		Shown<T>();
 		for (int i = 0; i < 20; i++) {
 			MusicList.MusicMetaData entry = ((MusicList)List<MusicListModule>().list).get();
 			if (entry.type == mParams.MusicFileType.File) {
-				Tap<MusicListModule>(0.5f);
+				Do("tap MusicListModule");
 				Assert.True(Until(() => !(Pages().nowPage is T), 600), "the song was not taken");
 				return;
 			}
 			if (entry.type == mParams.MusicFileType.Folder) {
-				Tap<MusicListModule>(0.5f);
+				Do("tap MusicListModule");
 				Assert.True(Until(() => mResource.Mode.now<int>("MyFolderMode", 0) == 1, 600), "the folder did not open");
 				Shown<T>();
 			}
-			else Tap<MusicListModule>(0.9f);
+			else Do("tap Triangle", "wait 30");
 		}
 		Assert.Fail("no song in the list");
+	}
+
+	// From unit page T through the start: the song the roulette of a match drew is confirmed (OK) where there is one;
+	// the unit (a team not full is confirmed), Hana's support, SIMPLE, the start.
+	static void UnitSupportLevelStart<T>() where T : PageModule
+	{
+		if (Until(() => Windows() != "" || Pages().nowPage is T, 3000) && Windows() != "") Do("tap OK");
+		Do("tap UnitListModule");
+		if (Until(() => Windows() != "" || !(Pages().nowPage is T), 300) && Windows() != "") Do("tap YES");
+		Do("tap Hana", "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
 	}
 
 	// Another player, who played on a first device before this one: their user meta (where the supports
@@ -156,12 +143,13 @@ public class PlayPagesTests
 	/// Job 10: a VS battle against stored player data, chosen through the start: the Play page's event list offers the
 	/// event rival's VS, the song is taken from its folder, the rival (a player who has played that song) tapped in the
 	/// user list, then the unit, the support and the level lead to the confirmation, which builds the battle's GameData.
+	/// Played by itself to its end (lost to the rival), the continue declined, the result's experience is in the store.
 	/// </summary>
 	[Fact]
 	public void TheVSChainStartsABattleOnTheChosenSongAgainstTheChosenRival()
 	{
 		string rival = OtherPlayer();
-		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
+		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"), "Taro", true);
 		Do("wait 60", "tap EventList", "tap EventList", "tap イベント相手1", "wait 600", "tap MusicListModule", "wait 600", "tap MusicListModule");
 		string music = Shown<PlayVSUserSelectMD>() == null ? null : mResource.Mode.get<string>("MusicID");
 		Do("tap Hana", "tap UnitListModule", "tap Hana", "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
@@ -171,6 +159,11 @@ public class PlayPagesTests
 		Assert.Equal(music, mResource.Game.music.ID);
 		Assert.Equal(GameData.GameLevel.Simple, mResource.Game.gameLevel);
 		Assert.Equal(rival, mResource.Game.enemy.ID);
+		Do("wait TouchControl", "wait 1500", "tap NO");
+		Assert.True(Until(() => mResource.Game.isUpdate, 3000), "the result was not saved; " + Where());
+		KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save)
+			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None)[0];
+		Assert.True(meta.GetLong("Exp") > 0, "no experience saved");
 		EngineLoop.Reset();
 	}
 
@@ -182,26 +175,18 @@ public class PlayPagesTests
 	[Fact]
 	public void ATowerRunStartsTheFloorBattleAgainstTheFloorsOpponent()
 	{
-		string support = OtherPlayer();
+		OtherPlayer();
 		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Tower_MapSelect);
 		string tower = Setting.BattleTower.Data.Keys.First();
-		Shown<PlayTowerMapSelectMD>().gameObject.SendMessage("setSelect", tower);
-		Answer("TowerInfomationWindow", "Select");
-		Shown<PlayTowerUnitConfimationMD>().gameObject.SendMessage("setStart");
-		Answer("ErrorWindow", "Start");
-		Assert.Equal(tower, mResource.Tower.ID);
+		Do("wait 60", "tap BattleTowerMode", "tap 0000_MapButton", "tap Select", "wait 120", "tap Start", "wait 120", "tap 0002_MenuButton/Start");
 		ChooseSong<PlayTowerMusicSelectMD>();
-		Shown<PlayTowerUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
-		Shown<PlayTowerSupportSelectMD>().gameObject.SendMessage("setSelect", support);
-		Answer("CharactorInfomationWindow", "Select");
-		Shown<PlayTowerLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
-		Shown<PlayTowerConfimationMD>().gameObject.SendMessage("setStart");
+		UnitSupportLevelStart<PlayTowerUnitSelectMD>();
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.WrapperMode.BattleTower, mResource.Game.wapperMode);
+		Assert.Equal(tower, mResource.Tower.ID);
 		Assert.Equal(Setting.BattleTower.Data[tower].battleTower.stageData[0].userID, mResource.Game.enemy.ID);
-		Assert.Equal(GameData.GameLevel.Normal, mResource.Game.gameLevel);
+		Assert.Equal(GameData.GameLevel.Simple, mResource.Game.gameLevel);
 		EngineLoop.Reset();
 	}
 
@@ -214,21 +199,13 @@ public class PlayPagesTests
 	[Fact]
 	public void ARandomColosseumMatchWithNobodyInTheRoomStartsTheBattleAgainstAKeptPlayer()
 	{
-		string support = OtherPlayer();
-		Colosseum(ModeData.Mode.Play_Col_Single_UserSelect);
-		Shown<PlayColSingleUserSelectMD>().gameObject.SendMessage("setRandom");
-		Answer("ErrorWindow", "YES");
-		Answer("ErrorWindow", "OK");
-		Pages().nowPage.gameObject.SendMessage("setRandom");
+		OtherPlayer();
+		Colosseum("SingleBattle");
+		Do("tap DecideRandomMatching", "tap YES", "tap OK", "tap DecideRandomMatching");
 		ChooseSong<PlayColSingleMusicSelectMD>();
 		string rival = mResource.Mode.get<string>("VSUserID");
 		string music = mResource.Mode.get<string>("MusicID");
-		Shown<PlayColSingleUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
-		if (Until(() => Windows() != "" || !(Pages().nowPage is PlayColSingleUnitSelectMD), 300) && Windows() != "") Answer("ErrorWindow", "YES");
-		Shown<PlayColSingleSupportSelectMD>().gameObject.SendMessage("setSelect", support);
-		Answer("CharactorInfomationWindow", "Select");
-		Shown<PlayColSingleLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
-		Shown<PlayColSingleConfimationMD>().gameObject.SendMessage("setStart");
+		UnitSupportLevelStart<PlayColSingleUnitSelectMD>();
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.WrapperMode.Collosseum, mResource.Game.wapperMode);
@@ -245,21 +222,15 @@ public class PlayPagesTests
 	[Fact]
 	public void AFamousPlayerChosenInTheirCategoryIsTheBattlesOpponent()
 	{
-		string support = OtherPlayer(() => Setting.FamousPlayer.Data.Values.Select(f => f.ID));
-		Colosseum(ModeData.Mode.Play_Col_Famous_CatSelect);
+		OtherPlayer(() => Setting.FamousPlayer.Data.Values.Select(f => f.ID));
+		Colosseum("FamousBattle");
 		FixedSetting.FamousPlayer famous = Setting.FamousPlayer.Data.Values.First();
-		Shown<PlayColFamousCatSelectMD>().gameObject.SendMessage("setSelect", (int)famous.player.type);
+		Do("tap " + famous.player.type);
 		UserBoxModule box = Shown<PlayColFamousUserSelectMD>().GetComponentsInChildren<UserBoxModule>().First(b => b.data != null && b.data.ID == famous.ID);
-		Assert.True(UICamera.Click(box.gameObject));
-		Answer("UserInfomationWindow", "YES");
+		Do("tap " + box.name, "tap YES");
 		ChooseSong<PlayColFamousMusicSelectMD>();
 		string music = mResource.Mode.get<string>("MusicID");
-		Shown<PlayColSingleUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
-		if (Until(() => Windows() != "" || !(Pages().nowPage is PlayColSingleUnitSelectMD), 300) && Windows() != "") Answer("ErrorWindow", "YES");
-		Shown<PlayColSingleSupportSelectMD>().gameObject.SendMessage("setSelect", support);
-		Answer("CharactorInfomationWindow", "Select");
-		Shown<PlayColSingleLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
-		Shown<PlayColSingleConfimationMD>().gameObject.SendMessage("setStart");
+		UnitSupportLevelStart<PlayColSingleUnitSelectMD>();
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(famous.ID, mResource.Game.user.ID);
@@ -275,20 +246,12 @@ public class PlayPagesTests
 	[Fact]
 	public void ARandomSessionMatchFillsBothTeamsAndStartsTheTeamBattle()
 	{
-		string support = OtherPlayer(() => new[] { "P2", "P3", "P4", "P5" });
-		Colosseum(ModeData.Mode.Play_Col_Session_UserSelect);
-		Shown<PlayColSessionUserSelectMD>().gameObject.SendMessage("setRandom");
-		Answer("ErrorWindow", "YES");
-		Answer("ErrorWindow", "OK");
-		Pages().nowPage.gameObject.SendMessage("setRandom");
+		OtherPlayer(() => new[] { "P2", "P3", "P4", "P5" });
+		Colosseum("SessionBattle");
+		Do("tap DecideRandomMatching", "tap YES", "tap OK", "tap DecideRandomMatching");
 		string[] enemies = { mResource.Mode.get<string>("MultiUserIDEnemy01"), mResource.Mode.get<string>("MultiUserIDEnemy02"), mResource.Mode.get<string>("MultiUserIDEnemy03") };
 		ChooseSong<PlayColSessionMusicSelectMD>();
-		Shown<PlayColSessionUnitSelectMD>().gameObject.SendMessage("setSelect", mResource.User.chara.ID);
-		if (Until(() => Windows() != "" || !(Pages().nowPage is PlayColSessionUnitSelectMD), 300) && Windows() != "") Answer("ErrorWindow", "YES");
-		Shown<PlayColSessionSupportSelectMD>().gameObject.SendMessage("setSelect", support);
-		Answer("CharactorInfomationWindow", "Select");
-		Shown<PlayColSessionLevelSelectMD>().gameObject.SendMessage("setSelect", GameData.GameLevel.Normal);
-		Shown<PlayColSessionConfimationMD>().gameObject.SendMessage("setStart");
+		UnitSupportLevelStart<PlayColSessionUnitSelectMD>();
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.WrapperMode.Collosseum, mResource.Game.wapperMode);
@@ -320,41 +283,29 @@ public class PlayPagesTests
 	public void TheQuestListAndTheRankingEventShowTheTablesQuestsAndTheRankedPlayers()
 	{
 		string other = OtherPlayer();
-		Colosseum(ModeData.Mode.Play_Col_QuestList);
-		QuestBoxModule quest = Shown<PlayColQuestListMD>().GetComponentsInChildren<QuestBoxModule>().First();
-		Assert.True(UICamera.Click(quest.gameObject));
-		Answer("ColQuestInfomationWindow", "CLOSE");
-
-		Pages().backModule();
-		Shown<PlayColModeSelectMD>().gameObject.SendMessage("setSelect", ModeData.Mode.Play_Col_RankingEvent);
-		Shown<PlayColRankingEventMD>().gameObject.SendMessage("setRanking");
+		Colosseum("ColQuest");
+		Do("tap QuestBoxModule", "wait ColQuestSub", "tap CLOSE", "wait 60", "back", "wait 120");
+		Do("tap " + Setting.ColQuest.Data.Values.First(q => q.quest.termType == GameData.RatingMode.Event).text.name, "tap ShowRanking");
 		Assert.Contains(Shown<PlayColRankingEventListMD>().GetComponentsInChildren<UserBoxModule>(), b => b.data != null && b.data.ID == other);
 		EngineLoop.Reset();
 	}
 
 	/// <summary>
-	/// Job 18: the media (venue) mode. The show on air in the media tables is listed; its page takes the
-	/// player's entry with a phone number, which lands in the show's user list.
+	/// Job 18: the media (venue) mode. The Play mode list never offers it; the show's start is pushed to the player (as
+	/// the server does), and the push opens the media menu; the show in the media tables, in its viewing time, offers its
+	/// view, which lists the show's battles to watch (Play View).
 	/// </summary>
 	[Fact]
-	public void EnteringTheShowOnAirPutsThePlayerInItsUserList()
+	public void ThePushedShowOnAirOffersItsBattlesToWatch()
 	{
 		ToPlayPage();
-		Pages().nowPage.gameObject.SendMessage("setMode", ModeData.Mode.Play_Media_Menu);
-		Shown<PlayMediaMenuMD>().gameObject.SendMessage("setSelect", string.Empty);
+		mResource.User.data.topic(Setting.Bucket.Topic.UserTopic, KiiWrapper.SaveLevel.Save).SendMessage(ModeData.Mode.Play_Media_Menu, "OnAir", "OnAir");
+		Do("tap YES", "wait 120", "tap MediaListModule");
 		string media = mResource.Mode.get<string>("MediaID");
 		Assert.True(Setting.Media.Data.ContainsKey(media));
-		Shown<PlayMediaDetailMD>().gameObject.SendMessage("setEntry");
-		Answer("ErrorWindow", "YES");
-		Assert.True(Until(() => Object.FindObjectsOfType<UIInput>().Length > 0, 600), "no phone input; " + Where());
-		Assert.True(UICamera.Click(Object.FindObjectsOfType<UIInput>().Last().gameObject));
-		UICamera.Type("0312345678");
-		Answer("TextWindow", "OK");
-		Answer("ErrorWindow", "OK");
-
-		KiiWrapperResult entries = KiiWrapper.Bucket(media + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.Save)
-			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None);
-		Assert.Equal("0312345678", entries.Single().GetString("Phone"));
+		Do("tap MediaView");
+		Shown<PlayViewPlaySelectMD>();
+		Assert.Equal(media, mResource.Mode.get<string>("MediaID"));
 		EngineLoop.Reset();
 	}
 
@@ -366,18 +317,13 @@ public class PlayPagesTests
 	public void WatchingALoggedBattleReplaysItOnItsSong()
 	{
 		string other = OtherPlayer();
-		Colosseum(ModeData.Mode.Play_View_PlaySelect);
+		Colosseum("PlayViewBattle");
 		PlayViewBoxModule logged = Shown<PlayViewPlaySelectMD>().GetComponentsInChildren<PlayViewBoxModule>().Single();
-		Assert.True(UICamera.Click(logged.gameObject));
-		Answer("PlayViewInfomationWindow", "YES");
-		string uri = mResource.Mode.get<string>("PlayViewURI");
-		Shown<PlayViewUserSelectMD>().gameObject.SendMessage("setSelect", 0);
-		Answer("UserInfomationWindow", "YES");
-		Shown<PlayViewConfimationMD>().gameObject.SendMessage("setStart");
+		Do("tap " + logged.name, "tap YES", "tap Hana", "tap YES", "wait 600", "tap PlayStart");
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.AutomaticMode.Offline, mResource.Game.isAutomatic);
-		Assert.Equal(uri, mResource.Game.automaticID);
+		Assert.Equal(logged.data.uri, mResource.Game.automaticID);
 		Assert.Equal(logged.data.musicID, mResource.Game.music.ID);
 		Assert.Equal(other, mResource.Game.autoPlayID);
 		EngineLoop.Reset();
