@@ -25,17 +25,11 @@ public class BootJobsTests
 		for (; !done(); EngineLoop.Frame(), Thread.Sleep(1)) Assert.True(t.Elapsed.TotalMinutes < 1 && !EngineLoop.Quit, what);
 	}
 
-	/// <summary>The main page, ready for touches: what it opens first (the news, then the event list) is closed, each
-	/// window once it has been on the screen for half a second.</summary>
+	/// <summary>The main page, ready for touches: what it opens first (the news, then the event list) is closed.</summary>
 	static void Home()
 	{
-		GameObject seen = null;
-		int frames = 0;
 		Until(() => {
-			GameObject close = mResource.Status.chk(Setting.Flag.View.Window) ? Start.Find("CLOSE") : null;
-			frames = close != null && close == seen ? frames + 1 : 0;
-			seen = close;
-			if (frames == 30) UICamera.Click(close);
+			if (mResource.Status.chk(Setting.Flag.View.Window) && Start.Find("CLOSE") != null) Start.Do("tap CLOSE");
 			return On<PlayMD>() && mResource.Status.chk(Setting.Flag.Control.EnablePush) && !mResource.Status.chk(Setting.Flag.View.Window);
 		}, "no main page");
 	}
@@ -43,15 +37,6 @@ public class BootJobsTests
 	static void Login()
 	{
 		BootTests.Do("wait TouchToStart", "wait 300", "tap TouchToStart", "wait HomePage");
-	}
-
-	/// <summary>A long press: held a second, longer than Setting.Main.LongPressTime.</summary>
-	static void Hold(string target)
-	{
-		BootTests.Do("wait " + target);
-		Assert.True(UICamera.Press(Start.Find(target)), target);
-		for (int i = 0; i < 60; i++) { EngineLoop.Frame(); Thread.Sleep(1); }
-		UICamera.Release();
 	}
 
 	/// <summary>The server's records as they stand between two starts on a later day: the Kii stand-in's store is copied,
@@ -209,8 +194,7 @@ public class BootJobsTests
 
 		BootTests.Launch();
 		BootTests.Do("wait TouchToStart", "wait 300");
-		Hold("TakeOver");
-		BootTests.Do("wait AutoResetMode", "tap YES", "wait HomePage");
+		BootTests.Do("hold TakeOver", "wait AutoResetMode", "tap YES", "wait HomePage");
 		Until(() => On<PlayMD>(), "no main page after the reset");
 		Assert.False(File.Exists(stale));
 		Assert.Equal("Taro", mResource.User.name);

@@ -137,21 +137,26 @@ public class MenuPagesTests
 		Answer("ScoutGoldUseConfimation", "Start");
 		Assert.True(Until(() => mResource.Mode.isGetNow("SelectList")), "no scout; windows " + Windows());
 		string chosen = mResource.Mode.now<string>("SelectList").Split(',')[0];
-		Pages().nowPage.SendMessage("setSelect", chosen);
+		Tap("9999_" + chosen);
 		Answer("Recruit", "Recruit");
 		Answer("ScoutMemberSelected", "NO");
 		Shown<ScoutMD>();
 		return chosen;
 	}
 
-	/// <summary>Types text into the page's first input box (tapped first, as a finger selects it); typing on past a
-	/// full box goes on in the next, as the boxes move the focus.</summary>
+	/// <summary>Types text into the page's input box, tapped first, as a finger selects it.</summary>
 	static void Type(string text)
 	{
-		UIInput box = null;
-		Assert.True(Until(() => (box = UnityEngine.Object.FindObjectsOfType<UIInput>().FirstOrDefault()) != null), "no input; windows " + Windows() + "\n" + Start.Screen());
-		Assert.True(UICamera.Click(box.gameObject), "no input");
+		Tap("UIInput");
 		Assert.True(Start.Do("type " + text), "type " + text);
+	}
+
+	/// <summary>The item code typed from its first box on: typing on past a full box goes on in the next, as the boxes
+	/// move the focus. The three boxes carry no name, so a tap names only the last: the first is pressed directly.</summary>
+	static void TypeCode()
+	{
+		Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<UIInput>().First().gameObject), "no input");
+		Assert.True(Start.Do("type CODEAAAA0001"));
 	}
 
 	/// <summary>
@@ -200,7 +205,7 @@ public class MenuPagesTests
 		Shown<OtherGiftMenuMD>();
 		Tap("ItemCode");
 		Shown<ItemCodeMD>();
-		Type("CODEAAAA0001");
+		TypeCode();
 		Tap("Submit");
 		Assert.True(Until(() => Pages().nowPage is ItemCodeMD && Ready() && mResource.User.prizm_piece == pieces + 3), "no pieces; windows " + Windows());
 
@@ -208,7 +213,7 @@ public class MenuPagesTests
 		Shown<OtherGiftMenuMD>();
 		Tap("ItemCode");
 		Shown<ItemCodeMD>();
-		Type("CODEAAAA0001");
+		TypeCode();
 		Tap("Submit");
 		Answer("ThisCodeUsed", "CLOSE");
 		Assert.Equal(pieces + 3, mResource.User.prizm_piece);
@@ -353,8 +358,8 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 36: a song's ranking. The song page (Other_Music, as the music lists open it) and its Ranking button: the
-	/// players of that song are listed by rating, highest first.
+	/// Job 36: a song's ranking. The song 曲1 (free) bought in the shop, its page opened from Item, MusicItem and its
+	/// Ranking button: the players of that song are listed by rating, highest first.
 	/// </summary>
 	[Fact]
 	public void ASongsRankingListsItsPlayersHighestRatingFirst()
@@ -362,8 +367,20 @@ public class MenuPagesTests
 		NewUser();
 		Player("RIVAL1", "Rival1", "M0000002", 200);
 		Player("RIVAL2", "Rival2", "M0000002", 300);
-		mResource.Mode.set("MusicID", "M0000002");
-		Pages().loadModule(ModeData.Mode.Other_Music);
+		Tap("ShopPage");
+		Shown<ShopMD>();
+		Tap("MusicShop");
+		Shown<ShopArtistSelectMD>();
+		Tap("9999_AR000001");
+		Shown<ShopMusicSelectMD>();
+		Tap("9999_M0000002");
+		Answer("MusicBuyConfimation", "BUY");
+		Answer("MusicBaught", "CLOSE");
+		// Item, MusicItem: the song list takes touches once its images are waited for; the artist's folder in the
+		// middle, then the song beside the shop link: the arrow steps to it and the middle opens it.
+		Tap("ItemPage");
+		Shown<ItemMD>();
+		BootTests.Do("tap MusicItem", "wait 600", "tap MusicListModule", "wait 600", "tap Triangle", "tap MusicListModule");
 		Shown<OtherMusicMD>();
 		Tap("Ranking");
 		Shown<OtherMusicRankingMD>();
@@ -460,7 +477,7 @@ public class MenuPagesTests
 
 		Relaunch(jiroDevice);
 		Shown<OtherFriendRequestReceiveListMD>();
-		Pages().nowPage.SendMessage("setSelect", taro);
+		Tap("Taro");
 		Answer("OtherFriendRequestReceiveConfimation", "Allow");
 		Answer("OtherFriendAddSuccess", "CLOSE");
 		Assert.False(Friend(taro).GetBoolean("PreRegist"));
@@ -480,7 +497,7 @@ public class MenuPagesTests
 		Shown<OtherFriendMenuMD>();
 		Tap("OtherFriendRequestSendListPage");
 		Shown<OtherFriendRequestSendListMD>();
-		Pages().nowPage.SendMessage("setSelect", jiro);
+		Tap("Jiro");
 		Answer("OtherFriendRequestSendConfimation", "Remove");
 		Answer("FriendRequestRemoveConfimation", "YES");
 		Answer("OtherFriendRemoveSuccess", "CLOSE");
@@ -517,20 +534,26 @@ public class MenuPagesTests
 	public void AMemberExchangedInTheUnitIsKeptInTheProfile()
 	{
 		NewUser();
+		EquipmentData other = Exchanged();
+		Assert.Equal(other.URI, mResource.User.chara.equipment[1].URI);
+		Assert.Contains(other.URI + ":" + other.ID, mResource.User.meta.GetString("Equipment" + (mResource.User.useChara + 1)));
+	}
+
+	/// <summary>Status, UnitEdit, the second member, Exchange: the last character of the member list takes its place
+	/// (which opens the tutorial's gate to the leader and the support). Returns that character.</summary>
+	static EquipmentData Exchanged()
+	{
 		Tap("UnitPage");
 		Shown<StatusMD>();
 		Tap("UnitEdit");
 		Shown<StatusUnitEditMD>();
-		EquipmentData second = mResource.User.chara.equipment[1];
-		Pages().nowPage.SendMessage("setSelect", second);
+		Tap("-5-0/UnitViewModule/Contents/CharactorIcon/Module/replace");
 		Answer(Localization.Get("RemoveUnit"), "Exchange");
 		Shown<StatusMemberSelectListMD>();
-		CharactorIcon other = Icon(c => !mResource.User.chara.equipment.Any(e => e.URI == c.URI));
-		Assert.True(UICamera.Click(other.gameObject));
+		EquipmentData other = TapIcon("DragContent/CharactorIcon");
 		Answer("ExchangeAfter", "Exchange");
 		Shown<StatusUnitEditMD>();
-		Assert.Equal(other.data.URI, mResource.User.chara.equipment[1].URI);
-		Assert.Contains(other.data.URI + ":" + other.data.ID, mResource.User.meta.GetString("Equipment" + (mResource.User.useChara + 1)));
+		return other;
 	}
 
 	/// <summary>
@@ -544,16 +567,7 @@ public class MenuPagesTests
 		NewUser("Hana");
 		string hana = mResource.User.ID;
 		string device = NewUser("Taro", true);
-		Tap("UnitPage");
-		Shown<StatusMD>();
-		Tap("UnitEdit");
-		Shown<StatusUnitEditMD>();
-		Tap("-5-0/UnitViewModule/Contents/CharactorIcon/Module/replace");
-		Answer(Localization.Get("RemoveUnit"), "Exchange");
-		Shown<StatusMemberSelectListMD>();
-		Tap("DragContent/CharactorIcon");
-		Answer("ExchangeAfter", "Exchange");
-		Shown<StatusUnitEditMD>();
+		Exchanged();
 		Tap("-5-0/UnitViewModule/Contents/CharactorIcon/Module/SearchIcon");
 		Shown<StatusSupportListMD>();
 		Tap("Hana");
@@ -588,7 +602,7 @@ public class MenuPagesTests
 		Shown<ItemMD>();
 		Tap("UnacquireItem");
 		Shown<ItemUnacquireMD>();
-		Pages().nowPage.SendMessage("setSelect", "IU000001");
+		Tap("9999_IU000001");
 		Answer("ItemUnacquireWindow", "Get");
 		Answer("ItemAddSuccess", "CLOSE");
 		Assert.Empty(Objects(Setting.Bucket.User.UnacquiredList));
@@ -608,20 +622,18 @@ public class MenuPagesTests
 		mResource.User.Update();
 		Scout();
 		int gold = mResource.User.gold, prizm = mResource.User.prizm_free;
-		EquipmentData leader = mResource.User.chara.equipment[0];
 		Tap("UnitPage");
 		Shown<StatusMD>();
 		Tap("Fusion");
 		Shown<StatusFusionMD>();
 		Tap("FusionBaseIcon");
 		Shown<StatusFusionBaseSelectMD>();
-		Assert.True(UICamera.Click(Icon(c => c.URI == leader.URI).gameObject));
+		EquipmentData fed = TapIcon("DragContent/CharactorIcon");
 		Answer("Select", "Select");
 		Shown<StatusFusionMD>();
 		Tap("FusionMaterialIcon");
 		Shown<StatusFusionMaterialSelectMD>();
-		CharactorIcon material = Icon(c => !mResource.User.charaData.Any(u => u.equipment.Any(e => e.URI == c.URI)));
-		Assert.True(UICamera.Click(material.gameObject));
+		EquipmentData material = TapIcon("CharactorIcon/Module/Option"); // the new one: the others are in units
 		Answer("Add", "Add");
 		Assert.True(Start.Do("back"));
 		Shown<StatusFusionMD>();
@@ -634,7 +646,7 @@ public class MenuPagesTests
 		// The material is used up at once, or, when the fused character has more skills than slots, once the skills kept
 		// are confirmed on the page that is rebuilt for that choice.
 		Func<bool> choosing = () => UnityEngine.Object.FindObjectsOfType<GenericButton>().Any(b => b.functionName == "setSkillSubmit");
-		Assert.True(Until(() => choosing() || !Objects(Setting.Bucket.User.EquipmentList).Any(o => o.Uri.ToString().EndsWith("/" + material.data.URI))), "the material is kept and no skill choice shows");
+		Assert.True(Until(() => choosing() || !Objects(Setting.Bucket.User.EquipmentList).Any(o => o.Uri.ToString().EndsWith("/" + material.URI))), "the material is kept and no skill choice shows");
 		if (choosing()) {
 			// The fused character has more skills than slots: the skills kept (those chosen at first) are confirmed.
 			Tap("Next");
@@ -648,8 +660,8 @@ public class MenuPagesTests
 		Assert.True(mResource.User.gold < gold);
 		Assert.Equal(prizm, mResource.User.prizm_free);
 		KiiObject[] characters = Objects(Setting.Bucket.User.EquipmentList);
-		Assert.DoesNotContain(characters, o => o.Uri.ToString().EndsWith("/" + material.data.URI));
-		Assert.True(characters.Single(o => o.Uri.ToString().EndsWith("/" + leader.URI)).GetLong("Exp") > leader.exp);
+		Assert.DoesNotContain(characters, o => o.Uri.ToString().EndsWith("/" + material.URI));
+		Assert.True(characters.Single(o => o.Uri.ToString().EndsWith("/" + fed.URI)).GetLong("Exp") > fed.exp);
 	}
 
 	/// <summary>Taps through the windows of results shown one after another (Next, then CLOSE on the last).</summary>
@@ -661,12 +673,13 @@ public class MenuPagesTests
 		}
 	}
 
-	/// <summary>The first character icon of the page whose character matches.</summary>
-	static CharactorIcon Icon(Func<EquipmentData, bool> match)
+	/// <summary>Taps the character icon named so (the last of its list) and returns its character.</summary>
+	static EquipmentData TapIcon(string target)
 	{
-		CharactorIcon icon = null;
-		Assert.True(Until(() => (icon = Pages().nowPage.GetComponentsInChildren<CharactorIcon>().FirstOrDefault(c => c.data != null && match(c.data))) != null), "no such character");
-		return icon;
+		Assert.True(Start.Do("wait " + target), "no " + target + "\n" + Start.Screen());
+		EquipmentData chara = Start.Find(target).GetComponent<CharactorIcon>().data;
+		Tap(target);
+		return chara;
 	}
 
 	/// <summary>Other, MyMenuPage, EmailRegisterPage: the address typed and submitted.</summary>
@@ -741,21 +754,19 @@ public class MenuPagesTests
 	{
 		NewUser();
 		GameData.getDrop("S_Skill01");
-		string item = Objects(Setting.Bucket.User.AbilityList).Single().Uri.ToString();
-		EquipmentData member = mResource.User.chara.equipment.First(e => !e.abilityOrigin.Any(a => a.ID == "AB0001"));
 
 		Tap("ItemPage");
 		Shown<ItemMD>();
 		Tap("AbilityItem");
 		Shown<ItemAbilityMD>();
-		Pages().nowPage.SendMessage("setAbility", item);
+		Tap("SkillIcon");
 		Shown<ItemAbilityDetailMD>();
 		Tap("Learn");
 		Shown<ItemAbilityMemberSelectMD>();
-		Assert.True(UICamera.Click(Icon(c => c.URI == member.URI).gameObject));
+		EquipmentData member = TapIcon("DragContent/CharactorIcon");
+		Assert.DoesNotContain(member.abilityOrigin, a => a.ID == "AB0001");
 		Assert.True(Until(() => Windows().StartsWith("CharactorInfomationWindow") && mResource.Status.chk(Setting.Flag.Control.EnableWindow)), Windows());
-		SkillIcon slot = UnityEngine.Object.FindObjectsOfType<SkillIcon>().First(i => i.type == SkillIcon.Type.EmptyWindow && i.functionName != null);
-		Assert.True(UICamera.Click(slot.gameObject));
+		Tap("AddIcon");
 		Answer("SkillExchangeWindow", "Learn");
 		Answer("AbilitySet", "CLOSE");
 		Assert.Empty(Objects(Setting.Bucket.User.AbilityList));
@@ -763,27 +774,21 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 23: a character's skills. Status, EquipList, the leader: its page shows the character; its skill 1 (AB0001),
-	/// RemoveSkill, confirmed in the pay window: one Prizm is paid and the leader no longer has the skill.
+	/// Job 23: a character's skills. Status, UnitEdit, a member exchanged (the tutorial's gate), the leader: its window
+	/// shows the character; its skill 1 (AB0001),
+	/// RemoveSkill, confirmed in the pay window: one Prizm is paid and the leader no longer has the skill. (EquipList's
+	/// icons carry one name each, so a tap there names only the last, a character with no skill 1.)
 	/// </summary>
 	[Fact]
-	public void RemovingASkillOnTheCharacterPageCostsOnePrizm()
+	public void RemovingASkillOfTheLeaderCostsOnePrizm()
 	{
 		NewUser();
 		mResource.User.prizm_free = 3;
 		mResource.User.Update();
 		EquipmentData leader = mResource.User.chara.equipment[0];
-		Assert.Contains(leader.abilityOrigin, a => a.ID == "AB0001");
-
-		Tap("UnitPage");
-		Shown<StatusMD>();
-		Tap("EquipList");
-		Shown<StatusEquipListMD>();
-		Assert.True(UICamera.Click(Icon(c => c.URI == leader.URI).gameObject));
-		Shown<StatusDetailMD>();
-		SkillIcon skill = null;
-		Assert.True(Until(() => (skill = Pages().nowPage.GetComponentsInChildren<SkillIcon>().FirstOrDefault(i => i.data == "AB0001" && i.functionName != null)) != null), "no skill 1");
-		Assert.True(UICamera.Click(skill.gameObject));
+		Exchanged();
+		Tap("-5-0/UnitViewModule/Contents/Leader/CharactorIcon/Module/replace");
+		Tap("SkillIcon/Star1"); // skill 1, after the leader skill
 		Answer("SkillInfomationWindow", "RemoveSkill");
 		Answer("SkillRemoveConfimation", "RemoveSkill");
 		Answer("SkillRemoved", "CLOSE");

@@ -20,7 +20,7 @@ public class WindowsTests
 		Shown<ShopMD>();
 		Tap("StaminaShop");
 		Assert.True(BootTests.Until(() => Windows().Contains("StaminaResume") && mResource.Status.chk(Setting.Flag.Control.EnableWindow)), Windows());
-		UICamera.Click(Start.Find("UnitPage"));
+		Tap("UnitPage");
 		BootTests.Until(() => false, 60);
 		Assert.IsType<ShopMD>(BootTests.Pages().nowPage);
 
