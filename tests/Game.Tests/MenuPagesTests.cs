@@ -126,7 +126,7 @@ public class MenuPagesTests
 		Assert.Equal(900, mResource.User.gold);
 	}
 
-	/// <summary>Scout, map 1, its gold button and the start; the first scouted character recruited. Returns its id.</summary>
+	/// <summary>Scout, map 1, its gold button and the start; the first scouted character tapped and recruited. Returns its id.</summary>
 	static string Scout()
 	{
 		Tap("ScoutPage");
@@ -139,8 +139,10 @@ public class MenuPagesTests
 		string chosen = mResource.Mode.now<string>("SelectList").Split(',')[0];
 		Tap("9999_" + chosen);
 		Answer("Recruit", "Recruit");
-		Answer("ScoutMemberSelected", "NO");
-		Shown<ScoutMD>();
+		// The scout guide's note (CLOSE) once the list's show has set its step (ScoutConfimationMD.setShow), else NO.
+		Assert.True(Until(() => Windows().Contains("ScoutMemberSelected")), "no recruit; " + Windows());
+		Answer("ScoutMemberSelected", Windows().Contains("Tutorial") ? "CLOSE" : "NO");
+		Shown<PageModule>();
 		return chosen;
 	}
 
