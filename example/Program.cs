@@ -17,7 +17,7 @@ using UnityStandardAssets.ImageEffects;
 public static class Start
 {
 	/// <summary>How long a tap (or a wait for a name) waits for its object to appear (the first boot downloads for a while).</summary>
-	static readonly TimeSpan TapWait = TimeSpan.FromSeconds(30);
+	static readonly TimeSpan TapWait = TimeSpan.FromSeconds(30), RestWait = TimeSpan.FromSeconds(3);
 	/// <summary>Milliseconds a frame lasts at least: 16 (real time) for a user at a terminal, 1 for a command file. The game's
 	/// background threads (mTaskManager) step every 100 ms of real time, so frames must not race far ahead of them.</summary>
 	public static int FrameTime = 1;
@@ -203,7 +203,8 @@ public static class Start
 	}
 
 	/// <summary>Runs frames until the target can be tapped (see Find) and has been so, at rest, for half a second, as a user
-	/// sees it before touching it (a window ignores touches while it opens, a list while it moves); at most TapWait. Returns it or null.</summary>
+	/// sees it before touching it (a window ignores touches while it opens, a list while it moves); one that never comes to
+	/// rest (a bubble that keeps jumping) is tapped once it has been there for RestWait; at most TapWait. Returns it or null.</summary>
 	static GameObject Await(string target) { return Await(target, out _); }
 	static GameObject Await(string target, out GameObject named)
 	{
@@ -212,13 +213,15 @@ public static class Start
 		Vector2 at = Vector2.zero;
 		var waited = System.Diagnostics.Stopwatch.StartNew();
 		var shown = System.Diagnostics.Stopwatch.StartNew(); // half a second of real time too: the task runners step in real time
-		for (int seen = 0; (seen < AfterTap || shown.ElapsedMilliseconds < 500) && waited.Elapsed < TapWait && !EngineLoop.Quit; Frame()) {
+		var there = System.Diagnostics.Stopwatch.StartNew();
+		for (int seen = 0; (seen < AfterTap || shown.ElapsedMilliseconds < 500) && there.Elapsed < RestWait && waited.Elapsed < TapWait && !EngineLoop.Quit; Frame()) {
 			GameObject now = Find(target, out named);
-			Vector2 there = now != null ? Over(named) : Vector2.zero;
-			seen = now != null && now == go && there.Equals(at) ? seen + 1 : 0;
+			Vector2 over = now != null ? Over(named) : Vector2.zero;
+			if (now == null || now != go) there.Restart();
+			seen = now != null && now == go && over.Equals(at) ? seen + 1 : 0;
 			if (seen == 0) shown.Restart();
 			go = now;
-			at = there;
+			at = over;
 		}
 		return go != null && go == Find(target, out named) ? go : null;
 	}

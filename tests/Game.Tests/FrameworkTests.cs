@@ -19,8 +19,8 @@ public class FrameworkTests
 
 
 	/// <summary>
-	/// The page history: a value the Play page holds is what the next page gets from Mode.get, and Back
-	/// gives the Play page its own data again.
+	/// The page history: a value the Play page holds is what the next page (the practice song list, which keeps
+	/// the history; a top page such as Other drops it) gets from Mode.get, and Back gives the Play page its own data again.
 	/// </summary>
 	[Fact]
 	public void TheNextPageGetsThePageDataAndBackGivesItBack()
@@ -30,9 +30,9 @@ public class FrameworkTests
 		Assert.False(string.IsNullOrEmpty(mResource.User.ID));
 
 		mResource.Mode.set("ListSeekCount", 3);
-		Pages().loadModule(ModeData.Mode.Other);
-		Assert.True(Until(() => Pages().nowPage is OtherMD && mResource.Status.chk(Setting.Flag.Control.Enable), 12000), "no Other page");
-		Assert.Equal(ModeData.Mode.Other, mResource.Mode.mode);
+		Pages().loadModule(ModeData.Mode.Play_Practice_MusicSelect);
+		Assert.True(Until(() => Pages().nowPage is PlayPracticeMusicSelectMD && mResource.Status.chk(Setting.Flag.Control.Enable), 12000), "no song list");
+		Assert.Equal(ModeData.Mode.Play_Practice_MusicSelect, mResource.Mode.mode);
 		Assert.Equal(3, mResource.Mode.get<int>("ListSeekCount"));
 		Assert.Equal(0, mResource.Mode.now<int>("ListSeekCount"));
 
