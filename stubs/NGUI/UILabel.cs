@@ -57,9 +57,10 @@ public class UILabel : UIWidget
 		set { mFont = value; }
 	}
 
+	/// <summary>The label's own TrueType font, else the dynamic font of its bitmap font (null when that font is no dynamic one).</summary>
 	public Font trueTypeFont
 	{
-		get { return mTrueTypeFont; }
+		get { return mTrueTypeFont != null ? mTrueTypeFont : mFont != null ? mFont.dynamicFont : null; }
 		set { mTrueTypeFont = value; }
 	}
 

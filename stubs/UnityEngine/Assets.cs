@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -129,11 +130,15 @@ namespace UnityEngine
 			return Placeholder(last, type);
 		}
 
-		/// <summary>A prefab from its description (a .prefab file or a bundle entry): its component classes, one a line.</summary>
+		/// <summary>A prefab from its description (a .prefab file or a bundle entry): its component classes, one a line, each
+		/// followed by the names of its fields that hold an asset (a blank one of the field's type, e.g. a font's dynamic font).</summary>
 		internal static GameObject Prefab(string name, string classes)
 		{
 			GameObject go = GameObject.CreateAsset(name);
-			foreach (string c in classes.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0)) go.CreateComponent(Lifecycle.FindType(c, typeof(Component)));
+			foreach (string[] l in classes.Split('\n').Select(l => l.Split(new[] { ' ', '\r', '\t' }, StringSplitOptions.RemoveEmptyEntries)).Where(l => l.Length > 0)) {
+				Component c = go.CreateComponent(Lifecycle.FindType(l[0], typeof(Component)));
+				foreach (FieldInfo f in l.Skip(1).Select(n => c.GetType().GetField(n, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))) f.SetValue(c, Placeholder(name, f.FieldType));
+			}
 			go.WakeTree();
 			return go;
 		}
