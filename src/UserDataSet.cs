@@ -290,7 +290,7 @@ public partial class UserData {
 		data.data ["TutorialData"] = string.Empty;
 		data.data ["AllowModeData"] = string.Empty;
 		data.data ["VersionTerm"] = data.versionTerm;
-		data.data ["TutorialMode"] = (int)TutorialController.Main; // 通常プレイ
+		data.data ["TutorialMode"] = (int)TutorialController.Mode.FreePlay; // チュートリアルから
 		data.data ["MaxEquipSet"] = Setting.InitUserData.MaxEquipSetCount;
 		data.data ["AbilityRemove"] = (int)0;
 		data.data ["MaxItem"] = (int)100;
