@@ -118,40 +118,17 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 4 starts from an account the server holds with no tutorial state (one made without the game's fields):
-	/// it reads as FreePlay, and the title asks for the tutorial or the skip. A new account is not asked: UserData.InitData
-	/// stores TutorialController.Main, which is Ver100 ("normal play"), as UserData.Adjust and TutorialController.init do.</summary>
-	static void NoTutorialState()
+	/// <summary>Job 4, tutorial: a new account is asked (example/newuser.txt skips); the practice battle of the first run,
+	/// on the tutorial song (TutorialData holds no guide for it and its score no guide events, so nothing waits for a tap),
+	/// is played note by note as BattleTests does and ends on the result page, the tutorial moved on to Play.</summary>
+	[Fact]
+	public void ANewAccountPlaysTheTutorialBattle()
 	{
 		BootTests.Install();
 		BootTests.Launch();
-		BootTests.NewUser();
-		Assert.Equal(TutorialController.Mode.Ver100, mResource.User.tutorialMode);
-		BootTests.Close();
-		Server(store => Edit(store, "accounts.json", Taro, f => f.Remove("TutorialMode")));
-		BootTests.Launch();
-		BootTests.Do("wait TouchToStart", "wait 300", "tap TouchToStart", "wait NewUserDataCreated");
-	}
-
-	/// <summary>Job 4, skip: the main page, with the VS guide as the next step.</summary>
-	[Fact]
-	public void AnAccountWithoutATutorialStateMaySkipTheTutorial()
-	{
-		NoTutorialState();
-		BootTests.Do("tap SkipTutorial");
-		Until(() => On<PlayMD>(), "no main page");
-		Assert.Equal(TutorialController.Mode.VSPlay, mResource.User.tutorialMode);
-		BootTests.Close();
-	}
-
-	/// <summary>Job 4, tutorial: the practice battle of the first run, on the tutorial song (TutorialData holds no guide
-	/// for it and its score no guide events, so nothing waits for a tap), is played note by note as BattleTests does and
-	/// ends on the result page, the tutorial moved on to Play.</summary>
-	[Fact]
-	public void AnAccountWithoutATutorialStatePlaysTheTutorialBattle()
-	{
-		NoTutorialState();
-		BootTests.Do("tap ToTutorial");
+		BootTests.NewUser("tap SkipTutorial");
+		Assert.Equal(TutorialController.Mode.FreePlay, mResource.User.tutorialMode);
+		BootTests.Do("tap ToTutorial", "tap SkipDownload", "tap CLOSE");
 		Until(() => mResource.Game.isSet() && mResource.Game.state == GameData.GameState.PLAYING, "the tutorial battle did not start");
 		Assert.Equal(GameData.GameMode.PracticeTutorial, mResource.Game.mode);
 		var notes = mResource.Game.me.score.mdata;

@@ -85,9 +85,10 @@ public class BootTests
 		foreach (string c in commands) if (!Start.Do(c)) Assert.Fail(c + "\n" + Start.Screen());
 	}
 
-	internal static void NewUser()
+	/// <summary>The new user of example/newuser.txt, to its end or to the line given (not run).</summary>
+	internal static void NewUser(string upTo = null)
 	{
-		Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")));
+		Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")).TakeWhile(l => l != upTo).ToArray());
 	}
 
 	static int Users()
@@ -110,17 +111,22 @@ public class BootTests
 		Close();
 	}
 
+	/// <summary>The new user skips the tutorial: the main page, the guide at the VS battle; the page takes taps: the mode
+	/// list opens the VS songs, where the guide moves on to Play (the footer stays locked until the tutorial ends).</summary>
 	[Fact]
-	public void ANewUserNamesTheAccountAndReachesTheMainPage()
+	public void ANewUserNamesTheAccountSkipsTheTutorialAndReachesTheMainPage()
 	{
 		Install();
 		Launch();
 		NewUser();
 
-		Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayMD>());
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<FooterModule>());
 		Assert.Contains("\"Taro\"", Start.Screen());
 		Assert.Equal(2, Users()); // the shared guest account and Taro
+		Assert.Equal(TutorialController.Mode.VSPlay, mResource.User.tutorialMode);
+		Do("tap VSMode");
+		Assert.True(Until(() => Pages().nowPage is PlayVSMusicSelectMD), "no VS songs");
+		Assert.Equal(TutorialController.Mode.Play, mResource.User.tutorialMode);
 		Close();
 	}
 
