@@ -125,7 +125,7 @@ public class BootTests
 		Assert.Equal(2, Users()); // the shared guest account and Taro
 		Assert.Equal(TutorialController.Mode.VSPlay, mResource.User.tutorialMode);
 		Do("tap VSMode");
-		Assert.True(Until(() => Pages().nowPage is PlayVSMusicSelectMD), "no VS songs");
+		Assert.True(Until(() => Pages().nowPage is PlayVSMusicSelectMD && mResource.Status.chk(Setting.Flag.Control.Enable) && !mResource.Loading.isShow), "no VS songs");
 		Assert.Equal(TutorialController.Mode.Play, mResource.User.tutorialMode);
 		Close();
 	}
