@@ -134,12 +134,16 @@ namespace UnityEngine
 		/// followed by the names of its fields that hold an asset (a blank one of the field's type, e.g. a font's dynamic font).</summary>
 		internal static GameObject Prefab(string name, string classes)
 		{
+			// A line "/name" is a child object of that name (a particle's parts, which the code finds by name).
+			string[] children = classes.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("/")).Select(l => l.Substring(1)).ToArray();
+			classes = string.Join("\n", classes.Split('\n').Where(l => !l.Trim().StartsWith("/")));
 			GameObject go = GameObject.CreateAsset(name);
 			foreach (string[] l in classes.Split('\n').Select(l => l.Split(new[] { ' ', '\r', '\t' }, StringSplitOptions.RemoveEmptyEntries)).Where(l => l.Length > 0)) {
 				Component c = go.CreateComponent(Lifecycle.FindType(l[0], typeof(Component)));
 				foreach (FieldInfo f in l.Skip(1).Select(n => c.GetType().GetField(n, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))) f.SetValue(c, Placeholder(name, f.FieldType));
 			}
 			go.WakeTree();
+			foreach (string child in children) GameObject.CreateAsset(child).transform.parent = go.transform;
 			return go;
 		}
 
