@@ -10,6 +10,7 @@ using System.Linq;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
+using KiiCorp.Cloud.Storage;
 using KiiCorp.Cloud.Unity;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
@@ -194,7 +195,30 @@ public static class Start
 	static void Frame()
 	{
 		EngineLoop.Frame();
+		Rivals();
 		Thread.Sleep(FrameTime);
+	}
+
+	/// <summary>The Kii store the rivals stand in.</summary>
+	static string rivalsIn;
+
+	/// <summary>The game server's tutorial rivals, as its operators put them: each player of Setting.InitUserData.TutorialUserList
+	/// (a row of the DummyUser table) in the user meta and on every song's user list, where the VS page and the battle look them
+	/// up. Written through the Kii stand-in once the game has its tables and a user is logged in, where the store lacks them.</summary>
+	static void Rivals()
+	{
+		if (rivalsIn == Environment.GetEnvironmentVariable("KII_DATA") || KiiUser.CurrentUser == null || Setting.Music.Data.Count == 0) return;
+		string[] ids = Setting.InitUserData.TutorialUserList.Values.SelectMany(l => l).Distinct().Where(Setting.DummyUser.Data.ContainsKey).ToArray();
+		if (ids.Length == 0) return;
+		rivalsIn = Environment.GetEnvironmentVariable("KII_DATA");
+		foreach (string bucket in Setting.Music.Data.Keys.Select(m => m + Setting.Bucket.App.UserList).Append(Setting.Bucket.App.UserMeta))
+			foreach (string id in ids) {
+				if (Kii.Bucket(bucket).Query(new KiiQuery(KiiClause.Equals("ID", id))).Count > 0) continue;
+				KiiWrapperObject rival = Setting.DummyUser.Data[id].get(1);
+				KiiObject record = Kii.Bucket(bucket).NewKiiObject();
+				foreach (string key in rival.Keys) record[key] = rival[key];
+				record.Save();
+			}
 	}
 
 	static void Run(int frames)
