@@ -145,7 +145,7 @@ public class CharactorIcon : ItemModule {
 		root.target       = target;
 		root.functionName = functionName;
 	//メインゲーム中はIconプールの使用を不可にする
-		if( mResource.Mode.mode == ModeData.Mode.Game )
+		if( mResource.Mode.inGame )
 			root.isUsePool    = false;
 		root.setFrame( );
 		return root;

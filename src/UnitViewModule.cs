@@ -585,7 +585,7 @@ public class UnitViewModule : mObject {
 	/// iterated.
 	/// </summary>
 	public void setShow(){
-		if(mode != Mode.List && equipItem == null) return;
+		if(mode != Mode.List) return;
 		if(mode == Mode.List && equipBox == null) return;
 
 		foreach(CharaBoxModule box in equipBox){
