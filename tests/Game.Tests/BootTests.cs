@@ -112,8 +112,8 @@ public class BootTests
 		Close();
 	}
 
-	/// <summary>The new user skips the tutorial: the main page, the guide at the VS battle; the page takes taps: the mode
-	/// list opens the VS songs, where the guide moves on to Play (the footer stays locked until the tutorial ends).</summary>
+	/// <summary>The new user skips the tutorial: the main page, the guide at the VS battle; the guided VS battle against the
+	/// practice rival ends the tutorial (the footer is locked until then), and the footer takes taps: UnitPage opens.</summary>
 	[Fact]
 	public void ANewUserNamesTheAccountSkipsTheTutorialAndReachesTheMainPage()
 	{
@@ -121,13 +121,12 @@ public class BootTests
 		Launch();
 		NewUser();
 
-		Assert.NotNull(UnityEngine.Object.FindObjectOfType<FooterModule>());
+		Assert.IsType<PlayMD>(Pages().nowPage);
 		Assert.Contains("\"Taro\"", Start.Screen());
 		Assert.Equal(2, Users()); // the shared guest account and Taro
-		Assert.Equal(TutorialController.Mode.VSPlay, mResource.User.tutorialMode);
-		Do("tap VSMode");
-		Assert.True(Until(() => Pages().nowPage is PlayVSMusicSelectMD && mResource.Status.chk(Setting.Flag.Control.Enable) && !mResource.Loading.isShow), "no VS songs");
-		Assert.Equal(TutorialController.Mode.Play, mResource.User.tutorialMode);
+		Assert.Equal(TutorialController.Mode.Ver100, mResource.User.tutorialMode);
+		Do("tap UnitPage");
+		Assert.True(Until(() => Pages().nowPage is StatusMD), "no unit page");
 		Close();
 	}
 
