@@ -26,16 +26,16 @@ public class BootJobsTests
 	}
 
 	/// <summary>The main page, ready for touches: what it opens first (the news, then the event list) is closed, each
-	/// window once it has been on the screen for half a second.</summary>
+	/// window once it has been on the screen for half a second, again each half second while it stays.</summary>
 	static void Home()
 	{
 		GameObject seen = null;
 		int frames = 0;
 		Until(() => {
-			GameObject close = mResource.Status.chk(Setting.Flag.View.Window) ? Start.Find("CLOSE") : null;
+			GameObject close = Start.Find("CLOSE");
 			frames = close != null && close == seen ? frames + 1 : 0;
 			seen = close;
-			if (frames == 30) UICamera.Click(close);
+			if (frames > 0 && frames % 30 == 0) UICamera.Click(close);
 			return On<PlayMD>() && mResource.Status.chk(Setting.Flag.Control.EnablePush) && !mResource.Status.chk(Setting.Flag.View.Window);
 		}, "no main page");
 	}
