@@ -38,6 +38,7 @@ public class WindowsTests
 	{
 		NewUser();
 		mResource.User.prizm_free = 3;
+		mResource.User.stamina = mResource.User.maxStamina; // the tutorial's battle spent some
 		mResource.User.Update();
 		Tap("ShopPage");
 		Shown<ShopMD>();
