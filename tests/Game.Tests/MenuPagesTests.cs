@@ -347,9 +347,11 @@ public class MenuPagesTests
 	public void ASongsRankingListsItsPlayersHighestRatingFirst()
 	{
 		NewUser();
-		Player("RIVAL1", "Rival1", "M0000002", 200);
-		Player("RIVAL2", "Rival2", "M0000002", 300);
-		mResource.Mode.set("MusicID", "M0000002");
+		// a song but the tutorial battle's (its result keeps that song's ranking on the device)
+		string song = Setting.Music.Data.Keys.First(m => m != mResource.Game.music.ID && m != Setting.InitUserData.TutorialMusicID);
+		Player("RIVAL1", "Rival1", song, 200);
+		Player("RIVAL2", "Rival2", song, 300);
+		mResource.Mode.set("MusicID", song);
 		Pages().loadModule(ModeData.Mode.Other_Music);
 		Shown<OtherMusicMD>();
 		Tap("Ranking");
