@@ -217,6 +217,8 @@ public static class Start
 				KiiWrapperObject rival = Setting.DummyUser.Data[id].get(1);
 				KiiObject record = Kii.Bucket(bucket).NewKiiObject();
 				foreach (string key in rival.Keys) record[key] = rival[key];
+				// every player's battle against them writes their record
+				record.Acl(ObjectAction.WRITE_EXISTING_OBJECT).Subject(KiiAnyAuthenticatedUser.Get()).Save(ACLOperation.GRANT);
 				record.Save();
 			}
 	}

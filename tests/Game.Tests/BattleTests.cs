@@ -25,9 +25,9 @@ public class BattleTests
 	static void Practice(bool autoPlay)
 	{
 		BootTests.Install();
-		Environment.SetEnvironmentVariable("GAME_AUTOPLAY", autoPlay ? "1" : null);
 		BootTests.Launch();
-		BootTests.NewUser();
+		BootTests.NewUser(); // its tutorial battle left untouched
+		UnityEngine.Object.FindObjectOfType<SceneController>().isAutoPlay = autoPlay; // as GAME_AUTOPLAY=1 sets it
 		Do(ToPractice);
 		Assert.True(Until(() => mResource.Game.isSet() && mResource.Game.state == GameData.GameState.PLAYING, 6000), "the game did not start");
 		Assert.Equal(GameData.GameMode.Practice, mResource.Game.mode);
