@@ -86,9 +86,10 @@ public class BootTests
 		foreach (string c in commands) if (!Start.Do(c)) Assert.Fail(c + "\n" + Start.Screen());
 	}
 
-	internal static void NewUser()
+	/// <summary>The new user of example/newuser.txt, to its end or to the line given (not run).</summary>
+	internal static void NewUser(string upTo = null)
 	{
-		Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")));
+		Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")).TakeWhile(l => l != upTo).ToArray());
 	}
 
 	static int Users()
@@ -111,17 +112,21 @@ public class BootTests
 		Close();
 	}
 
+	/// <summary>The new user skips the tutorial: the main page, the guide at the VS battle; the guided VS battle against the
+	/// practice rival ends the tutorial (the footer is locked until then), and the footer takes taps: UnitPage opens.</summary>
 	[Fact]
-	public void ANewUserNamesTheAccountAndReachesTheMainPage()
+	public void ANewUserNamesTheAccountSkipsTheTutorialAndReachesTheMainPage()
 	{
 		Install();
 		Launch();
 		NewUser();
 
-		Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayMD>());
-		Assert.NotNull(UnityEngine.Object.FindObjectOfType<FooterModule>());
+		Assert.IsType<PlayMD>(Pages().nowPage);
 		Assert.Contains("\"Taro\"", Start.Screen());
 		Assert.Equal(2, Users()); // the shared guest account and Taro
+		Assert.Equal(TutorialController.Mode.Ver100, mResource.User.tutorialMode);
+		Do("tap UnitPage");
+		Assert.True(Until(() => Pages().nowPage is StatusMD), "no unit page");
 		Close();
 	}
 
