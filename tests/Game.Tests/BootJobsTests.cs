@@ -25,15 +25,6 @@ public class BootJobsTests
 		for (; !done(); EngineLoop.Frame(), Thread.Sleep(1)) Assert.True(t.Elapsed.TotalMinutes < 1 && !EngineLoop.Quit, what);
 	}
 
-	/// <summary>The main page, ready for touches: what it opens first (the news, then the event list) is closed.</summary>
-	static void Home()
-	{
-		Until(() => {
-			if (mResource.Status.chk(Setting.Flag.View.Window) && Start.Find("CLOSE") != null) Start.Do("tap CLOSE");
-			return On<PlayMD>() && mResource.Status.chk(Setting.Flag.Control.EnablePush) && !mResource.Status.chk(Setting.Flag.View.Window);
-		}, "no main page");
-	}
-
 	static void Login()
 	{
 		BootTests.Do("wait TouchToStart", "wait 300", "tap TouchToStart", "wait HomePage");
@@ -96,7 +87,7 @@ public class BootJobsTests
 		int consecutive = Shown("PrizmPiece");
 		Assert.InRange(consecutive, 10, 20);
 		BootTests.Do("tap CLOSE");
-		Home();
+		BootTests.Home();
 		Assert.Equal(100, mResource.User.gold);
 		Assert.Equal(daily + consecutive, mResource.User.prizm_piece);
 		Assert.Equal(0, mResource.User.continueLogin);
@@ -140,7 +131,7 @@ public class BootJobsTests
 		BootTests.Install();
 		BootTests.Launch();
 		BootTests.NewUser();
-		Home();
+		BootTests.Home();
 		BootTests.Do("tap ShopPage", "tap MusicShop", "tap 9999_AR000001", "wait 9999_M0000002");
 		Until(() => On<ShopMusicSelectMD>(), "no song list");
 		BootTests.Close();
@@ -162,7 +153,7 @@ public class BootJobsTests
 		BootTests.Install();
 		BootTests.Launch();
 		BootTests.NewUser();
-		Home();
+		BootTests.Home();
 		BootTests.Do("tap OtherPage");
 		Until(() => On<OtherMD>(), "no Other page");
 		string stale = Path.Combine(mResource.Instance.DataPath, ".Cache", "stale");
@@ -185,7 +176,7 @@ public class BootJobsTests
 		BootTests.Install();
 		BootTests.Launch();
 		BootTests.NewUser();
-		Home();
+		BootTests.Home();
 		BootTests.Do("back");
 		Until(() => EngineLoop.Quit, "the app did not end");
 		BootTests.Close();
@@ -215,7 +206,7 @@ public class BootJobsTests
 		BootTests.Install();
 		BootTests.Launch();
 		BootTests.NewUser();
-		Home();
+		BootTests.Home();
 		BootTests.Do("tap MuteButton/Frame02", "wait CaptureShare");
 		Until(() => Start.Find("LoadingIcon") == null, "the picture did not load");
 		StringWriter log = new StringWriter();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -86,10 +87,57 @@ public class BootTests
 		foreach (string c in commands) if (!Start.Do(c)) Assert.Fail(c + "\n" + Start.Screen());
 	}
 
-	/// <summary>The new user of example/newuser.txt, to its end or to the line given (not run).</summary>
+	/// <summary>The new user of example/newuser.txt, to its end (see Made) or to the line given (not run).</summary>
 	internal static void NewUser(string upTo = null)
 	{
-		Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")).TakeWhile(l => l != upTo).ToArray());
+		if (upTo != null) Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")).TakeWhile(l => l != upTo).ToArray());
+		else Made("Taro", true, () => Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt"))));
+	}
+
+	/// <summary>The device (with its own Kii store under it) that a new user's commands left, by the user's name, closed.</summary>
+	static readonly Dictionary<string, string> made = new Dictionary<string, string>();
+
+	/// <summary>A new user of the name given, to the main page, by the commands of newUser (example/newuser.txt). On a fresh
+	/// store of its own (KII_DATA under GAME_DATA) the first user of a name is kept once the app is closed, and a later one is
+	/// a copy of it (GAME_DATA and KII_DATA then name the copy) started again, as a user does (the saved token logs in and the
+	/// main page opens): each test needs a user, and the tutorial's battle is played once a run.</summary>
+	internal static void Made(string name, bool fresh, Action newUser)
+	{
+		string data = Environment.GetEnvironmentVariable("GAME_DATA");
+		if (!fresh || Environment.GetEnvironmentVariable("KII_DATA") != Path.Combine(data, "kii")) { newUser(); return; }
+		name += Environment.GetEnvironmentVariable("GAME_AUTOPLAY"); // its tutorial battle played by itself or not
+		if (made.TryGetValue(name, out string copy)) {
+			Close();
+			Copy(copy, data += "+"); // a device and store the Kii stand-in has not read yet
+			Environment.SetEnvironmentVariable("GAME_DATA", data);
+			Environment.SetEnvironmentVariable("KII_DATA", Path.Combine(data, "kii"));
+		} else {
+			newUser();
+			Close();
+			Copy(data, made[name] = Path.Combine(Path.GetTempPath(), "made-" + Guid.NewGuid().ToString("N")));
+		}
+		Launch();
+		Do("wait TouchToStart", "wait 300", "tap TouchToStart");
+		Home();
+	}
+
+	/// <summary>The main page, ready for touches: what it opens first (the news, then the event list) is closed.</summary>
+	internal static void Home()
+	{
+		Assert.True(Until(() => {
+			if (mResource.Status.chk(Setting.Flag.View.Window) && Start.Find("CLOSE") != null) Start.Do("tap CLOSE");
+			return Pages() != null && Pages().nowPage is PlayMD && mResource.Status.chk(Setting.Flag.Control.Enable)
+				&& mResource.Status.chk(Setting.Flag.Control.EnablePush) && !mResource.Status.chk(Setting.Flag.View.Window);
+		}, 60000), "no main page\n" + Start.Screen());
+	}
+
+	static void Copy(string from, string to)
+	{
+		foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) {
+			string copy = Path.Combine(to, Path.GetRelativePath(from, f));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(f, copy, true);
+		}
 	}
 
 	static int Users()
@@ -119,7 +167,7 @@ public class BootTests
 	{
 		Install();
 		Launch();
-		NewUser();
+		Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")));
 
 		Assert.IsType<PlayMD>(Pages().nowPage);
 		Assert.Contains("\"Taro\"", Start.Screen());

@@ -41,8 +41,12 @@ public class MenuPagesTests
 		string device = Path.Combine(Path.GetTempPath(), "pages-" + Guid.NewGuid().ToString("N"));
 		if (!sameServer) server = Path.Combine(device, "kii");
 		Device(device);
-		foreach (string c in File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")))
-			Assert.True(Start.Do(c == "type Taro" ? "type " + name : c), c + "; windows " + Windows());
+		BootTests.Made(name, !sameServer, () => {
+			foreach (string c in File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")))
+				Assert.True(Start.Do(c == "type Taro" ? "type " + name : c), c + "; windows " + Windows());
+		});
+		device = Environment.GetEnvironmentVariable("GAME_DATA");
+		server = Environment.GetEnvironmentVariable("KII_DATA");
 		Played();
 		return device;
 	}
@@ -579,6 +583,7 @@ public class MenuPagesTests
 		Shown<PlayMD>();
 
 		Relaunch(device);
+		BootTests.Home();
 		Assert.Equal(hana, mResource.User.chara.equipment.Single(e => e.isSupport).parentID);
 		Assert.Contains(":" + hana + ":", mResource.User.meta.GetString("Equipment" + (mResource.User.useChara + 1)));
 	}

@@ -27,7 +27,7 @@ public class PlayPagesTests
 		if (kii != null) System.Environment.SetEnvironmentVariable("KII_DATA", kii);
 		System.Environment.SetEnvironmentVariable("GAME_AUTOPLAY", autoPlay ? "1" : null);
 		BootTests.Launch();
-		BootTests.Do(File.ReadAllLines(Path.Combine(BootTests.Root(), "example", "newuser.txt")).Select(c => c == "type Taro" ? "type " + name : c).ToArray());
+		BootTests.Made(name, kii == null, () => BootTests.Do(File.ReadAllLines(Path.Combine(BootTests.Root(), "example", "newuser.txt")).Select(c => c == "type Taro" ? "type " + name : c).ToArray()));
 		Shown<PlayMD>();
 	}
 
