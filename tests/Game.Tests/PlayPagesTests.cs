@@ -143,7 +143,7 @@ public class PlayPagesTests
 	/// Job 10: a VS battle against stored player data, chosen through the start: the Play page's event list offers the
 	/// event rival's VS, the song is taken from its folder, the rival (a player who has played that song) tapped in the
 	/// user list, then the unit, the support and the level lead to the confirmation, which builds the battle's GameData.
-	/// Played by itself to its end (lost to the rival), the continue declined, the result's experience is in the store.
+	/// Played by itself to its end (lost to the rival), the continue declined, the result's experience and score are in the store.
 	/// </summary>
 	[Fact]
 	public void TheVSChainStartsABattleOnTheChosenSongAgainstTheChosenRival()
@@ -164,6 +164,10 @@ public class PlayPagesTests
 		KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save)
 			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None)[0];
 		Assert.True(meta.GetLong("Exp") > 0, "no experience saved");
+		string list = (string.IsNullOrEmpty(mResource.Game.battle.ratingID) ? music : mResource.Game.battle.ratingID) + Setting.Bucket.App.UserList;
+		KiiWrapperResult record = KiiWrapper.Bucket(list, KiiWrapper.SaveLevel.Save)
+			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Record", ModeData.SortMode.None);
+		Assert.True(record.Count == 1 && record[0].GetLong("Point") == (long)mResource.Game.battle.score && mResource.Game.battle.score > 0, "no score on " + list);
 		EngineLoop.Reset();
 	}
 
