@@ -204,7 +204,8 @@ public static class Start
 
 	/// <summary>The game server's tutorial rivals, as its operators put them: each player of Setting.InitUserData.TutorialUserList
 	/// (a row of the DummyUser table) in the user meta and on every song's user list, where the VS page and the battle look them
-	/// up. Written through the Kii stand-in once the game has its tables and a user is logged in, where the store lacks them.</summary>
+	/// up; and each song's play counters, which any player writes. Written through the Kii stand-in once the game has its tables
+	/// and a user is logged in, where the store lacks them.</summary>
 	static void Rivals()
 	{
 		if (rivalsIn == Environment.GetEnvironmentVariable("KII_DATA") || KiiUser.CurrentUser == null || Setting.Music.Data.Count == 0) return;
@@ -220,6 +221,15 @@ public static class Start
 				// every player's battle against them writes their record
 				record.Acl(ObjectAction.WRITE_EXISTING_OBJECT).Subject(KiiAnyAuthenticatedUser.Get()).Save(ACLOperation.GRANT);
 				record.Save();
+			}
+		// The songs' play counters, which every player's battle counts up (Setting.Bucket.SetInfomation).
+		foreach (string bucket in new[] { Setting.Bucket.App.MusicPlayInfo, Setting.Bucket.App.MusicSPPlayInfo })
+			foreach (string music in Setting.Music.Data.Keys) {
+				if (Kii.Bucket(bucket).Query(new KiiQuery(KiiClause.Equals("ID", music))).Count > 0) continue;
+				KiiObject counter = Kii.Bucket(bucket).NewKiiObject();
+				counter["ID"] = music;
+				counter.Acl(ObjectAction.WRITE_EXISTING_OBJECT).Subject(KiiAnyAuthenticatedUser.Get()).Save(ACLOperation.GRANT);
+				counter.Save();
 			}
 	}
 

@@ -105,7 +105,6 @@ public class BootTests
 	{
 		string data = Environment.GetEnvironmentVariable("GAME_DATA");
 		if (!fresh || Environment.GetEnvironmentVariable("KII_DATA") != Path.Combine(data, "kii")) { newUser(); return; }
-		name += Environment.GetEnvironmentVariable("GAME_AUTOPLAY"); // its tutorial battle played by itself or not
 		if (made.TryGetValue(name, out string copy)) {
 			Close();
 			Copy(copy, data += "+"); // a device and store the Kii stand-in has not read yet

@@ -25,10 +25,10 @@ public class PlayPagesTests
 	{
 		BootTests.Install();
 		if (kii != null) System.Environment.SetEnvironmentVariable("KII_DATA", kii);
-		System.Environment.SetEnvironmentVariable("GAME_AUTOPLAY", autoPlay ? "1" : null);
 		BootTests.Launch();
 		BootTests.Made(name, kii == null, () => BootTests.Do(File.ReadAllLines(Path.Combine(BootTests.Root(), "example", "newuser.txt")).Select(c => c == "type Taro" ? "type " + name : c).ToArray()));
 		Shown<PlayMD>();
+		Object.FindObjectOfType<SceneController>().isAutoPlay = autoPlay; // as GAME_AUTOPLAY=1 sets it, after the tutorial's battle
 	}
 
 	// A second device on the server of the player OtherPlayer made, on the Colosseum menu's entry of that label,
