@@ -20,7 +20,7 @@ public class FrameworkTests
 
 	/// <summary>
 	/// The page history: a value the Play page holds is what the next page (the practice song list, which keeps
-	/// the history; a top page such as Other drops it) gets from Mode.get, and Back gives the Play page its own data again.
+	/// the history; a top page such as Other drops it) gets from Mode.get, and the back key gives the Play page its own data again.
 	/// </summary>
 	[Fact]
 	public void TheNextPageGetsThePageDataAndBackGivesItBack()
@@ -30,13 +30,13 @@ public class FrameworkTests
 		Assert.False(string.IsNullOrEmpty(mResource.User.ID));
 
 		mResource.Mode.set("ListSeekCount", 3);
-		Pages().loadModule(ModeData.Mode.Play_Practice_MusicSelect);
+		Do("wait 60", "tap PracticeMode", "tap PracticeMode"); // the side entry steps the list, the middle one opens
 		Assert.True(Until(() => Pages().nowPage is PlayPracticeMusicSelectMD && mResource.Status.chk(Setting.Flag.Control.Enable), 12000), "no song list");
 		Assert.Equal(ModeData.Mode.Play_Practice_MusicSelect, mResource.Mode.mode);
 		Assert.Equal(3, mResource.Mode.get<int>("ListSeekCount"));
 		Assert.Equal(0, mResource.Mode.now<int>("ListSeekCount"));
 
-		Pages().backModule();
+		Do("back");
 		Assert.True(Until(() => Pages().nowPage is PlayMD && mResource.Status.chk(Setting.Flag.Control.Enable), 12000), "Back did not reopen the Play page");
 		Assert.Equal(ModeData.Mode.Play, mResource.Mode.mode);
 		Assert.Equal(3, mResource.Mode.now<int>("ListSeekCount"));
