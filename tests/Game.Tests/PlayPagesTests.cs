@@ -143,7 +143,7 @@ public class PlayPagesTests
 	/// Job 10: a VS battle against stored player data, chosen through the start: the Play page's event list offers the
 	/// event rival's VS, the song is taken from its folder, the rival (a player who has played that song) tapped in the
 	/// user list, then the unit, the support and the level lead to the confirmation, which builds the battle's GameData.
-	/// Played by itself to its end (lost to the rival), the continue declined, the result's experience and score are in the store.
+	/// Played by itself to its end (a loss's continue declined), the result's experience and score are in the store.
 	/// </summary>
 	[Fact]
 	public void TheVSChainStartsABattleOnTheChosenSongAgainstTheChosenRival()
@@ -159,7 +159,10 @@ public class PlayPagesTests
 		Assert.Equal(music, mResource.Game.music.ID);
 		Assert.Equal(GameData.GameLevel.Simple, mResource.Game.gameLevel);
 		Assert.Equal(rival, mResource.Game.enemy.ID);
-		Do("wait TouchControl", "wait 1500", "tap NO");
+		Do("wait TouchControl", "wait 1500");
+		// lost, the continue is offered and declined; won, the rewards' windows come, their chain having started the save
+		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 6000), "no end of the battle; " + Where());
+		if (Start.Find("NO") != null) Do("tap NO");
 		Assert.True(Until(() => mResource.Game.isUpdate, 3000), "the result was not saved; " + Where());
 		KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save)
 			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None)[0];
