@@ -212,25 +212,23 @@ public static class Start
 		string[] ids = Setting.InitUserData.TutorialUserList.Values.SelectMany(l => l).Distinct().Where(Setting.DummyUser.Data.ContainsKey).ToArray();
 		if (ids.Length == 0) return;
 		rivalsIn = Environment.GetEnvironmentVariable("KII_DATA");
+		// every player's battle against them writes their record
 		foreach (string bucket in Setting.Music.Data.Keys.Select(m => m + Setting.Bucket.App.UserList).Append(Setting.Bucket.App.UserMeta))
-			foreach (string id in ids) {
-				if (Kii.Bucket(bucket).Query(new KiiQuery(KiiClause.Equals("ID", id))).Count > 0) continue;
-				KiiWrapperObject rival = Setting.DummyUser.Data[id].get(1);
-				KiiObject record = Kii.Bucket(bucket).NewKiiObject();
-				foreach (string key in rival.Keys) record[key] = rival[key];
-				// every player's battle against them writes their record
-				record.Acl(ObjectAction.WRITE_EXISTING_OBJECT).Subject(KiiAnyAuthenticatedUser.Get()).Save(ACLOperation.GRANT);
-				record.Save();
-			}
+			foreach (string id in ids) Keep(bucket, id, Setting.DummyUser.Data[id].get(1));
 		// The songs' play counters, which every player's battle counts up (Setting.Bucket.SetInfomation).
 		foreach (string bucket in new[] { Setting.Bucket.App.MusicPlayInfo, Setting.Bucket.App.MusicSPPlayInfo })
-			foreach (string music in Setting.Music.Data.Keys) {
-				if (Kii.Bucket(bucket).Query(new KiiQuery(KiiClause.Equals("ID", music))).Count > 0) continue;
-				KiiObject counter = Kii.Bucket(bucket).NewKiiObject();
-				counter["ID"] = music;
-				counter.Acl(ObjectAction.WRITE_EXISTING_OBJECT).Subject(KiiAnyAuthenticatedUser.Get()).Save(ACLOperation.GRANT);
-				counter.Save();
-			}
+			foreach (string music in Setting.Music.Data.Keys) Keep(bucket, music, null);
+	}
+
+	/// <summary>An object of the ID given in the bucket, with the fields given, that every player may write; none when one is there.</summary>
+	static void Keep(string bucket, string id, KiiWrapperObject fields)
+	{
+		if (Kii.Bucket(bucket).Query(new KiiQuery(KiiClause.Equals("ID", id))).Count > 0) return;
+		KiiObject record = Kii.Bucket(bucket).NewKiiObject();
+		if (fields != null) foreach (string key in fields.Keys) record[key] = fields[key];
+		record["ID"] = id;
+		record.Acl(ObjectAction.WRITE_EXISTING_OBJECT).Subject(KiiAnyAuthenticatedUser.Get()).Save(ACLOperation.GRANT);
+		record.Save();
 	}
 
 	static void Run(int frames)

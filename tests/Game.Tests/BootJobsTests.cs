@@ -35,11 +35,7 @@ public class BootJobsTests
 	static void Server(Action<string> edit)
 	{
 		string from = Environment.GetEnvironmentVariable("KII_DATA"), to = from + "+";
-		foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) {
-			string copy = Path.Combine(to, Path.GetRelativePath(from, f));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(f, copy, true);
-		}
+		BootTests.Copy(from, to);
 		edit(to);
 		Environment.SetEnvironmentVariable("KII_DATA", to);
 	}

@@ -130,7 +130,7 @@ public class BootTests
 		}, 60000), "no main page\n" + Start.Screen());
 	}
 
-	static void Copy(string from, string to)
+	internal static void Copy(string from, string to)
 	{
 		foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) {
 			string copy = Path.Combine(to, Path.GetRelativePath(from, f));
