@@ -254,6 +254,7 @@ public static class Start
 			if (now == null || now != go) there.Restart();
 			seen = now != null && now == go && over.Equals(at) ? seen + 1 : 0;
 			if (seen == 0) shown.Restart();
+			else Thread.Sleep(Math.Max(0, 16 - FrameTime)); // the look runs at the screen's pace, 60 frames a second, as the game's clock does
 			go = now;
 			at = over;
 		}
