@@ -90,8 +90,14 @@ public class BootTests
 	/// <summary>The new user of example/newuser.txt, to its end (see Made) or to the line given (not run).</summary>
 	internal static void NewUser(string upTo = null)
 	{
-		if (upTo != null) Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")).TakeWhile(l => l != upTo).ToArray());
-		else Made("Taro", true, () => Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt"))));
+		if (upTo != null) Do(NewUserCommands().TakeWhile(l => l != upTo).ToArray());
+		else Made("Taro", true, () => Do(NewUserCommands()));
+	}
+
+	/// <summary>The commands of example/newuser.txt, the user named as given.</summary>
+	internal static string[] NewUserCommands(string name = "Taro")
+	{
+		return File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")).Select(c => c == "type Taro" ? "type " + name : c).ToArray();
 	}
 
 	/// <summary>The device (with its own Kii store under it) that a new user's commands left, by the user's name, closed.</summary>
@@ -166,7 +172,7 @@ public class BootTests
 	{
 		Install();
 		Launch();
-		Do(File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")));
+		Do(NewUserCommands());
 
 		Assert.IsType<PlayMD>(Pages().nowPage);
 		Assert.Contains("\"Taro\"", Start.Screen());

@@ -42,8 +42,8 @@ public class MenuPagesTests
 		if (!sameServer) server = Path.Combine(device, "kii");
 		Device(device);
 		BootTests.Made(name, !sameServer, () => {
-			foreach (string c in File.ReadAllLines(Path.Combine(Root(), "example", "newuser.txt")))
-				Assert.True(Start.Do(c == "type Taro" ? "type " + name : c), c + "; windows " + Windows());
+			foreach (string c in BootTests.NewUserCommands(name))
+				Assert.True(Start.Do(c), c + "; windows " + Windows());
 		});
 		device = Environment.GetEnvironmentVariable("GAME_DATA");
 		server = Environment.GetEnvironmentVariable("KII_DATA");

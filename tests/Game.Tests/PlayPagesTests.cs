@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -26,7 +25,7 @@ public class PlayPagesTests
 		BootTests.Install();
 		if (kii != null) System.Environment.SetEnvironmentVariable("KII_DATA", kii);
 		BootTests.Launch();
-		BootTests.Made(name, kii == null, () => BootTests.Do(File.ReadAllLines(Path.Combine(BootTests.Root(), "example", "newuser.txt")).Select(c => c == "type Taro" ? "type " + name : c).ToArray()));
+		BootTests.Made(name, kii == null, () => BootTests.Do(BootTests.NewUserCommands(name)));
 		Shown<PlayMD>();
 		Object.FindObjectOfType<SceneController>().isAutoPlay = autoPlay; // as GAME_AUTOPLAY=1 sets it, after the tutorial's battle
 	}
