@@ -341,12 +341,15 @@ public class mTaskManager : MonoBehaviour
 				while (num < TaskLoopCount) {
 					subSeq [id] = subTasks [id].size - 1;
 					while (subSeq [id] >= 0) {
-						if (subTasks [id] [subSeq [id]] == null) {
-							lock (this) subTasks [id].RemoveAt (subSeq [id]);
-						} else if (!subTasks [id] [subSeq [id]].MoveNext ()) {
-							lock (this) subTasks [id].RemoveAt (subSeq [id]);
-						} else if (subTasks [id] [subSeq [id]].Current != null) {
-							lock (this) subTasks [id].RemoveAt (subSeq [id]);
+						// clearTasks (a page change) may empty the list while a task steps and the next page's
+						// loads take its place, so the task that ended is removed by itself, not by its index.
+						IEnumerator task = subTasks [id] [subSeq [id]];
+						if (task == null) {
+							lock (this) subTasks [id].Remove (task);
+						} else if (!task.MoveNext ()) {
+							lock (this) subTasks [id].Remove (task);
+						} else if (task.Current != null) {
+							lock (this) subTasks [id].Remove (task);
 						} else {
 						}
 						subSeq [id] -= 1;

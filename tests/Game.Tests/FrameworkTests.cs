@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 using static BootTests;
@@ -59,6 +60,31 @@ public class FrameworkTests
 		IEnumerator Ended() { ended++; yield break; }
 		IEnumerator Load() { tasks.main = Ended(); yield break; }
 		Assert.True(Until(() => { for (int i = 0; i < 20 && given < 4000; i++, given++) tasks.load = Load(); return ended == 4000; }), ended + " of 4000 ran");
+		Close();
+	}
+
+	/// <summary>
+	/// A page change (clearTasks) while a runner steps the old page's load, and the new page's loads handed over, one
+	/// on each runner, before that step ends: the old load's end takes none of the new ones with it.
+	/// </summary>
+	[Fact]
+	public void TheNextPagesLoadsRunWhenTheOldPagesLoadEndsAfterThePageChange()
+	{
+		Install();
+		End();
+		mTaskManager tasks = new GameObject("mTaskManager").AddComponent<mTaskManager>();
+		Started();
+		var stepping = new ManualResetEventSlim();
+		var changed = new ManualResetEventSlim();
+		int ran = 0;
+		IEnumerator Old() { stepping.Set(); changed.Wait(); yield break; }
+		IEnumerator Next() { Interlocked.Increment(ref ran); yield break; }
+		tasks.load = Old();
+		Assert.True(stepping.Wait(5000), "the old load never stepped");
+		tasks.clearTasks();
+		for (int i = 0; i < 4; i++) tasks.load = Next();
+		changed.Set();
+		Assert.True(Until(() => ran == 4), ran + " of 4 ran");
 		Close();
 	}
 }
