@@ -157,12 +157,12 @@ public class MenuPagesTests
 		Assert.True(Start.Do("type " + text), "type " + text);
 	}
 
-	/// <summary>The item code typed from its first box on: typing on past a full box goes on in the next, as the boxes
-	/// move the focus. The three boxes carry no name, so a tap names only the last: the first is pressed directly.</summary>
+	/// <summary>The item code CODE-AAAA-0001 typed as a user of the start can: the three boxes carry no name, so a tap
+	/// reaches the last; a full box moves the focus on, from the last to the first.</summary>
 	static void TypeCode()
 	{
-		Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<UIInput>().First().gameObject), "no input");
-		Assert.True(Start.Do("type CODEAAAA0001"));
+		Tap("UIInput");
+		foreach (string part in new[] { "0001", "CODE", "AAAA" }) Assert.True(Start.Do("type " + part), "type " + part);
 	}
 
 	/// <summary>
