@@ -161,8 +161,7 @@ public class MenuPagesTests
 	/// reaches the last; a full box moves the focus on, from the last to the first.</summary>
 	static void TypeCode()
 	{
-		Tap("UIInput");
-		foreach (string part in new[] { "0001", "CODE", "AAAA" }) Assert.True(Start.Do("type " + part), "type " + part);
+		Type("0001CODEAAAA");
 	}
 
 	/// <summary>
