@@ -174,14 +174,23 @@ namespace UnityEngine
 			foreach (Transform c in mTransform.mChildren) c.gameObject.Collect(into);
 		}
 
+		/// <summary>OnDestroy for this object's scripts, then for its children as they are then: one that an OnDestroy
+		/// moved out of the tree (back to a pool) is not reached and stays.</summary>
+		void RemoveTree(List<GameObject> into)
+		{
+			into.Add(this);
+			foreach (Component c in mComponents.ToArray()) Lifecycle.OnRemoved(c);
+			foreach (Transform c in mTransform.mChildren.ToArray())
+				if (c.mParent == mTransform) c.gameObject.RemoveTree(into);
+		}
+
 		internal override void DestroyNow()
 		{
 			if (mDestroyed) return;
+			// as the engine: the tree goes inactive first (OnDisable), then OnDestroy runs from this object down
+			SetActive(false);
 			var all = new List<GameObject>();
-			Collect(all);
-			// OnDisable then OnDestroy for every script of the tree, children first
-			for (int i = all.Count - 1; i >= 0; i--)
-				foreach (Component c in all[i].mComponents.ToArray()) Lifecycle.OnRemoved(c);
+			RemoveTree(all);
 			if (mTransform.mParent != null) mTransform.mParent.mChildren.Remove(mTransform);
 			mTransform.mParent = null;
 			foreach (GameObject g in all) {

@@ -564,7 +564,8 @@ public class MenuPagesTests
 	/// <summary>
 	/// Job 22: the unit's support. Once a member has been exchanged (the tutorial's gate), UnitEdit's empty support slot
 	/// opens the support list; another user picked and exchanged for the unit's placeholder becomes its support, saved
-	/// to the server and there after a restart.
+	/// to the server and there after a restart. The rebuilt page goes on: a page change and back, another member exchanged
+	/// (the icons' pooled parts, given back as the old page goes, are handed out again).
 	/// </summary>
 	[Fact]
 	public void ASupportPickedForTheUnitIsKeptAfterARestart()
@@ -578,6 +579,7 @@ public class MenuPagesTests
 		Tap("Hana");
 		Answer("ExchangeAfter", "Exchange");
 		Shown<StatusUnitEditMD>();
+		Exchanged();
 		Tap("HomePage");
 		Shown<PlayMD>();
 
