@@ -4,6 +4,7 @@
 //
 // Stand-in only (not in NGUI), for the start program or a test, since there is no screen to touch:
 //   UICamera.Press(go[, screenPos])  presses go: it becomes hovered and selected and gets OnPress(true).
+//   UICamera.Drag(screenPos)         moves the pressing finger there: the pressed object gets OnDrag(delta).
 //   UICamera.Release()               releases the pressed object: OnPress(false), then OnClick.
 //   UICamera.Click(go[, screenPos])  Press then Release.
 //   UICamera.Type(text)              types text, one character at a time, into the selected UIInput.
@@ -84,6 +85,19 @@ public class UICamera : MonoBehaviour
 		Notify(target, "OnPress", true);
 		currentTouch = null;
 		return true;
+	}
+
+	/// <summary>Stand-in only: moves the pressing finger to the screen position; the pressed object gets OnDrag with
+	/// the move in pixels (see the file header).</summary>
+	public static void Drag(Vector2 screenPos)
+	{
+		GameObject go = mTouch.pressed;
+		if (go == null) return;
+		Vector2 delta = screenPos - mTouch.pos;
+		lastTouchPosition = mTouch.pos = screenPos;
+		currentTouch = mTouch;
+		Notify(go, "OnDrag", delta);
+		currentTouch = null;
 	}
 
 	/// <summary>Stand-in only: releases the pressed object, which then gets OnClick (see the file header).</summary>
