@@ -1,7 +1,8 @@
 // The start (not part of the game): does the engine's part for the first scene, as Unity does when it loads it, and no more.
 // It builds what the content server would hold from the repo's own files, creates the objects the scene holds and the code
 // finds, adds SceneController last (its Awake is the game's first line), then runs the engine stand-in's loop and reads the
-// user's commands (README, "Start"): tap <name or path>, hold <name or path>, back, type <text>, wait <frames or name>, screen.
+// user's commands (README, "Start"): tap <name or path>, hold <name or path>, drag <name or path> <fraction>, back, type <text>,
+// wait <frames or name>, screen.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -294,8 +295,26 @@ public static class Start
 				UICamera.Release();
 				Run(AfterTap);
 				return true;
+			case "drag":
+				// the finger lands as a tap does, slides along what it hits (its box) to that fraction of its width, and lifts
+				int cut = arg.LastIndexOf(' ');
+				float along = 0f;
+				GameObject on = null, held = cut > 0 && float.TryParse(arg.Substring(cut + 1), System.Globalization.NumberStyles.Float,
+					System.Globalization.CultureInfo.InvariantCulture, out along) ? Await(arg.Substring(0, cut), out on) : null;
+				BoxCollider box = held != null ? held.GetComponent<BoxCollider>() : null;
+				Vector2 from = box != null ? Over(on) : Vector2.zero;
+				if (box == null || !UICamera.Press(held, from)) { Console.WriteLine("nothing to drag: " + arg); return false; }
+				Vector2 to = Over(held.transform.TransformPoint(new Vector3(box.center.x + (along - 0.5f) * box.size.x, box.center.y, 0f)));
+				for (int i = 1; i <= 10; i++) {
+					UICamera.Drag(new Vector2(from.x + (to.x - from.x) * i / 10f, from.y + (to.y - from.y) * i / 10f));
+					Frame();
+				}
+				Run(5);
+				UICamera.Release();
+				Run(AfterTap);
+				return true;
 			default:
-				Console.WriteLine("commands: tap <name or path>, hold <name or path>, back, type <text>, wait <frames or name>, screen");
+				Console.WriteLine("commands: tap <name or path>, hold <name or path>, drag <name or path> <fraction>, back, type <text>, wait <frames or name>, screen");
 				return false;
 		}
 	}
@@ -323,9 +342,11 @@ public static class Start
 
 	/// <summary>The screen point a finger on the object touches: the one that mLayout.input() (x * adjustX - DefaultWidth / 2,
 	/// y * adjustY - DefaultHeight / 2, design units from the centre) turns back into its position under the UI root.</summary>
-	static Vector2 Over(GameObject go)
+	static Vector2 Over(GameObject go) { return Over(go.transform.position); }
+	/// <summary>As Over, for a point in the world.</summary>
+	static Vector2 Over(Vector3 at)
 	{
-		Vector3 p = UnderRoot(go);
+		Vector3 p = UnityEngine.Object.FindObjectOfType<UIRoot>().transform.InverseTransformPoint(at);
 		return new Vector2((p.x + mLayout.DefaultWidth / 2) / mLayout.adjustX(), (p.y + mLayout.DefaultHeight / 2) / mLayout.adjustY());
 	}
 
