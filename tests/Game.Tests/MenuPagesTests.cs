@@ -446,6 +446,31 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
+	/// Job 37: the timing calibration. Other, OtherSettingPage, TimingAdjust: the calibration song's timing event opens
+	/// the TimingAdjust window; a finger dragging its slider changes the user's timing, which is kept on the device and
+	/// read at the next start, for the battles to come.
+	/// </summary>
+	[Fact]
+	public void TheTimingDraggedInTheCalibrationIsKeptAfterARestart()
+	{
+		string device = NewUser();
+		Tap("OtherPage");
+		Shown<OtherMD>();
+		Tap("OtherSettingPage");
+		Shown<OtherSettingMD>();
+		Tap("TimingAdjust");
+		Assert.True(Start.Do("wait TimingAdjustExplain"), "no TimingAdjust window; windows " + Windows());
+		Assert.True(Start.Do("drag UISlider 0.9"), Start.Screen());
+		Assert.Contains("\"310\"", Start.Screen());
+		Tap("Exit");
+		Shown<PlayMD>();
+
+		Relaunch(device);
+		BootTests.Home();
+		Assert.Equal(0.9f * 0.8f - mResource.Instance.AndroidSlideAdjustTime, mResource.Instance.UserAdjustTime, 3);
+	}
+
+	/// <summary>
 	/// Job 38: help. Other, OtherHelpPage: a topic of the Help table opens its page in the web view window, which
 	/// closes back onto the help list.
 	/// </summary>
