@@ -226,6 +226,9 @@ public static class Start
 		if (Kii.Bucket(bucket).Query(new KiiQuery(KiiClause.Equals("ID", id))).Count > 0) return;
 		KiiObject record = Kii.Bucket(bucket).NewKiiObject();
 		if (fields != null) foreach (string key in fields.Keys) record[key] = fields[key];
+		// In the user meta a rival's unit is also their first (Equipment1), as a player's is: the Colosseum's lists read that one
+		// (the famous player of the FamousPlayerData table is the tutorial's rival).
+		if (fields != null && bucket == Setting.Bucket.App.UserMeta) { record["Equipment1"] = fields["Equipment"]; record["EquipmentName1"] = fields["EquipmentName"]; }
 		record["ID"] = id;
 		record.Acl(ObjectAction.WRITE_EXISTING_OBJECT).Subject(KiiAnyAuthenticatedUser.Get()).Save(ACLOperation.GRANT);
 		record.Save();

@@ -89,7 +89,7 @@ public class DataTablesTests
 		Assert.Equal(Cell("ArtistData", "AR000001", 6), Setting.Artist.Data["AR000001"].text.nameData["English"]);
 		Assert.Equal(Cell("MusicData", "M0000002", 20), Setting.Music.Data["M0000002"].music.data);
 		Assert.Equal(long.Parse(Cell("EventTowerData", "BT9000001", 20)), Setting.BattleTower.Data["BT9000001"].battleTower.term);
-		Assert.Equal(int.Parse(Cell("FamousPlayerData", "FP0001", 5)), (int)Setting.FamousPlayer.Data["FP0001"].player.type);
+		Assert.Equal(int.Parse(Cell("FamousPlayerData", "VSPlay01", 5)), (int)Setting.FamousPlayer.Data["VSPlay01"].player.type);
 		Assert.Equal(Cell("MediaData", "MD000001", 19), Setting.Media.Data["MD000001"].media.musicID);
 		Assert.Equal(Cell("MediaEventData", "ME000001", 7), Setting.MediaEvent.Data["ME000001"].media.mediaID);
 		Assert.Equal(int.Parse(Cell("ColQuestData", "Q0000001", 12)), Setting.ColQuest.Data["Q0000001"].quest.count);

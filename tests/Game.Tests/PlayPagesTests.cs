@@ -86,17 +86,17 @@ public class PlayPagesTests
 	}
 
 	// From unit page T through the start: the song the roulette of a match drew is confirmed (OK) where there is one;
-	// the unit (a team not full is confirmed), Hana's support, SIMPLE, the start.
-	static void UnitSupportLevelStart<T>() where T : PageModule
+	// the unit (a team not full is confirmed), the support (Hana's unless named), SIMPLE, the start.
+	static void UnitSupportLevelStart<T>(string support = "Hana") where T : PageModule
 	{
 		if (Until(() => Windows() != "" || Pages().nowPage is T, 3000) && Windows() != "") Do("tap OK");
 		Do("tap UnitListModule");
 		if (Until(() => Windows() != "" || !(Pages().nowPage is T), 300) && Windows() != "") Do("tap YES");
-		Do("tap Hana", "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
+		Do("tap " + support, "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
 	}
 
 	// Another player, who played on a first device before this one: their user meta (where the supports
-	// come from), kept under more IDs too when asked (as more players, or as the table's famous players);
+	// come from), kept under more IDs too when asked (as more players);
 	// and, as the server keeps them, their rating record in each song's and each event's user list (where
 	// the rivals and the rankings come from) and the log of one battle. Gives that player's ID; the Kii
 	// store is left in KII_DATA for the next device.
@@ -221,26 +221,42 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 15: the famous-player challenge. A famous player of the table, kept as a user, is listed under
-	/// their category; tapping them and a song leads through the Colosseum unit, support and level pages
-	/// to a battle against them.
+	/// Job 15: the famous-player challenge, by a new user with nothing put in the store: the table's famous player is a
+	/// player the store holds (the tutorial's rival, whom the start keeps), listed under their category; tapping them and a
+	/// song leads through the Colosseum unit, support (the same player) and level pages to a battle against them, which
+	/// plays itself to its end; its result (the experience, the score on the battle's user list) is in the store.
 	/// </summary>
 	[Fact]
 	public void AFamousPlayerChosenInTheirCategoryIsTheBattlesOpponent()
 	{
-		OtherPlayer(() => Setting.FamousPlayer.Data.Values.Select(f => f.ID));
-		Colosseum("FamousBattle");
+		ToPlayPage(null, "Taro", true);
+		Do("wait 60", "tap ColMode", "tap ColMode", "wait 120", "tap ColMode", "tap FamousBattle");
 		FixedSetting.FamousPlayer famous = Setting.FamousPlayer.Data.Values.First();
 		Do("tap " + famous.player.type);
-		UserBoxModule box = Shown<PlayColFamousUserSelectMD>().GetComponentsInChildren<UserBoxModule>().First(b => b.data != null && b.data.ID == famous.ID);
-		Do("tap " + box.name, "tap YES");
+		UserBoxModule box = Shown<PlayColFamousUserSelectMD>().GetComponentsInChildren<UserBoxModule>().FirstOrDefault(b => b.data != null && b.data.ID == famous.ID);
+		Assert.True(box != null, famous.ID + " not listed");
+		string boxName = box.name; // their box in the support list is named so too
+		Do("tap " + boxName, "tap YES");
 		ChooseSong<PlayColFamousMusicSelectMD>();
 		string music = mResource.Mode.get<string>("MusicID");
-		UnitSupportLevelStart<PlayColSingleUnitSelectMD>();
+		long exp = mResource.User.meta.GetLong("Exp");
+		UnitSupportLevelStart<PlayColSingleUnitSelectMD>(boxName);
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(famous.ID, mResource.Game.user.ID);
 		Assert.Equal(music, mResource.Game.music.ID);
+		Do("wait TouchControl", "wait 1500");
+		// lost, the continue is offered and declined; won, the rewards' windows come, their chain having started the save
+		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 6000), "no end of the battle; " + Where());
+		if (Start.Find("NO") != null) Do("tap NO");
+		Assert.True(Until(() => mResource.Game.isUpdate, 3000), "the result was not saved; " + Where());
+		KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save)
+			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None)[0];
+		Assert.True(meta.GetLong("Exp") > exp, "no experience saved");
+		string list = (string.IsNullOrEmpty(mResource.Game.battle.ratingID) ? music : mResource.Game.battle.ratingID) + Setting.Bucket.App.UserList;
+		KiiWrapperResult record = KiiWrapper.Bucket(list, KiiWrapper.SaveLevel.Save)
+			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Record", ModeData.SortMode.None);
+		Assert.True(record.Count == 1 && record[0].GetLong("Point") == (long)mResource.Game.battle.score && mResource.Game.battle.score > 0, "no score on " + list);
 		EngineLoop.Reset();
 	}
 
