@@ -1091,7 +1091,8 @@ public partial struct GameData
 	/// <summary>
 	/// The server half of the save that preSaveToServer starts: waits, at most NetworkTimeout
 	/// seconds, for the ranking exchange to make the game ready, counts this game's colosseum quests
-	/// (setQuest), adds the battle's experience, writes a VS battle's record on the song's user list and the user record back. Success goes on to
+	/// (setQuest), moves a tower run on (setTower), adds the battle's experience, writes a VS battle's
+	/// record on the song's user list and the user record back. Success goes on to
 	/// afterSaveToServer; a failure rolls the user back and ends the upload with isUpdate unset, which
 	/// the result page reports.
 	/// </summary>
@@ -1101,10 +1102,14 @@ public partial struct GameData
 		while (!mResource.Game.isReady && time > mResource.Time.time) {
 			yield return null;
 		}
+		// A tower battle not won waits for the end page: a declined continue (isWaitUpdate unset) is saved, a continue (quitUpdate) is not.
+		while (mResource.Game.isWaitUpdate && !mResource.Game.quitUpdate) yield return null;
+		if (mResource.Game.quitUpdate) { mResource.Game.isStartUpdate = false; yield break; }
 		try {
 			if (mResource.Game.isSet()) {
 				setQuest();
 				setTutorialMode();
+				if (mResource.Game.wapperMode == WrapperMode.BattleTower && mResource.Tower.isSet()) setTower();
 				// The experience the result's rank window counts up: maxExp, or on a loss the low
 				// value scaled by LoseExpAdjust, up to the user's cap.
 				mResource.User.exp += mUtil.range(mResource.Game.battle.result != GameResult.LOSE ? mResource.Game.battle.maxExp : (int)(mParams.getLowExp(mResource.Game.me.exp, mResource.Game.me.partyPoint, mResource.Game.battle.maxExp) * Setting.Game.LoseExpAdjust), 0, mResource.User.maxExp - mResource.User.exp);
@@ -1145,6 +1150,28 @@ public partial struct GameData
 		// Set after the local save, so the stored record still holds the earlier flag values.
 		mResource.Game.isUpdate = true;
 		mResource.Game.isStartUpdate = false;
+	}
+
+	/// <summary>
+	/// A tower floor's result: a win moves the run to the next floor and records the floor in MaxTowerNum (a new
+	/// record lets the clear page offer the next tower); the last floor's win clears the tower with its bonus gold.
+	/// Any other result ends the run.
+	/// </summary>
+	private static void setTower()
+	{
+		FixedSetting.BattleTower.BattleTowerData tower = Setting.BattleTower.Data[mResource.Tower.ID].battleTower;
+		if (mResource.Game.battle.result != GameResult.WIN) {
+			mResource.Tower.isFinish = true;
+			return;
+		}
+		mResource.Tower.isContinue = false;
+		mResource.Tower.isNextStage = tower.startFloor + mResource.Tower.nowStageNum > mResource.User.MaxTowerNum;
+		mResource.User.MaxTowerNum = Math.Max(mResource.User.MaxTowerNum, tower.startFloor + mResource.Tower.nowStageNum);
+		mResource.Tower.stageNum = mResource.Tower.nextStageNum;
+		if (mResource.Tower.nextStageNum >= tower.floorCount) {
+			mResource.Tower.isClear = true;
+			mResource.User.gold = mUtil.range(mResource.User.gold + tower.bonusGold, 0, mResource.User.maxGold);
+		}
 	}
 
 	private static void setTutorialMode()

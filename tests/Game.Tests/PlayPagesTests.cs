@@ -86,13 +86,13 @@ public class PlayPagesTests
 	}
 
 	// From unit page T through the start: the song the roulette of a match drew is confirmed (OK) where there is one;
-	// the unit (a team not full is confirmed), Hana's support, SIMPLE, the start.
-	static void UnitSupportLevelStart<T>() where T : PageModule
+	// the unit (a team not full is confirmed), Hana's support (or the one named), SIMPLE, the start.
+	static void UnitSupportLevelStart<T>(string support = "Hana") where T : PageModule
 	{
 		if (Until(() => Windows() != "" || Pages().nowPage is T, 3000) && Windows() != "") Do("tap OK");
 		Do("tap UnitListModule");
 		if (Until(() => Windows() != "" || !(Pages().nowPage is T), 300) && Windows() != "") Do("tap YES");
-		Do("tap Hana", "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
+		Do("tap " + support, "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
 	}
 
 	// Another player, who played on a first device before this one: their user meta (where the supports
@@ -176,23 +176,41 @@ public class PlayPagesTests
 	/// <summary>
 	/// Job 12: a Battle Tower run. The tower chosen on the map is saved as the run; its start movie brings
 	/// the floor's opponent (a CPU player of the tower's table), and the battle starts on the tower wrapper
-	/// against them with the song and level chosen.
+	/// against them with the song and level chosen. Played by itself and won, the result's save records the
+	/// floor (MaxTowerNum in the store) and the result page's Next goes on to the next floor's start.
 	/// </summary>
 	[Fact]
 	public void ATowerRunStartsTheFloorBattleAgainstTheFloorsOpponent()
 	{
 		OtherPlayer();
-		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
+		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"), "Taro", true);
 		string tower = Setting.BattleTower.Data.Keys.First();
 		Do("wait 60", "tap BattleTowerMode", "tap 0000_MapButton", "tap Select", "wait 120", "tap Start", "wait 120", "tap 0002_MenuButton/Start");
 		ChooseSong<PlayTowerMusicSelectMD>();
-		UnitSupportLevelStart<PlayTowerUnitSelectMD>();
+		UnitSupportLevelStart<PlayTowerUnitSelectMD>("相手1");
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.WrapperMode.BattleTower, mResource.Game.wapperMode);
 		Assert.Equal(tower, mResource.Tower.ID);
 		Assert.Equal(Setting.BattleTower.Data[tower].battleTower.stageData[0].userID, mResource.Game.enemy.ID);
 		Assert.Equal(GameData.GameLevel.Simple, mResource.Game.gameLevel);
+		Do("wait TouchControl", "wait 1500");
+		// won: the rewards' windows, then the end page, lead to the result page
+		for (int i = 0; i < 40 && !(Pages() != null && Pages().nowPage is GameResultMD); i++) {
+			Do("wait 60");
+			string button = new[] { "CLOSE", "NEXT", "OK" }.FirstOrDefault(b => Start.Screen().Contains(b + " \"" + b + "\""));
+			if (button != null) Start.Do("tap " + button);
+		}
+		// the song, not bought, is offered
+		if (Until(() => Windows().Contains("MusicBuyConfimation"), 600)) Do("tap CANCEL");
+		Shown<GameResultMD>();
+		Assert.Equal(GameData.GameResult.WIN, mResource.Game.battle.result);
+		KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save)
+			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None)[0];
+		Assert.Equal(Setting.BattleTower.Data[tower].battleTower.startFloor, meta.GetInt("MaxTowerNum"));
+		Do("tap Next");
+		Shown<PlayTowerMusicSelectMD>();
+		Assert.Equal(1, mResource.Tower.nowStageNum);
 		EngineLoop.Reset();
 	}
 
