@@ -1091,7 +1091,7 @@ public partial struct GameData
 	/// <summary>
 	/// The server half of the save that preSaveToServer starts: waits, at most NetworkTimeout
 	/// seconds, for the ranking exchange to make the game ready, counts this game's colosseum quests
-	/// (setQuest), moves a tower run on (setTower), adds the battle's experience, writes a VS battle's
+	/// (setQuest), moves a tower run on (setTower), grants the battle's drop, adds the battle's experience, writes a VS battle's
 	/// record on the song's user list and the user record back. Success goes on to
 	/// afterSaveToServer; a failure rolls the user back and ends the upload with isUpdate unset, which
 	/// the result page reports.
@@ -1110,13 +1110,16 @@ public partial struct GameData
 				setQuest();
 				setTutorialMode();
 				if (mResource.Game.wapperMode == WrapperMode.BattleTower && mResource.Tower.isSet()) setTower();
+				// The battle's drop, as the result announced it (GameLoadModule.getDrop): the item to its box, the Prizm pieces to the user's.
+				getDrop(mResource.Game.item);
+				mResource.User.prizm_piece = mUtil.range(mResource.User.prizm_piece + mResource.Game.prizmPiece, 0, mResource.User.maxPrizmPiece);
 				// The experience the result's rank window counts up: maxExp, or on a loss the low
 				// value scaled by LoseExpAdjust, up to the user's cap.
 				mResource.User.exp += mUtil.range(mResource.Game.battle.result != GameResult.LOSE ? mResource.Game.battle.maxExp : (int)(mParams.getLowExp(mResource.Game.me.exp, mResource.Game.me.partyPoint, mResource.Game.battle.maxExp) * Setting.Game.LoseExpAdjust), 0, mResource.User.maxExp - mResource.User.exp);
 				// A VS battle's record on the song's user list (the event's, for an event battle), which the result's ranking
 				// and the rival lists read: CloneMetaData adds the rating earned and keeps the best score.
 				if (mResource.Game.mode == GameMode.VS) {
-					KiiWrapperBucket list = KiiWrapper.Bucket((string.IsNullOrEmpty(mResource.Game.battle.ratingID) ? mResource.Game.music.ID : mResource.Game.battle.ratingID) + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.UnSaveAndKeep);
+					KiiWrapperBucket list = KiiWrapper.Bucket((string.IsNullOrEmpty(mResource.Game.battle.ratingID) ? mResource.Game.music.ID : mResource.Game.battle.ratingID) + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.Save);
 					KiiWrapperResult mine = list.Query(new KiiQuery(KiiClause.Equals("ID", mResource.User.ID)));
 					mResource.User.CloneMetaData(mine.Count > 0 ? mine[0] : list.NewKiiObject(), mResource.Game.battle.earnRating, mResource.Game.battle.ratingID, (long)mResource.Game.battle.score).Save(KiiWrapper.SaveLevel.SaveAndKeep);
 				}

@@ -166,7 +166,8 @@ public class BootTests
 	}
 
 	/// <summary>The new user skips the tutorial: the main page, the guide at the VS battle; the guided VS battle against the
-	/// practice rival ends the tutorial (the footer is locked until then), and the footer takes taps: UnitPage opens.</summary>
+	/// practice rival ends the tutorial (the footer is locked until then), its drop (the tutorial's item) is in the user's
+	/// box in the store, and the footer takes taps: UnitPage opens.</summary>
 	[Fact]
 	public void ANewUserNamesTheAccountSkipsTheTutorialAndReachesTheMainPage()
 	{
@@ -178,6 +179,8 @@ public class BootTests
 		Assert.Contains("\"Taro\"", Start.Screen());
 		Assert.Equal(2, Users()); // the shared guest account and Taro
 		Assert.Equal(TutorialController.Mode.Ver100, mResource.User.tutorialMode);
+		string drop = Setting.Item.Data[Setting.InitUserData.TutorialItem[TutorialController.Mode.Play]].item.dataID;
+		Assert.Contains(KiiCorp.Cloud.Storage.KiiUser.CurrentUser.Bucket(Setting.Bucket.User.AbilityList).Query(new KiiCorp.Cloud.Storage.KiiQuery()), o => o.GetString("ID") == drop);
 		Do("tap UnitPage");
 		Assert.True(Until(() => Pages().nowPage is StatusMD), "no unit page");
 		Close();
