@@ -57,8 +57,8 @@ public static class Start
 	}
 
 	/// <summary>Builds into $GAME_CONTENT what the boot and the pages download, from the game's own settings and tables: the base
-	/// list and its bundles, the movies, the data bundle (the tables of $GAME_RESOURCES/Data), the character images and game
-	/// backgrounds the tables name, and the song sound bundles. Art and movies are blank, a song is silence as long as its score.</summary>
+	/// list and its bundles, the movies, the data bundle (the tables of $GAME_RESOURCES/Data), the character images, game
+	/// backgrounds and song thumbnails the tables name, and the song sound bundles. Art and movies are blank, a song is silence as long as its score.</summary>
 	public static void Content()
 	{
 		string contents = Path.Combine(Env("GAME_CONTENT", "content"), "wp-content", "contents");
@@ -81,6 +81,11 @@ public static class Start
 		// the images named by the tables (Setting.Equipment, Setting.Music columns), each with its "L" (large or landscape) one
 		foreach (string[] row in Rows(Path.Combine(data, "EquipmentData.csv"), 5)) Images(Path.Combine(contents, "chara", "Android"), row[4]);
 		foreach (string[] row in Rows(Path.Combine(data, "MusicData.csv"), 31)) Images(Path.Combine(contents, "bg", "Android"), row[30]);
+		// the songs' thumbnails (MusicData's thumb) and their landscape ones (FixedSetting.Music.MusicData.thumbLand: "MM" made "LM")
+		foreach (string[] row in Rows(Path.Combine(data, "MusicData.csv"), 13)) {
+			if (row[12].Length == 0) continue;
+			foreach (string name in new[] { row[12], row[12].Replace("MM", "LM") }) Bundle(Path.Combine(contents, "thumb", "Android", Path.ChangeExtension(name, ".unity3d").ToLower()), "");
+		}
 		foreach (string[] row in Rows(Path.Combine(data, "MusicData.csv"), 22)) {
 			if (row[21].Length == 0) continue;
 			string file = Path.ChangeExtension(row[21], ".unity3d").ToLower(), score = Path.Combine(contents, "json", row[20]);
