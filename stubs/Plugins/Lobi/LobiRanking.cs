@@ -1,5 +1,5 @@
 // Stand-in for the Lobi ranking API (not the real library): keeps every score sent, per ranking and
-// account, in this process, and answers rankings from them (best score per account in the asked period,
+// account, in the service's store (LobiService: $KII_DATA/lobi.json), and answers rankings from them (best score per account in the asked period,
 // highest first) through the caller's named callback on the next frame.
 using System;
 using System.Collections.Generic;
@@ -24,26 +24,22 @@ namespace Kayac.Lobi.SDK
 			Self
 		}
 
-		class Sent
-		{
-			internal string uid;
-			internal long score;
-			internal DateTime at;
-		}
-
-		static readonly Dictionary<string, List<Sent>> rankings = new Dictionary<string, List<Sent>>();
-
-		/// <summary>Keeps the score for the signed-up account; without an account nothing is kept and the
+		/// <summary>Keeps the score for this device's account; without an account nothing is kept and the
 		/// answer is a failure.</summary>
 		public static void SendRanking(string gameObjectName, string callbackMethodName, string rankingId, long score)
 		{
-			if (LobiService.self == null) {
-				LobiService.AnswerSuccess(gameObjectName, callbackMethodName, false);
-				return;
+			lock (LobiService.Gate) {
+				LobiService.Store store = LobiService.Load();
+				LobiService.User self = LobiService.Self(store);
+				if (self == null) {
+					LobiService.AnswerSuccess(gameObjectName, callbackMethodName, false);
+					return;
+				}
+				List<LobiService.Sent> list;
+				if (!store.rankings.TryGetValue(rankingId, out list)) store.rankings[rankingId] = list = new List<LobiService.Sent>();
+				list.Add(new LobiService.Sent { uid = self.uid, score = score, at = DateTime.Now });
+				LobiService.Save(store);
 			}
-			List<Sent> list;
-			if (!rankings.TryGetValue(rankingId, out list)) rankings[rankingId] = list = new List<Sent>();
-			list.Add(new Sent { uid = LobiService.self.uid, score = score, at = DateTime.Now });
 			LobiService.AnswerSuccess(gameObjectName, callbackMethodName, true);
 		}
 
@@ -54,9 +50,15 @@ namespace Kayac.Lobi.SDK
 		{
 			DateTime from, to;
 			Period(range, DateTime.Now, out from, out to);
-			List<Sent> sent;
-			rankings.TryGetValue(rankingId, out sent);
-			List<Sent> best = (sent ?? new List<Sent>())
+			LobiService.Store store;
+			LobiService.User self;
+			lock (LobiService.Gate) {
+				store = LobiService.Load();
+				self = LobiService.Self(store);
+			}
+			List<LobiService.Sent> sent;
+			store.rankings.TryGetValue(rankingId, out sent);
+			List<LobiService.Sent> best = (sent ?? new List<LobiService.Sent>())
 				.Where(s => s.at >= from && s.at < to)
 				.GroupBy(s => s.uid)
 				.Select(g => g.OrderByDescending(s => s.score).ThenBy(s => s.at).First())
@@ -68,8 +70,8 @@ namespace Kayac.Lobi.SDK
 			for (int i = 0; i < best.Count; i++) {
 				// Equal scores share a rank: 100, 90, 90, 80 rank 1, 2, 2, 4.
 				if (i == 0 || best[i].score != best[i - 1].score) rank = i + 1;
-				LobiService.User user = LobiService.users[best[i].uid];
-				bool isSelf = LobiService.self != null && user.uid == LobiService.self.uid;
+				LobiService.User user = store.users[best[i].uid];
+				bool isSelf = self != null && user.uid == self.uid;
 				if (isSelf) selfIndex = i;
 				rows.Add(new Dictionary<string, object> {
 					{ "uid", user.uid }, { "name", user.name }, { "icon", user.icon },
