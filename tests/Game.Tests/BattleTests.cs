@@ -38,10 +38,13 @@ public class BattleTests
 	/// <summary>
 	/// Job 11 to its end, with auto play (SceneController.isAutoPlay, from GAME_AUTOPLAY): the chain through the start
 	/// builds the practice, mAutoController touches the notes, the result window's CLOSE leads to the result page, and the
-	/// battle's log is saved in the Kii store.
+	/// battle's log is saved in the Kii store. The result's links (jobs 11 and 36), tapped as soon as they show: its
+	/// ScoreRanking button opens the song's score ranking with the score, the player's own; its thumb opens the song's
+	/// page, whose Ranking and ScoreRanking open. The ranking service keeps the score: at the next start, which opens the page
+	/// left (the score ranking), the ranking shows it still as the player's own.
 	/// </summary>
 	[Fact]
-	public void AnAutoPlayedPracticeChosenByTapsEndsOnTheResultPageAndIsLogged()
+	public void AnAutoPlayedPracticeChosenByTapsEndsOnTheResultPageWhoseRankingsKeepItsScore()
 	{
 		Practice(true);
 		Do("wait ShareResult");
@@ -50,6 +53,23 @@ public class BattleTests
 		string buckets = Path.Combine(Environment.GetEnvironmentVariable("KII_DATA"), "buckets");
 		Assert.True(Until(() => Pages() != null && Pages().nowPage is GameResultMD && Directory.GetFiles(buckets, "*.BattleLogList.json").Length > 0, 3000), "no saved result");
 		Assert.Contains(mResource.User.ID, File.ReadAllText(Directory.GetFiles(buckets, "*.BattleLogList.json").Single()));
+		string score = (long)mResource.Game.battle.playPoint + " pt";
+		Do("tap ScoreRanking");
+		MenuPagesTests.Shown<OtherMusicScoreRankingMD>();
+		Do("wait " + score, "wait YOU");
+		Do("back");
+		MenuPagesTests.Shown<GameResultMD>();
+		Do("tap 0000_ThumbButton");
+		MenuPagesTests.Shown<OtherMusicMD>();
+		Do("tap Ranking");
+		MenuPagesTests.Shown<OtherMusicRankingMD>();
+		Do("back", "tap ScoreRanking", "wait " + score);
+
+		BootTests.Close();
+		BootTests.Launch();
+		Do("wait TouchToStart", "wait 300", "tap TouchToStart");
+		MenuPagesTests.Shown<OtherMusicScoreRankingMD>();
+		Do("wait " + score, "wait YOU");
 		BootTests.Close();
 	}
 
