@@ -1225,8 +1225,8 @@ public partial struct GameData
 				newObj["Name"] = data.text.name;
 				newObj["CreateTime"] = mUtil.DateTime2UnixTime(DateTime.UtcNow);
 				newObj["Time"] = mUtil.DateTime2UnixTime(DateTime.UtcNow);
-				newObj["Type"] = data.item.type;
-				newObj["Rank"] = data.item.rarity;
+				newObj["Type"] = (int)data.item.type;
+				newObj["Rank"] = (int)data.item.rarity;
 				newObj.Save(KiiWrapper.SaveLevel.SaveAndKeep);
 				KiiCacheSystem.AddItem(Setting.Bucket.User.UnacquiredList + "MyList", newObj.origin, KiiWrapper.SaveLevel.UnSaveAndKeep);
 				mResource.User.unacquiredItem = mUtil.range(mResource.User.unacquiredItem + 1, 0, mResource.User.maxUnacquired);
@@ -1260,8 +1260,8 @@ public partial struct GameData
 				newObj["Name"] = data.text.name;
 				newObj["CreateTime"] = mUtil.DateTime2UnixTime(DateTime.UtcNow);
 				newObj["Time"] = mUtil.DateTime2UnixTime(DateTime.UtcNow);
-				newObj["Type"] = data.item.type;
-				newObj["Rank"] = data.item.rarity;
+				newObj["Type"] = (int)data.item.type;
+				newObj["Rank"] = (int)data.item.rarity;
 				newObj.Save(KiiWrapper.SaveLevel.SaveAndKeep);
 				KiiCacheSystem.AddItem(Setting.Bucket.User.UnacquiredList + "MyList", newObj.origin, KiiWrapper.SaveLevel.UnSaveAndKeep);
 				mResource.User.unacquiredItem = mUtil.range(mResource.User.unacquiredItem + 1, 0, mResource.User.maxUnacquired);
@@ -1307,8 +1307,8 @@ public partial struct GameData
 				newObj["Name"] = data.text.name;
 				newObj["CreateTime"] = mUtil.DateTime2UnixTime(DateTime.UtcNow);
 				newObj["Time"] = mUtil.DateTime2UnixTime(DateTime.UtcNow);
-				newObj["Type"] = data.item.type;
-				newObj["Rank"] = data.item.rarity;
+				newObj["Type"] = (int)data.item.type;
+				newObj["Rank"] = (int)data.item.rarity;
 				newObj.Save(KiiWrapper.SaveLevel.SaveAndKeep);
 				KiiCacheSystem.AddItem(Setting.Bucket.User.UnacquiredList + "MyList", newObj.origin, KiiWrapper.SaveLevel.UnSaveAndKeep);
 				mResource.User.unacquiredItem = mUtil.range(mResource.User.unacquiredItem + 1, 0, mResource.User.maxUnacquired);
@@ -1342,8 +1342,8 @@ public partial struct GameData
 				newObj["Name"] = data.text.name;
 				newObj["CreateTime"] = mUtil.DateTime2UnixTime(DateTime.UtcNow);
 				newObj["Time"] = mUtil.DateTime2UnixTime(DateTime.UtcNow);
-				newObj["Type"] = data.item.type;
-				newObj["Rank"] = data.item.rarity;
+				newObj["Type"] = (int)data.item.type;
+				newObj["Rank"] = (int)data.item.rarity;
 				newObj.Save(KiiWrapper.SaveLevel.SaveAndKeep);
 				KiiCacheSystem.AddItem(Setting.Bucket.User.UnacquiredList + "MyList", newObj.origin, KiiWrapper.SaveLevel.UnSaveAndKeep);
 				mResource.User.unacquiredItem = mUtil.range(mResource.User.unacquiredItem + 1, 0, mResource.User.maxUnacquired);

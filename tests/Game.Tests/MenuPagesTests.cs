@@ -34,16 +34,18 @@ public class MenuPagesTests
 
 	/// <summary>
 	/// A fresh install (on a fresh server unless sameServer): the first scene, then a new user (example/newuser.txt,
-	/// with the name given) to the Play page. Returns the device's folder.
+	/// with the name given) to the Play page, beforeBattle (if any) run as the tutorial's battle starts. Returns the device's folder.
 	/// </summary>
-	internal static string NewUser(string name = "Taro", bool sameServer = false)
+	internal static string NewUser(string name = "Taro", bool sameServer = false, Action beforeBattle = null)
 	{
 		string device = Path.Combine(Path.GetTempPath(), "pages-" + Guid.NewGuid().ToString("N"));
 		if (!sameServer) server = Path.Combine(device, "kii");
 		Device(device);
-		BootTests.Made(name, !sameServer, () => {
-			foreach (string c in BootTests.NewUserCommands(name))
+		BootTests.Made(name, !sameServer && beforeBattle == null, () => {
+			foreach (string c in BootTests.NewUserCommands(name)) {
+				if (c == "tap PlayStart") beforeBattle?.Invoke();
 				Assert.True(Start.Do(c), c + "; windows " + Windows());
+			}
 		});
 		device = Environment.GetEnvironmentVariable("GAME_DATA");
 		server = Environment.GetEnvironmentVariable("KII_DATA");
@@ -615,31 +617,28 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 27: an unacquired gift. One waits in the user's unacquired list (as a drop leaves it there when the list of
-	/// its kind is full: GameData.getDrop); Item, UnacquireItem, the gift, Get: it joins the user's tuners and leaves
-	/// the unacquired list.
+	/// Job 27: an unacquired drop. The tutorial's battle is played with no room in the user's abilities: its drop goes to
+	/// the unacquired list (GameData.getDrop); with the room back, Item, UnacquireItem, the drop, Get: it joins the
+	/// user's abilities and leaves the unacquired list.
 	/// </summary>
 	[Fact]
 	public void AnUnacquiredGiftTakenJoinsTheUsersItems()
 	{
-		NewUser();
-		KiiWrapperObject gift = KiiWrapperUser.Bucket(Setting.Bucket.User.UnacquiredList, KiiWrapper.SaveLevel.UnSaveAndKeep).NewKiiObject();
-		gift["ID"] = "IU000001";
-		gift["Name"] = Setting.Item.Data["IU000001"].text.name;
-		gift["Time"] = gift["CreateTime"] = mUtil.DateTime2UnixTime(DateTime.UtcNow);
-		gift["Type"] = (int)Setting.Item.Data["IU000001"].item.type;
-		gift.Save(KiiWrapper.SaveLevel.SaveAndKeep);
-		KiiCacheSystem.AddItem(Setting.Bucket.User.UnacquiredList + "MyList", gift.origin, KiiWrapper.SaveLevel.UnSaveAndKeep);
+		string drop = Setting.InitUserData.TutorialItem[TutorialController.Mode.Play];
+		NewUser("Taro", false, () => { mResource.User.maxAbility = 0; mResource.User.Update(); });
+		Assert.Empty(Objects(Setting.Bucket.User.AbilityList));
+		Assert.Contains(Objects(Setting.Bucket.User.UnacquiredList), o => o.GetString("ID") == drop);
+		mResource.User.maxAbility = 100;
 
 		Tap("ItemPage");
 		Shown<ItemMD>();
 		Tap("UnacquireItem");
 		Shown<ItemUnacquireMD>();
-		Tap("9999_IU000001");
+		Tap("9999_" + drop);
 		Answer("ItemUnacquireWindow", "Get");
 		Answer("ItemAddSuccess", "CLOSE");
 		Assert.Empty(Objects(Setting.Bucket.User.UnacquiredList));
-		Assert.Contains(Objects(Setting.Bucket.User.TunerList), o => o.GetString("ID") == "TU000001");
+		Assert.Contains(Objects(Setting.Bucket.User.AbilityList), o => o.GetString("ID") == Setting.Item.Data[drop].item.dataID);
 	}
 
 	/// <summary>
