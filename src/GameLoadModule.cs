@@ -1183,8 +1183,9 @@ public partial class GameLoadModule : Controller
 		{
 			KiiCorp.Cloud.Storage.KiiQuery query = new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", info.ID));
 			query.Limit = 1;
-			// No record for the ID makes result[0] throw; setInit turns that into the error window.
-			KiiWrapperResult result = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.UnSaveAndKeep).Query(query, "EnemyData", ModeData.SortMode.None);
+			// No record for the ID makes result[0] throw; setInit turns that into the error window. The kept
+			// result is cached under its query code, so each participant's code holds their ID.
+			KiiWrapperResult result = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.UnSaveAndKeep).Query(query, "EnemyData" + info.ID, ModeData.SortMode.None);
 			chara = new CharaData(result[0], info.useChara);
 		}
 		chara.type = info.type;

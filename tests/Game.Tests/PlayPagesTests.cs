@@ -32,9 +32,9 @@ public class PlayPagesTests
 
 	// A second device on the server of the player OtherPlayer made, on the Colosseum menu's entry of that label,
 	// through the start: the Play mode list steps to the Colosseum (ColMode) and opens it.
-	static void Colosseum(string entry)
+	static void Colosseum(string entry, bool autoPlay = false)
 	{
-		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"));
+		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"), "Taro", autoPlay);
 		Do("wait 60", "tap ColMode", "tap ColMode", "wait 120", "tap ColMode", "tap " + entry);
 	}
 
@@ -247,13 +247,14 @@ public class PlayPagesTests
 	/// <summary>
 	/// Job 14: a Colosseum session (three against three) by random matching. With nobody else in the room,
 	/// the master fills both teams from the players kept on this device; the song, unit, support and level
-	/// lead to the team battle.
+	/// lead to the team battle, each player in their own place. Played by itself to its end, the result's
+	/// windows are tapped through to the result page, and its score is on the song's (the event's) user list.
 	/// </summary>
 	[Fact]
 	public void ARandomSessionMatchFillsBothTeamsAndStartsTheTeamBattle()
 	{
 		OtherPlayer(() => new[] { "P2", "P3", "P4", "P5" });
-		Colosseum("SessionBattle");
+		Colosseum("SessionBattle", true);
 		Do("tap DecideRandomMatching", "tap YES", "tap OK", "tap DecideRandomMatching");
 		string[] enemies = { mResource.Mode.get<string>("MultiUserIDEnemy01"), mResource.Mode.get<string>("MultiUserIDEnemy02"), mResource.Mode.get<string>("MultiUserIDEnemy03") };
 		ChooseSong<PlayColSessionMusicSelectMD>();
@@ -263,6 +264,18 @@ public class PlayPagesTests
 		Assert.Equal(GameData.WrapperMode.Collosseum, mResource.Game.wapperMode);
 		Assert.Equal(enemies, new[] { mResource.Game.user.ID }.Concat(mResource.Game.userEnemies.Select(u => u.ID)));
 		Assert.Equal(2, mResource.Game.userMes.Length);
+		Assert.True(Until(() => mResource.Game.mes != null && mResource.Game.enemies != null && mResource.Game.id2netNum.Count == 6, 3000), "the six players have no places; " + Where());
+		Assert.Equal(enemies, new[] { mResource.Game.enemy.ID }.Concat(mResource.Game.enemies.Select(c => c.ID)));
+		// lost, the continue is offered and declined; then the result's windows (the bonus, the rank ...; won, the share offer)
+		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 6000), "no end of the battle; " + Where());
+		if (Start.Find("NO") != null) Do("tap NO");
+		for (int i = 0; i < 40 && !(Pages() != null && Pages().nowPage is GameResultMD); i++) // a window closing may lie under the next
+			Start.Do(Start.Find("ShareResult") != null ? "tap CLOSE" : Start.Find("NEXT") != null ? "tap NEXT" : "wait 30");
+		Assert.True(Until(() => Pages() != null && Pages().nowPage is GameResultMD && mResource.Game.isUpdate, 3000), "the result was not saved; " + Where());
+		string list = (string.IsNullOrEmpty(mResource.Game.battle.ratingID) ? mResource.Game.music.ID : mResource.Game.battle.ratingID) + Setting.Bucket.App.UserList;
+		KiiWrapperResult record = KiiWrapper.Bucket(list, KiiWrapper.SaveLevel.Save)
+			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Record", ModeData.SortMode.None);
+		Assert.True(record.Count == 1 && record[0].GetLong("Point") == (long)mResource.Game.battle.score && mResource.Game.battle.score > 0, "no score on " + list);
 		EngineLoop.Reset();
 	}
 
