@@ -777,7 +777,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 26: an ability item. The user holds one teaching skill 1 (as a battle drop gives it: GameData.getDrop); Item,
+	/// Job 26: an ability item. The user holds the one the tutorial's battle dropped (a skill's); Item,
 	/// AbilityItem, the item, Learn, a member without it, an empty skill slot, Learn: the member has the ability and the
 	/// item is used up.
 	/// </summary>
@@ -785,7 +785,7 @@ public class MenuPagesTests
 	public void AnAbilityItemTaughtToAMemberIsLearnedAndUsedUp()
 	{
 		NewUser();
-		GameData.getDrop("S_Skill01");
+		string ability = Setting.Item.Data[Setting.InitUserData.TutorialItem[TutorialController.Mode.Play]].item.dataID;
 
 		Tap("ItemPage");
 		Shown<ItemMD>();
@@ -796,13 +796,13 @@ public class MenuPagesTests
 		Tap("Learn");
 		Shown<ItemAbilityMemberSelectMD>();
 		EquipmentData member = TapIcon("DragContent/CharactorIcon");
-		Assert.DoesNotContain(member.abilityOrigin, a => a.ID == "AB0001");
+		Assert.DoesNotContain(member.abilityOrigin, a => a.ID == ability);
 		Assert.True(Until(() => Windows().StartsWith("CharactorInfomationWindow") && mResource.Status.chk(Setting.Flag.Control.EnableWindow)), Windows());
 		Tap("AddIcon");
 		Answer("SkillExchangeWindow", "Learn");
 		Answer("AbilitySet", "CLOSE");
 		Assert.Empty(Objects(Setting.Bucket.User.AbilityList));
-		Assert.Contains("AB0001", Objects(Setting.Bucket.User.EquipmentList).Single(o => o.Uri.ToString().EndsWith("/" + member.URI)).GetString("Ability"));
+		Assert.Contains(ability, Objects(Setting.Bucket.User.EquipmentList).Single(o => o.Uri.ToString().EndsWith("/" + member.URI)).GetString("Ability"));
 	}
 
 	/// <summary>
