@@ -208,6 +208,9 @@ public class PlayPagesTests
 		KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save)
 			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None)[0];
 		Assert.Equal(Setting.BattleTower.Data[tower].battleTower.startFloor, meta.GetInt("MaxTowerNum"));
+		// the floor's song is the tutorial battle's: the player's record on its user list stays one
+		Assert.Equal(1, KiiWrapper.Bucket(mResource.Game.music.ID + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.Save)
+			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Record", ModeData.SortMode.None).Count);
 		Do("tap Next");
 		Shown<PlayTowerMusicSelectMD>();
 		Assert.Equal(1, mResource.Tower.nowStageNum);
