@@ -1123,6 +1123,27 @@ public partial struct GameData
 					KiiWrapperResult mine = list.Query(new KiiQuery(KiiClause.Equals("ID", mResource.User.ID)));
 					mResource.User.CloneMetaData(mine.Count > 0 ? mine[0] : list.NewKiiObject(), mResource.Game.battle.earnRating, mResource.Game.battle.ratingID, (long)mResource.Game.battle.score).Save(KiiWrapper.SaveLevel.SaveAndKeep);
 				}
+				// A Colosseum battle's log, which Play View lists (PlayViewPlaySelectMD.setInit) and a watcher replays from the
+				// entry's URI (mLocalNetworkManager.init): its song and players, and the log the battle kept as "PlayLogData".
+				if (mResource.Game.wapperMode == WrapperMode.Collosseum && mResource.Game.isAutomatic == AutomaticMode.None) {
+					KiiWrapperObject log = KiiWrapper.Bucket(Setting.Bucket.App.PlayLogList, KiiWrapper.SaveLevel.Save).NewKiiObject();
+					log["PlayerData"] = 0;
+					log["Music"] = mResource.Game.music.ID;
+					log["Time"] = mUtil.DateTime2UnixTime(DateTime.UtcNow);
+					log["MediaID"] = mResource.Game.MediaID;
+					log["Version"] = mResource.Instance.scene.AppVersion;
+					foreach (CharaData chara in new CharaData[] { mResource.Game.me, mResource.Game.enemy }.Concat(mResource.Game.mes ?? new CharaData[0]).Concat(mResource.Game.enemies ?? new CharaData[0])) {
+						if (chara == null) continue;
+						log[chara.ID + "_Team"] = chara.teamNum;
+						log[chara.ID + "_Chara"] = chara.data.GetString("Equipment");
+						log[chara.ID + "_Name"] = chara.data.GetString("Name");
+						log[chara.ID + "_UnitName"] = chara.data.GetString("EquipmentName");
+						log[chara.ID + "_URI"] = chara.Uri;
+						log[chara.ID + "_Level"] = (int)mResource.Game.gameLevel;
+					}
+					log["PlayLogData"] = mResource.LocalNetworkController.logText();
+					log.Save(KiiWrapper.SaveLevel.Save);
+				}
 			}
 			mResource.User.Update(KiiWrapper.SaveLevel.Save);
 		} catch (Exception e) {

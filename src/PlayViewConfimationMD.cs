@@ -359,6 +359,13 @@ public class PlayViewConfimationMD : PageModule {
 		GameData.AutomaticMode.Online :
 		GameData.AutomaticMode.Offline,
 		this.data.uri, me.ID);
+		// The watched players, on their sides, at the watched level: in automatic play the loading keeps the level and team
+		// they come with (GameLoadModule sets them only for a player's own battle).
+		mResource.Game.me = this.me;
+		mResource.Game.enemy = this.enemy;
+		this.me.gameLevel = this.enemy.gameLevel = (GameData.GameLevel)this.level;
+		this.me.teamNum = 1;
+		this.enemy.teamNum = 2;
 		mResource.User.UpdateMeta(KiiWrapper.SaveLevel.Save);
 		controller.toOtherController();
 

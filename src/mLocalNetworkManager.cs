@@ -10,9 +10,10 @@ using System.Linq;
 /// start and end of each of its notes (setStartLog, setEndLog), and each note result, combo skill
 /// and harmony (setLog, setLogCombo, setLogHarmony). saveData keeps the log in ZDatabase under
 /// "PlayLogData"; init of a restarted game reads it back in time order. Between start and stop,
-/// Update replays the entries whose time has come, in order: a result, combo or harmony is put in
+/// Update replays the entries whose time has come, in order: a result (with its point), combo or harmony is put in
 /// the note's network slot (fullScore.mdata[n].net[networkNum]) the way a received one is, and the
-/// game takes it from there.
+/// game takes it from there. A watched game (offline automatic play) replays instead the log of the battle it watches,
+/// which that battle's save put on its Play View entry (GameData.saveToServer), read from the entry's URI (automaticID).
 /// </summary>
 public class mLocalNetworkManager
 {
@@ -56,10 +57,14 @@ public class mLocalNetworkManager
 		public GameData.HarmonyEffect harmony;
 		public ComboType comboType;
 		public string skillID;
+		public float point;
+		public float perfPoint;
+		public GameScoreEffect.DamageEffectType damageType;
 	}
 
 	public List<StatusData> statusData = new List<StatusData>();
 	public int statusSeq;
+	private List<StatusData> playData = new List<StatusData>();
 
 	private Dictionary<string, CharaData> charas = new Dictionary<string, CharaData>();
 	private bool isStart;
@@ -67,7 +72,7 @@ public class mLocalNetworkManager
 	#region Control
 	/// <summary>
 	/// Takes the characters of the game (their networkNum places the replayed entries). A restart
-	/// reads the saved log back, sorted by time; otherwise the log starts empty.
+	/// reads the saved log back, sorted by time; otherwise the log starts empty. A watched game takes the watched log.
 	/// </summary>
 	public void init(CharaData me, CharaData enemy, CharaData[] mes, CharaData[] enemies, bool isRestart)
 	{
@@ -81,6 +86,8 @@ public class mLocalNetworkManager
 		isStart = false;
 		statusSeq = 0;
 		statusData = isRestart ? loadData() : new List<StatusData>();
+		playData = mResource.Game.isAutomatic == GameData.AutomaticMode.Offline ?
+			toData(KiiWrapperObject.CreateByUri(new Uri(mResource.Game.automaticID)).GetString("PlayLogData")) : new List<StatusData>();
 	}
 
 	public void start()
@@ -99,8 +106,8 @@ public class mLocalNetworkManager
 	public void Update()
 	{
 		if (!isStart) return;
-		while (statusSeq < statusData.Count && statusData[statusSeq].time <= mResource.Time.seek) {
-			replay(statusData[statusSeq]);
+		while (statusSeq < playData.Count && playData[statusSeq].time <= mResource.Time.seek) {
+			replay(playData[statusSeq]);
 			statusSeq++;
 		}
 	}
@@ -129,6 +136,11 @@ public class mLocalNetworkManager
 			slot.crytical = data.crytical;
 			slot.harmonyEffect = data.harmony;
 			slot.isScoreSet = true;
+			// The note's point, as a received one (mNetworkController.RecvPoint).
+			slot.point = data.point;
+			slot.perfPoint = data.perfPoint;
+			slot.damageType = data.damageType;
+			slot.isPointSet = true;
 		} else if (data.type == LogType.Combo) {
 			if (data.comboType == ComboType.Fever) slot.isFever = true;
 			else slot.isCombo = data.combo;
@@ -141,7 +153,15 @@ public class mLocalNetworkManager
 	#region Save
 	public void saveData()
 	{
-		ZDatabase.instance.WriteEnc(mUtil.sha256("PlayLogData"), string.Join("\n", statusData.Select(d => toLine(d)).ToArray()));
+		ZDatabase.instance.WriteEnc(mUtil.sha256("PlayLogData"), logText());
+	}
+
+	/// <summary>
+	/// The log as saveData keeps it, an entry a line.
+	/// </summary>
+	public string logText()
+	{
+		return string.Join("\n", statusData.Select(d => toLine(d)).ToArray());
 	}
 
 	public void clearData()
@@ -156,7 +176,11 @@ public class mLocalNetworkManager
 	/// </summary>
 	private List<StatusData> loadData()
 	{
-		string text = ZDatabase.instance.ReadEncString(mUtil.sha256("PlayLogData"));
+		return toData(ZDatabase.instance.ReadEncString(mUtil.sha256("PlayLogData")));
+	}
+
+	private static List<StatusData> toData(string text)
+	{
 		if (string.IsNullOrEmpty(text)) return new List<StatusData>();
 		return text.Split('\n').Select(line => fromLine(line)).OrderBy(d => d.time).ToList();
 	}
@@ -170,7 +194,7 @@ public class mLocalNetworkManager
 		object[] values = {
 			d.time, (int)d.type, d.id, d.n, d.num, d.teamNum, (int)d.attribution, d.score, (int)d.fantastic,
 			d.combo, d.fcombo, (int)d.freeEffect, d.supportFlickID, d.paralysis ? 1 : 0, d.seal ? 1 : 0,
-			d.runner, d.crytical, (int)d.harmony, (int)d.comboType, d.skillID
+			d.runner, d.crytical, (int)d.harmony, (int)d.comboType, d.skillID, d.point, d.perfPoint, (int)d.damageType
 		};
 		return string.Join("\t", values.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)).ToArray());
 	}
@@ -201,6 +225,9 @@ public class mLocalNetworkManager
 		d.harmony = (GameData.HarmonyEffect)i(17);
 		d.comboType = (ComboType)i(18);
 		d.skillID = f[19].Length > 0 ? f[19] : null;
+		d.point = r(20);
+		d.perfPoint = r(21);
+		d.damageType = (GameScoreEffect.DamageEffectType)i(22);
 		return d;
 	}
 	#endregion
@@ -261,6 +288,9 @@ public class mLocalNetworkManager
 		data.crytical = crytical;
 		data.harmony = harmony;
 		data.skillID = skillData != null ? skillData.ID : null;
+		data.point = scoreData.point;
+		data.perfPoint = scoreData.perfPoint;
+		data.damageType = scoreData.damageType;
 		return written();
 	}
 

@@ -275,6 +275,11 @@ public class PlayPagesTests
 		KiiWrapperResult record = KiiWrapper.Bucket(list, KiiWrapper.SaveLevel.Save)
 			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Record", ModeData.SortMode.None);
 		Assert.True(record.Count == 1 && record[0].GetLong("Point") == (long)mResource.Game.battle.score && mResource.Game.battle.score > 0, "no score on " + list);
+		// the battle's log, as Play View lists it, with the log kept while it played
+		KiiWrapperResult log = KiiWrapper.Bucket(Setting.Bucket.App.PlayLogList, KiiWrapper.SaveLevel.Save)
+			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("PlayerData", 0)), "Log", ModeData.SortMode.None);
+		Assert.True(log.Count == 1 && log[0].GetString("Music") == music && log[0].GetInt(mResource.User.ID + "_Team") == 1 && log[0].GetInt(famous.ID + "_Team") == 2
+			&& log[0].GetString("PlayLogData").Contains(famous.ID), "no log of the battle");
 		EngineLoop.Reset();
 	}
 
@@ -366,6 +371,8 @@ public class PlayPagesTests
 		Assert.Equal(logged.data.uri, mResource.Game.automaticID);
 		Assert.Equal(logged.data.musicID, mResource.Game.music.ID);
 		Assert.Equal(other, mResource.Game.autoPlayID);
+		// the watched players play it to its end, the result page of a watched battle
+		Assert.True(Until(() => Pages() != null && Pages().nowPage is GameResultMD, 12000), "no end of the watched battle; " + Where());
 		EngineLoop.Reset();
 	}
 
