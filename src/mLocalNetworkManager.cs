@@ -72,7 +72,7 @@ public class mLocalNetworkManager
 	#region Control
 	/// <summary>
 	/// Takes the characters of the game (their networkNum places the replayed entries). A restart
-	/// reads the saved log back, sorted by time; otherwise the log starts empty. A watched game takes the watched log.
+	/// reads the saved log back, sorted by time, and replays it; otherwise the log starts empty. A watched game replays the watched log.
 	/// </summary>
 	public void init(CharaData me, CharaData enemy, CharaData[] mes, CharaData[] enemies, bool isRestart)
 	{
@@ -87,7 +87,7 @@ public class mLocalNetworkManager
 		statusSeq = 0;
 		statusData = isRestart ? loadData() : new List<StatusData>();
 		playData = mResource.Game.isAutomatic == GameData.AutomaticMode.Offline ?
-			toData(KiiWrapperObject.CreateByUri(new Uri(mResource.Game.automaticID)).GetString("PlayLogData")) : new List<StatusData>();
+			toData(KiiWrapperObject.CreateByUri(new Uri(mResource.Game.automaticID)).GetString("PlayLogData")) : new List<StatusData>(statusData);
 	}
 
 	public void start()
