@@ -95,6 +95,24 @@ public class PlayPagesTests
 		Do("tap " + support, "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
 	}
 
+	// The battle begun on the song, played by itself to its end (lost, the continue is offered and declined; won, the
+	// rewards' windows come, their chain having started the save): the user's experience above what it was, and their
+	// one record on the song's (the event's) user list holds the score.
+	static void PlayedAndSaved(string music, long exp)
+	{
+		Do("wait TouchControl", "wait 1500");
+		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 6000), "no end of the battle; " + Where());
+		if (Start.Find("NO") != null) Do("tap NO");
+		Assert.True(Until(() => mResource.Game.isUpdate, 3000), "the result was not saved; " + Where());
+		KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save)
+			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None)[0];
+		Assert.True(meta.GetLong("Exp") > exp, "no experience saved");
+		string list = (string.IsNullOrEmpty(mResource.Game.battle.ratingID) ? music : mResource.Game.battle.ratingID) + Setting.Bucket.App.UserList;
+		KiiWrapperResult record = KiiWrapper.Bucket(list, KiiWrapper.SaveLevel.Save)
+			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Record", ModeData.SortMode.None);
+		Assert.True(record.Count == 1 && record[0].GetLong("Point") == (long)mResource.Game.battle.score && mResource.Game.battle.score > 0, "no score on " + list);
+	}
+
 	// Another player, who played on a first device before this one: their user meta (where the supports
 	// come from), kept under more IDs too when asked (as more players);
 	// and, as the server keeps them, their rating record in each song's and each event's user list (where
@@ -158,18 +176,7 @@ public class PlayPagesTests
 		Assert.Equal(music, mResource.Game.music.ID);
 		Assert.Equal(GameData.GameLevel.Simple, mResource.Game.gameLevel);
 		Assert.Equal(rival, mResource.Game.enemy.ID);
-		Do("wait TouchControl", "wait 1500");
-		// lost, the continue is offered and declined; won, the rewards' windows come, their chain having started the save
-		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 6000), "no end of the battle; " + Where());
-		if (Start.Find("NO") != null) Do("tap NO");
-		Assert.True(Until(() => mResource.Game.isUpdate, 3000), "the result was not saved; " + Where());
-		KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save)
-			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None)[0];
-		Assert.True(meta.GetLong("Exp") > 0, "no experience saved");
-		string list = (string.IsNullOrEmpty(mResource.Game.battle.ratingID) ? music : mResource.Game.battle.ratingID) + Setting.Bucket.App.UserList;
-		KiiWrapperResult record = KiiWrapper.Bucket(list, KiiWrapper.SaveLevel.Save)
-			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Record", ModeData.SortMode.None);
-		Assert.True(record.Count == 1 && record[0].GetLong("Point") == (long)mResource.Game.battle.score && mResource.Game.battle.score > 0, "no score on " + list);
+		PlayedAndSaved(music, 0);
 		EngineLoop.Reset();
 	}
 
@@ -266,18 +273,7 @@ public class PlayPagesTests
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(famous.ID, mResource.Game.user.ID);
 		Assert.Equal(music, mResource.Game.music.ID);
-		Do("wait TouchControl", "wait 1500");
-		// lost, the continue is offered and declined; won, the rewards' windows come, their chain having started the save
-		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 6000), "no end of the battle; " + Where());
-		if (Start.Find("NO") != null) Do("tap NO");
-		Assert.True(Until(() => mResource.Game.isUpdate, 3000), "the result was not saved; " + Where());
-		KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save)
-			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Test", ModeData.SortMode.None)[0];
-		Assert.True(meta.GetLong("Exp") > exp, "no experience saved");
-		string list = (string.IsNullOrEmpty(mResource.Game.battle.ratingID) ? music : mResource.Game.battle.ratingID) + Setting.Bucket.App.UserList;
-		KiiWrapperResult record = KiiWrapper.Bucket(list, KiiWrapper.SaveLevel.Save)
-			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Record", ModeData.SortMode.None);
-		Assert.True(record.Count == 1 && record[0].GetLong("Point") == (long)mResource.Game.battle.score && mResource.Game.battle.score > 0, "no score on " + list);
+		PlayedAndSaved(music, exp);
 		// the battle's log, as Play View lists it, with the log kept while it played
 		KiiWrapperResult log = KiiWrapper.Bucket(Setting.Bucket.App.PlayLogList, KiiWrapper.SaveLevel.Save)
 			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("PlayerData", 0)), "Log", ModeData.SortMode.None);
