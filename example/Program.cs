@@ -354,13 +354,14 @@ public static class Start
 	/// <summary>As Over, for a point in the world.</summary>
 	static Vector2 Over(Vector3 at)
 	{
-		Vector3 p = UnityEngine.Object.FindObjectOfType<UIRoot>().transform.InverseTransformPoint(at);
+		Vector3 p = UnderRoot(at);
 		return new Vector2((p.x + mLayout.DefaultWidth / 2) / mLayout.adjustX(), (p.y + mLayout.DefaultHeight / 2) / mLayout.adjustY());
 	}
 
-	static Vector3 UnderRoot(GameObject go)
+	static Vector3 UnderRoot(GameObject go) { return UnderRoot(go.transform.position); }
+	static Vector3 UnderRoot(Vector3 at)
 	{
-		return UnityEngine.Object.FindObjectOfType<UIRoot>().transform.InverseTransformPoint(go.transform.position);
+		return UnityEngine.Object.FindObjectOfType<UIRoot>().transform.InverseTransformPoint(at);
 	}
 
 	static bool OnScreen(GameObject go)
