@@ -315,6 +315,11 @@ public class PlayColSingleUserMediaMemberMD : PageModule {
 					throw new Exception();
 				}
 			}
+		}catch(NotFoundException) {
+			// A member with no account (a player the operators keep, as the tutorial's rival) is sent nothing either, and has no
+			// device to come from: they are played on this one, as random matching's kept players.
+			mResource.NetworkController.data.addUser(data.data[selectUri].ID, true, false);
+			mResource.NetworkController.data.addID(data.data[selectUri].ID, true, false);
 		}catch(Exception e) {
 			Debug.Log(e.StackTrace);
 			mResource.Thread.main = Error(Localization.Get(e.Message));

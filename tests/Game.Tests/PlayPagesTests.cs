@@ -367,6 +367,37 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
+	/// Job 18, the show's side: its master (the tables name the new user so) has the admin menu on the pushed show's detail;
+	/// the single battle's SelectByMember lists the show's artist (a player the start keeps, with no account), who is picked
+	/// and played on this device; the battle plays itself to its saved result, and its Play View entry names the show's episode.
+	/// </summary>
+	[Fact]
+	public void TheShowsMasterBattlesItsArtistPickedByMember()
+	{
+		ToPlayPage(null, "Taro", true);
+		FixedSetting.Media.MediaData show = Setting.Media.Data.Values.First().media;
+		show.masterIDs.Add(mResource.User.ID);
+		try {
+			mResource.User.data.topic(Setting.Bucket.Topic.UserTopic, KiiWrapper.SaveLevel.Save).SendMessage(ModeData.Mode.Play_Media_Menu, "OnAir", "OnAir");
+			Do("tap YES", "wait 120", "tap MediaListModule", "tap SettingAdminMenu", "tap SettingMediaSingle", "tap FusionBaseIcon", "tap SelectByMember");
+			Assert.Contains(Shown<PlayColSingleUserMediaMemberMD>().GetComponentsInChildren<UserBoxModule>(), b => b.data != null && b.data.ID == show.artistIDs[0]);
+			string media = Setting.MediaEvent.IDsearch(mResource.Mode.get<string>("MediaID"));
+			long exp = mResource.User.meta.GetLong("Exp");
+			Do("tap 9999_" + show.artistIDs[0], "tap YES", "tap CLOSE", "tap OK", "tap DecideRandomMatching");
+			UnitSupportLevelStart<PlayColSingleUnitSelectMD>("9999_" + show.artistIDs[0]);
+			Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
+			Assert.Equal(show.artistIDs[0], mResource.Game.user.ID);
+			PlayedAndSaved(mResource.Game.music.ID, exp);
+			KiiWrapperResult log = KiiWrapper.Bucket(Setting.Bucket.App.PlayLogList, KiiWrapper.SaveLevel.Save)
+				.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("PlayerData", 0)), "Log", ModeData.SortMode.None);
+			Assert.True(log.Count == 1 && log[0].GetString("MediaID") == media && log[0].GetInt(show.artistIDs[0] + "_Team") == 2, "no log of the show's battle");
+		} finally {
+			show.masterIDs.Remove(mResource.User.ID);
+		}
+		EngineLoop.Reset();
+	}
+
+	/// <summary>
 	/// Job 16: Play View. The log of another player's battle is listed; choosing it and the player to
 	/// watch starts that battle played by itself from the log (offline automatic play), on its song.
 	/// </summary>
