@@ -141,6 +141,25 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
+	/// <summary>Job 8, on a battle's result: the app ended on the tutorial VS battle's result page opens it again at the
+	/// next start, the rival rebuilt from the saved battle (the page had only the battle's rival, gone with the app).</summary>
+	[Fact]
+	public void TheNextStartReopensABattlesResultWithItsRival()
+	{
+		BootTests.Install();
+		BootTests.Launch();
+		BootTests.NewUser("tap HomePage");
+		Until(() => On<GameResultMD>(), "no result page");
+		BootTests.Close();
+		mResource.Game = new GameData(); // the app's memory is gone with it: the next start has the battle's saved record only
+
+		BootTests.Launch();
+		Login();
+		Until(() => On<GameResultMD>(), "the result page did not open again");
+		Assert.Contains("相手1 \"相手1\"", Start.Screen());
+		BootTests.Close();
+	}
+
 	/// <summary>Job 7: a long press on TakeOver asks to reset the local data; yes clears the device's Kii cache and logs in
 	/// again, to the main page instead of the page the app ended on.</summary>
 	[Fact]
