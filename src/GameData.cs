@@ -796,6 +796,18 @@ public partial struct GameData
 		return PlayID != null && PlayID.Length > 0;
 	}
 
+	/// <summary>
+	/// The rating the fixed result earns (mParams.getRatingValue), for a player's own VS battle (VS, Colosseum,
+	/// tower), not a watched one: a win the change from the player's rating to the rival's, a loss minus the change
+	/// from the rival's to the player's, a draw none; nowRating is the rating after it, floored as the save floors it.
+	/// </summary>
+	public void setRating()
+	{
+		if (mode != GameMode.VS || isAutomatic != AutomaticMode.None) return;
+		battle.earnRating = battle.result == GameResult.WIN ? mParams.getRatingValue(battle.prevRating, battle.rating) : battle.result == GameResult.LOSE ? -mParams.getRatingValue(battle.rating, battle.prevRating) : 0;
+		battle.nowRating = mUtil.range(battle.prevRating + battle.earnRating, 0, 9999);
+	}
+
 	public void update(GameData data)
 	{
 		if (!data.isSet()) return;

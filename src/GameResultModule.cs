@@ -86,6 +86,7 @@ public class GameResultModule : Controller
         // code that runs during the pause wait below already sees the final result.
         mResource.Game.state = GameData.GameState.RECORD;
         mResource.Game.battle.result = GameData.GameResult.WIN;
+        mResource.Game.setRating();
 
         // A win clears the continued flag. A paid continue sets it back to true when the match
         // restarts.
@@ -627,6 +628,7 @@ public class GameResultModule : Controller
         controller.header.updateCount(GameHeaderModule.Type.Point, 0);
         mResource.Game.state = GameData.GameState.RECORD;
         mResource.Game.battle.result = GameData.GameResult.DRAW;
+        mResource.Game.setRating();
 
         yield return null;
 
@@ -1173,6 +1175,7 @@ public class GameResultModule : Controller
         controller.header.updateCount(GameHeaderModule.Type.Point, 0);
         mResource.Game.state = GameData.GameState.RECORD;
         mResource.Game.battle.result = GameData.GameResult.LOSE;
+        mResource.Game.setRating();
 
         yield return null;
 
