@@ -1128,6 +1128,9 @@ public partial struct GameData
 				// The experience the result's rank window counts up: maxExp, or on a loss the low
 				// value scaled by LoseExpAdjust, up to the user's cap.
 				mResource.User.exp += mUtil.range(mResource.Game.battle.result != GameResult.LOSE ? mResource.Game.battle.maxExp : (int)(mParams.getLowExp(mResource.Game.me.exp, mResource.Game.me.partyPoint, mResource.Game.battle.maxExp) * Setting.Game.LoseExpAdjust), 0, mResource.User.maxExp - mResource.User.exp);
+				// The gold the result's rank window counts up on a win (maxMoney, up to the user's cap), with a won bet's payout,
+				// twice the stake GameLoadModule took from the user's gold (the bet window's count).
+				if (mResource.Game.battle.result == GameResult.WIN) mResource.User.gold = (int)mUtil.range(mResource.User.gold + mResource.Game.battle.maxMoney + mResource.Game.battle.betGold * 2, 0, mResource.User.maxGold);
 				// A VS battle's record on the song's user list (the event's, for an event battle), which the result's ranking
 				// and the rival lists read: CloneMetaData adds the rating earned and keeps the best score.
 				if (mResource.Game.mode == GameMode.VS) {
