@@ -97,8 +97,8 @@ public class PlayPagesTests
 
 	// The battle begun on the song, played by itself to its end (lost, the continue is offered and declined; won, the
 	// rewards' windows come, their chain having started the save): the user's experience above what it was, and their
-	// one record on the song's (the event's) user list holds the score.
-	static void PlayedAndSaved(string music, long exp)
+	// one record on the song's (the event's) user list holds the score; gives that record.
+	static KiiWrapperObject PlayedAndSaved(string music, long exp)
 	{
 		Do("wait TouchControl", "wait 1500");
 		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 6000), "no end of the battle; " + Where());
@@ -111,6 +111,26 @@ public class PlayPagesTests
 		KiiWrapperResult record = KiiWrapper.Bucket(list, KiiWrapper.SaveLevel.Save)
 			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Record", ModeData.SortMode.None);
 		Assert.True(record.Count == 1 && record[0].GetLong("Point") == (long)mResource.Game.battle.score && mResource.Game.battle.score > 0, "no score on " + list);
+		return record[0];
+	}
+
+	// The saved battle's rating against the rival's, as the confirmation read it (a win's change up, a loss's down, mParams.getRatingValue), added to
+	// its record (floored at 0), and the gold the rank window counts on a win (the battle's money, up to the cap) to the
+	// gold the user had; then, through the result's windows, the result page draws the rating as "N (+M)" or "N (-M)".
+	static void RatedAndPaid(KiiWrapperObject record, int gold)
+	{
+		bool won = mResource.Game.battle.result == GameData.GameResult.WIN;
+		int rating = mResource.Game.battle.prevRating, rival = mResource.Game.enemy.rating;
+		int earned = won ? mParams.getRatingValue(rating, rival) : -mParams.getRatingValue(rival, rating);
+		Assert.Equal(System.Math.Max(0, rating + earned), record.GetInt("Rating"));
+		mResource.User.Refresh();
+		Assert.Equal(won ? System.Math.Min(gold + mResource.Game.battle.maxMoney, mResource.User.maxGold) : gold, (long)mResource.User.gold);
+		Assert.True(!won || mResource.Game.battle.maxMoney > 0, "no money won");
+		for (int i = 0; i < 40 && !(Pages() != null && Pages().nowPage is GameResultMD); i++) // a window closing may lie under the next
+			Start.Do(Start.Find("ShareResult") != null ? "tap CLOSE" : Start.Find("NEXT") != null ? "tap NEXT" : "wait 30");
+		if (Until(() => Windows().Contains("MusicBuyConfimation"), 600)) Do("tap CANCEL"); // the song, not bought, is offered
+		Shown<GameResultMD>();
+		Assert.Contains("\"" + System.Math.Max(0, rating + earned) + " (" + (won ? "+" : "") + earned + ")\"", Start.Screen());
 	}
 
 	// Another player, who played on a first device before this one: their user meta (where the supports
@@ -160,7 +180,8 @@ public class PlayPagesTests
 	/// Job 10: a VS battle against stored player data, chosen through the start: the Play page's event list offers the
 	/// event rival's VS, the song is taken from its folder, the rival (a player who has played that song) tapped in the
 	/// user list, then the unit, the support and the level lead to the confirmation, which builds the battle's GameData.
-	/// Played by itself to its end (a loss's continue declined), the result's experience and score are in the store.
+	/// Played by itself to its end (a loss's continue declined), the result's experience and score are in the store, and
+	/// the rating lost against the rival's is on the result page (the record's, at 0, stays) with no gold won.
 	/// </summary>
 	[Fact]
 	public void TheVSChainStartsABattleOnTheChosenSongAgainstTheChosenRival()
@@ -169,6 +190,7 @@ public class PlayPagesTests
 		ToPlayPage(System.Environment.GetEnvironmentVariable("KII_DATA"), "Taro", true);
 		Do("wait 60", "tap EventList", "tap EventList", "tap イベント相手1", "wait 600", "tap MusicListModule", "wait 600", "tap MusicListModule");
 		string music = Shown<PlayVSUserSelectMD>() == null ? null : mResource.Mode.get<string>("MusicID");
+		int gold = mResource.User.gold;
 		Do("tap Hana", "tap UnitListModule", "tap Hana", "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
@@ -176,7 +198,7 @@ public class PlayPagesTests
 		Assert.Equal(music, mResource.Game.music.ID);
 		Assert.Equal(GameData.GameLevel.Simple, mResource.Game.gameLevel);
 		Assert.Equal(rival, mResource.Game.enemy.ID);
-		PlayedAndSaved(music, 0);
+		RatedAndPaid(PlayedAndSaved(music, 0), gold);
 		EngineLoop.Reset();
 	}
 
@@ -252,7 +274,8 @@ public class PlayPagesTests
 	/// Job 15: the famous-player challenge, by a new user with nothing put in the store: the table's famous player is a
 	/// player the store holds (the tutorial's rival, whom the start keeps), listed under their category; tapping them and a
 	/// song leads through the Colosseum unit, support (the same player) and level pages to a battle against them, which
-	/// plays itself to its end; its result (the experience, the score on the battle's user list) is in the store.
+	/// plays itself to its end; its result (the experience, the score on the battle's user list) is in the store, won against
+	/// their rating: the rating earned on the result page and the record, the gold the rank window counted the user's.
 	/// </summary>
 	[Fact]
 	public void AFamousPlayerChosenInTheirCategoryIsTheBattlesOpponent()
@@ -268,17 +291,19 @@ public class PlayPagesTests
 		ChooseSong<PlayColFamousMusicSelectMD>();
 		string music = mResource.Mode.get<string>("MusicID");
 		long exp = mResource.User.meta.GetLong("Exp");
+		int gold = mResource.User.gold;
 		UnitSupportLevelStart<PlayColSingleUnitSelectMD>(boxName);
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(famous.ID, mResource.Game.user.ID);
 		Assert.Equal(music, mResource.Game.music.ID);
-		PlayedAndSaved(music, exp);
+		KiiWrapperObject record = PlayedAndSaved(music, exp);
 		// the battle's log, as Play View lists it, with the log kept while it played
 		KiiWrapperResult log = KiiWrapper.Bucket(Setting.Bucket.App.PlayLogList, KiiWrapper.SaveLevel.Save)
 			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("PlayerData", 0)), "Log", ModeData.SortMode.None);
 		Assert.True(log.Count == 1 && log[0].GetString("Music") == music && log[0].GetInt(mResource.User.ID + "_Team") == 1 && log[0].GetInt(famous.ID + "_Team") == 2
 			&& log[0].GetString("PlayLogData").Contains(famous.ID), "no log of the battle");
+		RatedAndPaid(record, gold);
 		EngineLoop.Reset();
 	}
 
