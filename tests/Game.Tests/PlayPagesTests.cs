@@ -86,13 +86,15 @@ public class PlayPagesTests
 	}
 
 	// From unit page T through the start: the song the roulette of a match drew is confirmed (OK) where there is one;
-	// the unit (a team not full is confirmed), the support (Hana's unless named), SIMPLE, the start.
-	static void UnitSupportLevelStart<T>(string support = "Hana") where T : PageModule
+	// the unit (a team not full is confirmed), the support (Hana's unless named), SIMPLE, the confirmation's own taps, the start.
+	static void UnitSupportLevelStart<T>(string support = "Hana", params string[] confirm) where T : PageModule
 	{
 		if (Until(() => Windows() != "" || Pages().nowPage is T, 3000) && Windows() != "") Do("tap OK");
 		Do("tap UnitListModule");
 		if (Until(() => Windows() != "" || !(Pages().nowPage is T), 300) && Windows() != "") Do("tap YES");
-		Do("tap " + support, "tap Select", "tap SIMPLE", "wait 600", "tap PlayStart");
+		Do("tap " + support, "tap Select", "tap SIMPLE", "wait 600");
+		Do(confirm);
+		Do("tap PlayStart");
 	}
 
 	// The battle begun on the song, played by itself to its end (lost, the continue is offered and declined; won, the
@@ -311,20 +313,25 @@ public class PlayPagesTests
 	/// Job 14: a Colosseum session (three against three) by random matching. With nobody else in the room,
 	/// the master fills both teams from the players kept on this device; the song, unit, support and level
 	/// lead to the team battle, each player in their own place. Played by itself to its end, the result's
-	/// windows are tapped through to the result page, and its score is on the song's (the event's) user list.
+	/// windows are tapped through to the result page, and its score is on the song's (the event's) user list. The player,
+	/// given gold, bets 100 of it on the confirmation: the battle takes the stake, and a win pays back twice it with the gold
+	/// the rank window counted.
 	/// </summary>
 	[Fact]
 	public void ARandomSessionMatchFillsBothTeamsAndStartsTheTeamBattle()
 	{
 		OtherPlayer(() => new[] { "P2", "P3", "P4", "P5" });
 		Colosseum("SessionBattle", true);
+		mResource.User.gold = 1000;
+		mResource.User.Update();
 		Do("tap DecideRandomMatching", "tap YES", "tap OK", "tap DecideRandomMatching");
 		string[] enemies = { mResource.Mode.get<string>("MultiUserIDEnemy01"), mResource.Mode.get<string>("MultiUserIDEnemy02"), mResource.Mode.get<string>("MultiUserIDEnemy03") };
 		ChooseSong<PlayColSessionMusicSelectMD>();
-		UnitSupportLevelStart<PlayColSessionUnitSelectMD>();
+		UnitSupportLevelStart<PlayColSessionUnitSelectMD>("Hana", "tap ClickAndBet", "tap 9999_100", "tap OK");
 
 		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
 		Assert.Equal(GameData.WrapperMode.Collosseum, mResource.Game.wapperMode);
+		Assert.Equal(100, mResource.Game.battle.betGold);
 		Assert.Equal(enemies, new[] { mResource.Game.user.ID }.Concat(mResource.Game.userEnemies.Select(u => u.ID)));
 		Assert.Equal(2, mResource.Game.userMes.Length);
 		Assert.True(Until(() => mResource.Game.mes != null && mResource.Game.enemies != null && mResource.Game.id2netNum.Count == 6, 3000), "the six players have no places; " + Where());
@@ -339,6 +346,8 @@ public class PlayPagesTests
 		KiiWrapperResult record = KiiWrapper.Bucket(list, KiiWrapper.SaveLevel.Save)
 			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Record", ModeData.SortMode.None);
 		Assert.True(record.Count == 1 && record[0].GetLong("Point") == (long)mResource.Game.battle.score && mResource.Game.battle.score > 0, "no score on " + list);
+		mResource.User.Refresh();
+		Assert.Equal(mResource.Game.battle.result == GameData.GameResult.WIN ? System.Math.Min(900 + mResource.Game.battle.maxMoney + 200, mResource.User.maxGold) : 900, (long)mResource.User.gold);
 		EngineLoop.Reset();
 	}
 
