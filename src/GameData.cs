@@ -796,6 +796,18 @@ public partial struct GameData
 		return PlayID != null && PlayID.Length > 0;
 	}
 
+	/// <summary>
+	/// The rating the fixed result earns (mParams.getRatingValue), for a player's own VS battle (VS, Colosseum,
+	/// tower), not a watched one: a win the change from the player's rating to the rival's, a loss minus the change
+	/// from the rival's to the player's, a draw none; nowRating is the rating after it, floored as the save floors it.
+	/// </summary>
+	public void setRating()
+	{
+		if (mode != GameMode.VS || isAutomatic != AutomaticMode.None) return;
+		battle.earnRating = battle.result == GameResult.WIN ? mParams.getRatingValue(battle.prevRating, battle.rating) : battle.result == GameResult.LOSE ? -mParams.getRatingValue(battle.rating, battle.prevRating) : 0;
+		battle.nowRating = mUtil.range(battle.prevRating + battle.earnRating, 0, 9999);
+	}
+
 	public void update(GameData data)
 	{
 		if (!data.isSet()) return;
@@ -1116,6 +1128,9 @@ public partial struct GameData
 				// The experience the result's rank window counts up: maxExp, or on a loss the low
 				// value scaled by LoseExpAdjust, up to the user's cap.
 				mResource.User.exp += mUtil.range(mResource.Game.battle.result != GameResult.LOSE ? mResource.Game.battle.maxExp : (int)(mParams.getLowExp(mResource.Game.me.exp, mResource.Game.me.partyPoint, mResource.Game.battle.maxExp) * Setting.Game.LoseExpAdjust), 0, mResource.User.maxExp - mResource.User.exp);
+				// The gold the result's rank window counts up on a win (maxMoney, up to the user's cap), with a won bet's payout,
+				// twice the stake GameLoadModule took from the user's gold (the bet window's count).
+				if (mResource.Game.battle.result == GameResult.WIN) mResource.User.gold = (int)mUtil.range(mResource.User.gold + mResource.Game.battle.maxMoney + mResource.Game.battle.betGold * 2, 0, mResource.User.maxGold);
 				// A VS battle's record on the song's user list (the event's, for an event battle), which the result's ranking
 				// and the rival lists read: CloneMetaData adds the rating earned and keeps the best score.
 				if (mResource.Game.mode == GameMode.VS) {
