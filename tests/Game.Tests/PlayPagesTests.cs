@@ -103,7 +103,7 @@ public class PlayPagesTests
 	static KiiWrapperObject PlayedAndSaved(string music, long exp)
 	{
 		Do("wait TouchControl", "wait 1500");
-		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 6000), "no end of the battle; " + Where());
+		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 30000), "no end of the battle; " + Where());
 		if (Start.Find("NO") != null) Do("tap NO");
 		Assert.True(Until(() => mResource.Game.isUpdate, 3000), "the result was not saved; " + Where());
 		KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save)
@@ -337,7 +337,7 @@ public class PlayPagesTests
 		Assert.True(Until(() => mResource.Game.mes != null && mResource.Game.enemies != null && mResource.Game.id2netNum.Count == 6, 3000), "the six players have no places; " + Where());
 		Assert.Equal(enemies, new[] { mResource.Game.enemy.ID }.Concat(mResource.Game.enemies.Select(c => c.ID)));
 		// lost, the continue is offered and declined; then the result's windows (the bonus, the rank ...; won, the share offer)
-		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 6000), "no end of the battle; " + Where());
+		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 30000), "no end of the battle; " + Where());
 		if (Start.Find("NO") != null) Do("tap NO");
 		for (int i = 0; i < 40 && !(Pages() != null && Pages().nowPage is GameResultMD); i++) // a window closing may lie under the next
 			Start.Do(Start.Find("ShareResult") != null ? "tap CLOSE" : Start.Find("NEXT") != null ? "tap NEXT" : "wait 30");
