@@ -116,6 +116,13 @@ public class PlayPagesTests
 		return record[0];
 	}
 
+	// The result's windows tapped through (the rewards' NEXT, the share offer's CLOSE) until the result page is there.
+	static void ThroughTheRewards()
+	{
+		for (int i = 0; i < 40 && !(Pages() != null && Pages().nowPage is GameResultMD); i++) // a window closing may lie under the next
+			Start.Do(Start.Find("ShareResult") != null ? "tap CLOSE" : Start.Find("NEXT") != null ? "tap NEXT" : "wait 30");
+	}
+
 	// The saved battle's rating against the rival's, as the confirmation read it (a win's change up, a loss's down, mParams.getRatingValue), added to
 	// its record (floored at 0), and the gold the rank window counts on a win (the battle's money, up to the cap) to the
 	// gold the user had; then, through the result's windows, the result page draws the rating as "N (+M)" or "N (-M)".
@@ -128,8 +135,7 @@ public class PlayPagesTests
 		mResource.User.Refresh();
 		Assert.Equal(won ? System.Math.Min(gold + mResource.Game.battle.maxMoney, mResource.User.maxGold) : gold, (long)mResource.User.gold);
 		Assert.True(!won || mResource.Game.battle.maxMoney > 0, "no money won");
-		for (int i = 0; i < 40 && !(Pages() != null && Pages().nowPage is GameResultMD); i++) // a window closing may lie under the next
-			Start.Do(Start.Find("ShareResult") != null ? "tap CLOSE" : Start.Find("NEXT") != null ? "tap NEXT" : "wait 30");
+		ThroughTheRewards();
 		if (Until(() => Windows().Contains("MusicBuyConfimation"), 600)) Do("tap CANCEL"); // the song, not bought, is offered
 		Shown<GameResultMD>();
 		Assert.Contains("\"" + System.Math.Max(0, rating + earned) + " (" + (won ? "+" : "") + earned + ")\"", Start.Screen());
@@ -339,8 +345,7 @@ public class PlayPagesTests
 		// lost, the continue is offered and declined; then the result's windows (the bonus, the rank ...; won, the share offer)
 		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 30000), "no end of the battle; " + Where());
 		if (Start.Find("NO") != null) Do("tap NO");
-		for (int i = 0; i < 40 && !(Pages() != null && Pages().nowPage is GameResultMD); i++) // a window closing may lie under the next
-			Start.Do(Start.Find("ShareResult") != null ? "tap CLOSE" : Start.Find("NEXT") != null ? "tap NEXT" : "wait 30");
+		ThroughTheRewards();
 		Assert.True(Until(() => Pages() != null && Pages().nowPage is GameResultMD && mResource.Game.isUpdate, 3000), "the result was not saved; " + Where());
 		string list = (string.IsNullOrEmpty(mResource.Game.battle.ratingID) ? mResource.Game.music.ID : mResource.Game.battle.ratingID) + Setting.Bucket.App.UserList;
 		KiiWrapperResult record = KiiWrapper.Bucket(list, KiiWrapper.SaveLevel.Save)
