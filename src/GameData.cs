@@ -1067,6 +1067,9 @@ public partial struct GameData
 		if (!mResource.Game.isSet ()) {
 			mResource.Game = loadData();
 		}
+		// A result sent again from its saved record (the result page reopened by the next start): the rival is rebuilt
+		// from that record, so the record the save stores again still holds them.
+		if (mResource.Game.enemy == null && mResource.Game.restartQuery.ContainsKey(mResource.Game.user.ID + "_BaseID")) mResource.Game.enemy = new CharaData(mResource.Game.user.ID, mResource.Game.restartQuery);
 		// Marks that an upload has begun; afterSaveToServer clears this flag.
 		mResource.Game.isStartUpdate = true;
 		
@@ -1118,7 +1121,10 @@ public partial struct GameData
 		while (mResource.Game.isWaitUpdate && !mResource.Game.quitUpdate) yield return null;
 		if (mResource.Game.quitUpdate) { mResource.Game.isStartUpdate = false; yield break; }
 		try {
-			if (mResource.Game.isSet()) {
+			// A battle's rewards are saved once: the battle's entry on the user's battle log (GameLoadModule's SetBattleLog)
+			// is marked when they are, and a result sent again saves only the user record.
+			KiiWrapperObject battleLog = Setting.Bucket.GetBattleLog(mResource.Game.PlayID, mResource.User.data);
+			if (mResource.Game.isSet() && (battleLog == null || !battleLog.Has("Update"))) {
 				setQuest();
 				setTutorialMode();
 				if (mResource.Game.wapperMode == WrapperMode.BattleTower && mResource.Tower.isSet()) setTower();
@@ -1161,6 +1167,10 @@ public partial struct GameData
 				}
 			}
 			mResource.User.Update(KiiWrapper.SaveLevel.Save);
+			if (battleLog != null && !battleLog.Has("Update")) {
+				battleLog["Update"] = 1;
+				battleLog.Save(KiiWrapper.SaveLevel.SaveAndKeep);
+			}
 		} catch (Exception e) {
 			Debug.Log(e.Message);
 			mResource.User.Reburt();

@@ -141,8 +141,9 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 8, on a battle's result: the app ended on the tutorial VS battle's result page opens it again at the
-	/// next start, the rival rebuilt from the saved battle (the page had only the battle's rival, gone with the app).</summary>
+	/// <summary>Job 8, on a battle's result: the app ended on the tutorial VS battle's result page opens it again at each
+	/// next start, the rival rebuilt from the saved battle (the page had only the battle's rival, gone with the app), and the
+	/// result sent again grants its drop (the tutorial's item) no more.</summary>
 	[Fact]
 	public void TheNextStartReopensABattlesResultWithItsRival()
 	{
@@ -150,13 +151,17 @@ public class BootJobsTests
 		BootTests.Launch();
 		BootTests.NewUser("tap HomePage");
 		Until(() => On<GameResultMD>(), "no result page");
-		BootTests.Close();
-		mResource.Game = new GameData(); // the app's memory is gone with it: the next start has the battle's saved record only
+		int items = KiiCorp.Cloud.Storage.KiiUser.CurrentUser.Bucket(Setting.Bucket.User.AbilityList).Query(new KiiCorp.Cloud.Storage.KiiQuery()).Count();
+		for (int start = 2; start <= 3; start++) {
+			BootTests.Close();
+			mResource.Game = new GameData(); // the app's memory is gone with it: the next start has the battle's saved record only
 
-		BootTests.Launch();
-		Login();
-		Until(() => On<GameResultMD>(), "the result page did not open again");
-		Assert.Contains("相手1 \"相手1\"", Start.Screen());
+			BootTests.Launch();
+			Login();
+			Until(() => On<GameResultMD>() && mResource.Game.isUpdate, "the result page did not open again");
+			Assert.Contains("相手1 \"相手1\"", Start.Screen());
+			Assert.Equal(items, KiiCorp.Cloud.Storage.KiiUser.CurrentUser.Bucket(Setting.Bucket.User.AbilityList).Query(new KiiCorp.Cloud.Storage.KiiQuery()).Count());
+		}
 		BootTests.Close();
 	}
 
