@@ -1067,8 +1067,8 @@ public partial struct GameData
 		if (!mResource.Game.isSet ()) {
 			mResource.Game = loadData();
 		}
-		// A result sent again from its saved record (the result page reopened by the next start): the rival is rebuilt
-		// from that record, so the record the save stores again still holds them.
+		// A result sent again from its saved record (the result page reopened by the next start, whose save runs before the
+		// page reads the rival): the rival is rebuilt from that record, for the page and for the record the save stores again.
 		if (mResource.Game.enemy == null && mResource.Game.restartQuery.ContainsKey(mResource.Game.user.ID + "_BaseID")) mResource.Game.enemy = new CharaData(mResource.Game.user.ID, mResource.Game.restartQuery);
 		// Marks that an upload has begun; afterSaveToServer clears this flag.
 		mResource.Game.isStartUpdate = true;
@@ -1124,7 +1124,8 @@ public partial struct GameData
 			// A battle's rewards are saved once: the battle's entry on the user's battle log (GameLoadModule's SetBattleLog)
 			// is marked when they are, and a result sent again saves only the user record.
 			KiiWrapperObject battleLog = Setting.Bucket.GetBattleLog(mResource.Game.PlayID, mResource.User.data);
-			if (mResource.Game.isSet() && (battleLog == null || !battleLog.Has("Update"))) {
+			bool saved = battleLog != null && battleLog.Has("Update");
+			if (mResource.Game.isSet() && !saved) {
 				setQuest();
 				setTutorialMode();
 				if (mResource.Game.wapperMode == WrapperMode.BattleTower && mResource.Tower.isSet()) setTower();
@@ -1167,7 +1168,7 @@ public partial struct GameData
 				}
 			}
 			mResource.User.Update(KiiWrapper.SaveLevel.Save);
-			if (battleLog != null && !battleLog.Has("Update")) {
+			if (battleLog != null && !saved) {
 				battleLog["Update"] = 1;
 				battleLog.Save(KiiWrapper.SaveLevel.SaveAndKeep);
 			}

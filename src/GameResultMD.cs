@@ -893,8 +893,7 @@ public class GameResultMD : PageModule
 
 				if(mResource.Game.mode!=GameData.GameMode.Practice && mResource.Game.mode!=GameData.GameMode.PracticeTutorial){
 
-					// After a restart the rival is rebuilt from the saved record (setFrame's loadData keeps it as restartQuery).
-					enemyData=mResource.Game.enemy ?? new CharaData(mResource.Game.user.ID,mResource.Game.restartQuery);
+					enemyData=mResource.Game.enemy;
 
 					// Event battles rank by RatingE in the event bucket, and normal battles by
 					// Rating in the song bucket. Only rated users are queried, highest first, up

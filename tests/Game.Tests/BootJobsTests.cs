@@ -151,7 +151,8 @@ public class BootJobsTests
 		BootTests.Launch();
 		BootTests.NewUser("tap HomePage");
 		Until(() => On<GameResultMD>(), "no result page");
-		int items = KiiCorp.Cloud.Storage.KiiUser.CurrentUser.Bucket(Setting.Bucket.User.AbilityList).Query(new KiiCorp.Cloud.Storage.KiiQuery()).Count();
+		int Items() => KiiCorp.Cloud.Storage.KiiUser.CurrentUser.Bucket(Setting.Bucket.User.AbilityList).Query(new KiiCorp.Cloud.Storage.KiiQuery()).Count();
+		int items = Items();
 		for (int start = 2; start <= 3; start++) {
 			BootTests.Close();
 			mResource.Game = new GameData(); // the app's memory is gone with it: the next start has the battle's saved record only
@@ -160,7 +161,7 @@ public class BootJobsTests
 			Login();
 			Until(() => On<GameResultMD>() && mResource.Game.isUpdate, "the result page did not open again");
 			Assert.Contains("相手1 \"相手1\"", Start.Screen());
-			Assert.Equal(items, KiiCorp.Cloud.Storage.KiiUser.CurrentUser.Bucket(Setting.Bucket.User.AbilityList).Query(new KiiCorp.Cloud.Storage.KiiQuery()).Count());
+			Assert.Equal(items, Items());
 		}
 		BootTests.Close();
 	}
