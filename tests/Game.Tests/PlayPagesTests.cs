@@ -103,7 +103,7 @@ public class PlayPagesTests
 	static KiiWrapperObject PlayedAndSaved(string music, long exp)
 	{
 		Do("wait TouchControl", "wait 1500");
-		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 30000), "no end of the battle; " + Where());
+		Assert.True(Until(Ended, 6000), "no end of the battle; " + Where());
 		if (Start.Find("NO") != null) Do("tap NO");
 		Assert.True(Until(() => mResource.Game.isUpdate, 3000), "the result was not saved; " + Where());
 		KiiWrapperObject meta = KiiWrapper.Bucket(Setting.Bucket.App.UserMeta, KiiWrapper.SaveLevel.Save)
@@ -114,6 +114,14 @@ public class PlayPagesTests
 			.Query(new KiiCorp.Cloud.Storage.KiiQuery(KiiCorp.Cloud.Storage.KiiClause.Equals("ID", mResource.User.ID)), "Record", ModeData.SortMode.None);
 		Assert.True(record.Count == 1 && record[0].GetLong("Point") == (long)mResource.Game.battle.score && mResource.Game.battle.score > 0, "no score on " + list);
 		return record[0];
+	}
+
+	// The battle's end as the user meets it: the result's windows, or the continue's NO; a box the battle won (a drop) waits
+	// for the user's taps first (it comes, its lid opens, then the windows), each tapped as it waits.
+	static bool Ended()
+	{
+		if (Start.Find("NEXT") == null && Start.Find("GameResultModule") != null) Start.Do("tap GameResultModule");
+		return Start.Find("NO") != null || Start.Find("NEXT") != null;
 	}
 
 	// The result's windows tapped through (the rewards' NEXT, the share offer's CLOSE) until the result page is there.
@@ -343,7 +351,7 @@ public class PlayPagesTests
 		Assert.True(Until(() => mResource.Game.mes != null && mResource.Game.enemies != null && mResource.Game.id2netNum.Count == 6, 3000), "the six players have no places; " + Where());
 		Assert.Equal(enemies, new[] { mResource.Game.enemy.ID }.Concat(mResource.Game.enemies.Select(c => c.ID)));
 		// lost, the continue is offered and declined; then the result's windows (the bonus, the rank ...; won, the share offer)
-		Assert.True(Until(() => Start.Find("NO") != null || Start.Find("NEXT") != null, 30000), "no end of the battle; " + Where());
+		Assert.True(Until(Ended, 6000), "no end of the battle; " + Where());
 		if (Start.Find("NO") != null) Do("tap NO");
 		ThroughTheRewards();
 		Assert.True(Until(() => Pages() != null && Pages().nowPage is GameResultMD && mResource.Game.isUpdate, 3000), "the result was not saved; " + Where());
