@@ -422,7 +422,7 @@ public class CharaBoxModule : ItemModule
             else
             {
                 MoveExpBar.Play(expBar.cachedGameObject, expBar.cachedTransform,
-                    (long)(int)(Setting.Common.LevelUpAnimationTime * ((float)firstNextExp / (float)(nextCount - prevCount))),
+                    (long)(int)(Setting.Common.LevelUpAnimationTime),
                     MoveExpBar.clone.set(
                         new Vector3(mParams.Exp2NeedRate(prevCount), 1, 1),
                         new Vector3(mParams.Exp2NeedRate(nextCount), 1, 1),
