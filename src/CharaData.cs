@@ -454,6 +454,10 @@ public class CharaData
 		
 		float unitsPartyPoint = 0f;
 		int maxCount = 0;
+		bool hasBaseEquipment = this.data.Has("Equipment");
+		bool hasBaseEquipmentName = this.data.Has("EquipmentName");
+		string baseEquipment = hasBaseEquipment ? this.data.GetString("Equipment") : null;
+		string baseEquipmentName = hasBaseEquipmentName ? this.data.GetString("EquipmentName") : null;
 		for (int i = 1; i < 100; i++)
 		{
 			if (!this.data.Has("Equipment" + i)) break;
@@ -462,6 +466,9 @@ public class CharaData
 			unitsPartyPoint += tmpChara.partyPoint;
 			maxCount++;
 		}
+		
+		if (hasBaseEquipment) this.data["Equipment"] = baseEquipment;
+		if (hasBaseEquipmentName) this.data["EquipmentName"] = baseEquipmentName;
 		
 		this.unitsPartyPoint = (int)(unitsPartyPoint / maxCount);
 	}
@@ -1356,7 +1363,7 @@ public class CharaData
     public EquipmentData getEquip(int num)
     {
     	if (this.equipment == null) return null;
-    	return this.equipment[mUtil.range(num, 0, this.equipment.Count)];
+    	return this.equipment[mUtil.range(num, 0, this.equipment.Count - 1)];
     }
     
     public int getEquipCount()
@@ -2284,6 +2291,12 @@ public class CharaData
 				maxval = val;
 				result = data;
 			}
+    	}
+    	
+    	if (!string.IsNullOrEmpty(user.GetString("EquipmentName" + (result.number + 1))))
+    	{
+    		user["Equipment"] = user.GetString("Equipment" + (result.number + 1));
+    		user["EquipmentName"] = user.GetString("EquipmentName" + (result.number + 1));
     	}
     	
     	return result;
