@@ -185,10 +185,12 @@ public class Charactor2DImage : mObject {
 			return;
 		} else if (this.mode == Mode.Item) {
 			// アイテム画像
+			// An id missing from the item catalogue has no image to fetch, matching setFrame.
+			if (!Setting.Item.Data.ContainsKey(skill)) {
+				return;
+			}
 			isLoaded = false;
 			t = mLayout.AlternativeImageType.Item;
-			// Indexes Item.Data without ContainsKey, so setShow must only be called when setFrame
-			// found the key; an unknown id throws here.
 			if (Setting.Item.Data[skill].item.type == mParams.ItemType.Tuner) {
 				t = mLayout.AlternativeImageType.Tuner;
 			}
