@@ -522,6 +522,19 @@ public class Charactor3DImage : mObject
                     tex3D.mainTexture = mResource.Asset.images[Setting.Ability.Data[skill].image];
                 }
             }
+            else if (mode == Mode.Tuner)
+            {
+                if (skill == null) return;
+                if (string.IsNullOrEmpty(Setting.Tuner.Data[skill].image) || tex3D == null)
+                {
+                    return;
+                }
+                if (mResource.Asset.images.ContainsKey(Setting.Tuner.Data[skill].image))
+                {
+                    isLoaded = true;
+                    tex3D.mainTexture = mResource.Asset.images[Setting.Tuner.Data[skill].image];
+                }
+            }
             else if (mode == Mode.Single)
             {
                 if (data == null || string.IsNullOrEmpty(data.largeImage) || tex3D == null)
