@@ -90,7 +90,7 @@ public class CharactorInfomationWindow : Window
         titleLabel.text = this.data.name;
         // The artist credit is shown only when both the equipment entry and its publisher's artist
         // entry exist; otherwise the previous text stays in the label.
-        if (Setting.Equipment.Data.ContainsKey(this.data.ID))
+        if (infomation != null && Setting.Equipment.Data.ContainsKey(this.data.ID))
         {
             if (Setting.Artist.Data.ContainsKey(Setting.Equipment.Data[this.data.ID].equipment.publisherID))
             {
@@ -119,7 +119,7 @@ public class CharactorInfomationWindow : Window
 		this.close = close;
 		titleLabel.text = this.data.name;
 		this.disableLeader = disableLeader;
-		if (Setting.Equipment.Data.ContainsKey(this.data.ID))
+		if (infomation != null && Setting.Equipment.Data.ContainsKey(this.data.ID))
 		{
 			if (Setting.Artist.Data.ContainsKey(Setting.Equipment.Data[this.data.ID].equipment.publisherID))
 			{
@@ -142,7 +142,7 @@ public class CharactorInfomationWindow : Window
         this.change = change;
         this.close = close;
         titleLabel.text = this.data.name;
-        if (Setting.Equipment.Data.ContainsKey(this.data.ID))
+        if (infomation != null && Setting.Equipment.Data.ContainsKey(this.data.ID))
         {
             if (Setting.Artist.Data.ContainsKey(Setting.Equipment.Data[this.data.ID].equipment.publisherID))
             {
@@ -169,7 +169,7 @@ public class CharactorInfomationWindow : Window
         this.change = change;
         this.close = close;
         titleLabel.text = this.data.name;
-        if (Setting.Equipment.Data.ContainsKey(this.data.ID))
+        if (infomation != null && Setting.Equipment.Data.ContainsKey(this.data.ID))
         {
             if (Setting.Artist.Data.ContainsKey(Setting.Equipment.Data[this.data.ID].equipment.publisherID))
             {
