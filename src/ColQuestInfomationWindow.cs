@@ -82,7 +82,7 @@ public class ColQuestInfomationWindow : Window
         this.titleLabel.text = Setting.Ability.Data[this.data].text.name;
         this.infomation.text = Setting.Ability.Data[this.data].text.text;
         this.closeButton.text = close.label;
-        this.yesButton.text = yes.label;
+        if (this.yesButton != null) this.yesButton.text = yes.label;
         reiniWindow(controller);
         return this;
 	}
