@@ -251,7 +251,7 @@ public class ComboChangeAnimation : Effect
 	/// </summary>
 	public override void endEffect()
 	{
-		if(!invert)
+		if(invert)
 		{
 			if(fade1 != null)
 			{
