@@ -204,6 +204,9 @@ public class EffectController<T> where T : Effect {
 				// options.
 				controller.isUnBlock = true;
 			}
+			if(options[i] == EffectController.EffectOption.NeverSleep) {
+				controller.isNeverSleep = true;
+			}
 		}
 	}
 
