@@ -204,9 +204,8 @@ public class EnemyImageModule : mObject
             {
                 if (mResource.Game.fullScore.mdata[mResource.Game.enemy.score.mdata[n].itemFullNum].net[mResource.Game.enemy.networkNum].freeEffect == mParams.StatusEffect.SealFree)
                 {
-                    // On this path the seal is cleared on me, not on enemy, while the other paths
-                    // clear it on enemy.
-                    mResource.Game.me.statusEffect[(int)mParams.StatusEffect.Seal].unset();
+                    // On this path the seal is cleared on enemy, as on the other paths.
+                    mResource.Game.enemy.statusEffect[(int)mParams.StatusEffect.Seal].unset();
                     mResource.Game.enemy.score.mdata[n].data.enemy.freeStatus = mParams.StatusEffect.SealFree;
                     mResource.Thread.gameTask = mResource.Game.enemy.score.mdata[n].func.enemy.statusFree;
                 }
