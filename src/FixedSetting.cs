@@ -395,8 +395,8 @@ public struct FixedSetting {
 
         /// <summary>
         /// An ability applies when its attribution is NONE or equals att, and when enableGroup is
-        /// empty or contains groupID. This is a substring test, so group "1" also matches a list
-        /// that holds "11".
+        /// empty or its comma separated entries hold groupID exactly, so group "1" does not match
+        /// a list that holds only "11".
         /// </summary>
         public bool isEnable(string groupID,mParams.Attribution att) {
             if (ability.attribution != mParams.Attribution.NONE && ability.attribution != att) {
@@ -405,7 +405,7 @@ public struct FixedSetting {
             if (string.IsNullOrEmpty(ability.enableGroup)) {
                 return true;
             }
-            return ability.enableGroup.Contains(groupID);
+            return Array.IndexOf(ability.enableGroup.Split(","[0]), groupID) >= 0;
         }
 
 		public Ability(string ID, string image, TextData text, AbilityData ability) {
@@ -598,8 +598,8 @@ public struct FixedSetting {
 			this.tuner = tuner;
 		}
 		/// <summary>
-		/// Uses the same test as Ability.isEnable, against tuner.attribution and tuner.group. It is
-		/// a substring test on the group string.
+		/// Uses the same test as Ability.isEnable, against tuner.attribution and tuner.group. It
+		/// matches whole comma separated entries of the group string.
 		/// </summary>
 		public bool isEnable(string groupID,mParams.Attribution att) {
 			if (tuner.attribution != mParams.Attribution.NONE && tuner.attribution != att) {
@@ -608,7 +608,7 @@ public struct FixedSetting {
 			if (string.IsNullOrEmpty(tuner.group)) {
 				return true;
 			}
-			return tuner.group.Contains(groupID);
+			return Array.IndexOf(tuner.group.Split(","[0]), groupID) >= 0;
 		}
 	}
 	public struct Fusion {
@@ -1607,23 +1607,22 @@ public struct FixedSetting {
 			/// calendar day as start, an end time earlier than the start time never yields true.
 			/// </summary>
 			public bool OnAirNow() {
-				// The year, month and day come from the local clock, but the hour and minute are
-				// read at the jisa offset. Near midnight the local date and the date at jisa can
-				// differ by a day.
-				DateTimeOffset today_start = new DateTimeOffset(GetNow().Year, GetNow().Month, GetNow().Day, startH, startM, 0, new TimeSpan(jisa, 0, 0));
-				DateTimeOffset today_end = new DateTimeOffset(GetNow().Year, GetNow().Month, GetNow().Day ,endH, endM, 0, new TimeSpan(jisa, 0, 0));
+				// The year, month and day are read at the jisa offset, like the hour and minute.
+				DateTimeOffset now = GetNow().ToOffset(new TimeSpan(jisa, 0, 0));
+				DateTimeOffset today_start = new DateTimeOffset(now.Year, now.Month, now.Day, startH, startM, 0, new TimeSpan(jisa, 0, 0));
+				DateTimeOffset today_end = new DateTimeOffset(now.Year, now.Month, now.Day ,endH, endM, 0, new TimeSpan(jisa, 0, 0));
 				if (actionType == Advertise.ActionType.Weekly) {
 					// DateType puts None at 0 and Sun at 1, while DayOfWeek puts Sunday at 0, so
 					// the enum is shifted down by one before the compare. Example: Wed is 4, and 4
 					// - 1 = 3 is DayOfWeek.Wednesday. None always fails a Weekly entry.
-					if (dateType == Advertise.DateType.None || (int) DateTime.Today.DayOfWeek != (int) dateType -1) {
+					if (dateType == Advertise.DateType.None || (int) now.DayOfWeek != (int) dateType -1) {
 						return false;
 					}
 				}
 				// For Monthly entries monthlyType is a day of the month. Example: 15 airs only on
 				// the 15th. A value of 0 or above 31 never matches.
 				if (actionType == Advertise.ActionType.Monthly) {
-					if (monthlyType != GetNow().Day) {
+					if (monthlyType != now.Day) {
 						return false;
 					}
 				}
