@@ -192,7 +192,7 @@ public class GameAIModule : mObject
                     // The play level is lowered by the continue penalty and clamped to 1..100; for
                     // example level 30 with a penalty of 5 plays at 25, and level 3 with a penalty
                     // of 5 plays at 1.
-                    score = playDataEnemy.get(
+                    score = playDataMe.get(
                         mResource.Game.me.score.mdata[n].num,
                         mResource.Game.me.playLevel <= 0 ?
                         mUtil.range(mResource.Game.enemy.level - (mResource.Tower.isContinue || mResource.Game.continued ? mResource.Game.me.setContinueLevels(mResource.Game.wapperMode == GameData.WrapperMode.BattleTower ? mResource.Tower.continueCount : mResource.Game.continueCount) : 0), 1, 100)
@@ -3668,7 +3668,7 @@ public class GameAIModule : mObject
 
                     return mResource.Game.mes[0].ID;
                 }
-                else if (id == mResource.Game.mes[1].ID)
+                else if (mResource.Game.mes.Length > 1 && id == mResource.Game.mes[1].ID)
                 {
                     mResource.Game.mes[1].chargeSkill(att, 0f, true);
 
@@ -3694,7 +3694,7 @@ public class GameAIModule : mObject
 
                     return mResource.Game.enemies[0].ID;
                 }
-                else if (id == mResource.Game.enemies[1].ID)
+                else if (mResource.Game.enemies.Length > 1 && id == mResource.Game.enemies[1].ID)
                 {
                     mResource.Game.enemies[1].chargeSkill(att, 0f, true);
 
@@ -3715,7 +3715,7 @@ public class GameAIModule : mObject
 
                     return mResource.Game.enemies[0].ID;
                 }
-                else if (id == mResource.Game.enemies[1].ID)
+                else if (mResource.Game.enemies.Length > 1 && id == mResource.Game.enemies[1].ID)
                 {
                     mResource.Game.enemies[1].chargeSkill(att, 0f, true);
 
