@@ -1074,7 +1074,7 @@ public class GameController : MainController {
                     mResource.Game.enemies[i].score.mdata[j].func.enemy.skillActiveCure.MoveNext();
                     mResource.Game.enemies[i].score.mdata[j].func.enemy.statusFree = skillEffect.statusFree(j, i, mParams.Target.Enemy);
                     mResource.Game.enemies[i].score.mdata[j].func.enemy.statusFree.MoveNext();
-                    mResource.Game.enemies[i].score.mdata[j].func.enemy.statusEffect = statusEffect.updateProcessMe(j, i);
+                    mResource.Game.enemies[i].score.mdata[j].func.enemy.statusEffect = statusEffect.updateProcessEnemy(j, i);
                     mResource.Game.enemies[i].score.mdata[j].func.enemy.statusEffect.MoveNext();
                     mResource.Game.enemies[i].score.mdata[j].func.enemy.comboSkill = specialSkill.comboSkill(j, i, mParams.Target.Enemy);
                     mResource.Game.enemies[i].score.mdata[j].func.enemy.feverSkill = specialSkill.feverSkill(j, i, mParams.Target.Enemy);
