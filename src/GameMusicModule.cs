@@ -1024,9 +1024,9 @@ public class GameMusicModule : mObject {
 				for(int i=mResource.Game.me.score.restartNum; i<mResource.Game.me.score.mdata.Count; i++) {
 					if(mResource.Game.me.score.mdata[i] != null && mResource.Game.me.score.mdata[i].isSet()) {
 						if((mResource.Game.me.score.mdata[i].getType() != MusicScoreData.Type.Hold 
-							&& mResource.Time.tick > mResource.Game.me.score.mdata[i].tickTimingStart)
+							&& mResource.Time.tick > mResource.Game.me.score.mdata[i].tickTiming)
 							|| (mResource.Game.me.score.mdata[i].getType() == MusicScoreData.Type.Hold 
-							&& mResource.Time.tick > mResource.Game.me.score.mdata[i].tickTimingStart)) {
+							&& mResource.Time.tick > mResource.Game.me.score.mdata[i].tickHoldTiming)) {
 							// In a networked game only the master sends scores, and only for
 							// players local to it, so each score is sent by a single client.
 							if(mResource.Game.network.isNetwork) {
