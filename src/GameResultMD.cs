@@ -599,7 +599,7 @@ public class GameResultMD : PageModule
 			// played song.
 			if(mResource.Instance.scene.DemoMode)return;
 			if(mResource.Instance.scene.isSmartPath)return;
-			mResource.Ad.show(false,mResource.Game.music.ID,baughtList.Contains(mResource.Game.music.ID));
+			mResource.Ad.show(false,mResource.Game.music.ID,baughtList!=null && baughtList.Contains(mResource.Game.music.ID));
 		}
 	}
 
