@@ -231,11 +231,11 @@ public partial class GameSkillEffect : mObject
 	
 	/// <summary>
 	/// Applies the current SE volume and mute setting to every skill sound. When the player
-	/// dictionary is empty the opponent side is not updated either.
+	/// dictionary is null the opponent side is not updated either.
 	/// </summary>
 	public void setAudioVolume(){
 		
-		if ( skillAnimation == null || skillAnimation.Count <= 0 ){
+		if ( skillAnimation == null ){
 			return;
 		}
 			
