@@ -347,10 +347,14 @@ public partial class GameSkillEffect : mObject
 				     Setting.Game.ScoreEffect.MissAnimation.Position[mResource.Game.me.score.mdata[n].LocationNumber - 1] + Setting.Game.ScoreEffect.MissAnimation.AnimationMove,
 				     mTransform.EASETYPE.QUAD_OUT));
 
-				// This loop waits on moveEffect.next without stepping anything. Elsewhere
-				// animations are stepped with c().
-				while (controller.scoreEffect.missAnimation[atr][meq].moveEffect.next)
+				// The miss label and the gauge advance once per frame until the miss label has
+				// finished, as animations are stepped with c() elsewhere.
+				while (controller.scoreEffect.missAnimation[atr][meq].moveEffect.chk())
+				{
+					controller.scoreEffect.missAnimation[atr][meq].moveEffect.c();
+					controller.effect.MyHPGage.c();
 					yield return null;
+				}
 
 				controller.myGUI.changeColor();
 
