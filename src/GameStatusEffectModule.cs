@@ -1095,7 +1095,7 @@ public class GameStatusEffectModule : mObject
 			while( damageAnimation[atr][seq].anime.chk() )
 			{
 				damageAnimation[atr][seq].anime.c();
-				controller.effect.MyHPGage.c();
+				controller.effect.EnemyHPGage.c();
 				yield return null;
 			}
 			controller.enemyGUI.changeColor();
@@ -1214,19 +1214,19 @@ public class GameStatusEffectModule : mObject
 	/// </summary>
 	public void stop()
 	{
-        if(paraObj.activeSelf)
+        if(paraObj != null && paraObj.activeSelf)
         {
             paraObj.SetActive(false);
         }
-        if(paraObjEnemy.activeSelf)
+        if(paraObjEnemy != null && paraObjEnemy.activeSelf)
         {
             paraObjEnemy.SetActive(false);
         }
-        if(paraObjGage.activeSelf)
+        if(paraObjGage != null && paraObjGage.activeSelf)
         {
             paraObjGage.SetActive(false);
         }
-        if(paraObjEnemyGage.activeSelf)
+        if(paraObjEnemyGage != null && paraObjEnemyGage.activeSelf)
         {
             paraObjEnemyGage.SetActive(false);
         }
