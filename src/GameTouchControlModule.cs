@@ -218,6 +218,7 @@ public class GameTouchControlModule : mObject {
     /// </summary>
     public void ClickTimer()
     {
-        this.OnPress(false);
+        if (this.isClick)
+            this.OnPress(false);
     }
 }
