@@ -143,9 +143,13 @@ public class GenericButton : ItemModule
 		// A disabled button re-applies the grey colours on each press, so a press never shows the
 		// normal colours, and the touch glow is not played.
 		if (isDisable) {
-			// label and icon are dereferenced without a null check, so this branch needs a mode
-			// that created both.
-			label.color = icon.color = Setting.GenericButton.DisabledFGColor;
+			// label and icon are recoloured only when the mode created them.
+			if (label != null) {
+				label.color = Setting.GenericButton.DisabledFGColor;
+			}
+			if (icon != null) {
+				icon.color = Setting.GenericButton.DisabledFGColor;
+			}
 			bg.color = Setting.GenericButton.DisabledBGColor;
 		} else {
 			// The 1000 here is passed straight to the touch effect together with the option to
@@ -157,7 +161,12 @@ public class GenericButton : ItemModule
 	public override void clickUp ()
 	{
 		if (isDisable) {
-			label.color = icon.color = Setting.GenericButton.DisabledFGColor;
+			if (label != null) {
+				label.color = Setting.GenericButton.DisabledFGColor;
+			}
+			if (icon != null) {
+				icon.color = Setting.GenericButton.DisabledFGColor;
+			}
 			bg.color = Setting.GenericButton.DisabledBGColor;
 		} else {
 		}
