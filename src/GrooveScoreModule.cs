@@ -205,7 +205,7 @@ public class GrooveScoreModule: mObject
 		}else{
 			data.data.enemy.paralysis = false;
 			data.data.enemy.seal = false;
-			data.data.enemy.scoreData = new GameScoreModule.ScoreData(0f, mParams.Target.Me);
+			data.data.enemy.scoreData = new GameScoreModule.ScoreData(0f, mParams.Target.Enemy);
 			data.data.enemy.chargeList = new BetterList<int>();
 			data.data.enemy.feverSkill = false;
 			data.data.enemy.comboSkill = 0;
@@ -533,11 +533,11 @@ public class GrooveScoreModule: mObject
 				return;
 			}
 
-		// Gives up when the lane window is empty or when the queue has no note past head. The last
+		// Gives up when the lane window is empty or when the queue has no note at head. The last
 		// test runs on both down and up, so a release on an empty lane also returns here.
 		if (isDown &&
 		    (head[number] + 1 > tail[number] ||
-			(isDown && activeQueue[number].size <= head[number] + 1 ))||
+			(isDown && activeQueue[number].size <= head[number] ))||
 			activeQueue[number][head[number]] >= mResource.Game.me.score.mdata.Count) {
 			
 			if(isDown){
@@ -553,9 +553,9 @@ public class GrooveScoreModule: mObject
 			// with the lane head, so skill glows follow only pending notes.
 			while(mResource.Game.me.score.mdata[activeQueue[number][head[number]]].obj.Click || mResource.Game.me.score.mdata[activeQueue[number][head[number]]].obj.deQueued || mResource.Game.me.score.mdata[activeQueue[number][head[number]]].obj.Clicked){
 				head[number]++;
-				// This compares a queue position with the total number of notes. It stops the loop
+				// This compares a queue position with the size of the lane queue. It stops the loop
 				// before it reads past the queue.
-				if(head[number] >= mResource.Game.me.score.mdata.Count){
+				if(head[number] >= activeQueue[number].size){
 					touchSuccessFook(null, true);
 					mResource.Thread.gameTask = controller.threeD.scoreBoard.touch(number);
 					return;
