@@ -207,7 +207,8 @@ public class HelpBoxModule : ItemModule
     {
         if(col != null) col.enabled = false;
         clickFrame.color = Setting.InfomationBox.DisableColor;
-        title.color = explain.color = Setting.InfomationBox.DisableFGColor;
+        title.color = Setting.InfomationBox.DisableFGColor;
+        if(explain != null) explain.color = Setting.InfomationBox.DisableFGColor;
     }
 
     public void setHighlight()
