@@ -136,7 +136,7 @@ public class InputCode : InputText
     {
         this.texts[2] = labels[2].value;
         this.send();
-        UICamera.selectedObject = labels[3].gameObject;
+        UICamera.selectedObject = labels[0].gameObject;
     }
 
     public void setError(string text)
@@ -197,7 +197,7 @@ public class InputCode : InputText
     {
         base.set(panel);
         // Adds scroll dragging to each input box.
-        for(int i = 0; i < 4; i ++) {
+        for(int i = 0; i < labels.Count; i ++) {
             labels[i].gameObject.AddComponent<mDraggableInput>().init(scrollPanel);
         }
         return this;
