@@ -326,7 +326,7 @@ public class ItemBoxModule : ItemModule
             {
                 isWindow = true;
 
-                ItemIcon.Initialize(0, null, null, ItemIcon.Type.Gold, string.Format(Setting.Main.PrizmIconPrefix, numData), new Vector3(-282, 0, 0), transform);
+                ItemIcon.Initialize(0, null, null, ItemIcon.Type.Gold, string.Format(Setting.Main.GoldIconPrefix, numData), new Vector3(-282, 0, 0), transform);
                 // A zero or negative amount shows the localized "none" title and text instead of
                 // the amount.
                 if (numData <= 0)
