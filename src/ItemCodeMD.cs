@@ -267,6 +267,7 @@ public class ItemCodeMD : PageModule {
 							mResource.User.Update (KiiWrapper.SaveLevel.UnSaveAndKeep);
 						} else if (type == mParams.ItemType.Prizm) {
 							if (mResource.User.prizm_free + mResource.User.prizm_charge + int.Parse (selectData) > mResource.User.maxPrizm) {
+								if (i > 1) setCodeUsed (code);
 								mResource.Thread.main = showError ("MaxPrizm");
 								yield break;
 							} else {
@@ -275,6 +276,7 @@ public class ItemCodeMD : PageModule {
 							}
 						} else if (type == mParams.ItemType.Member) {
 							if (KiiWrapperUser.Bucket (Setting.Bucket.User.EquipmentList, KiiWrapper.SaveLevel.UnSaveAndKeep).Count () + 1 > mResource.User.maxEquipment) {
+								if (i > 1) setCodeUsed (code);
 								mResource.Thread.main = showError ("MaxEquipment");
 								yield break;
 							}
@@ -301,6 +303,7 @@ public class ItemCodeMD : PageModule {
 						} else if (type == mParams.ItemType.Tuner) {
 							KiiWrapperBucket abBucket = KiiWrapperUser.Bucket (Setting.Bucket.User.TunerList, KiiWrapper.SaveLevel.UnSaveAndKeep);
 							if (abBucket.Count () >= mResource.User.maxItem) {
+								if (i > 1) setCodeUsed (code);
 								mResource.Thread.main = showError ("MaxAbilityItem");
 								yield break;
 							}
@@ -321,6 +324,7 @@ public class ItemCodeMD : PageModule {
 						} else if (type == mParams.ItemType.ScoutMap || type == mParams.ItemType.ScoutTicket ) {
 							KiiWrapperBucket abBucket = KiiWrapperUser.Bucket (Setting.Bucket.User.ScoutMapList, KiiWrapper.SaveLevel.UnSaveAndKeep);
 							if (abBucket.Count () >= mResource.User.maxItem) {
+								if (i > 1) setCodeUsed (code);
 								mResource.Thread.main = showError ("MaxAbilityItem");
 								yield break;
 							}
@@ -379,6 +383,7 @@ public class ItemCodeMD : PageModule {
 							}
 						} else if (type == mParams.ItemType.Skill) {
 							if (KiiWrapperUser.Bucket(Setting.Bucket.User.AbilityList, KiiWrapper.SaveLevel.UnSaveAndKeep).Count () + 1 > mResource.User.maxAbility) {
+								if (i > 1) setCodeUsed (code);
 								mResource.Thread.main = showError ("MaxAbilityItem");
 								yield break;
 							}
@@ -396,6 +401,7 @@ public class ItemCodeMD : PageModule {
 							KiiCacheSystem.AddItem (Setting.Bucket.User.AbilityList + "MyList", obj.origin, KiiWrapper.SaveLevel.UnSaveAndKeep);
 						} else if (type == mParams.ItemType.Music) {
 							if (KiiWrapperUser.Bucket (Setting.Bucket.User.MusicFileList, KiiWrapper.SaveLevel.UnSaveAndKeep).Count () >= mResource.User.maxMusic) {
+								if (i > 1) setCodeUsed (code);
 								mResource.Thread.main = showError ("MaxMusicData");
 								yield break;
 							}
@@ -643,6 +649,13 @@ public class ItemCodeMD : PageModule {
 		mResource.Instance.Enable (false);
 		WindowController.Init ("InputError", new ErrorWindow (gameObject, "close", Localization.Get("ERROR"), Localization.Get(text), new mButton ("Close", Localization.Get("CLOSE"))), WindowController.WindowOption.Show);
 		yield return null;
+	}
+
+	//クジの使用状況を記録
+	private void setCodeUsed (string code) {
+		KiiWrapperObject con = KiiWrapper.Bucket (Setting.Bucket.App.ItemCodeList, KiiWrapper.SaveLevel.Save).NewKiiObject ();
+		con ["Code"] = code;
+		con.Save (KiiWrapper.SaveLevel.Save);
 	}
 
 	protected override IEnumerator setInit (bool overwrite) {
