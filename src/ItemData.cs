@@ -67,7 +67,7 @@ public class ItemData
 		}
 
         /// <summary>
-        /// Writes ItemNum, while setQuery reads ItemNumber, so number does not come back through
+        /// Writes ItemID and ItemNum, which setQuery reads back, so number comes back through
         /// this pair.
         /// </summary>
         public Dictionary<string, object> getQuery( Dictionary< string , object > query )
@@ -80,7 +80,7 @@ public class ItemData
         public void setQuery( Dictionary<string, object> query )
         {
             if( query.ContainsKey( "ItemID" ) )                 ID = (string)query["ItemID"];
-            if( query.ContainsKey( "ItemNumber" ) )             number = (string)query["ItemNumber"];
+            if( query.ContainsKey( "ItemNum" ) )                number = (string)query["ItemNum"];
         }
 	}
 }
