@@ -21,8 +21,8 @@ public class ItemIcon : ItemModule
 
 	public int			num;
 	/// <summary>
-	/// Holds the deserialized ID after Initialize. It is the key for the Setting.*.Data lookups,
-	/// the image cache check in Update and the effect names.
+	/// Holds the deserialized ID after Initialize. It is the key for the Setting.*.Data lookups
+	/// and the effect names.
 	/// </summary>
 	public string		data;
 	public string		uri;
@@ -58,6 +58,7 @@ public class ItemIcon : ItemModule
 	/// because they poll the image cache instead of attaching SetLoadedImage.
 	/// </summary>
 	protected	bool		isLoaded	= true;
+	protected	string		imageKey;					// 画像キャッシュのキー
 
 	public enum Type {
 		None,
@@ -365,6 +366,7 @@ public class ItemIcon : ItemModule
 
 				// A loader object lets several tiles share one LoadImage host. Either way the
 				// picture arrives later through the image cache that Update polls.
+				imageKey = Setting.Tuner.Data[data].image;
 				if(loader != null){// ---- 指定した空のオブジェから画像参照が可能
 					isLoaded = false;
 					loader.AddComponent<LoadImage>().init( Setting.Tuner.Data[data].image, LoadImage.getURL(LoadImage.Type.ItemIcon), Setting.Tuner.Data[data].image, Setting.Tuner.Data[data].image, Setting.ItemIcon.Icon.scale, null, mResource.Asset.getAlternativeImage(mLayout.AlternativeImageType.Tuner) );
@@ -536,6 +538,7 @@ public class ItemIcon : ItemModule
 						.set( mResource.Asset.getAlternativeImage(altType) )
 						.set( c )
 						.set(pool.root.transform) );
+				imageKey = item.image;
 
 				if(loader != null){// ---- 指定した空のオブジェから画像参照が可能
 					isLoaded = false;
@@ -956,15 +959,15 @@ public class ItemIcon : ItemModule
 	} // OnDestroy
 	
 	/// <summary>
-	/// Polls once per frame until the image cache holds an entry for data, then swaps the
-	/// placeholder for it. Returns early while data is empty or no texture was created.
+	/// Polls once per frame until the image cache holds an entry for imageKey, then swaps the
+	/// placeholder for it. Returns early while imageKey is empty or no texture was created.
 	/// </summary>
 	private void Update(){
 		if(isLoaded){return;}
-		if(string.IsNullOrEmpty(data) || texture == null){return;}
-		if(mResource.Asset.images.ContainsKey(data)){
+		if(string.IsNullOrEmpty(imageKey) || texture == null){return;}
+		if(mResource.Asset.images.ContainsKey(imageKey)){
 			isLoaded			= true;
-			texture.mainTexture	= mResource.Asset.images[data];
+			texture.mainTexture	= mResource.Asset.images[imageKey];
 		}
 	}
 	/// <summary>
