@@ -273,10 +273,10 @@ public class ItemInfomationWindow : Window
 		}
 		else if (mode == Mode.Confimation)
 		{
-			// Close and change both use Setting.Window.Three.Button02 as their position.
+			// Close uses Setting.Window.Three.Button02 and change uses Setting.Window.Three.Button03 as their position.
 			closeButton = GenericButton.Initialize(1, receiver.gameObject, "setClose", string.IsNullOrEmpty(close.image) ? "CloseIcon" : close.image, close.label, null, GenericButton.Mode.MenuWindow, ColorSet.Red.c, false, panel.transform, buttonPos + Setting.Window.Three.Button02);
 
-			changeButton = GenericButton.Initialize(2, receiver.gameObject, "setChange", string.IsNullOrEmpty(change.image) ? "SubmitIcon" : change.image, change.label, null, GenericButton.Mode.BigMenuWindow, ColorSet.Green.c, false, panel.transform, buttonPos + Setting.Window.Three.Button02);
+			changeButton = GenericButton.Initialize(2, receiver.gameObject, "setChange", string.IsNullOrEmpty(change.image) ? "SubmitIcon" : change.image, change.label, null, GenericButton.Mode.BigMenuWindow, ColorSet.Green.c, false, panel.transform, buttonPos + Setting.Window.Three.Button03);
 		}
 		else
 		{
