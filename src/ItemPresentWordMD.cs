@@ -305,6 +305,8 @@ public class ItemPresentWordMD : PageModule
 						// プリズム最大所持数を超過する場合
 						if (mResource.User.prizm_free+mResource.User.prizm_charge+int.Parse(selectData) > mResource.User.maxPrizm)
 						{
+							if (count > 1)
+							{ setWordUsed(code); }
 							mResource.Thread.main = showError("MaxPrizm");
 							yield break;
 						}
@@ -319,6 +321,8 @@ public class ItemPresentWordMD : PageModule
 						int num = KiiWrapperUser.Bucket(Setting.Bucket.User.EquipmentList, KiiWrapper.SaveLevel.UnSaveAndKeep).Count(string.Empty);
 						if (num+1 > mResource.User.maxEquipment)
 						{
+							if (count > 1)
+							{ setWordUsed(code); }
 							mResource.Thread.main = showError("MaxEquipment");
 							yield break;
 						}
@@ -352,6 +356,8 @@ public class ItemPresentWordMD : PageModule
 						KiiWrapperBucket abBucket = KiiWrapperUser.Bucket(Setting.Bucket.User.TunerList, KiiWrapper.SaveLevel.UnSaveAndKeep);
 						if (abBucket.Count(string.Empty) >= mResource.User.maxItem)
 						{
+							if (count > 1)
+							{ setWordUsed(code); }
 							mResource.Thread.main = showError("MaxAbilityItem");
 							yield break;
 						}
@@ -377,6 +383,8 @@ public class ItemPresentWordMD : PageModule
 						KiiWrapperBucket abBucket = KiiWrapperUser.Bucket(Setting.Bucket.User.ScoutMapList, KiiWrapper.SaveLevel.UnSaveAndKeep);
 						if (abBucket.Count(string.Empty) >= mResource.User.maxItem)
 						{
+							if (count > 1)
+							{ setWordUsed(code); }
 							mResource.Thread.main = showError("MaxAbilityItem");
 							yield break;
 						}
@@ -454,6 +462,8 @@ public class ItemPresentWordMD : PageModule
 						int num = KiiWrapperUser.Bucket(Setting.Bucket.User.AbilityList, KiiWrapper.SaveLevel.UnSaveAndKeep).Count(string.Empty);
 						if (num+1 > mResource.User.maxAbility)
 						{
+							if (count > 1)
+							{ setWordUsed(code); }
 							mResource.Thread.main = showError("MaxAbilityItem");
 							yield break;
 						}
@@ -477,6 +487,8 @@ public class ItemPresentWordMD : PageModule
 					{
 						if (KiiWrapperUser.Bucket(Setting.Bucket.User.MusicFileList, KiiWrapper.SaveLevel.Save).Count(string.Empty) >= mResource.User.maxMusic)
 						{
+							if (count > 1)
+							{ setWordUsed(code); }
 							mResource.Thread.main = showError("MaxMusicData");
 							yield break;
 						}
@@ -778,6 +790,14 @@ public class ItemPresentWordMD : PageModule
 		{ return; }
 		if (mode == ModeData.ControlMode.Back)
 		{ controller.backModule(); }
+	}
+	
+	// 使用済みコードの記録
+	private void setWordUsed(string code)
+	{
+		KiiWrapperObject usedCode = KiiWrapperUser.Bucket(Setting.Bucket.User.ItemCodeList, KiiWrapper.SaveLevel.Save).NewKiiObject();
+		usedCode["Code"] = code;
+		usedCode.Save(KiiWrapper.SaveLevel.Save);
 	}
 	
 	protected IEnumerator showError(string text)
