@@ -30,7 +30,7 @@ public class ItemScoutTicketListMD : PageModule{
         base.setFrame();
                                                           controller.infomationModule.sub(pageName);
                                               controlModule = ControlModule.Initialize(gameObject, transform, controller, Setting.StatusAbilitySelect.LeftMenu, Setting.StatusAbilitySelect.RightMenu);
-                                                    sortMode  = mResource.Mode.setting.SortModeSkill;
+                                                    sortMode  = mResource.Mode.setting.SortModeItemMap;
                                                          // The page is restored from the mode store. Unlike
                                                          // the map page, there is no CursorOrigin override
                                                          // here.
