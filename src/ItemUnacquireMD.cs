@@ -261,10 +261,13 @@ public class ItemUnacquireMD : PageModule {
 		
 		try {
 			// The drop is granted before the bucket entry is deleted. A null result ends the
-			// process with input still locked.
+			// process and unlocks input.
 			string item = GameData.getDrop(data);
-			if(item == null) 
+			if(item == null) {
+				isCantInterrupt = false;
+				mResource.Instance.Enable (false);
 				yield break;
+			}
 
 			KiiWrapperBucket bucket = KiiWrapperUser.Bucket (Setting.Bucket.User.UnacquiredList, KiiWrapper.SaveLevel.UnSaveAndKeep);
 			result = bucket.Query (new KiiQuery (), "MyList", ModeData.SortMode.None);
