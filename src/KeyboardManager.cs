@@ -534,8 +534,7 @@ public class KeyboardManager : mObject
 				UICamera.selectedObject = now.target;
 			}
 		}
-		if(isDown && UICamera.selectedObject != null) {
-			UICamera.selectedObject = null;
+		if(isDown) {
 			return;
 		} else {
 			//もしスライダーであれば
