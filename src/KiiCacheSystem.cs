@@ -159,7 +159,7 @@ public class KiiCacheSystem
 
     /// <summary>
     /// Resets Data to the two bookkeeping keys and writes it; Data.Count of 2 therefore means an
-    /// empty cache, which is why InitLoad checks Count &gt; 1.
+    /// empty cache, which is why InitLoad checks Count &gt; 2.
     /// </summary>
     public static void ClearData(string filePath){
         Instance.Data = new Dictionary<string, string>();
@@ -325,7 +325,7 @@ public class KiiCacheSystem
     public static void InitLoad(){
         // More than the two bookkeeping keys means the cache already holds data, so the preload is
         // skipped.
-        if (Instance.Data.Count > 1) return;
+        if (Instance.Data.Count > 2) return;
 
         KiiWrapperUser.Bucket(Setting.Bucket.User.EquipmentList, KiiWrapper.SaveLevel.SaveAndKeep).Query(new KiiQuery(), "MyList", ModeData.SortMode.None);
         KiiWrapperUser.Bucket(Setting.Bucket.User.AbilityList, KiiWrapper.SaveLevel.SaveAndKeep).Query(new KiiQuery(), "MyList", ModeData.SortMode.None);
@@ -353,7 +353,7 @@ public class KiiCacheSystem
         }
         Instance.FileListData[fileName] = (int)level;
         // The file list is itself saved as a cached object under __FileList__.
-        Save(Instance.FileListData, "__FileList__", KiiWrapper.SaveLevel.UnSave);
+        Save(Instance.FileListData, "__FileList__", KiiWrapper.SaveLevel.SaveAndKeep);
     }
 
     public static void DeleteFileList(KiiWrapper.SaveLevel level = KiiWrapper.SaveLevel.None){
@@ -364,7 +364,7 @@ public class KiiCacheSystem
                 Instance.FileListData.Remove(key);
             }
         }
-        Save(Instance.FileListData, "__FileList__", KiiWrapper.SaveLevel.UnSave);
+        Save(Instance.FileListData, "__FileList__", KiiWrapper.SaveLevel.SaveAndKeep);
     }
 
     /// <summary>
