@@ -500,9 +500,8 @@ public class ListModule:mObject{
 		pointer = mLayout.setObject(Setting.List.Pointer.Design.clone.set(transform).set(pointerPos));
 		float widthDiv2 = (float)width / 2.0f;
 		// Dots are spaced evenly across the width. For example, width 200 with 5 items gives a
-		// spacing of 50, so dots sit at -100, -50 … 100. A Count of exactly 1 divides by zero
-		// here.
-		this.pointerRange = (float)width / (float)(Count - 1);
+		// spacing of 50, so dots sit at -100, -50 … 100. A Count of exactly 1 uses no spacing.
+		this.pointerRange = (Count > 1) ? (float)width / (float)(Count - 1) : 0f;
 		points = new UISprite[Count];
 		for (int i = 0; i < Count; i++) {
 			points[i] = mLayout.setSprite(Setting.List.Pointer.Point.clone.set(pointer.transform).add(new Vector3(-widthDiv2 + (pointerRange * i) ,0 ,0)));
