@@ -291,7 +291,7 @@ public class LoadImage : mObject {
 					if(!onlySave) {
 						// The asset name is the bundle name without its extension, uppercased, for
 						// example "icon.unity3d" gives "ICON".
-						var req =  www.assetBundle.LoadAssetAsync<Texture>(filepath.Replace(".unity3d", string.Empty).ToUpper());
+						var req = string.IsNullOrEmpty(filepath) ? www.assetBundle.LoadAllAssetsAsync<Texture>() : www.assetBundle.LoadAssetAsync<Texture>(filepath.Replace(".unity3d", string.Empty).ToUpper());
 						while(!req.isDone){
 							yield return null;
 						}
@@ -356,8 +356,9 @@ public class LoadImage : mObject {
 		
 				if(altanative != null) {
 					mResource.Asset.images[id] = altanative;
+				} else {
+					mResource.Asset.destroyImage(id);
 				}
-				mResource.Asset.destroyImage(id);
 
 				if(flag != null) {
 					mResource.Status.unset(flag);
@@ -417,7 +418,7 @@ public class LoadImage : mObject {
 			if(I < Setting.www.TryCount && !errorFlag && www.error == null && www.assetBundle != null) {
 					
 				if(!onlySave) {
-					var req =  www.assetBundle.LoadAssetAsync<Texture>(filepath.Replace(".unity3d", string.Empty).ToUpper());
+					var req = string.IsNullOrEmpty(filepath) ? www.assetBundle.LoadAllAssetsAsync<Texture>() : www.assetBundle.LoadAssetAsync<Texture>(filepath.Replace(".unity3d", string.Empty).ToUpper());
 					while(!req.isDone){
 						yield return null;
 					}
