@@ -299,7 +299,7 @@ public class LoadMovie : mObject
 		}
 		while (mResource.Download.count() >= 3)
 		{
-			if (this.Destroid)
+			if (this.isError)
 			{
 				yield break;
 			}
