@@ -253,12 +253,13 @@ public class LoadTexture : mObject {
 				if( error != null ) {
 					WindowController.Init( "ErrorWindow", error, WindowController.WindowOption.Show );
 				}
-				// Here the fallback is stored and then destroyImage runs for the same id right
-				// after, unlike the other failure paths.
+				// Here the fallback is stored when given, otherwise the image for the id is
+				// destroyed, as on the other failure paths.
 				if( altanative!=null ) {
 					mResource.Asset.images[id]	= altanative;
+				} else {
+					mResource.Asset.destroyImage(id);
 				}
-				mResource.Asset.destroyImage(id);
 				if( flag != null ) {
 					mResource.Status.unset(flag);
 				}
@@ -289,11 +290,7 @@ public class LoadTexture : mObject {
 				yield break;
 			}
 			I	= 0;
-			while( !www.isDone&&I<Setting.www.TryCount&&www.error==null||mResource.Instance.scene.unreachableNetwork ) {
-				if( mResource.Instance.scene.disableNetwork || Application.internetReachability == NetworkReachability.NotReachable ) {
-					errorFlag	= true;
-					break;
-				}
+			while( !www.isDone&&I<Setting.www.TryCount&&www.error==null ) {
 				yield return null;
 				if( Destroid || isDisposed || www==null ) {
 					yield break;
