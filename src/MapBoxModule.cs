@@ -32,7 +32,7 @@ public class MapBoxModule : ItemModule
 	/// <summary>押下時の拡大枠</summary>
 	protected UISprite			clickFrame;
 	/// <summary>ロードフラグ</summary>
-	protected bool				isLoaded = true;
+	protected bool				isLoaded = false;
 	#endregion Variable
 
 	#region BuiltIn
