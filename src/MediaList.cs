@@ -150,13 +150,16 @@ public class MediaList : mList {
 		int n = 0;
 		// Repeats the whole media set until at least five entries exist, so with two media there
 		// are six entries (keys 0..5) and duplicates of the same ID appear; an empty
-		// Setting.Media.Data never ends this loop.
+		// Setting.Media.Data stops the loop after one pass with no entries.
 		while (mData.Count < 5) {
 			foreach(KeyValuePair<string, FixedSetting.Media> pair in Setting.Media.Data) {
 				// Keys run from 0 in insertion order, which get(int) and the wrap in
 				// prevItem/nextItem rely on when they index mData by a wrapped position.
 				mData.Add(n, new MediaMetaData(pair.Key, initData(n, pair.Key)));
 				n++;
+			}
+			if (n == 0) {
+				break;
 			}
 		}
 		this.defaultDesign = design.set(this.parent);
