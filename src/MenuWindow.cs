@@ -102,6 +102,9 @@ public class MenuWindow : Window {
 		this.functionName = functionName;
 		this.title = title;
 		this.button01 = button01;
+		this.button02 = null;
+		this.button03 = null;
+		this.button04 = null;
 		this.close = close;
 
 		this.titleLabel.text = this.title;
@@ -112,8 +115,8 @@ public class MenuWindow : Window {
 			mResource.WinKeyManager = this.controller.keyboardManager;
 		}
 		
-		// button02 to button04 are not cleared by this overload, so values from an earlier call
-		// still decide the layout.
+		// button02 to button04 are cleared by this overload, so values from an earlier call
+		// do not decide the layout.
 		this.setButton();
 
 		this.reiniWindow(this.controller);
@@ -128,6 +131,8 @@ public class MenuWindow : Window {
 		this.title = title;
 		this.button01 = button01;
 		this.button02 = button02;
+		this.button03 = null;
+		this.button04 = null;
 		this.close = close;
 
 		this.titleLabel.text = this.title;
@@ -152,6 +157,7 @@ public class MenuWindow : Window {
 		this.button01 = button01;
 		this.button02 = button02;
 		this.button03 = button03;
+		this.button04 = null;
 		this.close = close;
 
 		this.titleLabel.text = this.title;
