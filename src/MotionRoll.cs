@@ -77,7 +77,7 @@ public class MotionRoll : Effect
 			                                                                                     this.easeTypeIn));
 			// Angle progress runs over the full span with easeType, independent of the two
 			// position halves.
-			this.cachedTransform.localEulerAngles = this.startAngle + (this.startAngle - this.endAngle) * mTransform.getProgress(time, 
+			this.cachedTransform.localEulerAngles = this.startAngle + (this.endAngle - this.startAngle) * mTransform.getProgress(time, 
 			                                                                                                                      this.time.start, 
 			                                                                                                                      this.time.end, 
 			                                                                                                                      this.easeType);
@@ -90,7 +90,7 @@ public class MotionRoll : Effect
 			                                                                                     this.time.start + (float)(this.time.end - this.time.start) / 2f, 
 			                                                                                     this.time.end, 
 			                                                    					  this.easeTypeOut));
-			this.cachedTransform.localEulerAngles = this.startAngle + (this.startAngle - this.endAngle) * mTransform.getProgress(time, 
+			this.cachedTransform.localEulerAngles = this.startAngle + (this.endAngle - this.startAngle) * mTransform.getProgress(time, 
 			                                                                                                                       this.time.start, 
 			                                                                                                                       this.time.end, 
 			                                                                                                                       this.easeType);
