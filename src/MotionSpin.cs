@@ -51,14 +51,14 @@ public class MotionSpin : Effect
 		if(!this.Started)return;
 		if(this.time.isSet() && this.time.start + (float)(this.time.end - this.time.start) / 2f > time){
 			//begin
-			this.cachedTransform.localEulerAngles = this.cachedTransform.localEulerAngles + this.amount * mTransform.getProgress(time, 
+			this.cachedTransform.localEulerAngles = this.defaultAngle + this.amount * mTransform.getProgress(time, 
 			                                                                                                                      this.time.start, 
 			                                                                                                                      this.time.start + (float)(this.time.end - this.time.start) / 2f, 
 			                                                                                                                      this.easeTypeIn);
 		}
 		else if(this.time.isSet() && this.time.end > time){
 			//middle
-			this.cachedTransform.localEulerAngles = this.cachedTransform.localEulerAngles + this.amount * (1.0f - mTransform.getProgress(time, 
+			this.cachedTransform.localEulerAngles = this.defaultAngle + this.amount * (1.0f - mTransform.getProgress(time, 
 			                                                                                     this.time.start + (float)(this.time.end - this.time.start) / 2f, 
 			                                                                                     this.time.end, 
 			                                                                                     this.easeTypeOut));
