@@ -136,7 +136,7 @@ public class MoveDirectionWizDraggablePanel : Effect {
 			if (depth) {
 				cachedTransform.localPosition = new Vector3(distination.x, distination.y, (float)distDepth);
 			} else {
-				cachedTransform.localPosition = distination;
+				pTransform.localPosition = distination;
 			}
 			// The clip is left at the destination view, unlike the clipping variant, which
 			// restores its original clip.
