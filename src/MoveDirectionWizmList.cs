@@ -136,6 +136,16 @@ public class MoveDirectionWizmList : Effect {
 					                         mTransform.getProgress(time, this.time.start, this.time.end, easeType));
 			}
 		} else {
+			while (pointer != count) {
+				if (transition == mList.TRANSITION.NEXT) {
+					mList.next(true);
+					pointer--;
+				}
+				if (transition == mList.TRANSITION.PREV) {
+					mList.prev(true);
+					pointer++;
+				}
+			}
 			// At the end, the position snaps to whatever entry the list reports as current after
 			// stepping.
 			if (depth) {
