@@ -216,9 +216,16 @@ public class MusicInfoModule : mObject
 					for ( int k = 0; k < mParams.GenreAttribution[Setting.Music.Data[id].music.genre][j]; k += 10 )
 					{
 						AttSprite[i].spriteName = Setting.Common.AttIconName[j];
+						AttSprite[i].enabled = true;
 
 						i += 10;
 					}
+				}
+
+				while ( AttSprite.ContainsKey( i ) )
+				{
+					AttSprite[i].enabled = false;
+					i += 10;
 				}
 
 				AttArea.SetActive(true);
