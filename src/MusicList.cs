@@ -74,13 +74,16 @@ public class MusicList : mList
         }
 
         /// <summary>
-        /// texture is set unconditionally and must be non-null. icon, label and info are optional.
+        /// texture, icon, label and info are all optional.
         /// </summary>
         public Color color
         {
             set
             {
-                texture.color = value;
+                if (texture != null)
+                {
+                    texture.color = value;
+                }
                 if (icon != null)
                 {
                     icon.color = value;
@@ -620,8 +623,8 @@ public class MusicList : mList
 
         else
         {
-            // A File entry not in the catalogue gets no texture. Setting a color on it then fails,
-            // because the setter writes texture unconditionally.
+            // A File entry not in the catalogue gets no texture. The color setter skips the missing
+            // texture.
             if (Setting.Music.Data.ContainsKey(id))
             {
                 UITexture texture = mLayout.setTexture(
