@@ -137,9 +137,9 @@ public class MyGUIModule: mObject
 
 	public void updateGage()
 	{
-		// Nothing is redrawn unless life differs from the last drawn value. While life stays the
+		// Nothing is redrawn unless life or the play score differs from the last drawn value. While both stay the
 		// same, the bar, the point text and pointLabel all keep their earlier values.
-		if(mResource.Game.me.life == gageSize){
+		if(mResource.Game.me.life == gageSize && mResource.Game.battle.playPoint == controller.myGUI.pointLabel){
 			return;
 		}
 
@@ -154,7 +154,7 @@ public class MyGUIModule: mObject
 		// Mathf.RoundToInt rounds halves to even, so 2.5 shows as 2.
 		if(mResource.Game.mode == GameData.GameMode.Practice || mResource.Game.mode == GameData.GameMode.PracticeTutorial || mResource.Game.mode == GameData.GameMode.Adjust)
 		{
-			point.text = "" + Mathf.RoundToInt(mResource.Game.battle.playPoint);
+			if(point != null) point.text = "" + Mathf.RoundToInt(mResource.Game.battle.playPoint);
 		}
 		else
 		{
