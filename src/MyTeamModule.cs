@@ -439,11 +439,10 @@ public class MyTeamModule: mObject
 			}
 		}
 		
-		// If the seal animation is still running, the coroutine ends here. No sound is played and
-		// no release check runs.
+		// If the seal animation is still running, the coroutine waits until it has finished.
 		while(sealEffect.isPlaying())
 		{
-			yield break;
+			yield return null;
 		}
 
 		// The seal sound is not restarted if it is already playing.
