@@ -298,11 +298,11 @@ public class OnOff : Effect
     }
 
     /// <summary>
-    /// Clears widget, panel and material and restarts the blink timer. The sprite field is not
-    /// cleared here.
+    /// Clears sprite, widget, panel and material and restarts the blink timer.
     /// </summary>
     void reset()
     {
+        sprite = null;
         widget = null;
         panel = null;
         material = null;
@@ -572,11 +572,15 @@ public class OnOff : Effect
     }
 
     /// <summary>
-    /// Applies OnDestroyAlpha to a widget, panel or material target.
+    /// Applies OnDestroyAlpha to a sprite, widget, panel or material target.
     /// </summary>
     public override void endEffect()
     {
-        if (widget != null)
+        if (sprite != null)
+        {
+            sprite.color = mLayout.color(sprite.color, mLayout.alphaTrans(OnDestroyAlpha));
+        }
+        else if (widget != null)
         {
             widget.alpha = mLayout.alphaTrans(OnDestroyAlpha);
         }
