@@ -409,9 +409,9 @@ public class OtherMusicScoreRankingMD : PageModule
 
         if (this.cursorOrigin != LobiRankingAPIBridge.RankingCursorOrigin.Self && this.hasNext)
         {
-            // This drops the two look-ahead rows so only one page is shown. It runs only when
+            // This drops the look-ahead rows so only one page is shown. It runs only when
             // hasNext is true, which guarantees at least ListMaxCount+1 rows.
-            userRank.RemoveRange(userRank.Count - 2, 2);
+            userRank.RemoveRange(Setting.Common.ListMaxCount, userRank.Count - Setting.Common.ListMaxCount);
         }
 
         // The shown range ends at the rank of the last row, not at the row count. The rank field
