@@ -264,12 +264,12 @@ public class OtherUserMD : PageModule
 
 
 			KiiObjectAcl acl2 = o.origin.Acl( ObjectAction.WRITE_EXISTING_OBJECT);
-			KiiACLEntry<KiiObject , ObjectAction> aclEntry2 = acl2.Subject(KiiAnonymousUser.Get());
+			KiiACLEntry<KiiObject , ObjectAction> aclEntry2 = acl2.Subject(KiiAnyAuthenticatedUser.Get());
 			aclEntry2.Save( ACLOperation.GRANT );
 
 
 			KiiObjectAcl aclT2 = t.origin.Acl( ObjectAction.WRITE_EXISTING_OBJECT);
-			KiiACLEntry<KiiObject , ObjectAction> aclTEntry2 = aclT2.Subject(KiiAnonymousUser.Get());
+			KiiACLEntry<KiiObject , ObjectAction> aclTEntry2 = aclT2.Subject(KiiAnyAuthenticatedUser.Get());
 			aclTEntry2.Save( ACLOperation.GRANT );
 
 			t["ID"] 		= mResource.User.ID;
