@@ -454,15 +454,16 @@ public class PageController : MainController {
 
 	public void exitModule(int backCount = 1) {
 
-		// Peek throws on an empty stack, so this guest check runs before the count checks below.
-		if(mResource.User.isGuest && !Setting.Page.GuestMode.Contains(mResource.Mode.pastMode.Peek())) return;
+		// The guest check only applies when past history exists; an empty history falls back to
+		// reload below.
+		if(mResource.Mode.pastMode.Count > 0 && mResource.User.isGuest && !Setting.Page.GuestMode.Contains(mResource.Mode.pastMode.Peek())) return;
 
 		// A page with its own backCount overrides the caller's value.
 		if(nowPage != null && nowPage.backCount > 0) backCount = nowPage.backCount;
 
-		// When either stack is shorter than asked, the count is cut to pastMode's depth. Example:
-		// backCount 3 with two past modes pops 2.
-		if (mResource.Mode.pastMode.Count < backCount || mResource.Mode.pastData.Count < backCount) backCount = mResource.Mode.pastMode.Count;
+		// When either stack is shorter than asked, the count is cut to the shallower stack's depth.
+		// Example: backCount 3 with two past modes pops 2.
+		if (mResource.Mode.pastMode.Count < backCount || mResource.Mode.pastData.Count < backCount) backCount = Mathf.Min(mResource.Mode.pastMode.Count, mResource.Mode.pastData.Count);
 		
 		if(backCount < 1) {
 			reloadModule();
@@ -482,8 +483,13 @@ public class PageController : MainController {
 
 		if(mResource.CommandManager != null && !mResource.Instance.scene.isCommandRecv) sendCommand(mResource.Mode.mode, "_Exit");
 
-		// History is popped before the confirmation check below; if the page then asks for
-		// confirmation, the popped entries are already gone.
+		// Confirmation is checked before anything is popped, so a cancelled move leaves history as
+		// it was.
+		if(nowPage != null && mResource.Mode.mode != ModeData.Mode.None && nowPage.MoveComfimation && !nowPage.MoveCheck) {
+			nowPage.setMoveCheck(gameObject, "exitModule");
+			return;
+		}
+
 		ModeData.Mode mode = mResource.Mode.pastMode.Pop();
 		Dictionary<string, object> data = mResource.Mode.pastData.Pop();
 		
@@ -539,7 +545,7 @@ public class PageController : MainController {
 
 		if(nowPage != null && nowPage.backCount > 0) backCount = nowPage.backCount;
 
-		if (mResource.Mode.pastMode.Count < backCount || mResource.Mode.pastData.Count < backCount) backCount = mResource.Mode.pastMode.Count;
+		if (mResource.Mode.pastMode.Count < backCount || mResource.Mode.pastData.Count < backCount) backCount = Mathf.Min(mResource.Mode.pastMode.Count, mResource.Mode.pastData.Count);
 		
 		if(backCount < 1) {
 			reloadModule();
@@ -669,10 +675,10 @@ public class PageController : MainController {
 			return;
 		}
 
-		// The access checks look at pastMode, not at the forward entry being opened, and Peek
-		// throws when pastMode is empty.
-		if(mResource.User.isGuest && !Setting.Page.GuestMode.Contains(mResource.Mode.pastMode.Peek())) return;
-		if(!mResource.User.isGuest && Setting.Page.Disablemode.Contains(mResource.Mode.pastMode.Peek())) return;
+		// The access checks look at the forward entry being opened, which exists after the count
+		// check above.
+		if(mResource.User.isGuest && !Setting.Page.GuestMode.Contains(mResource.Mode.futureMode.Peek())) return;
+		if(!mResource.User.isGuest && Setting.Page.Disablemode.Contains(mResource.Mode.futureMode.Peek())) return;
 
 		mResource.Status.unset(Setting.Flag.Control.EnablePush);
 
@@ -680,7 +686,12 @@ public class PageController : MainController {
 		
 		state = State.Next;
 
-		// The forward entry is popped before the confirmation check, so a cancelled move loses it.
+		// Confirmation is checked before the forward entry is popped, so a cancelled move keeps it.
+		if(nowPage != null && mResource.Mode.mode != ModeData.Mode.None && nowPage.MoveComfimation && !nowPage.MoveCheck) {
+			nowPage.setMoveCheck(gameObject, "nextModule");
+			return;
+		}
+
 		ModeData.Mode mode = mResource.Mode.futureMode.Pop();
 		Dictionary<string, object> data = mResource.Mode.futureData.Pop();
 		
@@ -1255,6 +1266,8 @@ public class PageController : MainController {
 			PlayerPrefs.Save();
 		} else if(mode == "logout") {
 			loadModule(ModeData.Mode.Other);
+		} else if(mode == "resend") {
+			StartCoroutine(setVerifyProcess());
 		}
 	}
 
@@ -1327,6 +1340,8 @@ public class PageController : MainController {
 				pmode.Reverse();
 				ZDatabase.instance.WriteEnc(mUtil.sha256("PastMode"), string.Join(",", pmode.ToArray()));
 			}
+		} else {
+			ZDatabase.instance.RemoveField(mUtil.sha256("PastMode"));
 		}
 		if(mResource.Mode.futureMode != null && mResource.Mode.futureMode.Count > 0) {
 			
@@ -1338,6 +1353,8 @@ public class PageController : MainController {
 				fmode.Reverse();
 				ZDatabase.instance.WriteEnc(mUtil.sha256("FutureMode"), string.Join(",", fmode.ToArray()));
 			}
+		} else {
+			ZDatabase.instance.RemoveField(mUtil.sha256("FutureMode"));
 		}
 		if(mResource.Mode.data != null && mResource.Mode.data.Count > 0) {
 
@@ -1359,6 +1376,8 @@ public class PageController : MainController {
 				pdata.Reverse();
 				ZDatabase.instance.WriteEnc(mUtil.sha256("PastData"), string.Join("|", pdata.ToArray()));
 			}
+		} else {
+			ZDatabase.instance.RemoveField(mUtil.sha256("PastData"));
 		}
 		if(mResource.Mode.futureData != null && mResource.Mode.futureData.Count > 0) {
 			
@@ -1371,6 +1390,8 @@ public class PageController : MainController {
 				fdata.Reverse();
 				ZDatabase.instance.WriteEnc(mUtil.sha256("FutureData"), string.Join("|", fdata.ToArray()));
 			}
+		} else {
+			ZDatabase.instance.RemoveField(mUtil.sha256("FutureData"));
 		}
 	}
 
