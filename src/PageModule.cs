@@ -711,7 +711,7 @@ public class PageModule : Controller
         }
         
         mResource.Status.unset(Setting.Flag.Process.LoadProcess);
-        WindowController.Init(this.controller, "UpdateWindow", (Window)(new ErrorWindow(base.gameObject, "UpdateLink", Localization.Get("UpdateNow"), Localization.Get(key), new mButton("yes", Localization.Get("UpdateSite")), new mButton("no", Localization.Get("CLOSE")))), WindowController.WindowOption.Show);
+        WindowController.Init(this.controller, "UpdateWindow", (Window)(new ErrorWindow(base.gameObject, "updateLink", Localization.Get("UpdateNow"), Localization.Get(key), new mButton("yes", Localization.Get("UpdateSite")), new mButton("no", Localization.Get("CLOSE")))), WindowController.WindowOption.Show);
         yield return null;
     }
     #region リソース削除
