@@ -191,20 +191,20 @@ public class PayPrizmWindow : Window
         }
 
         // In the game's skill tutorial, up to step 2, the default result is yes. Otherwise it is
-        // no.
+        // no, or yes when the window has no no button.
         if (mResource.Mode.mode == ModeData.Mode.Game && mResource.User.tutorialMode == TutorialController.Mode.Skill && mResource.User.tutorialModeSeq <= 2)
         {
             functionValue = yes.functionID;
         }
         else
         {
-            functionValue = no.functionID;
+            functionValue = (no != null ? no : yes).functionID;
         }
 
         (receiver as PayPrizmWindowReceiver).init(this);
 
-        // Closing the frame itself reports the no function ID.
-        setFrame(title, Setting.ErrorWindow.Height, no.functionID, panel);
+        // Closing the frame itself reports the no function ID, or the yes one without a no button.
+        setFrame(title, Setting.ErrorWindow.Height, (no != null ? no : yes).functionID, panel);
         
         this.msgLabel = mLayout.setLabel(Setting.ErrorWindow.Label.clone.set(msg).set(panel.transform));
 
