@@ -127,6 +127,7 @@ public class PlayColFamousMusicSelectMD : PageModule {
 	public void setDetail() {
 		// Shop entries with an empty ID open artist selection; otherwise the ID is used as an
 		// artist and the shop song list opens.
+		if (musicList.get() == null || musicList.get().ID == null) return;
 		if (musicList.get().type == mParams.MusicFileType.Shop ) {
 			if (string.IsNullOrEmpty(musicList.get().ID)) {
     			mResource.Mode.set("ShopMode", 1);
