@@ -268,12 +268,14 @@ public class PlayColRankingEventMD : PageModule
                 this.id = tmp.Key;
                 break;
             }
+            if(this.id == null)
+                throw new System.Exception("ERROR");
             KiiQuery rankingQuery = new KiiQuery(KiiClause.And(
                 KiiClause.GreaterThan("RatingE", 0)
             ));
             rankingQuery.Limit = Setting.Common.RankingMaxCount;
             rankingQuery.SortByDesc("RatingE");
-            // If no event is running, id is still null and the bucket name is just the suffix.
+            // The bucket name is the running event's id followed by the suffix.
             KiiWrapperBucket rankingBucket = KiiWrapper.Bucket(this.id + Setting.Bucket.App.UserList, KiiWrapper.SaveLevel.UnSaveAndLocalKeep);
             KiiWrapperResult result = rankingBucket.Query(rankingQuery, "MyList");
             // The player's rank and points are taken only from the fetched top entries.
