@@ -175,6 +175,10 @@ public class PlayColSessionMusicSelectMD : PageModule
 		}
 	}
 	public void setDetail(){
+		if(musicList.get() == null ||
+		   musicList.get().ID == null){
+			return;
+		}
 		// Submit shows details instead of picking. Shop entries open the shop the same way Select
 		// does, folders only show an information window, and songs open the music detail page.
 		if(musicList.get().type == MusicFileType.Shop){
