@@ -392,6 +392,7 @@ public class PlayColSessionSupportSelectMD : PageModule
 	}
 
 	protected IEnumerator showError(string text){
+		mResource.Instance.Enable (false);
 		isCantInterrupt = false;
 		WindowController.Init ("InputError", new ErrorWindow(gameObject,"close",Localization.Get("ERROR"),Localization.Get(text),
 				new mButton("Close",Localization.Get("CLOSE"))), WindowController.WindowOption.Show);
