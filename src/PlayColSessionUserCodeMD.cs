@@ -249,7 +249,11 @@ public class PlayColSessionUserCodeMD : PageModule
                     }
                 }
             }
-            else mResource.Thread.main = setSelectEnd();
+            else
+            {
+                mResource.Thread.main = setSelectEnd();
+                yield break;
+            }
 
             // The room is hidden so that only invited players can join it by name.
             PhotonNetwork.room.visible = false;
