@@ -285,6 +285,7 @@ public class PlayColSessionUserFriendMD : PageModule
 			{
 				// This path runs when CreateRoom returns false.
 				mResource.Thread.main = setSelectEnd(uri);
+				yield break;
 			}
 			// The room is hidden so it does not appear in public room listings, and only invited
 			// users join by name.
