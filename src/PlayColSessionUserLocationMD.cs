@@ -278,9 +278,10 @@ public class PlayColSessionUserLocationMD:PageModule {
 			}else{
 				//既に他のルームに入ってしまったか・・・。
 				mResource.Thread.main = setSelectEnd(uri);
+				yield break;
 			}
-			// PhotonNetwork.room is only set when the client is inside a room. If room creation
-			// failed without joining one, this line throws.
+			// PhotonNetwork.room is only set when the client is inside a room; a failed room
+			// creation has already left above.
 			PhotonNetwork.room.visible = false;
 		}
 
