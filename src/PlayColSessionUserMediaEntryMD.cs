@@ -269,6 +269,7 @@ public class PlayColSessionUserMediaEntryMD : PageModule
 				}
 			}else{
 				mResource.Thread.main=(setSelectEnd(uri));
+				yield break;
 			}
 			PhotonNetwork.room.visible = false;
 		}
