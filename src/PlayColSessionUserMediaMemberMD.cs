@@ -269,6 +269,7 @@ public class PlayColSessionUserMediaMemberMD : PageModule {
 				// If creation cannot start, the invitation step below is skipped and the pick is
 				// recorded at once.
 				mResource.Thread.main = this.setSelectEnd(uri);
+				yield break;
 			}
 			// A private room: others reach it only through the invitation naming it.
 			PhotonNetwork.room.visible = false;
