@@ -1390,7 +1390,7 @@ public partial class PlayColSessionUserSelectMD : PageModule {
 		}
 		isRandomSetting = false;
 		hidden();
-		randomMatching.setDisable(false);
+		randomMatching.setDisable(!mResource.NetworkController.isMaster);
 	}
 	
 	/// <summary>
