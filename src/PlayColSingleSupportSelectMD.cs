@@ -461,6 +461,7 @@ public class PlayColSingleSupportSelectMD : PageModule {
 	protected IEnumerator showError(string text) {
 		// Clears the interrupt block so the player can leave after an error.
 		this.isCantInterrupt = false;
+		mResource.Instance.Enable(false);
 		WindowController.Init("InputError",new ErrorWindow(
 			this.gameObject,"close",Localization.Get("ERROR"),Localization.Get(text),
 			new mButton("Close",Localization.Get("CLOSE"))
