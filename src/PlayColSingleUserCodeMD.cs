@@ -229,8 +229,7 @@ public class PlayColSingleUserCodeMD : PageModule
   {
     // ルーム未入室なら
     if (!PhotonNetwork.inRoom) {
-      // If room creation cannot start, setSelectEnd is queued at once; that path still reaches the
-      // visibility line below.
+      // If room creation cannot start, setSelectEnd is queued at once and this step ends there.
       if (mResource.NetworkController.CreateRoom(NetworkData.RoomType.ColSingle, false, Setting.MediaEvent.IDsearch(mResource.Mode.get<string>("MediaID", null)), false)) {
         while (mResource.NetworkController.inRoomProcess) {
           yield return null;
@@ -241,6 +240,7 @@ public class PlayColSingleUserCodeMD : PageModule
         }
       } else {
         mResource.Thread.main = setSelectEnd();
+        yield break;
       }
       // ルームを非公開にする
       PhotonNetwork.room.visible = false;
