@@ -229,6 +229,7 @@ public class PlayColSingleUserFriendMD : PageModule {
 			}
 			else {
 				mResource.Thread.main = setSelectEnd(uri);
+				yield break;
 			}
 			// Hides the room from the lobby listing, so only the invited friend joins it through
 			// the room name in the message.
