@@ -256,9 +256,9 @@ public class PlayColSingleUserLocationMD : PageModule {
 					}
 				}
 			}else{
-				// When CreateRoom returns false, the invite is finished from here; the code still
-				// goes on to hide the room and send the message.
+				// When CreateRoom returns false, the invite is finished from here.
 				mResource.Thread.main = setSelectEnd(uri);
+				yield break;
 			}
 			// The room is hidden, so it can only be reached through the room name sent in the push
 			// message below.
