@@ -343,6 +343,7 @@ public class PlayColSingleUserMediaEntryMD : PageModule {
                 }
             } else {
                 mResource.Thread.main = setSelectEnd(uri);
+                yield break;
             }
             PhotonNetwork.room.visible = false;
         }
