@@ -275,8 +275,7 @@ public class PlayColSingleUserMediaMemberMD : PageModule {
 	public IEnumerator setSelectCalc(string uri) {
 		if(PhotonNetwork.inRoom == false) {
 
-			// If CreateRoom fails this goes straight to setSelectEnd, but it then falls through to
-			// the visibility line and the message step too.
+			// If CreateRoom fails this goes straight to setSelectEnd and stops here.
 			if(mResource.NetworkController.CreateRoom(NetworkData.RoomType.ColSingle , false , Setting.MediaEvent.IDsearch(mResource.Mode.get<string>("MediaID")) , false)) {
 				while(mResource.NetworkController.inRoomProcess) {
 					yield return null;
@@ -288,6 +287,7 @@ public class PlayColSingleUserMediaMemberMD : PageModule {
 			} else {
 				// ルームにいっている場合は次へ
 				mResource.Thread.main = setSelectEnd(uri);
+				yield break;
 			}
 
 			// 一応バトルの部屋はすべて非表示に
