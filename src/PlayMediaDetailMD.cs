@@ -148,7 +148,7 @@ public class PlayMediaDetailMD : PageModule
         {
             var admin = GenericButton.Initialize(0, gameObject, "setAdmin", "AtkIcon", Localization.Get("SettingAdminMenu"), null, GenericButton.Mode.FullSizeBig, Setting.ColorSet.Green.c, false, contents.transform, new Vector3(-188.0f, -310.0f, 0.0f));
         }
-        else if (Setting.MediaEvent.Data[eventID].media.OnViewNow())
+        else if (!string.IsNullOrEmpty(eventID) && Setting.MediaEvent.Data[eventID].media.OnViewNow())
         {
             var generic = GenericButton.Initialize(0, gameObject, "setView", "SearchIcon", Localization.Get("MediaView"), null, GenericButton.Mode.FullSizeBig, Setting.ColorSet.Green.c, false, contents.transform, new Vector3(-188.0f, -310.0f, 0.0f));
             if (isEnable)
