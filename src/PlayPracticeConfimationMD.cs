@@ -200,9 +200,9 @@ public class PlayPracticeConfimationMD : PageModule
             new Vector3 (610f, 680f, 0.0f)
         );
 
-        // recButton and camButton are only created in portrait, so this call relies on that layout
-        // when the tutorial mode is below 9.
-        if ((int)mResource.User.tutorialMode < 9)
+        // recButton and camButton are only created in portrait, so they are disabled only in that
+        // layout when the tutorial mode is below 9.
+        if ((int)mResource.User.tutorialMode < 9 && !mResource.Instance.scene.isLandscape)
         {
             recButton.setDisable(true);
             camButton.setDisable(true);
