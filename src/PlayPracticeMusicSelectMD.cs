@@ -500,7 +500,8 @@ public class PlayPracticeMusicSelectMD : PageModule
 		{
 			mResource.Audio.audioPlay(sClickMain());
 			
-			if (mResource.Mode.now<int>("MyFolderMode", 0) > 0)
+			if (string.IsNullOrEmpty(musicFolder.ID) &&
+				string.IsNullOrEmpty(musicFolder.backID))
 			{
 				mResource.Mode.delNow("MyFolderMode");
 				mResource.Mode.delNow("Folder");
