@@ -533,7 +533,7 @@ public class PlayViewBoxModule : ItemModule
 	}
 	
 	/// <summary>
-	/// Greys out an owned entry and shows the "got" label; needs a completed setFrame, since box,
+	/// Greys out an owned entry and shows the "got" label; needs a completed setFrame, since
 	/// gotItem, label, title and clickFrame are dereferenced.
 	/// </summary>
 	public void setDisable ()
@@ -543,7 +543,10 @@ public class PlayViewBoxModule : ItemModule
 			col.enabled					= false;
 		}
 		
-		box.cachedGameObject.SetActive(false);
+		if (box != null)
+		{
+			box.cachedGameObject.SetActive(false);
+		}
 		gotItem.gameObject.SetActive(true);
 		label.color                                                 = title.color                                                   = Setting.InfomationBox.DisableFGColor;
 		clickFrame.color											= Setting.InfomationBox.DisableColor;
