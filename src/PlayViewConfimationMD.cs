@@ -271,7 +271,7 @@ public class PlayViewConfimationMD : PageModule {
 		// Mathf.Abs and the 0 to 100 range give the shown deficit, so stamina 10 against a cost of
 		// 40 shows 30.
 		if (mResource.User.stamina - (int)(mParams.getUseStamina(mResource.User.useStamina, (GameData.GameLevel)this.level, this.data.musicID, this.isBaught)*Setting.Game.ColStaminaAdjust) < 0) {
-			WindowController.Init("StaminaCheck", new ErrorWindow(gameObject, "setStaminaCheckConfimation", Localization.Get("Confimation"), String.Format(Localization.Get("StaminaMinusConfimationPlayView"), mUtil.range(Mathf.Abs(mResource.User.stamina - (int)(mParams.getUseStamina(mResource.User.useStamina, (GameData.GameLevel)this.level, this.data.musicID, this.isBaught)*Setting.Game.ColStaminaAdjust)), 0, 100)), new mButton("cure", Localization.Get("CURE"), "CureIcon"), new mButton("no", Localization.Get("NO"), "CloseIcon")), WindowController.WindowOption.Show);
+			WindowController.Init("StaminaCheck", new ErrorWindow(gameObject, "setStaminaCheckConfimation", Localization.Get("Confimation"), String.Format(Localization.Get("StaminaMinusConfimationPlayView"), mUtil.range(Mathf.Abs(mResource.User.stamina - (int)(mParams.getUseStamina(mResource.User.useStamina, (GameData.GameLevel)this.level, this.data.musicID, this.isBaught)*Setting.Game.ColStaminaAdjust)), 0, 100)), new mButton("yes", Localization.Get("YES"), "SubmitIcon"), new mButton("cure", Localization.Get("CURE"), "CureIcon"), new mButton("no", Localization.Get("NO"), "CloseIcon")), WindowController.WindowOption.Show);
 
 			yield break;
 		}
