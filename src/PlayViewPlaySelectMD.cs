@@ -169,6 +169,7 @@ public class PlayViewPlaySelectMD : PageModule {
             else {
                 // ルーム一覧のプロパティからデータを取得
                 foreach(var info in PhotonNetwork.GetRoomList()) {
+                    try {
                     // A room is listed only when Music, IsClose and IsView are all present, IsView
                     // and IsClose are both above zero, and Music is non-empty; any other room is
                     // skipped.
@@ -240,6 +241,11 @@ public class PlayViewPlaySelectMD : PageModule {
                         // Without a media event ID, the music ID doubles as the key for the music
                         // table's name and text.
                         menuDataOnLine.Add(new PlayViewBoxModule.BoxStructure(true,info.name,Setting.Music.Data[(string)info.customProperties["Music"]].text.name,Setting.Music.Data[(string)info.customProperties["Music"]].text.text,(string)info.customProperties["Music"],(long)info.customProperties["Time"],null,meData,enemyData,mesData.ToArray(),enemiesData.ToArray()));
+                    }
+                    }
+                    catch(Exception e) {
+                        // A room whose properties cannot be read here is skipped.
+                        Debug.Log(e.StackTrace);
                     }
                 }
             }
