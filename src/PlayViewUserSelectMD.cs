@@ -214,7 +214,7 @@ public class PlayViewUserSelectMD : PageModule
 		mResource.Mode.set ("MusicID", data.musicID);
 		mResource.Mode.set ("MusicBaught", isBaught ? 1 : 0);
 		// The level comes from the table built in setInit, keyed by the chosen participant's id.
-		mResource.Mode.set ("VSLevel", level [this.selectData.ID]);
+		mResource.Mode.set ("VSLevel", level.ContainsKey (this.selectData.ID) ? level [this.selectData.ID] : 0);
 		controller.loadModule (ModeData.Mode.Play_View_Confimation);
 	}
 
