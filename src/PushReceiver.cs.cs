@@ -223,7 +223,7 @@ public class PushReceiver : MonoBehaviour {
     }
     public void setOnAir(PushReceiverStructure st){
         this.tmpData = st;
-        if(PushReceiver.cancelMode.Contains(st.mode)){
+        if(PushReceiver.cancelMode.Contains(mResource.Mode.mode)){
             setOnAirConfimation("no");
         }else if(PushReceiver.subCancelMode.Contains(mResource.Mode.mode) && this.pageController != null && this.pageController.gameObject != null && this.pageController.nowPage != null && this.pageController.nowPage.isPushCancel){
             setOnAirConfimation("no");
@@ -276,7 +276,7 @@ public class PushReceiver : MonoBehaviour {
     }
     public void setMusic(PushReceiverStructure st){
         this.tmpData = st;
-        if(PushReceiver.cancelMode.Contains(st.mode)){
+        if(PushReceiver.cancelMode.Contains(mResource.Mode.mode)){
             setMusicConfimation("no");
         }else if(PushReceiver.subCancelMode.Contains(mResource.Mode.mode) && this.pageController != null && this.pageController.gameObject != null && this.pageController.nowPage != null && this.pageController.nowPage.isPushCancel){
             setMusicConfimation("no");
@@ -314,7 +314,7 @@ public class PushReceiver : MonoBehaviour {
     }
     public void setBattleTower(PushReceiverStructure st){
         this.tmpData = st;
-        if(PushReceiver.cancelMode.Contains(st.mode)){
+        if(PushReceiver.cancelMode.Contains(mResource.Mode.mode)){
             setBattleTowerConfimation("no");
         }else if(PushReceiver.subCancelMode.Contains(mResource.Mode.mode) && this.pageController != null && this.pageController.gameObject != null && this.pageController.nowPage != null && this.pageController.nowPage.isPushCancel){
             setBattleTowerConfimation("no");
@@ -370,8 +370,8 @@ public class PushReceiver : MonoBehaviour {
                 this.pageController.nowPage.setCancel(st.UserID, st.UserName);
             }
         }else{
-            // Battle invites check the player's current mode against cancelMode. The other push
-            // kinds check the mode carried by the push itself.
+            // Battle invites, like the other push kinds, check the player's current mode against
+            // cancelMode.
             if(PushReceiver.cancelMode.Contains(mResource.Mode.mode)){
                 setSessionBattleConfimation("no");
             }else if(PushReceiver.subCancelMode.Contains(mResource.Mode.mode) && this.pageController != null && this.pageController.gameObject != null && this.pageController.nowPage != null && this.pageController.nowPage.isPushCancel){
@@ -505,7 +505,7 @@ public class PushReceiver : MonoBehaviour {
         // The cached friend list is cleared on every friend-request push, even one that is
         // declined, so the next read fetches from the server.
         KiiCacheSystem.Delete(Bucket.User.FriendList+"MyList");
-        if(PushReceiver.cancelMode.Contains(st.mode)){
+        if(PushReceiver.cancelMode.Contains(mResource.Mode.mode)){
             setFriendConfimation("no");
         }else if(PushReceiver.subCancelMode.Contains(mResource.Mode.mode) && this.pageController != null && this.pageController.gameObject != null && this.pageController.nowPage != null && this.pageController.nowPage.isPushCancel){
             setFriendConfimation("no");
@@ -558,7 +558,7 @@ public class PushReceiver : MonoBehaviour {
     public void setFriendAllow(PushReceiverStructure st){
         this.tmpData = st;
         KiiCacheSystem.Delete(Bucket.User.FriendList+"MyList");
-        if(PushReceiver.cancelMode.Contains(st.mode)){
+        if(PushReceiver.cancelMode.Contains(mResource.Mode.mode)){
             setFriendAllowConfimation("no");
         }else if(PushReceiver.subCancelMode.Contains(mResource.Mode.mode) && this.pageController != null && this.pageController.gameObject != null && this.pageController.nowPage != null && this.pageController.nowPage.isPushCancel){
             setFriendAllowConfimation("no");
