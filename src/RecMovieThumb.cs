@@ -257,8 +257,10 @@ public class RecMovieThumbReceiver : WindowReceiver {
                     window.showInfomationBox();
                     // Multiplies the stored total, so it must run once; a second pass would
                     // compound the bonus. The header then shows the new total.
-                    mResource.Game.battle.maxMoney =  (int) ( mResource.Game.battle.maxMoney*Setting.Game.ShareMovieBonus );
-                    window.gController.header.updateCount(GameHeaderModule.Type.Point, (int)mResource.Game.battle.maxMoney); 
+                    if (mResource.Game.battle.result == GameData.GameResult.WIN) {
+                        mResource.Game.battle.maxMoney =  (int) ( mResource.Game.battle.maxMoney*Setting.Game.ShareMovieBonus );
+                        window.gController.header.updateCount(GameHeaderModule.Type.Point, (int)mResource.Game.battle.maxMoney); 
+                    }
                 }
             }
 
