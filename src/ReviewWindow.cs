@@ -146,16 +146,15 @@ public class ReviewWindow : Window {
     }
 
     /// <summary>
-    /// Opens the store review page, then runs the update path with an empty id.
+    /// Opens the store review page, then runs the update path so the review time is saved.
     /// </summary>
     public void setShare() {
 
         mResource.Audio.audioPlay("Click01");
         isShared = true;
         Application.OpenURL(Setting.www.GooglePlayReviewURL);
-        // Passes string.Empty, which setUpdate treats as invalid and reports as an error instead
-        // of saving.
-        this.update(string.Empty);  
+        // Passes a non-empty id so setUpdate runs the save path.
+        this.update("Review");  
     }
 
 
