@@ -261,10 +261,13 @@ public class ST : SKILL
                 {
                     // A buff has no success roll. It is gated only by checkEffect against the
                     // receiving side's own status and ability effects.
+                    skill.isSuccess = false;
+                    skill.damage = 0;
+                    skill.damageType = GameScoreEffect.DamageEffectType.SkillMiss;
                     if (mParams.checkEffect(skill.skill.skill.condition, mResource.Game.me.statusEffect, mResource.Game.me.abilityEffect))
                     {
-                        // When checkEffect rejects the buff, none of these fields are written
-                        // here, and the values already held on skill and scoreData are what get
+                        // When checkEffect rejects the buff, the skill keeps the miss values set
+                        // above, and scoreData is not written here. Those values are what get
                         // sent below.
                         if (!isSpecial)
                         {
@@ -299,8 +302,8 @@ public class ST : SKILL
                             skill.damageType = GameScoreEffect.DamageEffectType.Buff;
                         }
                     }
-                    // The buff result is sent even when checkEffect rejected it, using whatever
-                    // the skill fields already hold.
+                    // The buff result is sent even when checkEffect rejected it, using the miss
+                    // values set before the check.
                     if (mResource.Game.network.isNetwork)
                     {
                         if (isSpecial)
@@ -525,6 +528,9 @@ public class ST : SKILL
                 {
                     // Enemy buffs are checked against mResource.Game.enemy's own effects even when
                     // k selects an entry in enemies.
+                    skill.isSuccess = false;
+                    skill.damage = 0;
+                    skill.damageType = GameScoreEffect.DamageEffectType.SkillMiss;
                     if (mParams.checkEffect(skill.skill.skill.condition, mResource.Game.enemy.statusEffect, mResource.Game.enemy.abilityEffect))
                     {
                         if (!isSpecial)
