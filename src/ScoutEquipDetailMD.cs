@@ -63,9 +63,8 @@ public class ScoutEquipDetailMD : PageModule
     {
         base.setShow();
         if (chara3DImage != null) { chara3DImage.setShow(); }
-        // Looks the artist up without the ContainsKey checks made on the next line, so an item or
-        // publisher missing from the tables throws here.
-        controller.infomationModule.set("Illustration", Setting.Artist.Data[Setting.Equipment.Data[data.ID].equipment.publisherID].text.name);
+        // Looks the artist up only when both table entries exist; otherwise the name is left empty.
+        controller.infomationModule.set("Illustration", (Setting.Equipment.Data.ContainsKey(data.ID) && Setting.Artist.Data.ContainsKey(Setting.Equipment.Data[data.ID].equipment.publisherID)) ? Setting.Artist.Data[Setting.Equipment.Data[data.ID].equipment.publisherID].text.name : string.Empty);
         // The artist link gets a callback only when both table entries exist and the URL is
         // non-empty; otherwise the button is set up with no target.
         if (Setting.Equipment.Data.ContainsKey(data.ID) && Setting.Artist.Data.ContainsKey(Setting.Equipment.Data[data.ID].equipment.publisherID) && !string.IsNullOrEmpty(Setting.Artist.Data[Setting.Equipment.Data[data.ID].equipment.publisherID].artist.url)) { controller.infomationModule.artist(gameObject, "setArtist"); }
