@@ -154,7 +154,7 @@ public class ScoutList : mList {
 		if (this.idList.Count > 0) {
 			// The whole id list is repeated until there are at least 5 entries, so the ring always
 			// covers the visible slots. If no id is in Setting.Equipment.Data, nothing is added
-			// and this loop never ends.
+			// and this loop stops after one pass.
 			while (this.mData.Count < 5) {
 				foreach (var id in this.idList) {
 					if (!Setting.Equipment.Data.ContainsKey(id)) continue;
@@ -163,6 +163,7 @@ public class ScoutList : mList {
 					this.mData.Add(num, new ScoutMetaData(id, num, this.initData(id, num)));
 					num ++;
 				}
+				if (num == 0) break;
 			}
 		}
 
