@@ -79,7 +79,7 @@ namespace Setting
 
 				Data.Add(column [0], 
 				         new FixedSetting.Artist(column[0],
-				                                 false, 
+				                                 isEvent, 
 				                                 column[1], 
 				                                 column[2],
 				                                 new FixedSetting.Artist.TextData (column[5], 
