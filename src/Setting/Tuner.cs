@@ -151,9 +151,8 @@ namespace Setting{
 				}
 			}
 			
-			// When no charaID is given, the character restriction is skipped instead of failing
-			// the match.
-			if(Data[tunerID].tuner.charaIDs.Count > 0 && !string.IsNullOrEmpty(charaID)){
+			// When no charaID is given, a tuner limited to certain characters does not match.
+			if(Data[tunerID].tuner.charaIDs.Count > 0){
 				if(!Data[tunerID].tuner.charaIDs.Contains(charaID)) {
 					return false;
 				}
