@@ -86,9 +86,9 @@ public class Shake3D : Effect
 			float progress = 1 - mTransform.getProgress(time, this.time.start, this.time.end, mTransform.EASETYPE.QUAD_OUT);
 			
 			position.start = defaultPosition;
-			// The cast to int truncates, so an amplitude below 1 becomes 0 and the object stops
-			// moving before the effect ends.
-			position.end = setPosition((int)(value * progress));
+			// The shrunken amplitude is kept as a float, so amplitudes below 1 still move the
+			// object until the effect ends.
+			position.end = setPosition(value * progress);
 			position.time.start = time;
 			position.time.end = time + ((resource == EffectController.TimeResource.Tick) ? antiSpeed : mUtil.ms2s(antiSpeed));
 			
