@@ -55,8 +55,10 @@ public class ShopUnityAdsMD : PageModule {
 		}
 		
 		// 広告結果制御
-		mResource.UnityAds.OnSuccess.AddListener(startProcess);
-		mResource.UnityAds.OnFailure.AddListener(startError);
+		if (mResource.UnityAds != null) {
+			mResource.UnityAds.OnSuccess.AddListener(startProcess);
+			mResource.UnityAds.OnFailure.AddListener(startError);
+		}
 	}
 	
 	// コンテンツ設定
@@ -97,6 +99,10 @@ public class ShopUnityAdsMD : PageModule {
 	public override void setExit () {
 		base.setExit();
 		if (chara3DImage != null) { chara3DImage.setEnd(); }
+		if (mResource.UnityAds != null) {
+			mResource.UnityAds.OnSuccess.RemoveListener(startProcess);
+			mResource.UnityAds.OnFailure.RemoveListener(startError);
+		}
 	}
 		
 	// リストを表示する

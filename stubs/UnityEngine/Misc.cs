@@ -42,6 +42,7 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] List<UnityAction> listeners;
 		public void AddListener(UnityAction call) { (listeners ??= new List<UnityAction>()).Add(call); }
+		public void RemoveListener(UnityAction call) { listeners?.Remove(call); }
 		public void Invoke() { if (listeners != null) foreach (UnityAction a in listeners.ToArray()) a(); }
 	}
 }
