@@ -126,6 +126,7 @@ public class SkillExchangeWindow : Window{
             buttonPos + Setting.Window.Two.Button01
             );
 
+        if(this.mode != Mode.Edit){ return; }
         this.okButton = GenericButton.Initialize(
             2,this.receiver.gameObject,"setOK",string.IsNullOrEmpty(this.ok.image) ? "SubmitIcon" : this.ok.image,this.ok.label,null,GenericButton.Mode.BigMenuWindow,
             Setting.ColorSet.Green.c,false,
