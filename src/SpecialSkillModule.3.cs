@@ -652,7 +652,7 @@ public partial class SpecialSkillModule : mObject {
 									controller.enemyImage.motionEffect.effect.damage.Play(controller.enemyImage.cachedGameObject,controller.enemyImage.charaImage.cachedTransform,Setting.Game.Motion.Damage.AnimationTime,controller.enemyImage.motionEffect.effect.damage.clone,EffectController.TimeResource.Seek);
 									if(mResource.Game.enemies != null && mResource.Game.enemies.Length > 0) {
 										for(int t = 0;t < mResource.Game.enemies.Length;t++) {
-											controller.enemyTeam[t].motionEffect.effect.damage.Play(controller.enemyTeam[t].charaImage.cachedGameObject,controller.enemyTeam[t].cachedTransform,Setting.Game.Motion.Damage.AnimationTime,controller.enemyTeam[t].motionEffect.effect.damage.clone,EffectController.TimeResource.Seek);
+											controller.enemyTeam[t].motionEffect.effect.damage.Play(controller.enemyTeam[t].cachedGameObject,controller.enemyTeam[t].charaImage.cachedTransform,Setting.Game.Motion.Damage.AnimationTime,controller.enemyTeam[t].motionEffect.effect.damage.clone,EffectController.TimeResource.Seek);
 										}
 									}
 									controller.enemyGUI.gageSize = mResource.Game.enemy.life;
@@ -1591,8 +1591,6 @@ public partial class SpecialSkillModule : mObject {
 									yield return null;
 									controller.effect.MyHPGage.Play(controller.myGUI.gage.cachedGameObject,controller.myGUI.gage.cachedTransform,Setting.Game.SkillEffect.DamageAnimation.CureAnimationTime,controller.effect.MyHPGage.clone.set(controller.myGUI.point,controller.myGUI.gageSize,mResource.Game.me.life,controller.myGUI.getGageSize(),mResource.Game.me.getLifeBar(),Vector3.one,bigScale,mTransform.EASETYPE.NONE));
 									controller.myGUI.gageSize = mResource.Game.me.life;
-									// end
-									mResource.Instance.rootPanel.cachedTransform.localPosition = Vector3.zero;
 									// wait
 									if(!isAdditional && mResource.Mode.setting.Animation) {
 										while(controller.skillEffect.damageAnimation[atr][seq].anime.chk()) {
@@ -1613,6 +1611,7 @@ public partial class SpecialSkillModule : mObject {
 										}
 									}
 								    // end
+									mResource.Instance.rootPanel.cachedTransform.localPosition = Vector3.zero;
 									controller.myGUI.changeColor();
 									yield return null;
 									// clear
