@@ -349,7 +349,7 @@ public class StatusAbilitySelectMD : PageModule
 		if (string.IsNullOrEmpty(data)) { return; }
 		
 		// 存在チェック
-		if( !Setting.Ability.Data.ContainsKey(uri2id[data]) ) { return; }
+		if( !uri2id.ContainsKey(data) || !Setting.Ability.Data.ContainsKey(uri2id[data]) ) { return; }
 
 		selectData = data;
 
