@@ -95,10 +95,11 @@ public class StatusDetailMD : PageModule
     if (chara3DImage != null)
       chara3DImage.setShow();
 
-    controller.infomationModule.set
-    (
-      "Illustration", new string[] {Setting.Artist.Data[Setting.Equipment.Data[data.ID].equipment.publisherID].text.name}
-    );
+    if (Setting.Equipment.Data.ContainsKey(data.ID) && Setting.Artist.Data.ContainsKey(Setting.Equipment.Data[data.ID].equipment.publisherID))
+      controller.infomationModule.set
+      (
+        "Illustration", new string[] {Setting.Artist.Data[Setting.Equipment.Data[data.ID].equipment.publisherID].text.name}
+      );
 
     // The artist link button appears only in portrait mode and only when an artist URL exists;
     // otherwise the plain artist display is used.
@@ -455,6 +456,7 @@ public class StatusDetailMD : PageModule
         // The card is saved before any team is touched, so a later failure can leave the card
         // changed while teams still hold the old copy.
         tmp.Update(KiiWrapper.SaveLevel.Save);
+        data = tmp;
 
         // Team i is stored under the key "Equipment" + (i + 1), so the first team writes
         // "Equipment1"; the key goes to both the user meta and the team object.
@@ -669,6 +671,7 @@ public class StatusDetailMD : PageModule
     // A card placed in any user team cannot be deleted; teams are checked first, then tower teams,
     // then the lock flag.
     foreach (CharaData cdata in mResource.User.charaData)
+      if (cdata != null && cdata.equipment != null)
       foreach (EquipmentData eData in cdata.equipment)
         if (eData.URI == data.URI)
         {
