@@ -286,9 +286,11 @@ public class StatusFusionTunerSelectMD : PageModule
 
 		if (string.IsNullOrEmpty (data)) return;
 		sdata = data;
+		string tunerId;
+		if (!uri2id.TryGetValue (sdata, out tunerId)) return;
 		// The confirm button reads "Out" when the item is already chosen, so the same window both
 		// adds and removes.
-		WindowController.Init ("CharactorInfomation", new TunerInfomationWindow (gameObject, "setSelectStart", "setSkill", uri2id [sdata], 0, false
+		WindowController.Init ("CharactorInfomation", new TunerInfomationWindow (gameObject, "setSelectStart", "setSkill", tunerId, 0, false
 			, setList.Contains(sdata) 
 			? new mButton ("yes", Localization.Get ("Out"), "MinusIcon")
 			: new mButton ("yes", Localization.Get ("Select"), "SubmitIcon")
