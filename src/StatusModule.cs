@@ -321,13 +321,13 @@ public class StatusModule : mObject {
 				// The first leg's time is the base time divided by |next| / |next - prev|. For
 				// example, with prev -20, next 30 and a base of 60, the ratio is 30/50 = 0.6 and
 				// the time is 100.
-				controller.effect.StaminaCount.Play((int)(Setting.StatusInfomation.CountAnimationTime / ((float)Mathf.Abs(nextCount) / Mathf.Abs(nextCount - prevCount)))
+				controller.effect.StaminaCount.Play((int)(Setting.StatusInfomation.CountAnimationTime / (nextCount == 0 ? 1f : (float)Mathf.Abs(nextCount) / Mathf.Abs(nextCount - prevCount)))
 													, controller.effect.StaminaCount.clone.set(staminaLabel, prevCount, 0, mTransform.EASETYPE.NONE)
 													, EffectController.TimeResource.Time, EffectController.EffectOption.Manual);
 
 				controller.effect.MoveStaminaBar.Play(minusStaminaBar.cachedGameObject
 													  , minusStaminaBar.cachedTransform
-													  , (int)(Setting.StatusInfomation.CountAnimationTime / ((float)Mathf.Abs(nextCount) / Mathf.Abs(nextCount - prevCount)))
+													  , (int)(Setting.StatusInfomation.CountAnimationTime / (nextCount == 0 ? 1f : (float)Mathf.Abs(nextCount) / Mathf.Abs(nextCount - prevCount)))
 													  , controller.effect.MoveStaminaBar.clone.set(new Vector3((100f + mUtil.low(prevCount, -100)) / 100f, 1f, 1f)
 																								   , new Vector3(1f, 1f, 1f)
 																								   , mTransform.EASETYPE.NONE)
@@ -450,14 +450,14 @@ public class StatusModule : mObject {
 			}
 
 			if (nextCount < 0) {
-				controller.effect.StaminaCount.Play((int)(Setting.StatusInfomation.CountAnimationTime / ((float)Mathf.Abs(prevCount) / Mathf.Abs(nextCount - prevCount)))
+				controller.effect.StaminaCount.Play((int)(Setting.StatusInfomation.CountAnimationTime / (prevCount == 0 ? 1f : (float)Mathf.Abs(prevCount) / Mathf.Abs(nextCount - prevCount)))
 													, controller.effect.StaminaCount.clone.set(staminaLabel, 0, nextCount, mTransform.EASETYPE.NONE)
 													, EffectController.TimeResource.Time, EffectController.EffectOption.Manual);
 
 				// The minus bar starts full (scale 1) and shrinks toward (100 + count) / 100.
 				controller.effect.MoveStaminaBar.Play(minusStaminaBar.cachedGameObject
 													  , minusStaminaBar.cachedTransform
-													  , (int)(Setting.StatusInfomation.CountAnimationTime / ((float)Mathf.Abs(prevCount) / Mathf.Abs(nextCount - prevCount)))
+													  , (int)(Setting.StatusInfomation.CountAnimationTime / (prevCount == 0 ? 1f : (float)Mathf.Abs(prevCount) / Mathf.Abs(nextCount - prevCount)))
 													  , controller.effect.MoveStaminaBar.clone.set(new Vector3(1f, 1f, 1f), new Vector3((100f + mUtil.low(nextCount, -100)) / 100f, 1f, 1f), mTransform.EASETYPE.NONE)
 													  , EffectController.TimeResource.Time, EffectController.EffectOption.Manual);
 
