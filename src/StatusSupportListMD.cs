@@ -270,6 +270,7 @@ public class StatusSupportListMD : PageModule
 		catch (Exception e)
 		{
 			// The exception message is used as a localization key for the shown error.
+			mResource.Instance.Enable();
 			mResource.Thread.main = showError(Localization.Get(e.Message));
 			yield break;
 		}
