@@ -614,7 +614,7 @@ public class StatusUnitEditMD : PageModule {
 	}
 
 	/// <summary>
-	/// Removes the selected ability from a fresh copy of the unit and saves it. The copy is then
+	/// Removes the selected ability from a fresh copy of the unit and saves it. A copy is then
 	/// written into every team that holds the unit's URI, and into tower teams if loaded, before
 	/// charging prizm. Any exception rolls the user data back.
 	/// </summary>
@@ -638,10 +638,9 @@ public class StatusUnitEditMD : PageModule {
 				}
 				if (setList.ContainsKey(selectData.URI)) {
 					var number = mResource.User.charaData[i].equipment[setList[selectData.URI]].number;
-					// The saved copy was built with number 0, so the slot number already in the
-					// team is carried over.
-					tmp.number = number;
-					mResource.User.charaData[i].equipment[setList[selectData.URI]] = tmp;
+					// Each team gets its own copy built from the saved object, carrying the slot
+					// number already in that team.
+					mResource.User.charaData[i].equipment[setList[selectData.URI]] = new EquipmentData(source, number);
 
 					// Team strings use 1-based keys, so team i is stored as "Equipment" + (i+1),
 					// for example team 0 → Equipment1.
@@ -658,7 +657,7 @@ public class StatusUnitEditMD : PageModule {
 					for (int j = 0; j < mResource.Tower.charaData[i].equipment.Count; j++) {
 						if (tmp.URI == mResource.Tower.charaData[i].equipment[j].URI) {
 							chkSave = true;
-							mResource.Tower.charaData[i].equipment[j] = tmp;
+							mResource.Tower.charaData[i].equipment[j] = new EquipmentData(source, mResource.Tower.charaData[i].equipment[j].number);
 						}
 					}
 					// Only tower teams that actually changed are re-serialized; the tower itself
