@@ -57,11 +57,12 @@ public class TextScaleWait : Effect {
     }
 
     /// <summary>
-    /// The fade argument is not stored here; fade keeps whatever an earlier constructor set, and
-    /// setEffect does nothing while it is null.
+    /// The fade argument replaces the stored fade label, and setEffect does nothing while it is
+    /// null.
     /// </summary>
     public TextScaleWait set(UILabel fade, GameObject target, Vector3 source, Vector3 distination, int wait, mTransform.EASETYPE easeType) {
         this.targetObj = target;
+        this.fade = fade;
         this.wait = wait;
         this.source = source;
         this.distination = distination;
