@@ -38,7 +38,7 @@ public class TextWindow : Window {
         this.text = defText;
         this.titleLabel.text = title;
         this.infomation.text = msg;
-        this.label.label.text = defText;
+        this.label.value = defText;
         this.okButton.text = ok.label;
         this.closeButton.text = close.label;
         this.reiniWindow(controller);
@@ -52,7 +52,7 @@ public class TextWindow : Window {
         this.msg = msg;
         this.text = defText;
         this.infomation.text = msg;
-        this.label.label.text = defText;
+        this.label.value = defText;
         return this;
     }
 
