@@ -110,14 +110,17 @@ public class ThumbButton : ItemModule {
     /// Null checks let this run on any mode, even those with no icon, label or collider.
     /// </summary>
     public ThumbButton setDisable(bool isDisable) {
+        this.isDisable = isDisable;
         if(isDisable) {
             if(col != null) col.enabled = false;
-            // label is only tested through icon, as both are created together in Play mode.
-            if(icon != null) icon.color = label.color = Setting.ThumbButton.DisabledFGColor;
+            // icon and label are tested separately, as Movie mode creates the icon without a label.
+            if(icon != null) icon.color = Setting.ThumbButton.DisabledFGColor;
+            if(label != null) label.color = Setting.ThumbButton.DisabledFGColor;
             if(bg != null) bg.color = Setting.ThumbButton.DisabledBGColor;
         } else {
             if(col != null) col.enabled = true;
-            if(icon != null) icon.color = label.color = Setting.ThumbButton.NormalFGColor;
+            if(icon != null) icon.color = Setting.ThumbButton.NormalFGColor;
+            if(label != null) label.color = Setting.ThumbButton.NormalFGColor;
             if(bg != null) bg.color = Setting.ThumbButton.NormalBGColor;
         }
         return this;
