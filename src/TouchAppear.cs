@@ -141,7 +141,7 @@ public class TouchAppear : Effect
 		{
 			// An unset overall time, or a zero-length one, never stops the blinking, so the prompt
 			// loops until it is ended from outside.
-			if(!this.time.isSet() ||
+			if(this.time.isSet() &&
 				this.time.start != this.time.end && this.time.end <= time)
 			{
 				widget.alpha = mLayout.alphaTrans(end);
