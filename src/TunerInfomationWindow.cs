@@ -91,8 +91,8 @@ public class TunerInfomationWindow : Window
 	}
 
 	/// <summary>
-	/// Rewrites the labels from the Ability table, while setWindow reads the Tuner table, so data
-	/// must be a key in both. Each set overload changes the mode but not which buttons already
+	/// Rewrites the labels from the Tuner table, as setWindow does, so data must be a key
+	/// there. Each set overload changes the mode but not which buttons already
 	/// exist, so the button it relabels must have been created earlier.
 	/// </summary>
 	public TunerInfomationWindow set(GameObject target, string functionName, string skillFunction, string data, int number, bool disable, mButton close)
@@ -105,8 +105,8 @@ public class TunerInfomationWindow : Window
 		mode = Mode.Normal;
 		this.data = data;
 		this.close = close;
-		titleLabel.text = Setting.Ability.Data[this.data].text.name;
-		infomation.text = Setting.Ability.Data[this.data].text.text;
+		titleLabel.text = Setting.Tuner.Data[this.data].text.name;
+		infomation.text = Setting.Tuner.Data[this.data].text.text;
 		closeButton.text = close.label;
 		reiniWindow(controller);
 		return this;
@@ -123,8 +123,8 @@ public class TunerInfomationWindow : Window
 		this.data = data;
 		change = yes;
 		this.close = close;
-		titleLabel.text = Setting.Ability.Data[this.data].text.name;
-		infomation.text = Setting.Ability.Data[this.data].text.text;
+		titleLabel.text = Setting.Tuner.Data[this.data].text.name;
+		infomation.text = Setting.Tuner.Data[this.data].text.text;
 		closeButton.text = close.label;
 		changeButton.text = yes.label;
 		reiniWindow(controller);
@@ -143,8 +143,8 @@ public class TunerInfomationWindow : Window
 		this.remove = remove;
 		this.change = change;
 		this.close = close;
-		titleLabel.text = Setting.Ability.Data[this.data].text.name;
-		infomation.text = Setting.Ability.Data[this.data].text.text;
+		titleLabel.text = Setting.Tuner.Data[this.data].text.name;
+		infomation.text = Setting.Tuner.Data[this.data].text.text;
 		closeButton.text = close.label;
 		removeButton.text = remove.label;
 		changeButton.text = change.label;
