@@ -1574,11 +1574,11 @@ public class TutorialController : Controller
         }
         catch (Exception e)
         {
-            // On any failure the guide closes; setUpdateEnd does not run, so enabled stays false
-            // and the saved touch state is not restored.
+            // On any failure the guide closes on the main thread and the component is enabled
+            // again; setUpdateEnd does not run.
             isError = true;
             Debug.Log(e.StackTrace);
-            Close();
+            mResource.Thread.main = setUpdateError();
             yield break;
         }
 
@@ -1587,6 +1587,13 @@ public class TutorialController : Controller
             // Moves to the main thread so that UI and next() run off the calc thread.
             mResource.Thread.main = setUpdateEnd(overwrite);
         }
+    }
+
+    private IEnumerator setUpdateError()
+    {
+        enabled = true;
+        Close();
+        yield break;
     }
 
     protected IEnumerator setUpdateEnd(bool overwrite)
