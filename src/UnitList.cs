@@ -205,7 +205,7 @@ public class UnitList : mList {
 		// 0, no entries are added and the loop never ends.
 		while(this.mData.Count < 5){		
 			// Tower data is only used when it has been set. Otherwise it falls back to the user's
-			// sets even in TowerSelect mode, while initData still reads the tower data for that
+			// sets even in TowerSelect mode, and initData makes the same choice for that
 			// mode.
 			if(this.mode == Mode.TowerSelect && mResource.Tower.isSet()){
 				for (int i = 0; i < mResource.Tower.charaData.Count; i++) {
@@ -246,7 +246,7 @@ public class UnitList : mList {
 		// during init.
 		var obj = mLayout.setObject(string.Empty + i, parent, grid * i, mLayout.scale());
 
-		if(this.mode == Mode.TowerSelect){
+		if(this.mode == Mode.TowerSelect && mResource.Tower.isSet()){
 			mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile, mLayout.setSprite(Setting.UnitList.Select.Background.clone.set(obj.transform)));
 			mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile, mLayout.setSprite(Setting.UnitList.Select.Foreground.clone.set(obj.transform)));
 			mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile, mLayout.setSprite(Setting.UnitList.Select.ParamsBackground.clone.set(obj.transform)));
@@ -263,7 +263,7 @@ public class UnitList : mList {
 			param.transform.localScale = Setting.UnitList.Select.ParamScale;
 			equip.transform.localScale = Setting.UnitList.Select.IconScale;
 			return new UnitViewData(obj, param, equip, title, null, click);
-		}else if(this.mode == Mode.Select){
+		}else if(this.mode == Mode.Select || this.mode == Mode.TowerSelect){
 			mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile, mLayout.setSprite(Setting.UnitList.Select.Background.clone.set(obj.transform)));
 			mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile, mLayout.setSprite(Setting.UnitList.Select.Foreground.clone.set(obj.transform)));
 			mLayout.setSpriteAttribute(mLayout.SpriteType.TileTileTile, mLayout.setSprite(Setting.UnitList.Select.ParamsBackground.clone.set(obj.transform)));
