@@ -304,7 +304,7 @@ public class UnitViewModule : mObject {
 						                                        contents.transform, (controller != null) ? controller.gameObject : null, 
 						                                        (mode != Mode.EquipChangeList) );
 					} else if(mode == Mode.List){
-						equipBox[i] = CharaBoxModule.Initialize(0, CharaBoxModule.Mode.Game, userData.equipment[j], mParams.attributionColor[(int)userData.equipment[j].attribution],
+						equipBox[4] = CharaBoxModule.Initialize(0, CharaBoxModule.Mode.Game, userData.equipment[j], mParams.attributionColor[(int)userData.equipment[j].attribution],
 						                                      contents.transform, Setting.UnitView.PositionList + Setting.UnitView.GridList * 4f);
 					}
 					else{
