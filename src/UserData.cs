@@ -659,7 +659,8 @@ public partial class UserData
             return;
         }
 
-        musicGameList = Json.Deserialize(meta.GetString("MusicGameURIList")) as Dictionary<string, string>;
+        var parsed = Json.Deserialize(meta.GetString("MusicGameURIList")) as Dictionary<string, object>;
+        musicGameList = parsed == null ? null : parsed.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.ToString());
 
         if (musicGameList == null)
             musicGameList = new Dictionary<string, string>();
