@@ -8,7 +8,7 @@ public partial class UserData {
 		if (PlayerPrefs.HasKey(mUtil.sha256(Setting.Flag.State.UseUnit + mResource.Instance.lang.ToString()))) {
 			int savedUseChara = PlayerPrefs.GetInt(mUtil.sha256(Setting.Flag.State.UseUnit + mResource.Instance.lang.ToString()));
 			// 所有唯一のデータ不足しててもリセット
-			if (maxEquipSet > savedUseChara && charaData.Count > PlayerPrefs.GetInt(mUtil.sha256(Setting.Flag.State.UseUnit))) {
+			if (maxEquipSet > savedUseChara && charaData.Count > savedUseChara) {
 				useChara = savedUseChara;
 			}
 		}
