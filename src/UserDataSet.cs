@@ -41,7 +41,7 @@ public partial class UserData {
 		var user_topic = data.topic(Setting.Bucket.Topic.UserTopic, KiiWrapper.SaveLevel.Save);
 		// ユーザごとに見えるトピック(個別通知用)
 
-		if (!data.Has("TopicID") && data.GetString("TopicID") != KiiUser.AccessToken) {
+		if (!data.Has("TopicID") || data.GetString("TopicID") != KiiUser.AccessToken) {
 			if (!user_topic.Exists()) {
 				user_topic.Save();
 				user_topic.origin.Acl(KiiCorp.Cloud.Storage.TopicAction.SUBSCRIBE_TO_TOPIC)
@@ -83,9 +83,13 @@ public partial class UserData {
 		KiiPushInstallation.DeviceType type = KiiPushInstallation.DeviceType.IOS;
 
 		mResource.Push.RegisterPush((pushToken, e0) => {
+			if (e0 != null)
+				return;
 			// プッシュ通知のデバイスへの登録
 			KiiUser.PushInstallation(development)
 					.Install(pushToken, type, (e2) => {
+						if (e2 != null)
+							return;
 						Debug.Log("Device Instaled");
 
 						mResource.User.data ["TopicID"] = KiiUser.AccessToken;
@@ -232,13 +236,13 @@ public partial class UserData {
 				o ["RatingY"] = mUtil.range(
 					(o.Has("RatingY") ? o.GetInt("RatingY") : 0) + rating, 0, 9999);
 
-			if (date.Month != DateTime.UtcNow.Month)
+			if (date.Year != DateTime.UtcNow.Year || date.Month != DateTime.UtcNow.Month)
 				o ["RatingM"] = mUtil.range(rating, 0, 9999);
 			else
 				o ["RatingM"] = mUtil.range(
 					(o.Has("RatingM") ? o.GetInt("RatingM") : 0) + rating, 0, 9999);
 
-			if (date.Day != DateTime.UtcNow.Day)
+			if (date.Year != DateTime.UtcNow.Year || date.Month != DateTime.UtcNow.Month || date.Day != DateTime.UtcNow.Day)
 				o ["RatingD"] = mUtil.range(rating, 0, 9999);
 			else
 				o ["RatingD"] = mUtil.range(
