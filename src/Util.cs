@@ -608,8 +608,8 @@ public struct mDrag
 	 */
 	public float dragY(float y)
 	{
-		// The Y result adds sequenceOffset.x, not sequenceOffset.y.
-		return position.y = (mLayout.adjustY() * y) - moveOffset.y + sequenceOffset.x;
+		// The Y result adds sequenceOffset.y.
+		return position.y = (mLayout.adjustY() * y) - moveOffset.y + sequenceOffset.y;
 	}
 	
 	/**
@@ -620,7 +620,7 @@ public struct mDrag
 	 */
 	public Vector3 drag(Vector3 position)
 	{
-		position = new Vector3((mLayout.adjustX() * position.x) - moveOffset.x + sequenceOffset.x, (mLayout.adjustY() * position.y) - moveOffset.y + sequenceOffset.x, position.z);
+		position = new Vector3((mLayout.adjustX() * position.x) - moveOffset.x + sequenceOffset.x, (mLayout.adjustY() * position.y) - moveOffset.y + sequenceOffset.y, position.z);
 		return position;
 	}
 	
