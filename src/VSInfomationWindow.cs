@@ -462,25 +462,29 @@ public class VSInfomationWindow : Window
 				}
 			}
 			enemyTexMove.Play(450L, enemyTexMove.clone);
-			// The combined wait reads meTexMoves[1] and enemyTexMoves[1], which assumes both teams
-			// have exactly two extra members. With one extra member the second slot is null.
+			// The combined wait reads meTexMoves[1] and enemyTexMoves[1] only when set, since with
+			// one extra member the second slot is null.
 			if (mResource.Game.enemies != null && mResource.Game.enemies.Length > 0 && mResource.Game.mes != null && mResource.Game.mes.Length > 0)
 			{
-				while (meTexMove.chk() || meTexMoves[0].chk() || meTexMoves[1].chk() || enemyTexMove.chk() || enemyTexMoves[0].chk() || enemyTexMoves[1].chk())
+				while (meTexMove.chk() || meTexMoves[0].chk() || (meTexMoves[1] != null && meTexMoves[1].chk()) || enemyTexMove.chk() || enemyTexMoves[0].chk() || (enemyTexMoves[1] != null && enemyTexMoves[1].chk()))
 				{
 					meTexMove.c();
 					meTexMoves[0].c();
-					meTexMoves[1].c();
+					if (meTexMoves[1] != null) meTexMoves[1].c();
 					enemyTexMove.c();
 					enemyTexMoves[0].c();
-					enemyTexMoves[1].c();
+					if (enemyTexMoves[1] != null) enemyTexMoves[1].c();
 					yield return null;
 				}
 			}
 			else if (mResource.Game.mes != null && mResource.Game.mes.Length > 0)
 			{
-				while (meTexMove.chk() || meTexMoves[0].chk() || meTexMoves[1].chk())
+				while (meTexMove.chk() || meTexMoves[0].chk() || (meTexMoves[1] != null && meTexMoves[1].chk()) || enemyTexMove.chk())
 				{
+					meTexMove.c();
+					meTexMoves[0].c();
+					if (meTexMoves[1] != null) meTexMoves[1].c();
+					enemyTexMove.c();
 					yield return null;
 				}
 			}
