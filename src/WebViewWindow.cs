@@ -450,7 +450,7 @@ public class WebViewWindow : Window
 					tmp = (tmp1 - Setting.WebViewWindow.HeightLandScape );
 					tmp /= 2.0f;
 					tmp += 165;
-					return ((int)( tmp * ( mLayout.RealScreenHeight / tmp1)));
+					return ((int)( tmp * ( mLayout.RealScreenWidth / tmp1)));
 				}
 				else
 				{
@@ -458,7 +458,7 @@ public class WebViewWindow : Window
 					tmp = (tmp2 - Setting.WebViewWindow.HeightLandScape );
 					tmp /= 2.0f;
 					tmp += 165;
-					return ( (int)( tmp * ( mLayout.RealScreenWidth / tmp2 )));				
+					return ( (int)( tmp * ( mLayout.RealScreenHeight / tmp2 )));				
 				}
 			}
 			else
@@ -469,14 +469,14 @@ public class WebViewWindow : Window
 					tmp = (mLayout.DefaultWidth - Setting.WebViewWindow.HeightLandScape );
 					tmp /= 2.0f;
 					tmp += 165;
-					return ((int)( tmp * ( (float)mLayout.RealScreenHeight / (float)mLayout.DefaultHeight )));				
+					return ((int)( tmp * ( (float)mLayout.RealScreenWidth / (float)mLayout.DefaultWidth )));				
 				}
 				else
 				{
 					tmp = (mLayout.DefaultWidth - Setting.WebViewWindow.HeightLandScape );
 					tmp /= 2.0f;
 					tmp += 165;
-					return ((int)( tmp * ( (float)mLayout.RealScreenWidth / (float)mLayout.DefaultHeight )));				
+					return ((int)( tmp * ( (float)mLayout.RealScreenHeight / (float)mLayout.DefaultWidth )));				
 				}
 			}
 		}
@@ -514,7 +514,7 @@ public class WebViewWindow : Window
 				}
 				else
 				{
-					tmp = (mLayout.DefaultWidth - Setting.WebViewWindow.Height );
+					tmp = (mLayout.DefaultHeight - Setting.WebViewWindow.Height );
 					tmp /= 2.0f;
 					tmp += 140;
 					return ((int)( tmp * ( (float)mLayout.RealScreenWidth / (float)mLayout.DefaultHeight )));				
