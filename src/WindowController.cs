@@ -230,6 +230,8 @@ public class WindowController : Controller
     //VRでデータを見失うため残存コントローラーを処理優先で破壊
     public void shutdown(GameObject target, string function, string value)
     {
+        if (!gameObject.activeSelf)
+            return;
         mResource.Status.set(Setting.Flag.Process.WindowExit);//処理中フラグ
         mResource.Instance.DisableWindow();//Window内部ボタンを無効化
         Started = true;
@@ -698,11 +700,11 @@ public class WindowController : Controller
         //canvasにリンクするために強制無効化
         if(panel != null)
         {
-            // A dialog whose target is gone is destroyed, but initProcess still starts and stops
-            // at its own target check.
+            // A dialog whose target is gone is destroyed, and initProcess is not started.
             if (window.target == null || !window.target.activeSelf)
             {
                 Destroy(gameObject);//オブジェクト破壊
+                return;
             }
             if (!isEnablePage)
                 mResource.Instance.Disable();
