@@ -65,7 +65,9 @@ public class WindowEffect : Effect {
     }
 
 	public WindowEffect set(SpriteRenderer icon, UIWidget label) {
+        bool move = this.isMove;
         reset();
+        this.isMove = move;
         this.icon = icon;
         this.label = label;
         Inited = true;
