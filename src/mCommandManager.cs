@@ -215,6 +215,12 @@ public class mCommandManager : mObject
                         pageController.setCommand(commandBuffer.Dequeue());
                         yield return Setting.www.CommandBufferWaitTime;
                     }
+                    else if (commandBuffer.Peek().mode == ModeData.Mode.Game)
+                    {
+                        // No receiver here takes Game commands, so they are thrown away.
+                        commandBuffer.Dequeue();
+                        continue;
+                    }
                 }
 
                 yield return null;
