@@ -97,9 +97,9 @@ public static class mLayout
 	public static Vector3 adjustVX = adjustX() * Vector3.right;
 	public static Vector3 adjustVY = adjustY() * Vector3.up;
 	/// <summary>
-	/// Both components use the height, so input(Vector3) shifts x by 640, not 400.
+	/// Half the design width and height, so input(Vector3) shifts x by 400 and y by 640.
 	/// </summary>
-	public static Vector3 adjustVC = new Vector3(DefaultHeight / 2f, DefaultHeight / 2f, 0f);
+	public static Vector3 adjustVC = new Vector3(DefaultWidth / 2f, DefaultHeight / 2f, 0f);
 
 	public static string getImage(string imageName)
 	{
@@ -551,9 +551,8 @@ public static class mLayout
 		obj.transform.parent			= parent;
 		obj.transform.localPosition		= position;
 		obj.transform.localScale		= scale;
-		// The 0–255 alpha is cast straight to float, not divided by 255, so 255 becomes 255 here,
-		// unlike in the other overloads.
-		panel.alpha						= (float)alpha;
+		// The 0–255 alpha is mapped to 0–1, as in the other overloads.
+		panel.alpha						= mLayout.alphaTrans(alpha);
 		// Depth uses z as it is, not negated, unlike setPanel(GameObject).
 		panel.depth						= (int)position.z;
 		return panel;
@@ -1587,9 +1586,9 @@ public static class mLayout
 			else
 			{
 				// With a horizontal grid of more than one column, the height is the row height
-				// times the row count times length again. For example Grid.y = 100, rowLimit = 3
-				// and length = 7 gives 100 * 3 * 7 = 2100.
-				dimension = new Vector3(Mathf.Abs(scrollPanel.Grid.x)*(scrollPanel.Grid.rowLimit-1), Mathf.Abs(scrollPanel.Grid.y)*Mathf.CeilToInt((float)length/(float)scrollPanel.Grid.rowLimit)*length, Mathf.Abs(scrollPanel.Grid.z));
+				// times the row count. For example Grid.y = 100, rowLimit = 3
+				// and length = 7 gives 100 * 3 = 300.
+				dimension = new Vector3(Mathf.Abs(scrollPanel.Grid.x)*(scrollPanel.Grid.rowLimit-1), Mathf.Abs(scrollPanel.Grid.y)*Mathf.CeilToInt((float)length/(float)scrollPanel.Grid.rowLimit), Mathf.Abs(scrollPanel.Grid.z));
 			}
 		}
 		else
