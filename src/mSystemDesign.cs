@@ -364,7 +364,7 @@ public struct mDesign
 		this.positionNormalize = mLayout.Normalize(this.position);// 正規化座標
 	}
 	/// <summary>
-	/// The mScale argument is never read. Scale and size start at zero until set(mScale) is called.
+	/// Scale is taken from the mScale argument, and size is its height cut toward zero.
 	/// </summary>
 	public mDesign(string name, Vector3 position, mScale scale, Color color, UIWidget.Pivot pivot)
 	{
@@ -379,8 +379,8 @@ public struct mDesign
 		
 		this.name = name;								// 名前（テキスト）
 		this.text = name;								// テキスト
-		this.scale = Vector3.zero;						// スケール
-		this.size = 0;									// 尺
+		this.scale = scale.toVector3();					// スケール
+		this.size = scale.toInt();						// 尺
 		this.color = color;								// カラー
 		this.pivot = pivot; 							// 基準点 
 		this.atlas = null;								// アトラス
