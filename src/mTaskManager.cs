@@ -108,9 +108,9 @@ public class mTaskManager : MonoBehaviour
 	
 	public void clearGameTask ()
 	{
-		if (fixedTasks == null || fixedTasks.size <= 0)
+		if (mainTasks == null || mainTasks.size <= 0)
 			return;
-		fixedTasks.Clear ();
+		mainTasks.Clear ();
 	}
 	
 	public IEnumerator main {
@@ -143,15 +143,9 @@ public class mTaskManager : MonoBehaviour
 	
 	public void clearCalcTask ()
 	{
-		if (subTasks == null || subTasks.Length <= 0)
+		if (fixedTasks == null || fixedTasks.size <= 0)
 			return;
-		for (int i = 0; i < subTasks.Length; i++) {
-			if (subTasks [i] == null)
-				break;
-			if (subTasks [i].size <= 0)
-				continue;
-			subTasks [i].Clear ();
-		}
+		fixedTasks.Clear ();
 	}
 	
 	public IEnumerator load {
