@@ -393,13 +393,7 @@ public class LoadImage : mObject {
 				yield break;
 			}
 			I = 0;
-			while((!www.isDone && I < Setting.www.TryCount && www.error == null) || mResource.Instance.scene.unreachableNetwork) {
-			
-				if(mResource.Instance.scene.disableNetwork || Application.internetReachability == NetworkReachability.NotReachable) {
-					errorFlag = true;
-					break;
-				}
-					
+			while(!www.isDone && I < Setting.www.TryCount && www.error == null) {
 				yield return null;
 			
 				if(Destroid || isDisposed || www == null) {
