@@ -508,7 +508,7 @@ public class LoadImage : mObject {
 		}
 		
 		while(mResource.Download.count() >= 3) {
-			if(Destroid) {
+			if(isError) {
 				yield break;
 			}
 			yield return Setting.www.WaitTime;
