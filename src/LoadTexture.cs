@@ -399,7 +399,7 @@ public class LoadTexture : mObject {
 			yield break;
 		}
 		while( mResource.Download.count() >= 3 ) {
-			if( Destroid ) {
+			if( isError ) {
 				yield break;
 			}
 			yield return Setting.www.WaitTime;
