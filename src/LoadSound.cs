@@ -468,7 +468,7 @@ public class LoadSound : mObject
 		}
 		while (mResource.Download.count() >= 3)
 		{
-			if (this.Destroid)
+			if (this.isError)
 			{
 				yield break;
 			}
