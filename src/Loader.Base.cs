@@ -427,7 +427,7 @@ public class LoadBase : mObject
             yield break;
         }
 		while (mResource.Download.count() >= 3) {
-			if (this.Destroid) {
+			if (this.isError) {
 				yield break;
 			}
 			yield return Setting.www.WaitTime;
