@@ -383,7 +383,7 @@ public class LoadAsset : mObject
 		// while two downloads are running.
 		while (mResource.Download.count() >= 3)
 		{
-			if (this.Destroid)
+			if (this.isError)
 			{
 				yield break;
 			}
