@@ -63,9 +63,8 @@ public class MotionJumpSpin : Effect
 			                                                            					  this.time.start, 
 			                                                            					  this.time.start + (float)(this.time.end - this.time.start) / 2f, 
 			                                                            					  this.easeTypeIn));
-			// The eased amount is added to the current angles on every frame rather than set from
-			// a fixed base, so the total turn builds up across frames.
-			this.cachedTransform.localEulerAngles = this.cachedTransform.localEulerAngles + this.amount * mTransform.getProgress(time, 
+			// The eased amount is added to defaultAngle, so the turn follows the progress.
+			this.cachedTransform.localEulerAngles = this.defaultAngle + this.amount * mTransform.getProgress(time, 
 			                                                                              this.time.start, 
 			                                                                              this.time.start + (float)(this.time.end - this.time.start) / 2f, 
 			                                                                              this.easeTypeIn);
@@ -77,14 +76,14 @@ public class MotionJumpSpin : Effect
 			                                                            mTransform.getProgress(time, this.time.start + (float)(this.time.end - this.time.start) / 2f, 
 			                                                            					  this.time.end, 
 			                                                            					  this.easeTypeOut));
-			// The second half adds a shrinking share, 1 minus the progress, each frame.
-			this.cachedTransform.localEulerAngles = this.cachedTransform.localEulerAngles + this.amount * (1.0f - mTransform.getProgress(time, 
+			// The second half adds a shrinking share, 1 minus the progress, to defaultAngle.
+			this.cachedTransform.localEulerAngles = this.defaultAngle + this.amount * (1.0f - mTransform.getProgress(time, 
 			                                                                                     this.time.start + (float)(this.time.end - this.time.start) / 2f, 
 			                                                                                     this.time.end, 
 			                                                                                     this.easeTypeOut));
 		}
 		else{
-			// Ending snaps the angles to defaultAngle, discarding whatever rotation has built up.
+			// Ending snaps the angles back to defaultAngle.
 			this.cachedTransform.localEulerAngles = this.defaultAngle;
 			this.cachedTransform.localPosition = this.source;
 			this.Started = false;
