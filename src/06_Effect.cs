@@ -269,16 +269,16 @@ public class SkillAnimationEffect:Effect{
         {
             if( !mTaskManager.isAnimeEnable() )return;
 			if( mResource.Instance.WaitFrameRate>mUtil.getFPS() )return;
-            // The offset is added to the current angles each frame, so rotation builds up over
-            // frames; the final branch resets to defaultAngle.
-            cachedTransform.localEulerAngles = cachedTransform.localEulerAngles + amount * mTransform.getProgress(time,this.time.start,this.time.start+(float)(this.time.end-this.time.start)/2f,this.easeTypeIn);
+            // The offset is added to defaultAngle, so the rotation follows the progress; the final
+            // branch resets to defaultAngle.
+            cachedTransform.localEulerAngles = defaultAngle + amount * mTransform.getProgress(time,this.time.start,this.time.start+(float)(this.time.end-this.time.start)/2f,this.easeTypeIn);
 			widget.color = mLayout.color(widget.color, mTransform.fadeIn(this.min, this.max, mTransform.getProgress(time, this.time.start, this.time.end-this.time.duration()/2d, mTransform.EASETYPE.NONE)));
 		}else if(this.time.isSet() && this.time.end>time){
 			
             if( !mTaskManager.isAnimeEnable() )return;
 			if( mResource.Instance.WaitFrameRate>mUtil.getFPS() )return;
 			
-			cachedTransform.localEulerAngles = cachedTransform.localEulerAngles + amount * (1f-mTransform.getProgress(time,this.time.start+(float)(this.time.end-this.time.start)/2f,this.time.end,this.easeTypeOut));
+			cachedTransform.localEulerAngles = defaultAngle + amount * (1f-mTransform.getProgress(time,this.time.start+(float)(this.time.end-this.time.start)/2f,this.time.end,this.easeTypeOut));
 			widget.color = mLayout.color(widget.color, mTransform.fadeOut(this.min, this.max, mTransform.getProgress(time, this.time.end-this.time.duration()/2d, this.time.end, mTransform.EASETYPE.NONE)));
 		}else{
 			// The end state is always defaultAngle with alpha at min, whatever frames were
