@@ -221,11 +221,11 @@ public class OtherFriendRegisterMD : PageModule {
 
 
 			acl = o.origin.Acl(ObjectAction.WRITE_EXISTING_OBJECT);
-			aclEntry = acl.Subject(KiiAnonymousUser.Get());
+			aclEntry = acl.Subject(KiiAnyAuthenticatedUser.Get());
 			aclEntry.Save(ACLOperation.GRANT);
 
 			aclT = t.origin.Acl(ObjectAction.WRITE_EXISTING_OBJECT);
-			aclTEntry = aclT.Subject(KiiAnonymousUser.Get());
+			aclTEntry = aclT.Subject(KiiAnyAuthenticatedUser.Get());
 			aclTEntry.Save(ACLOperation.GRANT);
 
 
