@@ -934,7 +934,7 @@ public partial class PlayColSingleUserSelectMD : PageModule
 		// and this is what finally lets the black-out fade away after a random match.
 		isRandomSetting						  = false;
 		hidden();
-		randomMatching.setDisable(false);
+		randomMatching.setDisable(!mResource.NetworkController.isMaster);
 	}
 
 	public void dataConnect()
