@@ -467,6 +467,26 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
+	/// Job 16 with too little stamina: the watch costs more than is left (less than 100 short), so the page asks to
+	/// play into negative stamina, and its YES starts the watched battle.
+	/// </summary>
+	[Fact]
+	public void WatchingWithTooLittleStaminaStartsOnTheConfirmation()
+	{
+		OtherPlayer();
+		Colosseum("PlayViewBattle");
+		PlayViewBoxModule logged = Shown<PlayViewPlaySelectMD>().GetComponentsInChildren<PlayViewBoxModule>().Single();
+		Do("tap " + logged.name, "tap YES", "tap Hana", "tap YES", "wait 600");
+		Shown<PlayViewConfimationMD>();
+		mResource.User.stamina = 0;
+		Do("tap PlayStart", "wait 60", "tap YES");
+
+		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
+		Assert.Equal(logged.data.uri, mResource.Game.automaticID);
+		EngineLoop.Reset();
+	}
+
+	/// <summary>
 	/// The rating bands the VS rival search works in (PlayVSUserSelectMD.setInit): a rating belongs to the
 	/// first band whose upper threshold it does not pass, and a rating of 0 (a new player) has no band,
 	/// so only the nearest ratings are searched.
