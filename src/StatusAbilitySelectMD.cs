@@ -576,8 +576,7 @@ public class StatusAbilitySelectMD : PageModule
 					// The replacement keeps the slot number of the character's current piece, so
 					// it stays in the same equipment position.
 					int number = mResource.User.charaData[i].equipment[setList[mResource.Mode.get<string>("EquipmentData", string.Empty)]].number;
-					tmp.number = number;
-					mResource.User.charaData[i].equipment[setList[mResource.Mode.get<string>("EquipmentData", string.Empty)]] = tmp;
+					mResource.User.charaData[i].equipment[setList[mResource.Mode.get<string>("EquipmentData", string.Empty)]] = new EquipmentData(o, number);
 					// The same serialized string is written to both the character record and the
 					// user meta under the key Equipment plus the one-based character index.
 					mResource.User.charaData[i].data["Equipment" + (i + 1)] = 
@@ -597,7 +596,7 @@ public class StatusAbilitySelectMD : PageModule
 					{
 						// Every matching slot in a tower character is replaced, not only the first
 						// one. The tower record is rewritten only when at least one slot matched.
-						if(tmp.URI == mResource.Tower.charaData[i].equipment[j].URI) { ef = true; mResource.Tower.charaData[i].equipment[j] = tmp; }
+						if(tmp.URI == mResource.Tower.charaData[i].equipment[j].URI) { ef = true; mResource.Tower.charaData[i].equipment[j] = new EquipmentData(o, mResource.Tower.charaData[i].equipment[j].number); }
 					}
 
 					if(ef)
