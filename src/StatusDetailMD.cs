@@ -474,7 +474,7 @@ public class StatusDetailMD : PageModule
             // team all get the new abilities.
             if (tmp.URI == mResource.User.charaData[i].equipment[j].URI)
             {
-              mResource.User.charaData[i].equipment[j] = tmp;
+              mResource.User.charaData[i].equipment[j] = new EquipmentData(obj, mResource.User.charaData[i].equipment[j].number);
               isSet = true;
             }
           }
@@ -504,7 +504,7 @@ public class StatusDetailMD : PageModule
               if (tmp.URI == mResource.Tower.charaData[i].equipment[j].URI)
               {
                 isSet = true;
-                mResource.Tower.charaData[i].equipment[j] = tmp;
+                mResource.Tower.charaData[i].equipment[j] = new EquipmentData(obj, mResource.Tower.charaData[i].equipment[j].number);
               }
 
             if (isSet == true)
@@ -546,7 +546,7 @@ public class StatusDetailMD : PageModule
           {
             if (tmp.URI == mResource.User.charaData[i].equipment[j].URI)
             {
-              mResource.User.charaData[i].equipment[j] = tmp;
+              mResource.User.charaData[i].equipment[j] = new EquipmentData(obj, mResource.User.charaData[i].equipment[j].number);
               isSet = true;
             }
           }
@@ -573,7 +573,7 @@ public class StatusDetailMD : PageModule
               if (tmp.URI == mResource.Tower.charaData[i].equipment[j].URI)
               {
                 isSet = true;
-                mResource.Tower.charaData[i].equipment[j] = tmp;
+                mResource.Tower.charaData[i].equipment[j] = new EquipmentData(obj, mResource.Tower.charaData[i].equipment[j].number);
               }
 
             if (isSet == true)
