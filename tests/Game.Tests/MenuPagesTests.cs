@@ -329,6 +329,40 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
+	/// Job 32, the video page opened a second time: Shop, UnityAds, back, UnityAds, then the video finishes (its
+	/// OnSuccess, which the ad stand-in never fills, called here): one prize is drawn, none more for the page left
+	/// before. The odds are set to the prizes (no Prizm) for the draw, so the count is exact.
+	/// </summary>
+	[Fact]
+	public void AFinishedVideoDrawsOnePrizeAfterTheVideoPageWasOpenedTwice()
+	{
+		NewUser();
+		string[] lists = { Setting.Bucket.User.TunerList, Setting.Bucket.User.ScoutMapList, Setting.Bucket.User.AbilityList };
+		int prizm = mResource.User.prizm_free, items = lists.Sum(Count);
+		int one = Setting.InitUserData.PrizmOnePercent, two = Setting.InitUserData.PrizmTwoPercent;
+		Tap("ShopPage");
+		Shown<ShopMD>();
+		Tap("UnityAds");
+		Shown<ShopUnityAdsMD>();
+		Assert.True(Start.Do("back"));
+		Shown<ShopMD>();
+		Tap("UnityAds");
+		Shown<ShopUnityAdsMD>();
+		Setting.InitUserData.PrizmOnePercent = Setting.InitUserData.PrizmTwoPercent = 0;
+		try {
+			mResource.UnityAds.OnSuccess.Invoke();
+			Answer("UnityAdsGet", "CLOSE");
+			Shown<ShopMD>();
+			Until(() => false, 1000); // a second draw, if any, has time to land
+		} finally {
+			Setting.InitUserData.PrizmOnePercent = one;
+			Setting.InitUserData.PrizmTwoPercent = two;
+		}
+		mResource.User.Refresh();
+		Assert.Equal(1, lists.Sum(Count) - items + (mResource.User.prizm_free - prizm) / 2);
+	}
+
+	/// <summary>
 	/// Job 28: buying a song. Shop, MusicShop, the artist, the song (M0000003, 3 Prizm), BUY: the price is paid and the
 	/// song joins the user's songs.
 	/// </summary>
