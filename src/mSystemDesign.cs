@@ -410,8 +410,8 @@ public struct mDesign
 		
 		this.name = name;								// 名前（テキスト）
 		this.text = name;								// テキスト
-		this.scale = Vector3.zero;						// スケール
-		this.size = 0;									// 尺
+		this.scale = scale.toVector3();					// スケール
+		this.size = scale.toInt();						// 尺
 		this.color = color;								// カラー
 		this.pivot = pivot; 							// 基準点 
 		this.atlas = null;								// アトラス
