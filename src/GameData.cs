@@ -1470,9 +1470,7 @@ public partial struct GameData
 			// count is already at its target, add is zeroed so the reward is not granted twice.
 			if (questObj.Has(pair.Key)) {
 				if (pair.Value.quest.termType == GameData.RatingMode.Day) {
-					// Only the day of the month is compared, so a gap of exactly one month still
-					// counts as the same day.
-					if (mUtil.UnixTime2DateTime(lastTime).Day != DateTime.UtcNow.Day) {
+					if (mUtil.UnixTime2DateTime(lastTime).Date != DateTime.UtcNow.Date) {
 						questObj[pair.Key] = add;
 					} else if (pair.Value.quest.count > questObj.GetInt(pair.Key)) {
 						questObj[pair.Key] = questObj.GetInt(pair.Key) + add;
@@ -1482,7 +1480,7 @@ public partial struct GameData
 				}
 
 				if (pair.Value.quest.termType == GameData.RatingMode.Month) {
-					if (mUtil.UnixTime2DateTime(lastTime).Month != DateTime.UtcNow.Month) {
+					if (mUtil.UnixTime2DateTime(lastTime).Year != DateTime.UtcNow.Year || mUtil.UnixTime2DateTime(lastTime).Month != DateTime.UtcNow.Month) {
 						questObj[pair.Key] = add;
 					} else if (pair.Value.quest.count > questObj.GetInt(pair.Key)) {
 						questObj[pair.Key] = questObj.GetInt(pair.Key) + add;
