@@ -218,8 +218,8 @@ public class PlayColQuestListMD : PageModule
 
 				questList.Add(v.Key);
 				loadData[v.Key]					= (questObj != null && questObj.Has(v.Key)) ? questObj.GetInt(v.Key) : 0;
-				bool	isPast					= (v.Value.quest.termType == GameData.RatingMode.Day && last.Day != DateTime.UtcNow.Day)
-												|| (v.Value.quest.termType == GameData.RatingMode.Month && last.Month != DateTime.UtcNow.Month)
+				bool	isPast					= (v.Value.quest.termType == GameData.RatingMode.Day && last.Date != DateTime.UtcNow.Date)
+												|| (v.Value.quest.termType == GameData.RatingMode.Month && (last.Year != DateTime.UtcNow.Year || last.Month != DateTime.UtcNow.Month))
 												|| (v.Value.quest.termType == GameData.RatingMode.Year && last.Year != DateTime.UtcNow.Year);
 				valData[v.Key]					= isPast ? 0 : loadData[v.Key];
 			}
