@@ -410,7 +410,9 @@ public class SlideWindowEffect:Effect{
 
     public SlideWindowEffect set(UIWidget icon, UIWidget label)
     {
+        bool move = this.isMove;
         reset();
+        this.isMove = move;
         this.icon = icon;
         this.label = label;
         this.Inited = true;
