@@ -259,4 +259,27 @@ public class BootJobsTests
 		Until(() => On<OtherFriendRequestReceiveListMD>() && Start.Find("9999_" + hanako) != null, "no received request");
 		BootTests.Close();
 	}
+
+	/// <summary>A song's ranking record the user's data keeps (musicGameList, as the song ranking keeps it, saved with the
+	/// user's meta as a JSON object) is read back at the next start, and that start's save keeps it.</summary>
+	[Fact]
+	public void TheSongRankingRecordsTheUserKeepsAreReadBackAtTheNextStart()
+	{
+		BootTests.Install();
+		BootTests.Launch();
+		BootTests.NewUser();
+		Until(() => On<PlayMD>(), "no Play page");
+		string uri = "kiicloud://buckets/M1UserList/objects/rec1";
+		mResource.User.musicGameList["M1"] = uri;
+		mResource.User.Update();
+		BootTests.Close();
+
+		BootTests.Launch();
+		Login();
+		Assert.True(mResource.User.musicGameList.ContainsKey("M1"), "the kept record is gone");
+		Assert.Equal(uri, mResource.User.musicGameList["M1"]);
+		mResource.User.Update();
+		Assert.Contains("M1", mResource.User.meta.GetString("MusicGameURIList"));
+		BootTests.Close();
+	}
 }
