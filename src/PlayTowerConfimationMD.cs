@@ -138,7 +138,7 @@ public class PlayTowerConfimationMD : PageModule
                 }
                 else
                 {
-                    mResource.Progress.set(Setting.Flag.State.ImageLoad, ((float)((float)i / (float)(1f))));
+                    mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)i / 1f);
                 }
             }
             else
@@ -149,7 +149,7 @@ public class PlayTowerConfimationMD : PageModule
                 }
                 else
                 {
-                    mResource.Progress.set(Setting.Flag.State.ImageLoad, ((float)((float)i / (float)(2f))));
+                    mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)i / 2f);
                 }
 
                 if (!mResource.Asset.images.ContainsKey(mResource.Mode.get<string>("MusicID", string.Empty) + "L"))
@@ -158,7 +158,7 @@ public class PlayTowerConfimationMD : PageModule
                 }
                 else
                 {
-                    mResource.Progress.set(Setting.Flag.State.ImageLoad, ((float)((float)i / (float)(2f))));
+                    mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)i / 2f);
                 }
             }
 
