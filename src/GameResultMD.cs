@@ -108,7 +108,7 @@ public class GameResultMD : PageModule
 		);
 		// The thumbnail link is locked during tutorial plays and while the user's tutorial step is
 		// below 7, so the music page can't be opened mid-tutorial.
-		if(mResource.Game.mode==GameData.GameMode.Tutorial || mResource.Game.mode==GameData.GameMode.PracticeTutorial || (int)mResource.User.tutorialMode <7)thumb.setDisable(true);
+		if(mResource.Game.mode==GameData.GameMode.Tutorial || mResource.Game.mode==GameData.GameMode.PracticeTutorial || (int)mResource.User.tutorialMode <(int)TutorialController.Mode.Shop)thumb.setDisable(true);
 
 		// 広告読み込み
 		mResource.Ad.init();

@@ -265,11 +265,11 @@ public class ItemInfomationWindow : Window
 
 			// Remove is disabled for a negative number, a disabled item, or tutorialMode of 5 or
 			// below.
-			removeButton = GenericButton.Initialize(1, receiver.gameObject, "setRemove", string.IsNullOrEmpty(remove.image) ? "MinusIcon" : remove.image, remove.label, null, GenericButton.Mode.MenuWindow, ColorSet.Red.c, number < 0 || disable || !((int)mResource.User.tutorialMode > 5), panel.transform, buttonPos + Setting.Window.Three.Button02);
+			removeButton = GenericButton.Initialize(1, receiver.gameObject, "setRemove", string.IsNullOrEmpty(remove.image) ? "MinusIcon" : remove.image, remove.label, null, GenericButton.Mode.MenuWindow, ColorSet.Red.c, number < 0 || disable || !((int)mResource.User.tutorialMode > (int)TutorialController.Mode.Unit), panel.transform, buttonPos + Setting.Window.Three.Button02);
 
 			// Change is disabled for a negative number, a disabled item, or tutorialMode below 5;
 			// at exactly 5 change is enabled while remove is not.
-			changeButton = GenericButton.Initialize(2, receiver.gameObject, "setChange", string.IsNullOrEmpty(change.image) ? "ExchangeIcon" : change.image, change.label, null, GenericButton.Mode.BigMenuWindow, ColorSet.Green.c, number < 0 || disable || (int)mResource.User.tutorialMode < 5, panel.transform, buttonPos + Setting.Window.Three.Button03);
+			changeButton = GenericButton.Initialize(2, receiver.gameObject, "setChange", string.IsNullOrEmpty(change.image) ? "ExchangeIcon" : change.image, change.label, null, GenericButton.Mode.BigMenuWindow, ColorSet.Green.c, number < 0 || disable || (int)mResource.User.tutorialMode < (int)TutorialController.Mode.Unit, panel.transform, buttonPos + Setting.Window.Three.Button03);
 		}
 		else if (mode == Mode.Confimation)
 		{

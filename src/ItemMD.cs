@@ -42,7 +42,7 @@ public class ItemMD : PageModule
 
         // Footer buttons are enabled only once the tutorial stage has reached 9 or beyond, so
         // earlier stages keep the footer locked.
-        if ((int)mResource.User.tutorialMode >= 9)
+        if ((int)mResource.User.tutorialMode >= (int)TutorialController.Mode.Ver100)
         {
             controller.footerModule.setAllEnable();
         }

@@ -202,7 +202,7 @@ public class PlayPracticeConfimationMD : PageModule
 
         // recButton and camButton are only created in portrait, so they are disabled only in that
         // layout when the tutorial mode is below 9.
-        if ((int)mResource.User.tutorialMode < 9 && !mResource.Instance.scene.isLandscape)
+        if ((int)mResource.User.tutorialMode < (int)TutorialController.Mode.Ver100 && !mResource.Instance.scene.isLandscape)
         {
             recButton.setDisable(true);
             camButton.setDisable(true);

@@ -103,7 +103,7 @@ public class PlayVSMusicSelectMD : PageModule
 		// Before tutorial stage 9 the detail action stays off: the Submit control in landscape,
 		// the Detail button in portrait. DetailButton exists only in portrait, so the branches
 		// must stay paired with isLandscape.
-		if ((int)mResource.User.tutorialMode < 9)
+		if ((int)mResource.User.tutorialMode < (int)TutorialController.Mode.Ver100)
 		{
 			if (mResource.Instance.scene.isLandscape)
 			{
@@ -535,7 +535,7 @@ public class PlayVSMusicSelectMD : PageModule
 				// stage 9 a fixed tutorial set is shown instead of the full list.
 				if (!mResource.Mode.isGetNow("MyFolderMode") || mResource.Mode.now<int>("MyFolderMode", 0) == 0)
 				{
-					if ((int)mResource.User.tutorialMode >= 9)
+					if ((int)mResource.User.tutorialMode >= (int)TutorialController.Mode.Ver100)
 					{
 						mData = MusicList.GetMusicList(mResource.User.data, string.Empty, GameData.GameMode.VS, remain, mParams.Genre.AllGenre, true, true, true);
 					}
@@ -596,7 +596,7 @@ public class PlayVSMusicSelectMD : PageModule
 			{
 				if (!mResource.Mode.isGetNow("MyFolderMode") || mResource.Mode.now<int>("MyFolderMode", 0) == 0)
 				{
-					if ((int)mResource.User.tutorialMode >= 9)
+					if ((int)mResource.User.tutorialMode >= (int)TutorialController.Mode.Ver100)
 					{
 						mData = MusicList.GetMusicList(mResource.User.data, string.Empty, GameData.GameMode.VS, remain, mParams.Genre.AllGenre, true, true, true);
 					}

@@ -159,7 +159,7 @@ public class SkillInfomationWindow : Window{
                 1,this.receiver.gameObject,"setRemove",string.IsNullOrEmpty(remove.image) ? "MinusIcon" : remove.image,remove.label,null,
                 GenericButton.Mode.MenuWindow,
                 Setting.ColorSet.Red.c,
-                (this.number < 0 || this.disable || (int)mResource.User.tutorialMode <= 5) ? true : false,
+                (this.number < 0 || this.disable || (int)mResource.User.tutorialMode <= (int)TutorialController.Mode.Unit) ? true : false,
                 panel.transform,
                 buttonPos + Setting.Window.Three.Button02
             );
@@ -167,7 +167,7 @@ public class SkillInfomationWindow : Window{
                 2,this.receiver.gameObject,"setChange",string.IsNullOrEmpty(change.image) ? "ExchangeIcon" : change.image,change.label,null,
                 GenericButton.Mode.BigMenuWindow,
                 Setting.ColorSet.Green.c,
-                (this.number < 0 || this.disable || (int)mResource.User.tutorialMode < 5) ? true : false,
+                (this.number < 0 || this.disable || (int)mResource.User.tutorialMode < (int)TutorialController.Mode.Unit) ? true : false,
                 panel.transform,
                 buttonPos + Setting.Window.Three.Button03
             );
