@@ -7,8 +7,6 @@ using static mParams;
 
 public class PlayColSessionMusicSelectMD : PageModule
 {
-	private const int MusicSelectTutorialStep = 9;
-	
 	protected Dictionary<int, MusicList.MusicMetaData> mData;
 	protected MusicList musicList;
 	protected MusicListModule musicListModule;
@@ -442,7 +440,7 @@ public class PlayColSessionMusicSelectMD : PageModule
 	protected override IEnumerator setInit(bool overwrite){
 		try {
 			// The music file count is read without saving and passed to each list builder. Demo
-			// mode and users below tutorial step 9 get the fixed tutorial selection instead of the
+			// mode and users below tutorial mode Ver100 get the fixed tutorial selection instead of the
 			// full VS list.
 			int count = mResource.User.data.bucket(Setting.Bucket.User.MusicFileList, KiiWrapper.SaveLevel.UnSaveAndKeep).Count(string.Empty);
 			if(mResource.Instance.scene.DemoMode){
@@ -452,7 +450,7 @@ public class PlayColSessionMusicSelectMD : PageModule
 					Genre.AllGenre);
 			}else if(!mResource.Mode.isGetNow("MyFolderMode") ||
 			         mResource.Mode.now <int>("MyFolderMode", 0) == 0){
-				if((int)mResource.User.tutorialMode >= MusicSelectTutorialStep){
+				if((int)mResource.User.tutorialMode >= (int)TutorialController.Mode.Ver100){
 					mData = MusicList.GetMusicList(mResource.User.data,
 					                               string.Empty,
 					                               GameData.GameMode.VS, count,
@@ -506,7 +504,7 @@ public class PlayColSessionMusicSelectMD : PageModule
 					Genre.AllGenre);
 			}else if(!mResource.Mode.isGetNow("MyFolderMode") ||
 			         mResource.Mode.now <int>("MyFolderMode", 0) == 0){
-				if((int)mResource.User.tutorialMode >= MusicSelectTutorialStep){
+				if((int)mResource.User.tutorialMode >= (int)TutorialController.Mode.Ver100){
 					mData = MusicList.GetMusicList(
 						mResource.User.data,
 					                               string.Empty,
