@@ -166,30 +166,30 @@ public class LoadImage : mObject {
 	}
 	
 	/// <summary>
-	/// TestMode picks the test host, lang 0 JP, any other EN; LargeImage shares the Chara host, and
-	/// an unlisted type returns null.
+	/// TestMode picks the test host, Japanese the JP one, any other language EN; LargeImage shares
+	/// the Chara host, and an unlisted type returns null.
 	/// </summary>
 	public static string getURL(Type type) {
 		if(type == Type.MusicThumb) {
-			return mResource.Instance.scene.TestMode ? Setting.www.Test.Img : (int)mResource.Instance.lang == 0 ? Setting.www.JP.Img : Setting.www.EN.Img;
+			return mResource.Instance.scene.TestMode ? Setting.www.Test.Img : mResource.Instance.lang == mResource.Language.Japanese ? Setting.www.JP.Img : Setting.www.EN.Img;
 		} else if(type == Type.AdvertiseThumb) {
-			return mResource.Instance.scene.TestMode ? Setting.www.Test.Ad : (int)mResource.Instance.lang == 0 ? Setting.www.JP.Ad : Setting.www.EN.Ad;
+			return mResource.Instance.scene.TestMode ? Setting.www.Test.Ad : mResource.Instance.lang == mResource.Language.Japanese ? Setting.www.JP.Ad : Setting.www.EN.Ad;
 		} else if(type == Type.CharactorIcon) {
-			return mResource.Instance.scene.TestMode ? Setting.www.Test.Chara : (int)mResource.Instance.lang == 0 ? Setting.www.JP.Chara : Setting.www.EN.Chara;
+			return mResource.Instance.scene.TestMode ? Setting.www.Test.Chara : mResource.Instance.lang == mResource.Language.Japanese ? Setting.www.JP.Chara : Setting.www.EN.Chara;
 		} else if(type == Type.MapIcon) {
-			return mResource.Instance.scene.TestMode ? Setting.www.Test.Map : (int)mResource.Instance.lang == 0 ? Setting.www.JP.Map : Setting.www.EN.Map;
+			return mResource.Instance.scene.TestMode ? Setting.www.Test.Map : mResource.Instance.lang == mResource.Language.Japanese ? Setting.www.JP.Map : Setting.www.EN.Map;
 		} else if(type == Type.SkillIcon) {
-			return mResource.Instance.scene.TestMode ? Setting.www.Test.Skill : (int)mResource.Instance.lang == 0 ? Setting.www.JP.Skill : Setting.www.EN.Skill;
+			return mResource.Instance.scene.TestMode ? Setting.www.Test.Skill : mResource.Instance.lang == mResource.Language.Japanese ? Setting.www.JP.Skill : Setting.www.EN.Skill;
 		} else if(type == Type.ItemIcon) {
-			return mResource.Instance.scene.TestMode ? Setting.www.Test.Item : (int)mResource.Instance.lang == 0 ? Setting.www.JP.Item : Setting.www.EN.Item;
+			return mResource.Instance.scene.TestMode ? Setting.www.Test.Item : mResource.Instance.lang == mResource.Language.Japanese ? Setting.www.JP.Item : Setting.www.EN.Item;
 		} else if(type == Type.LargeImage) {
-			return mResource.Instance.scene.TestMode ? Setting.www.Test.Chara : (int)mResource.Instance.lang == 0 ? Setting.www.JP.Chara : Setting.www.EN.Chara;
+			return mResource.Instance.scene.TestMode ? Setting.www.Test.Chara : mResource.Instance.lang == mResource.Language.Japanese ? Setting.www.JP.Chara : Setting.www.EN.Chara;
 		} else if(type == Type.Background) {
-			return mResource.Instance.scene.TestMode ? Setting.www.Test.Background : (int)mResource.Instance.lang == 0 ? Setting.www.JP.Background : Setting.www.EN.Background;
+			return mResource.Instance.scene.TestMode ? Setting.www.Test.Background : mResource.Instance.lang == mResource.Language.Japanese ? Setting.www.JP.Background : Setting.www.EN.Background;
 		} else if(type == Type.ModeImage) {
-			return mResource.Instance.scene.TestMode ? Setting.www.Test.Mode : (int)mResource.Instance.lang == 0 ? Setting.www.JP.Mode : Setting.www.EN.Mode;
+			return mResource.Instance.scene.TestMode ? Setting.www.Test.Mode : mResource.Instance.lang == mResource.Language.Japanese ? Setting.www.JP.Mode : Setting.www.EN.Mode;
 		} else if(type == Type.TwitterIcon) {
-			return mResource.Instance.scene.TestMode ? Setting.www.Test.Artist : (int)mResource.Instance.lang == 0 ? Setting.www.JP.Artist : Setting.www.EN.Artist;
+			return mResource.Instance.scene.TestMode ? Setting.www.Test.Artist : mResource.Instance.lang == mResource.Language.Japanese ? Setting.www.JP.Artist : Setting.www.EN.Artist;
 		}
 		
 		
