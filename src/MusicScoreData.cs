@@ -261,7 +261,7 @@ public class MusicScoreData {
 		if((list.Count - 2) <= i) return;
 		if(list[i].value >= 126) return;
 		if(mResource.Game.mode == GameData.GameMode.Adjust) return;
-		if((int)level <= 2) {
+		if(level <= GameData.GameLevel.Normal) {
 			if (mResource.Game.mode != GameData.GameMode.PracticeTutorial)
 				return;
 		}

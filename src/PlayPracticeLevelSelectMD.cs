@@ -131,8 +131,8 @@ public class PlayPracticeLevelSelectMD : PageModule
 	{
 		// Only level values 1 to 5 are accepted; anything else leaves selectID unchanged and does
 		// not advance.
-		if ((int)level < 1 ||
-			(int)level > 5)
+		if (level < GameData.GameLevel.Simple ||
+			level > GameData.GameLevel.Hell)
 		{
 			return;
 		}

@@ -125,7 +125,7 @@ public class PlayTowerLevelSelectMD : PageModule
 	/// </summary>
 	public void setSelect(GameData.GameLevel level)
 	{
-		if((int)level < 1 || (int)level > 5) return;
+		if(level < GameData.GameLevel.Simple || level > GameData.GameLevel.Hell) return;
 		
 		this.selectID = level;
 		
