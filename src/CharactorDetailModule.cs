@@ -504,11 +504,11 @@ public class CharactorDetailModule : ItemModule
 			{
 				// The type-0 check must match the value choice on the next line, so the subject
 				// label and its number stay paired.
-				mLayout.setLabelWidth(Setting.CharactorDetail.Skill.Params.Subject, mLayout.setLabel(Setting.CharactorDetail.Skill.Params.Subject.clone.@add(Setting.CharactorDetail.Skill.Params.Grid * 0f).@set(((int)Setting.Skill.Data[this.skill.ability.skillID].skill.type == 0) ? (Localization.Get("SkillPower")) : (Localization.Get("SkillLength"))).@set(skillDesign.transform)));
+				mLayout.setLabelWidth(Setting.CharactorDetail.Skill.Params.Subject, mLayout.setLabel(Setting.CharactorDetail.Skill.Params.Subject.clone.@add(Setting.CharactorDetail.Skill.Params.Grid * 0f).@set((Setting.Skill.Data[this.skill.ability.skillID].skill.type == FixedSetting.Skill.Type.Attack) ? (Localization.Get("SkillPower")) : (Localization.Get("SkillLength"))).@set(skillDesign.transform)));
 				// When the skill type is 0, this shows raw power. Otherwise it converts length to
 				// display units: length * OneTurnTick / 480, truncated to int. For example, 960 *
 				// 240 / 480 = 480.
-				mLayout.setLabelWidth(1f, Setting.CharactorDetail.Skill.Params.Label, mLayout.setLabel(Setting.CharactorDetail.Skill.Params.Label.clone.@add(Setting.CharactorDetail.Skill.Params.Grid * 0f).@set(((int)Setting.Skill.Data[this.skill.ability.skillID].skill.type == 0) ? "" + Setting.Skill.Data[skill.ability.skillID].skill.power : "" + (int)(Setting.Skill.Data[skill.ability.skillID].skill.length * Setting.Game.OneTurnTick / 480f)).@set(skillDesign.transform)));
+				mLayout.setLabelWidth(1f, Setting.CharactorDetail.Skill.Params.Label, mLayout.setLabel(Setting.CharactorDetail.Skill.Params.Label.clone.@add(Setting.CharactorDetail.Skill.Params.Grid * 0f).@set((Setting.Skill.Data[this.skill.ability.skillID].skill.type == FixedSetting.Skill.Type.Attack) ? "" + Setting.Skill.Data[skill.ability.skillID].skill.power : "" + (int)(Setting.Skill.Data[skill.ability.skillID].skill.length * Setting.Game.OneTurnTick / 480f)).@set(skillDesign.transform)));
 			}
 			else
 			{
@@ -620,8 +620,8 @@ public class CharactorDetailModule : ItemModule
 				mLayout.setLabelWidth(Setting.CharactorDetail.Exchange.Name, mLayout.setLabel(Setting.CharactorDetail.Exchange.Name.clone.@set(base.transform).@set(this.skill.text.name)));
 				if ((this.skill.ability.type == FixedSetting.Ability.Type.Skill) || (this.skill.ability.type == FixedSetting.Ability.Type.Combo) || (this.skill.ability.type == FixedSetting.Ability.Type.Fever))
 				{
-					mLayout.setLabelWidth(Setting.CharactorDetail.Exchange.Params.Subject, mLayout.setLabel(Setting.CharactorDetail.Exchange.Params.Subject.clone.@add(Setting.CharactorDetail.Exchange.Params.Grid * 0f).@set(((int)Setting.Skill.Data[this.skill.ability.skillID].skill.type == 0) ? (Localization.Get("SkillPower")) : (Localization.Get("SkillLength"))).@set(base.transform)));
-					mLayout.setLabelWidth(1f, Setting.CharactorDetail.Exchange.Params.Label, mLayout.setLabel(Setting.CharactorDetail.Exchange.Params.Label.clone.@add(Setting.CharactorDetail.Exchange.Params.Grid * 0f).@set(((int)Setting.Skill.Data[this.skill.ability.skillID].skill.type == 0) ? "" + Setting.Skill.Data[skill.ability.skillID].skill.power : "" + (int)(Setting.Skill.Data[skill.ability.skillID].skill.length * Setting.Game.OneTurnTick / 480f)).@set(base.transform)));
+					mLayout.setLabelWidth(Setting.CharactorDetail.Exchange.Params.Subject, mLayout.setLabel(Setting.CharactorDetail.Exchange.Params.Subject.clone.@add(Setting.CharactorDetail.Exchange.Params.Grid * 0f).@set((Setting.Skill.Data[this.skill.ability.skillID].skill.type == FixedSetting.Skill.Type.Attack) ? (Localization.Get("SkillPower")) : (Localization.Get("SkillLength"))).@set(base.transform)));
+					mLayout.setLabelWidth(1f, Setting.CharactorDetail.Exchange.Params.Label, mLayout.setLabel(Setting.CharactorDetail.Exchange.Params.Label.clone.@add(Setting.CharactorDetail.Exchange.Params.Grid * 0f).@set((Setting.Skill.Data[this.skill.ability.skillID].skill.type == FixedSetting.Skill.Type.Attack) ? "" + Setting.Skill.Data[skill.ability.skillID].skill.power : "" + (int)(Setting.Skill.Data[skill.ability.skillID].skill.length * Setting.Game.OneTurnTick / 480f)).@set(base.transform)));
 				}
 				else
 				{
