@@ -2231,7 +2231,7 @@ public class mParams {
 					if(baseChara.ID				== pair.Value.fusion.baseID){
 						output = pair.Value.fusion.success;
 						break;
-					}else if((int)pair.Value.fusion.baseAttribution != 0 && baseChara.attribution == pair.Value.fusion.baseAttribution){
+					}else if(pair.Value.fusion.baseAttribution != Attribution.NONE && baseChara.attribution == pair.Value.fusion.baseAttribution){
 						output = pair.Value.fusion.success;
 						break;
 					}else if(!string.IsNullOrEmpty(pair.Value.fusion.baseGroup)	&& baseChara.groupID 	== pair.Value.fusion.baseGroup){

@@ -139,7 +139,7 @@ namespace Setting{
 			if(!Data.ContainsKey(tunerID)) return false;
 			
 			
-			if((int)Data[tunerID].tuner.attribution != 0){
+			if(Data[tunerID].tuner.attribution != mParams.Attribution.NONE){
 				if(att != Data[tunerID].tuner.attribution){
 					return false;
 				}
