@@ -131,22 +131,22 @@ public class PlayPracticeConfimationMD : PageModule
         while (true)
         {
             yield return 0;
-            // flag is reset to 0 every pass, so the progress set below is always 0.
-            int flag = 0;
+            // count is reset to 0 every pass, so the progress set below is always 0.
+            int count = 0;
             bool isLoad = true;
             if (!mResource.Instance.scene.isLandscape)
             {
                 if (!mResource.Asset.images.ContainsKey(mResource.Mode.get<string>("MusicID", string.Empty))) { isLoad = false; }
-                else { mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)flag / 1); }
+                else { mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)count / 1); }
             }
             else
             {
                 if (!mResource.Asset.images.ContainsKey(mResource.Mode.get<string>("MusicID", string.Empty))) { isLoad = false; }
-                else { mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)flag / 2); }
+                else { mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)count / 2); }
                 if (!mResource.Asset.images.ContainsKey(mResource.Mode.get<string>("MusicID", string.Empty)+"L")) { isLoad = false; }
-                else { mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)flag / 2); }
+                else { mResource.Progress.set(Setting.Flag.State.ImageLoad, (float)count / 2); }
             }
-            flag++;
+            count++;
 
             // The wait ends once the needed images are cached or Setting.Common.ThumbCheckWaitTime
             // has passed, whichever comes first; missing images then fall back to alternatives at
