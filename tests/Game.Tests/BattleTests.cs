@@ -49,6 +49,7 @@ public class BattleTests
 		Practice(true);
 		Do("wait ShareResult");
 		Assert.True(mResource.Game.battle.numPerfect > 0);
+		Assert.Equal(0, mResource.Game.battle.numMiss); // the last note of each lane is judged like the others
 		Do("tap CLOSE");
 		string buckets = Path.Combine(Environment.GetEnvironmentVariable("KII_DATA"), "buckets");
 		Assert.True(Until(() => Pages() != null && Pages().nowPage is GameResultMD && Directory.GetFiles(buckets, "*.BattleLogList.json").Length > 0, 3000), "no saved result");
