@@ -36,9 +36,9 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 11 to its end, with auto play (SceneController.isAutoPlay, from GAME_AUTOPLAY): the chain through the start
+	/// A practice to its end, with auto play (SceneController.isAutoPlay, from GAME_AUTOPLAY): the chain through the start
 	/// builds the practice, mAutoController touches the notes, the result window's CLOSE leads to the result page, and the
-	/// battle's log is saved in the Kii store. The result's links (jobs 11 and 36), tapped as soon as they show: its
+	/// battle's log is saved in the Kii store. The result's links, tapped as soon as they show: its
 	/// ScoreRanking button opens the song's score ranking with the score, the player's own; its thumb opens the song's
 	/// page, whose Ranking and ScoreRanking open. The ranking service keeps the score: at the next start, which opens the page
 	/// left (the score ranking), the ranking shows it still as the player's own.

@@ -9,7 +9,7 @@ using Xunit;
 using static BootTests;
 
 /// <summary>
-/// The jobs around the start (shared/gaps/boot-and-jobs.md §7: 3, 4, 7, 8, 9, 21, 39) through the start program (example/),
+/// The jobs around the start through the start program (example/),
 /// as a user runs them: a fresh install each (BootTests), the title, then the user's commands.
 /// </summary>
 [Collection("Engine")]
@@ -61,7 +61,7 @@ public class BootJobsTests
 
 	static bool Taro(JsonObject rec) { return (string)rec["Fields"]["Name"] == "Taro"; }
 
-	/// <summary>Job 3: Taro logged in on each of the six days before; today the daily bonus (gold and Prizm pieces) and the
+	/// <summary>Taro logged in on each of the six days before; today the daily bonus (gold and Prizm pieces) and the
 	/// consecutive bonus of the seventh day show, one window after the other (the amounts: UserData.NewAppData).</summary>
 	[Fact]
 	public void AReturningUserGetsTheDailyAndTheConsecutiveLoginBonus()
@@ -90,7 +90,7 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 4, tutorial: a new account is asked (example/newuser.txt skips); the practice battle of the first run,
+	/// <summary>Tutorial: a new account is asked (example/newuser.txt skips); the practice battle of the first run,
 	/// on the tutorial song (TutorialData holds no guide for it and its score no guide events, so nothing waits for a tap),
 	/// is played note by note as BattleTests does and ends on the result page, the tutorial moved on to Play.</summary>
 	[Fact]
@@ -117,7 +117,7 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 8: the app ends on a page the user went to (the program's end, as the system ends it: OnApplicationQuit
+	/// <summary>The app ends on a page the user went to (the program's end, as the system ends it: OnApplicationQuit
 	/// saves the mode and the page history); the next start, after the title, opens that page again, with the values it
 	/// was handed (the song list: the artist chosen). Its history is not kept: TitleController.finish ends the title with
 	/// mResource.endObject, whose DeleteSaveData keeps only the keys Setting.Main.SaveKey* list, so back goes home.</summary>
@@ -141,7 +141,7 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 8, on a battle's result: the app ended on the tutorial VS battle's result page opens it again at each
+	/// <summary>On a battle's result: the app ended on the tutorial VS battle's result page opens it again at each
 	/// next start, the rival rebuilt from the saved battle (the page had only the battle's rival, gone with the app), and the
 	/// result sent again grants its drop (the tutorial's item) no more.</summary>
 	[Fact]
@@ -166,7 +166,7 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 7: a long press on TakeOver asks to reset the local data; yes clears the device's Kii cache and logs in
+	/// <summary>A long press on TakeOver asks to reset the local data; yes clears the device's Kii cache and logs in
 	/// again, to the main page instead of the page the app ended on.</summary>
 	[Fact]
 	public void ALongPressOnTakeOverResetsTheLocalDataAndLogsInAgain()
@@ -190,7 +190,7 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 9: the back key on the main page ends the app, after its fade.</summary>
+	/// <summary>The back key on the main page ends the app, after its fade.</summary>
 	[Fact]
 	public void TheBackKeyEndsTheAppFromTheMainPage()
 	{
@@ -203,7 +203,7 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 9: a guest who tapped TakeOver goes back from the password-reset page to the title; back on the title
+	/// <summary>A guest who tapped TakeOver goes back from the password-reset page to the title; back on the title
 	/// ends the app.</summary>
 	[Fact]
 	public void TheBackKeyLeavesTheTakeOverForTheTitleAndTheTitleForGood()
@@ -219,7 +219,7 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 21: the camera button of a page captures the screen and offers it to share; Share hands the text and
+	/// <summary>The camera button of a page captures the screen and offers it to share; Share hands the text and
 	/// the picture to SocialConnector (the stand-in logs it).</summary>
 	[Fact]
 	public void TheCameraButtonSharesAScreenshot()
@@ -242,7 +242,7 @@ public class BootJobsTests
 		BootTests.Close();
 	}
 
-	/// <summary>Job 39: a friend request pushed to a user whose game is not running: Hanako, on a second device, registers
+	/// <summary>A friend request pushed to a user whose game is not running: Hanako, on a second device, registers
 	/// Taro's friend code (OtherFriendRegisterMD pushes it to his topic); Taro's next start, opened from the message, goes
 	/// to his received requests, which hold Hanako's.</summary>
 	[Fact]

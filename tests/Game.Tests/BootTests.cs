@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The boot jobs (shared/gaps/boot-and-jobs.md §7, jobs 1-3) through the start program (example/): it does the engine's
+/// The boot jobs through the start program (example/): it does the engine's
 /// part for the first scene, then takes a user's commands. Each test is a fresh install: its own persistentDataPath and
 /// Kii store; the repo's Resources and content folders.
 /// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 using static BootTests;
 
 /// <summary>
-/// The jobs of the Status, Item, Scout, Shop and Other menus (shared/gaps/boot-and-jobs.md §7, jobs 22-38) as the
+/// The jobs of the Status, Item, Scout, Shop and Other menus as the
 /// program joins them: a new user started by the start program (example/) reaches the Play page, then the footer,
 /// the pages' lists and buttons and the windows' buttons are tapped, page after page. The Kii stand-in keeps the data.
 /// </summary>
@@ -115,7 +115,7 @@ public class MenuPagesTests
 	static int Count(string bucket) { return Objects(bucket).Length; }
 
 	/// <summary>
-	/// Job 25: a scout with gold. The map chosen on the Scout page, its gold button and the start take the map's 100
+	/// A scout with gold. The map chosen on the Scout page, its gold button and the start take the map's 100
 	/// gold; the character picked from the scouted ones and recruited joins the user's characters.
 	/// </summary>
 	[Fact]
@@ -167,7 +167,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 35: the present word. Other, Gift, PresentWord: the word of the Present table (GIFTWORD, 5 Prizm) typed
+	/// The present word. Other, Gift, PresentWord: the word of the Present table (GIFTWORD, 5 Prizm) typed
 	/// and submitted gives its Prizm once; the same word again is refused as used and gives nothing.
 	/// </summary>
 	[Fact]
@@ -198,7 +198,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 35: the item code. Other, Gift, ItemCode: the code of the Present and CodeList tables typed into its three
+	/// The item code. Other, Gift, ItemCode: the code of the Present and CodeList tables typed into its three
 	/// boxes (CODE-AAAA-0001, 3 Prizm pieces) gives its pieces once; the same code again is refused as used.
 	/// </summary>
 	[Fact]
@@ -227,7 +227,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 29: buying Prizm. Shop, PrizmShop: the Prizm list of the store; a pack tapped and paid at the store (the test's
+	/// Buying Prizm. Shop, PrizmShop: the Prizm list of the store; a pack tapped and paid at the store (the test's
 	/// own approval: the stand-in has no store) is logged and its receipt sent to the game's check, which refuses it even
 	/// with a "0" where the content server's check would be: no Prizm is credited. The purchase's end, which the code
 	/// shares with a verified one, shows "PrizmBought".
@@ -261,7 +261,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 30: refilling stamina. Shop, StaminaShop: the refill window's CURE spends one Prizm and fills the stamina.
+	/// Refilling stamina. Shop, StaminaShop: the refill window's CURE spends one Prizm and fills the stamina.
 	/// The user has spent stamina and holds Prizm (as after battles and a present).
 	/// </summary>
 	[Fact]
@@ -281,7 +281,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 31: exchanging Prizm pieces. Shop, PrizmExchange: 250 pieces give 2 Prizm for 200 pieces.
+	/// Exchanging Prizm pieces. Shop, PrizmExchange: 250 pieces give 2 Prizm for 200 pieces.
 	/// </summary>
 	[Fact]
 	public void APrizmExchangeTurnsEachHundredPiecesIntoOnePrizm()
@@ -302,7 +302,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 32: the rewarded video. Shop, UnityAds: the page of a new user is on (the app data names the prizes,
+	/// The rewarded video. Shop, UnityAds: the page of a new user is on (the app data names the prizes,
 	/// AdGetItem); with no ad filled (the stand-in fills none) its button draws at once: a Prizm or one of the prizes,
 	/// kept on the server with the draw's time. A second try the same day finds the page off and its button idle.
 	/// </summary>
@@ -329,7 +329,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 32, the video page opened a second time: Shop, UnityAds, back, UnityAds, then the video finishes (its
+	/// The video page opened a second time: Shop, UnityAds, back, UnityAds, then the video finishes (its
 	/// OnSuccess, which the ad stand-in never fills, called here): one prize is drawn, none more for the page left
 	/// before. The odds are set to the prizes (no Prizm) for the draw, so the count is exact.
 	/// </summary>
@@ -363,7 +363,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 28: buying a song. Shop, MusicShop, the artist, the song (M0000003, 3 Prizm), BUY: the price is paid and the
+	/// Buying a song. Shop, MusicShop, the artist, the song (M0000003, 3 Prizm), BUY: the price is paid and the
 	/// song joins the user's songs.
 	/// </summary>
 	[Fact]
@@ -399,7 +399,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 36: a song's ranking. The song 曲1 (free) bought in the shop, its page opened from Item, MusicItem and its
+	/// A song's ranking. The song 曲1 (free) bought in the shop, its page opened from Item, MusicItem and its
 	/// Ranking button: the players of that song are listed by rating, highest first.
 	/// </summary>
 	[Fact]
@@ -431,7 +431,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 33: the user name. Other, MyMenuPage, OtherUserNameChangePage: a name with an NG word of the table is refused;
+	/// The user name. Other, MyMenuPage, OtherUserNameChangePage: a name with an NG word of the table is refused;
 	/// a good one, confirmed, is saved on the server and shown in the header.
 	/// </summary>
 	[Fact]
@@ -458,7 +458,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 37: the full download. Other, OtherSettingPage, the download button, YES: the cache is emptied and every
+	/// The full download. Other, OtherSettingPage, the download button, YES: the cache is emptied and every
 	/// optional asset (here the songs' sound bundles of the content server) is downloaded to the device; the list of
 	/// what is there is kept for the next start.
 	/// </summary>
@@ -482,7 +482,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 37: the timing calibration. Other, OtherSettingPage, TimingAdjust: the calibration song's timing event opens
+	/// The timing calibration. Other, OtherSettingPage, TimingAdjust: the calibration song's timing event opens
 	/// the TimingAdjust window; a finger dragging its slider changes the user's timing, which is kept on the device and
 	/// read at the next start, for the battles to come.
 	/// </summary>
@@ -507,7 +507,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 38: help. Other, OtherHelpPage: a topic of the Help table opens its page in the web view window, which
+	/// Help. Other, OtherHelpPage: a topic of the Help table opens its page in the web view window, which
 	/// closes back onto the help list.
 	/// </summary>
 	[Fact]
@@ -527,7 +527,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 34: friends. Jiro's friend code registered by Taro on another device (Other, OtherFriendPage,
+	/// Friends. Jiro's friend code registered by Taro on another device (Other, OtherFriendPage,
 	/// OtherFriendRegisterPage) is a request on both sides; Jiro's next start on his device opens his received
 	/// requests (the request's push); he allows it there, and both are friends.
 	/// </summary>
@@ -550,7 +550,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 34: a sent request cancelled. Taro registers Jiro's friend code, then removes the request from his sent
+	/// A sent request cancelled. Taro registers Jiro's friend code, then removes the request from his sent
 	/// requests (OtherFriendRequestSendListPage): the request is gone.
 	/// </summary>
 	[Fact]
@@ -592,7 +592,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 22: the unit. Status, UnitEdit, the second member, Exchange: the member list offers the user's other
+	/// The unit. Status, UnitEdit, the second member, Exchange: the member list offers the user's other
 	/// characters; the one picked takes that place in the unit and in the user's profile (UserMeta, kept on the
 	/// device until the next battle sends it).
 	/// </summary>
@@ -623,7 +623,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 22: the unit's support. Once a member has been exchanged (the tutorial's gate), UnitEdit's empty support slot
+	/// The unit's support. Once a member has been exchanged (the tutorial's gate), UnitEdit's empty support slot
 	/// opens the support list; another user picked and exchanged for the unit's placeholder becomes its support, saved
 	/// to the server and there after a restart. The rebuilt page goes on: a page change and back, another member exchanged
 	/// (the icons' pooled parts, given back as the old page goes, are handed out again).
@@ -651,7 +651,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 27: an unacquired drop. The tutorial's battle is played with no room in the user's abilities: its drop goes to
+	/// An unacquired drop. The tutorial's battle is played with no room in the user's abilities: its drop goes to
 	/// the unacquired list (GameData.getDrop); with the room back, Item, UnacquireItem, the drop, Get: it joins the
 	/// user's abilities and leaves the unacquired list.
 	/// </summary>
@@ -676,7 +676,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 24: fusion. A character scouted (every first character is in one of the units, which can't be material);
+	/// Fusion. A character scouted (every first character is in one of the units, which can't be material);
 	/// Status, Fusion: the leader chosen as the base and the scouted one as the material, the gold button and the
 	/// start: gold (no Prizm) is paid, the base gains experience and the material is used up.
 	/// </summary>
@@ -762,7 +762,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 6: the e-mail address. Registered by one user (Other, MyMenuPage, EmailRegisterPage) it is the account's
+	/// The e-mail address. Registered by one user (Other, MyMenuPage, EmailRegisterPage) it is the account's
 	/// address on the server; another user who gives the same address is refused.
 	/// </summary>
 	[Fact]
@@ -780,7 +780,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 5: taking the account over to another device. The user has registered an address; on the new device the
+	/// Taking the account over to another device. The user has registered an address; on the new device the
 	/// title's TakeOver opens the password reset, whose mail (the Kii stand-in's mail folder) brings a new password;
 	/// logged in with it, the device plays as that user.
 	/// </summary>
@@ -811,7 +811,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 26: an ability item. The user holds the one the tutorial's battle dropped (a skill's); Item,
+	/// An ability item. The user holds the one the tutorial's battle dropped (a skill's); Item,
 	/// AbilityItem, the item, Learn, a member without it, an empty skill slot, Learn: the member has the ability and the
 	/// item is used up.
 	/// </summary>
@@ -840,7 +840,7 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// Job 23: a character's skills. Status, UnitEdit, a member exchanged (the tutorial's gate), the leader: its window
+	/// A character's skills. Status, UnitEdit, a member exchanged (the tutorial's gate), the leader: its window
 	/// shows the character; its skill 1 (AB0001),
 	/// RemoveSkill, confirmed in the pay window: one Prizm is paid and the leader no longer has the skill. (EquipList's
 	/// icons carry one name each, so a tap there names only the last, a character with no skill 1.)

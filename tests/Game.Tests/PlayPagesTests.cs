@@ -193,7 +193,7 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 10: a VS battle against stored player data, chosen through the start: the Play page's event list offers the
+	/// A VS battle against stored player data, chosen through the start: the Play page's event list offers the
 	/// event rival's VS, the song is taken from its folder, the rival (a player who has played that song) tapped in the
 	/// user list, then the unit, the support and the level lead to the confirmation, which builds the battle's GameData.
 	/// Played by itself to its end (a loss's continue declined), the result's experience and score are in the store, and
@@ -219,7 +219,7 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 12: a Battle Tower run. The tower chosen on the map is saved as the run; its start movie brings
+	/// A Battle Tower run. The tower chosen on the map is saved as the run; its start movie brings
 	/// the floor's opponent (a CPU player of the tower's table), and the battle starts on the tower wrapper
 	/// against them with the song and level chosen. Played by itself and won, the result's save records the
 	/// floor (MaxTowerNum in the store) and the result page's Next goes on to the next floor's start.
@@ -263,7 +263,7 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 13: a Colosseum single battle by random matching. With nobody else in the room when the wait
+	/// A Colosseum single battle by random matching. With nobody else in the room when the wait
 	/// runs out, the room's master (this player) pairs with a player kept on this device (a registered
 	/// one or a CPU player); the song, unit, support and level then lead to the battle against them on
 	/// the Colosseum wrapper.
@@ -287,7 +287,7 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 15: the famous-player challenge, by a new user with nothing put in the store: the table's famous player is a
+	/// The famous-player challenge, by a new user with nothing put in the store: the table's famous player is a
 	/// player the store holds (the tutorial's rival, whom the start keeps), listed under their category; tapping them and a
 	/// song leads through the Colosseum unit, support (the same player) and level pages to a battle against them, which
 	/// plays itself to its end; its result (the experience, the score on the battle's user list) is in the store, won against
@@ -324,7 +324,7 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 14: a Colosseum session (three against three) by random matching. With nobody else in the room,
+	/// A Colosseum session (three against three) by random matching. With nobody else in the room,
 	/// the master fills both teams from the players kept on this device; the song, unit, support and level
 	/// lead to the team battle, each player in their own place. Played by itself to its end, the result's
 	/// windows are tapped through to the result page, and its score is on the song's (the event's) user list. The player,
@@ -365,7 +365,7 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 19: the event banners. The Play page's event list shows the running events of the data table;
+	/// The event banners. The Play page's event list shows the running events of the data table;
 	/// tapping one takes the player where the event's action points (here the table's free-play event:
 	/// the practice songs).
 	/// </summary>
@@ -379,7 +379,7 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 17: Colosseum quests and the ranking event. A quest of the table is listed and opens its
+	/// Colosseum quests and the ranking event. A quest of the table is listed and opens its
 	/// details on a tap; the running ranking event is offered on the Colosseum menu and its ranking lists
 	/// the players the event's user list holds.
 	/// </summary>
@@ -395,7 +395,7 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 18: the media (venue) mode. The Play mode list never offers it; the show's start is pushed to the player (as
+	/// The media (venue) mode. The Play mode list never offers it; the show's start is pushed to the player (as
 	/// the server does), and the push opens the media menu; the show in the media tables, in its viewing time, offers its
 	/// view, which lists the show's battles to watch (Play View).
 	/// </summary>
@@ -414,7 +414,7 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 18, the show's side: its master (the tables name the new user so) has the admin menu on the pushed show's detail;
+	/// The show's side: its master (the tables name the new user so) has the admin menu on the pushed show's detail;
 	/// the single battle's SelectByMember lists the show's artist (a player the start keeps, with no account), who is picked
 	/// and played on this device; the battle plays itself to its saved result, and its Play View entry names the show's episode.
 	/// </summary>
@@ -445,7 +445,7 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 16: Play View. The log of another player's battle is listed; choosing it and the player to
+	/// Play View. The log of another player's battle is listed; choosing it and the player to
 	/// watch starts that battle played by itself from the log (offline automatic play), on its song.
 	/// </summary>
 	[Fact]
@@ -467,7 +467,7 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
-	/// Job 16 with too little stamina: the watch costs more than is left (less than 100 short), so the page asks to
+	/// Play View with too little stamina: the watch costs more than is left (less than 100 short), so the page asks to
 	/// play into negative stamina, and its YES starts the watched battle.
 	/// </summary>
 	[Fact]

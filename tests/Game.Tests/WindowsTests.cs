@@ -2,7 +2,7 @@ using Xunit;
 using static MenuPagesTests;
 
 /// <summary>
-/// What the pop-up windows do for the jobs that open them (shared/gaps/boot-and-jobs.md §4), through the program as it
+/// What the pop-up windows do for the jobs that open them, through the program as it
 /// joins them (MenuPagesTests has the new user and the taps).
 /// </summary>
 [Collection("Engine")]
