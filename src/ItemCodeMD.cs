@@ -602,9 +602,7 @@ public class ItemCodeMD : PageModule {
 				}
 			
 				//クジの使用状況を更新
-				KiiWrapperObject con = KiiWrapper.Bucket (Setting.Bucket.App.ItemCodeList, KiiWrapper.SaveLevel.Save).NewKiiObject ();
-				con ["Code"] = code;
-				con.Save (KiiWrapper.SaveLevel.Save);
+				setCodeUsed (code);
 				
 			}
 		} catch (Exception e) {

@@ -748,9 +748,7 @@ public class ItemPresentWordMD : PageModule
 			}
 			
 			// データ保存
-			KiiWrapperObject Download = KiiWrapperUser.Bucket(Setting.Bucket.User.ItemCodeList, KiiWrapper.SaveLevel.Save).NewKiiObject();
-			Download["Code"] = code;
-			Download.Save(KiiWrapper.SaveLevel.Save);
+			setWordUsed(code);
 		}
 		catch(Exception e)
 		{
