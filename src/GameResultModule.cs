@@ -1972,11 +1972,10 @@ public class GameResultModule : Controller
                     mResource.Thread.main = showedDrawResultItemOpen01();
         }
         else if (seq == 1) {
-            // Step 1 opens the lid. In the tutorial-type modes, step 1 starts the tutorial entry
-            // animation again, because no separate lid step is selected for them here.
+            // Step 1 opens the lid, with the tutorial lid animation in the tutorial-type modes.
             seq++;
             if ( mResource.Game.mode == GameData.GameMode.Tutorial || mResource.Game.mode == GameData.GameMode.PracticeTutorial || mResource.Game.mode == GameData.GameMode.Adjust)
-                mResource.Thread.main = showedTutorialResultItemOpen01();
+                mResource.Thread.main = showedTutorialResultItemOpen02();
             else if (mResource.Game.battle.result == GameData.GameResult.WIN)
                 mResource.Thread.main = showedWinResultItemOpen02();
             else if (mResource.Game.battle.result == GameData.GameResult.LOSE)
@@ -1984,9 +1983,16 @@ public class GameResultModule : Controller
             else
                 mResource.Thread.main = showedDrawResultItemOpen02();
         } else {
-            // Every press after the lid has opened goes to the win-result chain, whatever the
-            // battle result was.
-            showedWinResultItemOpened(null);
+            // Every press after the lid has opened goes on to the result windows of the mode and
+            // the battle result, as the result process does when there is no chest.
+            if (mResource.Game.mode == GameData.GameMode.Tutorial || mResource.Game.mode == GameData.GameMode.PracticeTutorial || mResource.Game.mode == GameData.GameMode.Adjust)
+                showedTutorialResultItemOpened(null);
+            else if (mResource.Game.battle.result == GameData.GameResult.WIN)
+                showedWinResultItemOpened(null);
+            else if (mResource.Game.battle.result == GameData.GameResult.LOSE)
+                showedLoseResultItemOpened(null);
+            else
+                showedDrawResultItemOpened(null);
         }
 
 	}
