@@ -289,8 +289,8 @@ public class PlayMD : PageModule {
 		else if(mResource.User.tutorialMode == TutorialController.Mode.VSPlay && !mResource.User.isTutorial("HomeInVSPlay")){
 			//説明開始
 			mResource.Instance.turoailWindow.set("HomeInVSPlay");
-			// The flag set differs from the window shown: marking the other key means the Story
-			// branch will not fire later for this user.
+			// turoailWindow.set marks the key it shows; the other key is marked too, so the Story
+			// branch does not guide this user again once the VS step moves on to Play.
 			mResource.User.setTutorial("HomeInPlay");
 			
 			//キーイベント割り当て
@@ -300,8 +300,8 @@ public class PlayMD : PageModule {
 		else if(mResource.User.tutorialMode == TutorialController.Mode.Play && !mResource.User.isTutorial("HomeInPlay")){
 			//説明開始
 			mResource.Instance.turoailWindow.set("HomeInPlay");
-			// Marks "HomeInVSPlay" rather than "HomeInPlay", so this branch can repeat on later
-			// visits while the VS branch is skipped.
+			// turoailWindow.set marks "HomeInPlay" itself; "HomeInVSPlay" is marked too, so the VS
+			// branch is skipped as well.
 			mResource.User.setTutorial("HomeInVSPlay");
 			
 			//キーイベント割り当て
