@@ -19,8 +19,8 @@ namespace Setting {
 
 
 		/// <summary>
-		/// Loads the bundled announcement table. Blank lines and rows with an empty column 6, 9 or
-		/// 11 are skipped. A non-numeric value in a parsed column throws and stops the loop, and
+		/// Loads the bundled announcement table. Blank lines and rows with an empty column 6, 10 or
+		/// 12 are skipped. A non-numeric value in a parsed column throws and stops the loop, and
 		/// rows added before it are kept.
 		/// </summary>
 		public static void Init() {
@@ -32,7 +32,7 @@ namespace Setting {
 
 				string[] column = CSV.Parser.SplitCsvLine(s);
 
-				if (string.IsNullOrEmpty(column[6]) || string.IsNullOrEmpty(column[9]) || string.IsNullOrEmpty(column[11])) continue;
+				if (string.IsNullOrEmpty(column[6]) || string.IsNullOrEmpty(column[10]) || string.IsNullOrEmpty(column[12])) continue;
 				// The first row for an id wins, since Dictionary.Add would throw on a repeat.
 				if (Data.ContainsKey(column[0])) continue;
 
@@ -73,7 +73,7 @@ namespace Setting {
 
 				string[] column = CSV.Parser.SplitCsvLine(s);
 
-				if (string.IsNullOrEmpty(column[6]) || string.IsNullOrEmpty(column[9]) || string.IsNullOrEmpty(column[11])) continue;
+				if (string.IsNullOrEmpty(column[6]) || string.IsNullOrEmpty(column[10]) || string.IsNullOrEmpty(column[12])) continue;
 				if (Data.ContainsKey(column[0])) continue;
 
 				Data.Add(column [0],

@@ -379,6 +379,32 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
+	/// An announcement row of the data table with its date label (column 9) and start label (column 11) but
+	/// an empty date value (column 10) is skipped: the boot loads the rows after it, the title shows and the
+	/// free-play event still opens the practice songs.
+	/// </summary>
+	[Fact]
+	public void AnAnnouncementRowWithAnEmptyDateValueIsSkippedAndTheFreePlayEventStillOpens()
+	{
+		string resources = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ads-" + System.Guid.NewGuid().ToString("N"));
+		BootTests.Copy(System.IO.Path.Combine(Root(), "Resources"), resources);
+		string table = System.IO.Path.Combine(resources, "Data", "AdvertiseData.csv");
+		System.IO.File.WriteAllText(table, "A0000000,お知らせ,Notice,,,,1,Practice,,None,,1970-01-01,0,,4102444800,,お知らせです。,A notice.\n" + System.IO.File.ReadAllText(table));
+		BootTests.Install();
+		System.Environment.SetEnvironmentVariable("GAME_RESOURCES", resources);
+		try {
+			BootTests.Launch();
+			BootTests.Made("Adrow", true, () => BootTests.Do(BootTests.NewUserCommands("Adrow")));
+			Shown<PlayMD>();
+			Do("wait 60", "tap EventList", "tap EventList", "tap " + Setting.Advertise.Data["A0000001"].text.name);
+			Shown<PlayPracticeMusicSelectMD>();
+		} finally {
+			System.Environment.SetEnvironmentVariable("GAME_RESOURCES", System.IO.Path.Combine(Root(), "Resources"));
+			EngineLoop.Reset();
+		}
+	}
+
+	/// <summary>
 	/// Colosseum quests and the ranking event. A quest of the table is listed and opens its
 	/// details on a tap; the running ranking event is offered on the Colosseum menu and its ranking lists
 	/// the players the event's user list holds.
