@@ -1087,7 +1087,7 @@ public class mNetworkController : Photon.MonoBehaviour{
 			return;
 		}
 		
-		if(mResource.Game.fullScore.mdata[n].net[id].skill[0].isSkillDamageSet) {
+		if(mResource.Game.fullScore.mdata[n].net[id].combo[r][s].isSkillDamageSet) {
 			return;
 		}
 		
@@ -1395,7 +1395,7 @@ public class mNetworkController : Photon.MonoBehaviour{
 			return;
 		}
 		
-		if(mResource.Game.fullScore.mdata[n].net[id].skill[0].isSkillDamageSet) {
+		if(mResource.Game.fullScore.mdata[n].net[id].skill[s].isSkillDamageSet) {
 			return;
 		}
 		
