@@ -163,8 +163,8 @@ namespace Setting
       List<string> stringList = new List<string>();
       for (int index = 0; index < count; ++index)
       {
-        // Reseeded every draw from the current second minus the user's seed, so draws in the same
-        // second repeat the same number.
+        // srand is reseeded every draw from the current second minus the user's seed; the draws
+        // below come from rand, which is not reseeded, so draws in the same second still differ.
         mResource.Random.srand = new Random((int) mUtil.DateTime2UnixTime(DateTime.UtcNow) - mResource.User.seed);
         int num = mResource.Random.rand.Next(0, 10000);
         // The roll is 0..9999. rarePercent is scaled by 10 and emptyPercent by 100: rarePercent 5

@@ -195,8 +195,8 @@ namespace Setting
 			// rare lists, so both lists are changed in place.
 			var result = new System.Collections.Generic.List<string> ();
 			for (int i = 0; i < count; i++) {
-				// The generator is reseeded on every pass from the current UTC seconds minus the
-				// user seed, so passes within the same second start from the same seed.
+				// srand is reseeded on every pass from the current UTC seconds minus the user seed;
+				// the rolls below come from rand, which is not reseeded, so passes still differ.
 				mResource.Random.srand = new System.Random ((int)mUtil.DateTime2UnixTime (System.DateTime.UtcNow) - mResource.User.seed);
 				int rand = mResource.Random.rand.Next (0, 10000);
 				// rand is in 0..9999, so rarePercent 5 gives rand <= 500, about 5%. Otherwise, if
