@@ -570,6 +570,19 @@ public class MenuPagesTests
 		Assert.Null(Friend(jiro));
 	}
 
+	/// <summary>
+	/// A new user's friend list, as the server keeps it: other players' clients, logged in, look in it and add their
+	/// requests to it (as Taro's does above); a client that is not logged in is granted neither.
+	/// </summary>
+	[Fact]
+	public void ANewUsersFriendListIsOpenToLoggedInPlayersOnly()
+	{
+		NewUser("Jiro");
+		string acl = File.ReadAllText(Path.Combine(server, "buckets", "user." + KiiUser.CurrentUser.ID + ".FriendList.json"));
+		Assert.Contains("ANY_AUTHENTICATED_USER", acl);
+		Assert.DoesNotContain("ANONYMOUS_USER", acl);
+	}
+
 	/// <summary>Other, OtherFriendPage, OtherFriendRegisterPage: the friend code typed and the user found confirmed.</summary>
 	internal static void Register(string code)
 	{
