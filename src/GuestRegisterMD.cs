@@ -113,10 +113,6 @@ public class GuestRegisterMD : PageModule
 			return;
 		}
 
-		// All PlayerPrefs are cleared before registration starts, even if the network calls later
-		// fail.
-		PlayerPrefs.DeleteAll();
-
 		mResource.Thread.load = RegisterProcessComunicate(Setting.GuestRegister.FormList["Email"].get(), Setting.GuestRegister.FormList["Name"].get());
 	}
 
@@ -195,6 +191,9 @@ public class GuestRegisterMD : PageModule
 
 	protected IEnumerator RegisterProcess()
 	{
+		// All PlayerPrefs are cleared once the registration has succeeded, before the new account's
+		// token is saved; a failed registration keeps them.
+		PlayerPrefs.DeleteAll();
 		mResource.Mode.savetoken();
 
 		yield return null;
