@@ -196,10 +196,11 @@ public class OtherUserNameChangeMD : PageModule {
 			LobiUpdated = false;
 			// Lobi receives the raw form text, not the narrowed name that was saved to the cloud.
 			LobiCoreAPIBridge.UpdateUserName(ID, "LobiCallBack", Setting.UserNameChange.FormList["Name"].get());
-			// Waits frame by frame for LobiCallBack. There is no timeout, so the loop ends only
-			// through the callback.
+			// Waits frame by frame for LobiCallBack for up to 1001 frames, about 17 seconds at 60 fps,
+			// then gives up with the same error as a failed update.
+			int now = 0;
 			while(!LobiUpdated) {
-				if (LobiError) {
+				if (LobiError || now++ > 1000) {
 					mResource.Thread.main = showError(Localization.Get("InvalidData"));
 					yield break;
 				}
