@@ -389,10 +389,10 @@ public partial class UserData {
 		KiiBucketAcl acl;
 
 		acl = bucket.Acl(BucketAction.CREATE_OBJECTS_IN_BUCKET);
-		acl.Subject(KiiAnonymousUser.Get()).Save(ACLOperation.GRANT);
+		acl.Subject(KiiAnyAuthenticatedUser.Get()).Save(ACLOperation.GRANT);
 
 		acl = bucket.Acl(BucketAction.QUERY_OBJECTS_IN_BUCKET);
-		acl.Subject(KiiAnonymousUser.Get()).Save(ACLOperation.GRANT);
+		acl.Subject(KiiAnyAuthenticatedUser.Get()).Save(ACLOperation.GRANT);
 
 	}
 }

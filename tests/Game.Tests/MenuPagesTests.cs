@@ -571,16 +571,18 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
-	/// A new user's friend list, as the server keeps it: other players' clients, logged in, look in it and add their
-	/// requests to it (as Taro's does above); a client that is not logged in is granted neither.
+	/// A new user's friend list and message list, as the server keeps them: other players' clients, logged in, look in
+	/// them and add to them (as Taro's does above with his request); a client that is not logged in is granted neither.
 	/// </summary>
 	[Fact]
-	public void ANewUsersFriendListIsOpenToLoggedInPlayersOnly()
+	public void ANewUsersFriendAndMessageListsAreOpenToLoggedInPlayersOnly()
 	{
 		NewUser("Jiro");
-		string acl = File.ReadAllText(Path.Combine(server, "buckets", "user." + KiiUser.CurrentUser.ID + ".FriendList.json"));
-		Assert.Contains("ANY_AUTHENTICATED_USER", acl);
-		Assert.DoesNotContain("ANONYMOUS_USER", acl);
+		foreach (string bucket in new[] { Setting.Bucket.User.FriendList, Setting.Bucket.User.MessageList }) {
+			string acl = File.ReadAllText(Path.Combine(server, "buckets", "user." + KiiUser.CurrentUser.ID + "." + bucket + ".json"));
+			Assert.Contains("ANY_AUTHENTICATED_USER", acl);
+			Assert.DoesNotContain("ANONYMOUS_USER", acl);
+		}
 	}
 
 	/// <summary>Other, OtherFriendPage, OtherFriendRegisterPage: the friend code typed and the user found confirmed.</summary>
