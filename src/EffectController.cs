@@ -189,15 +189,15 @@ public class EffectController<T> where T : Effect {
 
 		for(int i = 0; i < options.Length; i++) {
 			if(options[i] == EffectController.EffectOption.Manual) {
-				// Manual, Destroy and Disable toggle, so passing the same option twice cancels it,
-				// and flags left over from an earlier Play carry into the next one.
-				controller.isManual = !controller.isManual;
+				// Manual, Destroy and Disable only ever set their flag, so a later Play that passes
+				// the option again keeps it; flags left over from an earlier Play carry into the next one.
+				controller.isManual = true;
 			}
 			if(options[i] == EffectController.EffectOption.Destroy) {
-				controller.isDestroy = !controller.isDestroy;
+				controller.isDestroy = true;
 			}
 			if(options[i] == EffectController.EffectOption.Disable) {
-				controller.isDisable = !controller.isDisable;
+				controller.isDisable = true;
 			}
 			if(options[i] == EffectController.EffectOption.UnBlock) {
 				// UnBlock only ever sets true; Play and Prewarm reset it to false before reading
