@@ -105,12 +105,12 @@ public class ShopArtistSelectMD : PageModule {
 				if (tmp.artist.type != FixedSetting.Artist.Type.Music) {
 					continue;
 				}
-				// In Japanese, an artist is added when any music at all allows overseas play. The
-				// check is over all music, not only this artist's.
+				// In Japanese, an artist is added when any of the artist's own music allows
+				// overseas play.
 				if (mResource.Instance.lang == mResource.Language.Japanese) {
 					bool add = false;
 					foreach (FixedSetting.Music m in Setting.Music.Data.Values) {
-						if (m.music.enableOverSea) add = true;
+						if (m.music.enableOverSea && m.music.artistID == tmp.ID) add = true;
 					}
 					if (add) artistList.Add(tmp.ID);
 				} else {
