@@ -44,8 +44,8 @@ public class ShareWindow : Window {
     }
 
     /// <summary>
-    /// Overload without a share button leaves share null, yet setWindow reads share.image and
-    /// share.label, so it relies on share being set before the window is built.
+    /// Overload without a share button leaves share null; the window is then built without the
+    /// share button, and the picture alone shares.
     /// </summary>
     public ShareWindow( GameObject target, string functionName, string title, string msg,
                          GameController gCongroller, mButton close) {
@@ -204,7 +204,7 @@ public class ShareWindow : Window {
             this.buttonPos+Setting.Window.Two.Button01
         );
 
-        shareButton = GenericButton.Initialize(
+        if (share != null) shareButton = GenericButton.Initialize(
             2,
             receiver.gameObject,
             "setShare",
@@ -261,7 +261,7 @@ public class ShareWindow : Window {
 
         yield return null; 
         // Share is enabled only after the image work has started.
-        shareButton.setDisable(false);
+        if (shareButton != null) shareButton.setDisable(false);
         wait.gameObject.SetActive(false);
     }
 
