@@ -155,7 +155,7 @@ public class Window
     public void update(string id,bool loading)
     {
         mResource.Instance.DisableWindow(loading);//ロードの有無を設定可能
-        mResource.Thread.load = setReload(id);
+        mResource.Thread.load = setReload(id,loading);
     }
     protected virtual IEnumerator setReload(string id)
     {
@@ -163,7 +163,7 @@ public class Window
     }
     protected virtual IEnumerator setReload(string id,bool loading)
     {
-        yield return null;
+        return setReload(id);
     }
     /// <summary>
     /// An override of setReload should end here so input comes back.
