@@ -833,10 +833,18 @@ public class CharactorDetailModule : ItemModule
 	{
 		this.data = data;
 		// The old list is destroyed before the rebuild, so two icon sets never overlap. skillList
-		// is null if setSkillList has not built one yet.
+		// is null if setSkillList has not built one yet, and on an exchange card, whose icons sit
+		// on the card itself.
 		if (skillList != null)
 		{
 			Object.Destroy(skillList.gameObject);
+		}
+		else if (mode == Mode.CharactorExchange)
+		{
+			foreach (SkillIcon icon in GetComponentsInChildren<SkillIcon>())
+			{
+				Object.Destroy(icon.gameObject);
+			}
 		}
 		setSkillList();
 	}
