@@ -13,12 +13,11 @@ public class GoldListWindowReceiver : WindowReceiver
 	}
 	
 	/// <summary>
-	/// Close always reports "0" here, not the close button's functionID, so callers must treat "0"
-	/// as cancel.
+	/// Close reports the close button's functionID, the window's default result.
 	/// </summary>
 	public void setClose()
 	{
-		set(functionName, "0");
+		set(functionName, window.close.functionID);
 	}
 	
 	public void setItem(string id)

@@ -365,6 +365,26 @@ public class PlayPagesTests
 	}
 
 	/// <summary>
+	/// A bet on the Colosseum single battle's confirmation, by a player given gold: 100 taken from the bet list stays
+	/// when the list is opened again and closed with CLOSE, and the battle takes it.
+	/// </summary>
+	[Fact]
+	public void ClosingTheBetListWithoutAPickKeepsTheBetPlaced()
+	{
+		OtherPlayer();
+		Colosseum("SingleBattle");
+		mResource.User.gold = 1000;
+		mResource.User.Update();
+		Do("tap DecideRandomMatching", "tap YES", "tap OK", "tap DecideRandomMatching");
+		ChooseSong<PlayColSingleMusicSelectMD>();
+		UnitSupportLevelStart<PlayColSingleUnitSelectMD>("Hana", "tap ClickAndBet", "tap 9999_100", "tap OK", "tap BetGoldTitle", "tap CLOSE");
+
+		Assert.True(Until(() => Object.FindObjectOfType<GameController>() != null, 3000), "no game; " + Where());
+		Assert.Equal(100, mResource.Game.battle.betGold);
+		EngineLoop.Reset();
+	}
+
+	/// <summary>
 	/// The event banners. The Play page's event list shows the running events of the data table;
 	/// tapping one takes the player where the event's action points (here the table's free-play event:
 	/// the practice songs).
