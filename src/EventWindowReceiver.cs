@@ -18,9 +18,7 @@ public class EventWindowReceiver : WindowReceiver {
 
 	public void setClose()
 	{
-		// Closing reports an empty string, not close.functionID, so the opener treats "" as no
-		// selection.
-		this.set(this.functionName,string.Empty);
+		this.set(this.functionName,this.window.close.functionID);
 	}
 
 	public void setEvent(string mode)
