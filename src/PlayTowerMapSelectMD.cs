@@ -50,13 +50,13 @@ public class PlayTowerMapSelectMD : PageModule {
 			controlModule = ControlModule.Initialize(gameObject, transform, controller, Setting.PlayMapSelect.LeftMenu, Setting.PlayMapSelect.RightMenu);
 		}
 		
-		// Tower data is loaded only if not already set; once set it is cleared, so a tower left
-		// from an earlier visit does not carry over into setShow.
+		// Tower data is loaded only if not already set; a cleared tower is discarded, so only a run
+		// still in progress carries over into setShow, which resumes it.
 		if(!mResource.Tower.isSet()){
 			mResource.Tower = TowerData.loadData();
 		}
 		
-		if(mResource.Tower.isSet()){
+		if(mResource.Tower.isSet() && mResource.Tower.isClear){
 			mResource.Tower.clearData();	
 		}	
 		
