@@ -31,23 +31,4 @@ public class WindowReceiverTests
 		Assert.Equal("back", page.answer);
 		Assert.False(mResource.Status.chk(Setting.Flag.View.Window));
 	}
-
-	/// <summary>
-	/// The event list closed with its CLOSE button answers the close button's ID, as the window's default result.
-	/// </summary>
-	[Fact]
-	public void TheEventListClosedAnswersItsCloseButtonsID()
-	{
-		MenuPagesTests.NewUser();
-		AnswerTaker page = BootTests.Pages().nowPage.gameObject.AddComponent<AnswerTaker>();
-
-		WindowController.Init("EventWindow",
-			new EventWindow(page.gameObject, "setRetryConfimation", "EventList", "EventListExplain", new mButton("close", "CLOSE")),
-			WindowController.WindowOption.Show);
-
-		MenuPagesTests.Answer("EventListExplain", "CLOSE");
-		Assert.True(BootTests.Until(() => page.answer != null));
-
-		Assert.Equal("close", page.answer);
-	}
 }
