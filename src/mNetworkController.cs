@@ -1281,14 +1281,12 @@ public class mNetworkController : Photon.MonoBehaviour{
 		mResource.Game.fullScore.mdata[n].net[id].isFever	= true;
 		
 		if(mResource.Game.networkChara[id].teamNum == mResource.Game.me.teamNum) {
-			int num = mResource.Game.networkChara[id].score.full2num[n];
-			mResource.Game.fullScore.mdata[num].data.me.harmonyEffect	= (GameData.HarmonyEffect)effect;
-			mResource.Thread.gameTask = mResource.Game.fullScore.mdata[num].func.me.harmonySkill;
+			mResource.Game.fullScore.mdata[n].data.me.harmonyEffect	= (GameData.HarmonyEffect)effect;
+			mResource.Thread.gameTask = mResource.Game.fullScore.mdata[n].func.me.harmonySkill;
 		}
 		else {
-			int num = mResource.Game.networkChara[id].score.full2num[n];
-			mResource.Game.fullScore.mdata[num].data.enemy.harmonyEffect	= (GameData.HarmonyEffect)effect;
-			mResource.Thread.gameTask = mResource.Game.fullScore.mdata[num].func.enemy.harmonySkill;
+			mResource.Game.fullScore.mdata[n].data.enemy.harmonyEffect	= (GameData.HarmonyEffect)effect;
+			mResource.Thread.gameTask = mResource.Game.fullScore.mdata[n].func.enemy.harmonySkill;
 		}
 	}
 
