@@ -63,11 +63,10 @@ public class MotionPreDie : Effect
 			                                                            					  this.time.start, 
 			                                                            					  this.time.start + (float)(this.time.end - this.time.start) / 2f, 
 			                                                            					  this.easeTypeIn));
-			// First half: tilt from defaultAngle toward targetAngle over the first half of the
-			// span.
+			// The tilt runs from defaultAngle toward targetAngle over the whole span, in both halves.
 			this.cachedTransform.localEulerAngles = mTransform.moveAngle(this.defaultAngle, this.targetAngle, mTransform.getProgress(time, 
 			                                                                                                                       this.time.start, 
-			                                                                                                                       this.time.start + (float)(this.time.end - this.time.start) / 2f, 
+			                                                                                                                       this.time.end, 
 			                                                                                                                       mTransform.EASETYPE.NONE));
 		}
 		else if(this.time.isSet() && this.time.end > time){
@@ -77,10 +76,8 @@ public class MotionPreDie : Effect
 			                                                             mTransform.getProgress(time, this.time.start + (float)(this.time.end - this.time.start) / 2f, 
 			                                                            					  this.time.end, 
 			                                                            					  this.easeTypeOut));
-			// Second half: the tilt is interpolated again from defaultAngle, using progress across
-			// the second half only.
 			this.cachedTransform.localEulerAngles = mTransform.moveAngle(this.defaultAngle, this.targetAngle, mTransform.getProgress(time, 
-			                                                                                                                       this.time.start + (float)(this.time.end - this.time.start) / 2f, 
+			                                                                                                                       this.time.start, 
 			                                                                                                                       this.time.end, 
 			                                                                                                                       mTransform.EASETYPE.NONE));
 		}
