@@ -1560,6 +1560,14 @@ public class mNetworkController : Photon.MonoBehaviour{
 		}
 	}
 	
+	/// <summary>
+	/// The retry that Connect schedules while a disconnect is finishing: Invoke calls only a method
+	/// without parameters.
+	/// </summary>
+	public bool Connect() {
+		return Connect(false);
+	}
+	
 	public bool Connect(bool isMediaMode = false) {
 		if(!isMediaMode && PhotonNetwork.countOfPlayers > Setting.www.MatchingMaxCount) {
 			return false;
@@ -1567,6 +1575,7 @@ public class mNetworkController : Photon.MonoBehaviour{
 		
 		if(isKilling) {
 			Invoke("Connect", 0.1f);
+			return true;
 		}
 		
 		isConnecting = true;
