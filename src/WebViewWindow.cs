@@ -173,6 +173,14 @@ public class WebViewWindow : Window
 						// 送信ボタン表示.
 						if( submitButton != null) submitButton.setDisable(false);
 					}
+			   },
+			   // WebView閉じるボタンJS: the page is loaded after LoadURL returns, so the listener is
+			   // added to each page once it has loaded.
+			   ld: loaded =>
+			   {
+					webViewObject.EvaluateJS("window.addEventListener('click', function() {" +
+					                         "   Unity.call('clicked');" +
+					                         "}, false);");
 			   }
 		);
 		webViewObject.LoadURL (url);
@@ -181,12 +189,6 @@ public class WebViewWindow : Window
 			webViewObject.SetMargins ( getSpaceX(), getSpaceUp(),getSpaceX(),getSpaceDown());
 		else
 			webViewObject.SetMargins ( getSpaceX(), getSpaceUp(),getSpaceX(),getSpaceDown());
-		// WebView閉じるボタンJS.
-		webViewObject.EvaluateJS("window.addEventListener('load', function() {" +
-		                         "   window.addEventListener('click', function() {" +
-		                         "       Unity.call('clicked');" +
-		                         "   }, false);" +
-		                         "}, false);");
 		// ボタンのセット.
 		this.setButton();
 	}
