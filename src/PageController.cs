@@ -1364,10 +1364,8 @@ public class PageController : MainController {
 			
 			List<string> pdata = new List<string>(8);
 			foreach(Dictionary<string, object> p in mResource.Mode.pastData.ToArray()) {
-				// Empty page data is skipped, so PastData can hold fewer entries than PastMode and
-				// the two stacks can come back with different depths; exitModule and backModule
-				// compare both counts for this reason.
-				if(p.Count < 1) continue;
+				// Empty page data is kept as an empty entry, so PastData holds one entry for each
+				// PastMode entry and the two stacks come back with the same depth.
 				pdata.Add(mUtil.getQuery(p));
 			}
 			if(pdata.Count > 0) {
@@ -1383,7 +1381,6 @@ public class PageController : MainController {
 			
 			List<string> fdata = new List<string>(8);
 			foreach(Dictionary<string, object> f in mResource.Mode.futureData.ToArray()) {
-				if(f.Count < 1) continue;
 				fdata.Add(mUtil.getQuery(f));
 			}
 			if(fdata.Count > 0) {
@@ -1426,22 +1423,19 @@ public class PageController : MainController {
 			mResource.Mode.data = mUtil.setQuery(ZDatabase.instance.ReadEncString(mUtil.sha256("NowData")), mResource.Mode.data);
 		}
 		if(ZDatabase.instance.ReadEncString(mUtil.sha256("PastData")) != null
-			&& ZDatabase.instance.ReadEncString(mUtil.sha256("PastData")).Length > 0
 			&& ZDatabase.instance.ReadEncString(mUtil.sha256("PastData")).Split('|').Length > 0) {
 			
 			foreach(string p in ZDatabase.instance.ReadEncString(mUtil.sha256("PastData")).Split('|')) {
-				// The check for at least one ',' part always holds, because Split returns at least
-				// one element; only empty strings are skipped here.
-				if(p.Length < 1 || p.Split(',').Length < 1) continue;
+				// An empty entry (also the whole field, when the one page saved had no data) is a
+				// page with no data: setQuery gives it back as an empty dictionary, so each entry
+				// stays paired with its mode.
 				mResource.Mode.pastData.Push(mUtil.setQuery(p, new Dictionary<string, object>(32)));
 			}
 		}
 		if(ZDatabase.instance.ReadEncString(mUtil.sha256("FutureData")) != null
-		   && ZDatabase.instance.ReadEncString(mUtil.sha256("FutureData")).Length > 0
 		   && ZDatabase.instance.ReadEncString(mUtil.sha256("FutureData")).Split('|').Length > 0) {
 			
 			foreach(string f in ZDatabase.instance.ReadEncString(mUtil.sha256("FutureData")).Split('|')) {
-				if(f.Length < 1 || f.Split(',').Length < 1) continue;
 				mResource.Mode.futureData.Push(mUtil.setQuery(f, new Dictionary<string, object>(32)));
 			}
 		}
