@@ -514,6 +514,12 @@ public class StatusAbilitySelectMD : PageModule
 			mResource.Thread.main = Error ("DataInvalid"); yield break;
 		}
 
+		// What the catch puts back when a step after the equipment save fails: the equipment's
+		// abilities before the change and the equipment strings of the units that held it.
+		KiiWrapperObject o = null;
+		string ability = null;
+		Dictionary<int, string> units = new Dictionary<int, string>();
+
 		try
 		{
 			// User data is refreshed only when currency will be spent. This keeps the prizm count
@@ -523,7 +529,7 @@ public class StatusAbilitySelectMD : PageModule
 				mResource.User.Refresh (KiiWrapper.SaveLevel.UnSaveAndKeep);
 			}
 			
-			KiiWrapperObject o = EquipmentData.getObject(
+			o = EquipmentData.getObject(
 				mResource.Mode.get<string>("EquipmentData", string.Empty),
 				KiiWrapper.SaveLevel.UnSaveAndKeep
 			);
@@ -552,8 +558,8 @@ public class StatusAbilitySelectMD : PageModule
 				);
 			}
 			// The equipment is saved before characters, tower teams and the currency are touched.
-			// If a later step throws, the catch only reverts the user object, so the saved
-			// equipment keeps the new ability.
+			// If a later step throws, the catch saves it again with the abilities kept here.
+			ability = o.GetString("Ability");
 			tmp.updateAbilityData();
 			tmp.Update(KiiWrapper.SaveLevel.Save);
 
@@ -573,6 +579,7 @@ public class StatusAbilitySelectMD : PageModule
 				
 				if(setList.ContainsKey (mResource.Mode.get<string>("EquipmentData", string.Empty)))
 				{
+					units[i] = mResource.User.charaData[i].data.GetString ("Equipment" + (i + 1));
 					// The replacement keeps the slot number of the character's current piece, so
 					// it stays in the same equipment position.
 					int number = mResource.User.charaData[i].equipment[setList[mResource.Mode.get<string>("EquipmentData", string.Empty)]].number;
@@ -631,12 +638,24 @@ public class StatusAbilitySelectMD : PageModule
 			KiiWrapperObject ret = KiiWrapperObject.CreateByUri (new System.Uri (data), KiiWrapper.SaveLevel.UnSaveAndKeep);
 			ret.Delete(Setting.Bucket.User.AbilityList);
 		}catch(System.Exception e){
-			// Any exception reverts the user object and shows the localized message of the
-			// exception.
+			// Any exception reverts the user object, the units that held the equipment (on the device
+			// too when the user update had kept them there) and the tower team (reloaded as last
+			// saved), shows the localized message of the exception, and then saves the equipment back
+			// with its old abilities; the error is already queued should that save fail too.
 			mResource.User.Reburt ();
+			foreach(KeyValuePair<int, string> unit in units)
+			{
+				mResource.User.charaData[unit.Key].data["Equipment" + (unit.Key + 1)] =
+					mResource.User.meta["Equipment" + (unit.Key + 1)] = unit.Value;
+				mResource.User.charaData[unit.Key].Update ();
+			}
+			if(units.Count > 0 && (reducePrizm > 0 || reduceRemover > 0)) { mResource.User.meta.Save (KiiWrapper.SaveLevel.UnSaveAndKeep); }
+			if(mResource.Tower.isSet()) { mResource.Tower = TowerData.loadData (); }
 
 			Debug.Log (e.StackTrace);
-			mResource.Thread.main = Error(Localization.Get(e.Message)); yield break;
+			mResource.Thread.main = Error(Localization.Get(e.Message));
+			if(ability != null) { o["Ability"] = ability; o.Save (KiiWrapper.SaveLevel.Save); }
+			yield break;
 		}
 
 		if (!isExist()) { yield break; }

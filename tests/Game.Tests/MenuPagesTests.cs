@@ -855,6 +855,32 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
+	/// An ability that another device of the user has taught meanwhile: gone from the server, still in this device's
+	/// list. Status, UnitEdit, a member exchanged, the leader, its empty skill slot, the ability, Learn: the server
+	/// refuses to delete it, the error shows, and the leader keeps the skills it had, on the server and in the unit.
+	/// </summary>
+	[Fact]
+	public void AnAbilityUsedUpOnAnotherDeviceIsNotLearnedByTheLeader()
+	{
+		NewUser();
+		string ability = Setting.Item.Data[Setting.InitUserData.TutorialItem[TutorialController.Mode.Play]].item.dataID;
+		EquipmentData leader = mResource.User.chara.equipment[0];
+		Func<string> saved = () => Objects(Setting.Bucket.User.EquipmentList).Single(o => o.Uri.ToString().EndsWith("/" + leader.URI)).GetString("Ability");
+		string before = saved();
+		Objects(Setting.Bucket.User.AbilityList).Single().Delete(); // as the other device's Learn does
+		Exchanged();
+		Tap("-5-0/UnitViewModule/Contents/Leader/CharactorIcon/Module/replace");
+		Tap("AddIcon");
+		Shown<StatusAbilitySelectMD>();
+		Tap("SkillIcon");
+		Answer("SkillExchangeWindow", "Learn");
+		Assert.True(Until(() => Windows().Contains("OBJECT_NOT_FOUND")), Windows());
+		Until(() => saved() == before);
+		Assert.Equal(before, saved());
+		Assert.DoesNotContain(mResource.User.chara.equipment.Single(e => e.URI == leader.URI).abilityOrigin, a => a.ID == ability);
+	}
+
+	/// <summary>
 	/// A character's skills. Status, UnitEdit, a member exchanged (the tutorial's gate), the leader: its window
 	/// shows the character; its skill 1 (AB0001),
 	/// RemoveSkill, confirmed in the pay window: one Prizm is paid and the leader no longer has the skill. (EquipList's
