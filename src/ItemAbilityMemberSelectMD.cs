@@ -620,12 +620,18 @@ public class ItemAbilityMemberSelectMD : PageModule {
 			yield break;
 		}
 
+		// What the catch puts back when a step after the equipment save fails: the equipment's
+		// abilities before the change and the equipment strings of the units that held it.
+		KiiWrapperObject o = null;
+		string ability = null;
+		Dictionary<int,string> units = new Dictionary<int, string>();
+
 		try {
 			// The user record is refreshed only when currency or removers will be spent, so the
 			// balance reduced below starts from the stored value and not from a stale local copy.
 			if(reducePrizm > 0 || reduceRemover > 0) mResource.User.Refresh(KiiWrapper.SaveLevel.UnSaveAndKeep);
 			
-			KiiWrapperObject o = EquipmentData.getObject(selectData.URI, KiiWrapper.SaveLevel.UnSaveAndKeep);
+			o = EquipmentData.getObject(selectData.URI, KiiWrapper.SaveLevel.UnSaveAndKeep);
 			EquipmentData tmp = new EquipmentData(o,0);
 			if(tmp == null) throw new System.Exception();
 
@@ -640,6 +646,7 @@ public class ItemAbilityMemberSelectMD : PageModule {
 			}
 			// The derived ability data is rebuilt before the save so the stored object matches the
 			// edited abilityOrigin list.
+			ability = o.GetString("Ability");
 			tmp.updateAbilityData();
 			tmp.Update(KiiWrapper.SaveLevel.SaveAndKeep);
 			
@@ -656,6 +663,7 @@ public class ItemAbilityMemberSelectMD : PageModule {
 					setList.Add(mResource.User.charaData[i].equipment[j].URI,j);
 				}
 				if(setList.ContainsKey(selectData.URI)){
+					units[i] = mResource.User.charaData[i].data.GetString("Equipment"+(i+1).ToString());
 					// The team's slot number is carried over onto the reloaded object, because tmp
 					// was built with number 0 and would otherwise lose its place in the team.
 					int c = mResource.User.charaData[i].equipment[setList[selectData.URI]].number;
@@ -691,6 +699,8 @@ public class ItemAbilityMemberSelectMD : PageModule {
 			//ソースデータの削除仮データ
 			KiiWrapperObject ao = KiiWrapperObject.CreateByUri( new System.Uri( mResource.Mode.get<string>("AbilityDataURI", string.Empty) ),KiiWrapper.SaveLevel.UnSaveAndKeep);
 			ao.Delete(Setting.Bucket.User.AbilityList);
+			// The ability is used up from here on, so a later failure keeps the equipment as learned.
+			ability = null; units.Clear();
 
 			// The free path (learning into an empty slot) passes 0 and 0, so neither the balance
 			// nor the remover count is touched.
@@ -704,10 +714,18 @@ public class ItemAbilityMemberSelectMD : PageModule {
 			if(reducePrizm > 0 || reduceRemover > 0) mResource.User.Update(KiiWrapper.SaveLevel.UnSaveAndKeep);
 		}catch(System.Exception e){
 			// On any failure the user record is reverted, so a spend that was not saved is not
-			// kept locally. Writes that already reached the cloud are not undone.
+			// kept locally. A failure before the ability is used up also puts back the units that
+			// held the equipment and the tower team (reloaded as last saved), and once the error is
+			// queued saves the equipment again with its old abilities.
 			mResource.User.Reburt();
+			foreach(KeyValuePair<int,string> unit in units){
+				mResource.User.charaData[unit.Key].data["Equipment"+(unit.Key+1).ToString()] = (mResource.User.meta["Equipment"+(unit.Key+1).ToString()] = unit.Value);
+				mResource.User.charaData[unit.Key].Update();
+			}
+			if(ability != null && mResource.Tower.isSet()) mResource.Tower = TowerData.loadData();
 			UnityEngine.Debug.Log(e.StackTrace);
 			mResource.Thread.main = Error(Localization.Get(e.Message));
+			if(ability != null){ o["Ability"] = ability; o.Save(KiiWrapper.SaveLevel.SaveAndKeep); }
 			yield break;
 		}
 		// If the module was closed while the coroutine was running, the result is dropped without

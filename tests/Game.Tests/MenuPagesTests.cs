@@ -881,6 +881,35 @@ public class MenuPagesTests
 	}
 
 	/// <summary>
+	/// The same through the Item page. Status, UnitEdit, a member exchanged (the last of the member list joins the
+	/// unit); Item, AbilityItem, the ability, Learn, that member, its empty skill slot, Learn: the server refuses to
+	/// delete it, the error shows, and the member keeps the skills it had, on the server and in the unit.
+	/// </summary>
+	[Fact]
+	public void AnAbilityUsedUpOnAnotherDeviceIsNotLearnedThroughTheItemPage()
+	{
+		NewUser();
+		string ability = Setting.Item.Data[Setting.InitUserData.TutorialItem[TutorialController.Mode.Play]].item.dataID;
+		Objects(Setting.Bucket.User.AbilityList).Single().Delete(); // as the other device's Learn does
+		EquipmentData member = Exchanged();
+		Func<string> saved = () => Objects(Setting.Bucket.User.EquipmentList).Single(o => o.Uri.ToString().EndsWith("/" + member.URI)).GetString("Ability");
+		string before = saved();
+		Tap("ItemPage");
+		Tap("AbilityItem");
+		Tap("SkillIcon");
+		Tap("Learn");
+		Shown<ItemAbilityMemberSelectMD>();
+		Assert.Equal(member.URI, TapIcon("DragContent/CharactorIcon").URI);
+		Assert.True(Until(() => Windows().StartsWith("CharactorInfomationWindow") && mResource.Status.chk(Setting.Flag.Control.EnableWindow)), Windows());
+		Tap("AddIcon");
+		Answer("SkillExchangeWindow", "Learn");
+		Assert.True(Until(() => Windows().Contains("OBJECT_NOT_FOUND")), Windows());
+		Until(() => saved() == before);
+		Assert.Equal(before, saved());
+		Assert.DoesNotContain(mResource.User.chara.equipment.Single(e => e.URI == member.URI).abilityOrigin, a => a.ID == ability);
+	}
+
+	/// <summary>
 	/// A character's skills. Status, UnitEdit, a member exchanged (the tutorial's gate), the leader: its window
 	/// shows the character; its skill 1 (AB0001),
 	/// RemoveSkill, confirmed in the pay window: one Prizm is paid and the leader no longer has the skill. (EquipList's
